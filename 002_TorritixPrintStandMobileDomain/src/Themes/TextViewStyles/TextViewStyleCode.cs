@@ -1,0 +1,13 @@
+namespace Torritix.PrintStand.Mobile.Domain.Themes.TextViewStyles
+{
+    public enum TextViewStyleCode
+    {
+        /// <summary>
+        /// Zero means no text style is chosen.
+        /// </summary>
+        None = 0,
+        LightStyle = 1,
+        SepiaStyle = 2,
+        DarkStyle = 3
+    }
+}

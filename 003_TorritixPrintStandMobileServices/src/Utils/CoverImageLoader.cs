@@ -1,0 +1,100 @@
+using System;
+using Android.Widget;
+using Torritix.PrintStand.Mobile.Domain;
+using Android.Graphics.Drawables;
+using ValvoLin.Utilities;
+using System.IO;
+using System.ComponentModel;
+using System.Collections.Generic;
+
+
+namespace Torritix.PrintStand.Mobile.Services.Utils
+{
+    public class CoverImageLoader : IDisposable
+    {
+        LRUCache<int, Drawable> cache;
+        IServiceFactory factory;
+        int cacheSize;
+        Dictionary<int, ImageView> downloadingItems;
+        Drawable defaultDrawable;
+       
+        object dictLocker = new object();
+
+        public CoverImageLoader(IServiceFactory factory, int cacheSize, Drawable defaultDrawable)
+        {
+            this.factory = factory;
+            this.factory.CDN.DownloadIssueCoverFinished += new AsyncCompletedEventHandler(CDN_DownloadIssueCoverFinished);
+            this.cacheSize = cacheSize;
+            cache = new LRUCache<int, Drawable>(cacheSize);
+            this.defaultDrawable = defaultDrawable;
+            downloadingItems = new Dictionary<int, ImageView>();
+        }
+
+        /// <summary>
+        /// Runs for every cover download raised by the shared CDN service, so covers this loader
+        /// did not request are ignored by the key check.
+        /// </summary>
+        void CDN_DownloadIssueCoverFinished(object sender, AsyncCompletedEventArgs e)
+        {
+            var t = e.UserState as IssueCDNToken;
+            if (downloadingItems.ContainsKey(t.Issue.Id))
+            {
+                // The downloaded cover is cached before the view is refreshed, so the LoadImage
+                // call below hits the cache and does not start another download.
+                this.cache[t.Issue.Id] = Drawable.CreateFromPath(t.ResultPath);
+
+                var item = downloadingItems[t.Issue.Id];
+                // A view that is no longer shown keeps the cached cover but is not updated. Its
+                // entry stays in downloadingItems, so the same issue will not be downloaded again
+                // by this loader.
+                if (item.IsShown)
+                {
+                    LoadImage(item, t.Issue);
+                }
+            }
+        }
+
+        public void LoadImage(ImageView v, Issue issue)
+        {
+            var coverPath = factory.Storage.GetIssueItemPath(issue, IssueFileItemTypes.Thumbnail);
+            Drawable drw = null;
+            if (cache[issue.Id] != null)
+            {
+                drw = cache[issue.Id];
+            }
+            else if (File.Exists(coverPath))
+            {
+                cache[issue.Id] = Drawable.CreateFromPath(coverPath);
+                drw = cache[issue.Id];
+            }
+            else 
+            {
+                // Need to Download
+                if (!downloadingItems.ContainsKey(issue.Id))
+                {
+                    downloadingItems.Add(issue.Id, v);
+                    factory.CDN.DownloadIssueCoverAsync(issue);
+                }
+            }
+            if (drw != null)
+            {
+                v.SetImageDrawable(drw);
+                drw = null;
+            }
+        }
+
+        public void Dispose()
+        {
+            // Unsubscribing is required because the CDN service would otherwise keep this loader
+            // alive and keep calling it after disposal.
+            cache.Purge();
+            if (factory != null)
+            {
+                factory.CDN.DownloadIssueCoverFinished -= CDN_DownloadIssueCoverFinished;
+            }
+            defaultDrawable = null;
+            factory = null;
+            downloadingItems = null;
+        }
+    }
+}

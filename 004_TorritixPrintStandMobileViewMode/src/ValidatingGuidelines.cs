@@ -1,0 +1,509 @@
+using System;
+using System.Linq;
+using System.Collections.Generic;
+using System.Linq.Expressions;
+using Torritix.PrintStand.Mobile.Services;
+
+namespace Torritix.PrintStand.Mobile.ViewModels
+{
+	public static class RuleExtensions
+	{
+		public static RuleBuilder<T> InRuleSet<T> ( this RuleBuilder<T> builder , string ruleSet )
+		{
+			builder.RuleSet = ruleSet;
+			
+			return builder;
+		}
+		
+		public static RuleBuilder<T> When<T> ( this RuleBuilder<T> builder , Func<T , bool> condition )
+		{
+			builder.Condition = condition;
+			return builder;
+		}
+	
+		public static RuleBuilder<T> WithName<T> ( this RuleBuilder<T> builder , string name )
+		{
+			builder.Name = name;
+			return builder;
+		}
+		
+		public static RuleBuilder<T> WithMessageWithAgrs<T> ( this RuleBuilder<T> builder , string format , Func<string, T , string> formater )
+		{
+			builder.Formatter = new MessageFormatter<T> ( format , formater );
+			
+			return builder;
+		}
+		
+		public static RuleBuilder<T> WithMessage<T> ( this RuleBuilder<T> builder , string message )
+		{
+			builder.Formatter = new MessageFormatter<T> ( message , ( m , k ) => m );
+			
+			return builder;
+		}
+	}
+	
+	public static class PropertyValidators
+	{
+		public static void NotEmpty<T> ( this RuleBuilder<T> builder )
+		{
+			builder.SetRule ( new NotEmptyPropertyRule<T> ( builder.Name , builder.Property ) );
+			builder.Build();
+		}
+		
+		public static void Length<T> ( this RuleBuilder<T> builder , int min , int max )
+		{
+			builder.SetRule ( new LengthRule<T> ( builder.Name  , builder.Property , min , max ) );
+			builder.Build();
+		}
+		
+		public static void Equals<T> ( this RuleBuilder<T> builder , object value )
+		{
+			builder.SetRule ( new EqualValidator<T> ( builder.Name , builder.Property , value ) );
+			builder.Build();
+		}
+		
+		public static void IsEmail<T> ( this RuleBuilder<T> builder )
+		{
+			builder.SetRule ( new EmailValidator<T> ( builder.Name , builder.Property ) );
+			builder.Build();
+		}
+		
+		public static void Validator<T> ( this RuleBuilder<T> builder , Func<T ,bool> validationFunc )
+		{
+			builder.SetRule ( new Validator<T> ( builder.Name , builder.Property , validationFunc ) );
+			builder.Build();
+		}
+	}
+	
+	public abstract class AbstractValidator<T> 
+	{
+		private List< PropertyRule<T>> rules = new List<PropertyRule<T>>();
+	
+		protected AbstractValidator ()
+		{
+			
+		}
+		
+		public RuleBuilder<T> RuleFor (string name , Func<T , object> property ) 
+		{
+			// The name is localized here and again in Build, so a rule's PropertyName is the
+			// localized form of the localized name.
+			RuleBuilder<T> r = new RuleBuilder<T> ( this , name.Localized() , property );
+			
+			return r;
+		}
+		
+		public void AddRule ( PropertyRule<T> rule )
+		{
+			rules.Add ( rule );
+		}
+		
+		/// <summary>
+		/// A null ruleSet runs every rule regardless of its set; otherwise only rules whose RuleSet
+		/// matches exactly run, and rules with no set are skipped.
+		/// </summary>
+		public ValidationResult Validate ( T item , string ruleSet = null )
+		{
+			ValidationResult r = new ValidationResult ();
+			
+			foreach ( var rule in rules )
+			{
+				if ( ( ruleSet == null || ruleSet == rule.RuleSet ) && rule.IsConditionSatisfied ( item ) )
+				{
+					// Rules keep their Messages list between calls and Validate only appends, so
+					// calling Validate twice on the same validator repeats earlier messages.
+					rule.Validate ( item );
+					
+					if ( !rule.IsValid )
+						r.Messages.AddRange ( rule.Messages );
+				}
+			}
+						
+			return r;
+		}
+		
+	}
+	
+	public abstract class PropertyRule<T> 
+	{
+		private MessageFormatter<T> formater;
+	
+		private List<string> messages;
+	
+		protected string name;
+	
+		private string ruleSet;
+ 
+		protected Func<T,object> extractor;
+		
+		private Func<T,bool> condition;
+		
+		public abstract void Validate ( T item );
+		
+		public MessageFormatter<T> Formater 
+		{
+			get { return formater; }
+			set { formater = value; }
+		}
+				
+		public List<string> Messages 
+		{
+			get { return messages; }
+			protected set { messages = value; }
+		}
+		
+		public string PropertyName 
+		{
+			get { return name; } 
+			set { name = value; }
+		}
+				
+		/// <summary>
+		/// Valid only while no message has been added since construction.
+		/// </summary>
+		public virtual bool IsValid 
+		{
+			get { return Messages.Count == 0; }
+		}
+		
+		public string RuleSet 
+		{
+			get { return ruleSet; }
+			set { ruleSet = value; }
+		}
+
+		public Func<T , bool> Contidion 
+		{
+			get { return condition; }
+			set { condition = value; }
+		}
+
+		/// <summary>
+		/// A missing condition becomes an always-true predicate, so IsConditionSatisfied can call
+		/// it without a null check.
+		/// </summary>
+		public PropertyRule ( string name , Func<T , object> property , Func<T , bool> condition = null )
+		{
+			PropertyName = name;
+			Messages = new List<string>();
+			extractor = property;
+			Contidion = condition ?? ( k => true );
+		}
+		
+		public bool IsConditionSatisfied ( T item )
+		{
+			return Contidion ( item );
+		}
+		
+	}
+	
+	/// <summary>
+	/// Holds the settings for one rule; the terminal call (NotEmpty, Length and so on) sets the
+	/// rule and Build adds it to the validator. Options such as InRuleSet or WithMessage must come
+	/// before that call.
+	/// </summary>
+	public class RuleBuilder<T>
+	{
+		public string Name;
+	
+		public Func<T , object> Property;
+	
+		public string RuleSet;
+		
+		public AbstractValidator<T> Holder;
+		
+		private PropertyRule<T> rule;
+		
+		private MessageFormatter<T> formatter;
+
+		public MessageFormatter<T> Formatter 
+		{
+			get { return formatter; }
+			set { formatter = value; }
+		}
+
+		Func<T , bool> condition;
+
+		public Func<T , bool> Condition 
+		{
+			get { return condition; }
+			set { condition = value; }
+		}
+
+		public RuleBuilder ( AbstractValidator<T> holder , string name , Func<T , object> property )
+		{
+			Holder = holder;
+			Name = name;
+			Property = property;
+		}
+		
+		public void SetRule ( PropertyRule<T> rule ) 
+		{
+			this.rule = rule;
+		}
+		
+		/// <summary>
+		/// Build copies RuleSet, Name and Formatter onto the rule, but Condition is never copied,
+		/// so When has no effect on the built rule.
+		/// </summary>
+		public void Build ()
+		{
+			rule.RuleSet = RuleSet;			
+			
+			if ( Name != null )
+				rule.PropertyName = Name.Localized();
+				
+			// Only overrides the rule's own default message when WithMessage or
+			// WithMessageWithAgrs was called first.
+			if ( Formatter != null )
+				rule.Formater = Formatter;
+				
+			Holder.AddRule( rule );
+		}
+	}
+	
+	public class ValidationResult 
+	{ 
+		public ValidationResult ()
+		{
+			Messages = new List<string>();
+		}
+	
+		private List<string> messages;
+	
+		public List<string> Messages 
+		{
+			get { return messages; }
+			set { messages = value; }
+		}
+				
+		public bool IsValid 
+		{
+			get { return Messages.Count == 0; }
+		}
+		
+	}
+	
+	public class MessageFormatter<T> 
+	{
+		private string format;
+	
+		private Func<string , T , string> formaterFunc;
+		
+		public Func<string , T , string> FormaterFunc  
+		{
+			get { return formaterFunc; }
+			set { formaterFunc = value; }
+		}
+		
+		public string Format 
+		{
+			get { return format; }
+			set { format = value; }
+		}
+		
+		public MessageFormatter ( string format , Func<string , T , string> formaterFunc )
+		{
+			// The format is localized once at construction, before the formatter function inserts
+			// any arguments.
+			Format = format.Localized(); 
+			FormaterFunc = formaterFunc;
+		}
+		
+		public string GetMessage ( T item ) 
+		{
+			return FormaterFunc ( Format , item );
+		}
+		
+		public static MessageFormatter<T> StaticFormater ( string message ) 
+		{
+			return new MessageFormatter<T> ( message , ( a , b ) => message );
+		}
+		
+		public static MessageFormatter<T> StaticFormaterWithArgs ( string message , params object[] args) 
+		{
+			// Arguments are captured at creation, so the message does not change with the item
+			// being validated.
+			return new MessageFormatter<T> ( message , ( a , b ) => string.Format ( message , args ) );
+		}
+	}
+	
+	public class CreditCardValidator<T> : PropertyRule<T>
+	{
+		public CreditCardValidator (string name , Func<T , object> prop ) : base ( name , prop )
+		{
+			Formater = new MessageFormatter<T> ( "Invalid Credit Card Number for {0}" , ( f , i ) => string.Format ( f , PropertyName ) );
+		}
+		
+		/// <summary>
+		/// A null value passes; dashes are removed, then any other non-digit character fails
+		/// immediately.
+		/// </summary>
+		public override void Validate ( T context )
+		{
+			var val = extractor ( context );
+			
+			if ( val == null )
+				return;
+			
+			var str = val.ToString();
+			
+			
+			str = str.Replace ( "-" , string.Empty );
+			
+			int CheckSum = 0;
+			bool odd = false;
+           
+
+			// Luhn check: from the right, every second digit is doubled and its digits summed.
+			// Example "59": 9 + (5*2=10 → 1+0) = 10, and 10 % 10 == 0, so it passes.
+			foreach (char c in str.Reverse())
+			{
+			    if (!char.IsDigit(c)) 
+			    { 
+			        Messages.Add ( Formater.GetMessage ( context ) );
+			        return; 
+			    }
+			
+	            int n = (c - '0') * (odd ? 2 : 1);
+	            odd = !odd;
+	            while (n > 0)
+	            {
+	                CheckSum += n % 10;
+	                n /= 10;
+	            }
+	        }
+	        if ( CheckSum % 10 != 0 )
+			{
+				Messages.Add ( Formater.GetMessage ( context ) );
+			}
+		}
+	}
+	public class EqualValidator<T> : PropertyRule<T>
+	{
+		private object valueToCompare;
+
+		public object ValueToCompare 
+		{
+			get { return valueToCompare; }
+			set { valueToCompare = value; }
+		}
+	
+		public EqualValidator ( string name , Func<T , object> prop , object valueToCompare ) : base ( name , prop )
+		{
+			ValueToCompare = valueToCompare;
+			
+			// The message uses the compared value captured by the constructor, even if
+			// ValueToCompare is changed later.
+			Formater = new MessageFormatter<T> ( "{0} should be equal to {1}" , ( m , i ) => string.Format ( m , extractor ( i ) , valueToCompare ) );
+		}
+		
+		public override void Validate ( T context )
+		{
+			var val = extractor ( context );
+			// Equality is called on the expected value, so the property may be null; a null
+			// ValueToCompare would throw here.
+			var eq = ValueToCompare.Equals ( val );
+			
+			if ( !eq )
+				Messages.Add ( Formater.GetMessage ( context ) );
+		}
+	
+	}
+	public class Validator<T> : PropertyRule<T>
+	{
+		Func<T,bool> validationFunc;
+
+		private Func<T,bool> ValidationFunc 
+		{
+			get { return validationFunc; }
+			set { validationFunc = value; }
+		}
+		
+		public Validator ( string name , Func<T,object> prop , Func<T , bool> validationFunc ) : base ( name , prop )
+		{
+			ValidationFunc = validationFunc;
+			// The format is localized here and again inside MessageFormatter.
+			Formater = new MessageFormatter<T> ( "{0} is Not Valid".Localized() , ( m , i ) => string.Format ( m , PropertyName ) );
+		}
+		
+		public override void Validate ( T context )
+		{
+			if ( !ValidationFunc ( context) )
+				Messages.Add ( Formater.GetMessage ( context ) );
+		}
+	}
+	
+	
+	public class LengthRule<T> : PropertyRule<T>
+	{
+		int minLength;
+
+		public int MinLength 
+		{
+			get { return minLength; }
+			set { minLength = value; }
+		}
+		
+		int maxLength;
+
+		public int MaxLength 
+		{
+			get { return maxLength; }
+			set { maxLength = value; }
+		}
+
+
+		public LengthRule (string name , Func<T,object> property  , int min , int max ) : base ( name , property )
+		{
+			MinLength = min;
+			MaxLength = max;
+			
+			Formater = new MessageFormatter<T> ( "{0} should have length between {1} and {2}".Localized() , ( m , i ) => string.Format ( m , PropertyName , MinLength , MaxLength ) );
+		}
+		
+		/// <summary>
+		/// Null or empty strings pass, so emptiness is left to NotEmpty. Bounds are inclusive: with
+		/// 8 and 20, both 8 and 20 characters pass.
+		/// </summary>
+		public override void Validate ( T item )
+		{
+			var val = extractor ( item );
+			string asString = string.Empty;
+			
+			if ( val == null )
+				return;
+			
+			if ( val is string && val.ToString() == string.Empty )
+				return;
+			
+			asString = val.ToString();
+			
+			if ( asString.Length < minLength || asString.Length > maxLength )
+			{
+				Messages.Add ( Formater.GetMessage ( item ) );
+			}
+		}
+	}
+	
+	public class NotEmptyPropertyRule<T> : PropertyRule<T>
+	{
+		public NotEmptyPropertyRule (string name , Func<T , object> extractor ) : base ( name , extractor )
+		{
+			// Uses the constructor's name rather than PropertyName, so the name Build sets later
+			// does not reach this message.
+			Formater = MessageFormatter<T>.StaticFormaterWithArgs ( "{0} should not be empty".Localized() , name );
+		}
+		
+		public override void Validate ( T item )
+		{
+			var val = extractor ( item );
+			
+			
+			// Only strings are checked for emptiness; any non-null non-string value counts as
+			// present.
+			if ( val == null || val is string && string.IsNullOrEmpty ( val as string ) )				
+				Messages.Add ( Formater.GetMessage ( item ) );
+		}
+	}
+}

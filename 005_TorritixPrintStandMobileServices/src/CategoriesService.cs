@@ -1,0 +1,65 @@
+using System.Collections.Generic;
+using System.Threading.Tasks;
+using Torritix.PrintStand.Mobile.Services.Utils;
+using RestSharp;
+using ValvoLin.Utilities.Services;
+using Torritix.PrintStand.Mobile.Domain;
+using Newtonsoft.Json;
+
+namespace Torritix.PrintStand.Mobile.Services
+{
+	public class CategoriesService : ServiceBase, ICategoriesService
+	{
+		private string baseUrl;
+		public CategoriesService (string baseUrl)
+		{
+			this.baseUrl = baseUrl;
+		}
+		
+		#region ICategoriesService implementation
+		
+		public List<Category> GetCategories ()
+		{
+			var req = new RestRequest (Method.GET) { 
+				Service = this, 
+				Resource = "svc/categories", 
+				RequestFormat = DataFormat.Json
+			};
+
+			// The shared helper performs the request and converts the response into the category
+			// list.
+			var ret = PrintStandReponse<List<Category>>.ExecuteRest (req, baseUrl);
+			return ret;
+		}
+
+		public Task<List<Category>> GetCategoriesAsync ()
+		{
+			return Task.Factory.StartNew<List<Category>> (() => {
+				return GetCategories ();
+			});
+		}
+			
+		public Category SaveCategory (Category category)
+		{
+			var req = new RestRequest (Method.POST) { 
+				Service = this, 
+				Resource = "svc/categories",
+				RequestFormat = DataFormat.Json
+			};
+
+			// The category is sent as JSON because RequestFormat is set to Json.
+			req.AddBody (category);
+
+			var rsp = PrintStandReponse<Category>.ExecuteRest (req, this.baseUrl);
+			return rsp;
+		}
+
+		public Task<Category> SaveCategoryAsync (Category category)
+		{
+			return Task.Factory.StartNew (() => {
+				return SaveCategory (category);
+			});
+		}
+		#endregion
+	}
+}

@@ -1,0 +1,7 @@
+namespace Torritix.PrintStand.Mobile.Services
+{
+	public interface IServiceFactoryEnabled
+	{
+		IServiceFactory Factory {get;}
+	}
+}

@@ -1,0 +1,92 @@
+using System.Linq;
+using System.Collections.Generic;
+
+using Android.Content;
+using Android.Graphics;
+using Android.App;
+using Android.Util;
+using Android.Views;
+using Android.Widget;
+
+using Torritix.PrintStand.Mobile.Services;
+using Torritix.PrintStand.Mobile.Domain;
+using Android.Content.Res;
+
+namespace MelteLio.Mobile.BravoTra.Activities
+{
+    public class PublicationsListAdapter : TorritixBaseAdapter<Publication>
+    {
+        private Activity context;
+        Dictionary<int, Bitmap> mMemoryCache;
+
+        public static int bitmapCount = 0;
+
+        public override event RequestItemDownload<Publication> OnDownloadRequested;
+
+        List<Issue> currentlyDownloading = new List<Issue>();
+
+        public PublicationsListAdapter(Activity context, System.Func<IEnumerable<Publication>> dataProvider)
+            : base(ServiceFactory.Instance, dataProvider)
+        {
+            this.context = context;
+
+            this.InitializeMemoryCache();
+        }
+
+        public void InitializeMemoryCache()
+        {
+            this.mMemoryCache = new Dictionary<int, Bitmap>(this.data.Count);
+
+            for (int i = 0; i < this.data.Count; i++)
+            {
+                if (this.Factory.Storage.IsIssueCoverDownloaded(this.data[i].LastIssue))
+                {
+                    string imageBitmap=this.Factory.Storage.GetIssueItemPath(this.data[i].LastIssue, IssueFileItemTypes.Cover);
+                    Bitmap imageBitmap1 = BitmapFactory.DecodeFile(imageBitmap);
+                    this.mMemoryCache.Add(i, imageBitmap1);
+                }
+                else
+                {
+                    this.mMemoryCache.Add(i, null);
+                }
+            }
+        }
+
+        public override View GetView(int position, View v, ViewGroup parent)
+        {
+            if (v == null)
+            {
+                LayoutInflater vi = (LayoutInflater)this.context.GetSystemService(Context.LayoutInflaterService);
+                v = vi.Inflate(Resource.Layout.CoverItem, null);
+            }
+
+            if (this.Factory.Storage.IsIssueCoverDownloaded(data[position].LastIssue))
+            {
+                ImageView i = v.FindViewById<ImageView>(Resource.Id.coverImageView);
+
+                i.SetWillNotCacheDrawing(false);
+                i.SetWillNotDraw(false);
+                i.SetScaleType(ImageView.ScaleType.FitCenter);
+                i.DrawingCacheQuality = DrawingCacheQuality.High;
+                i.SetImageBitmap(mMemoryCache[position]);
+            }
+            else
+            {
+                if (!this.currentlyDownloading.Any(p => p == this.data[position].LastIssue))
+                    this.OnDownloadRequested(this.data[position]);
+            }
+
+            return v;
+        }
+
+        protected override void Dispose(bool disposing)
+        {
+            base.Dispose(disposing);
+        }
+
+        public override long GetItemId(int position)
+        {
+            return this.data[position].Id;
+        }
+    }
+}

@@ -1,0 +1,377 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using Android.Content;
+using Android.Views;
+using Android.Widget;
+using Torritix.PrintStand.Mobile.Domain;
+using Torritix.PrintStand.Mobile.Services;
+using Torritix.PrintStand.Mobile.Services.Utils;
+using ValvoLin.Utilities.Log;
+using ValvoLin.Utilities.Services;
+using Object = Java.Lang.Object;
+using ValvoLin.Utilities.Exceptions;
+using MelteLio.Mobile.BravoTra.Activities;
+using MelteLio.Mobile.BravoTra.AsyncWorkers;
+using Android.Graphics;
+using Android.Util;
+using Android.Hardware;
+using Android.App;
+using System.Linq.Expressions;
+
+namespace MelteLio.Mobile.BravoTra.Adapters
+{
+	/// <summary>
+	/// Bookmark list adapter. type chooses which bookmarks are shown and in what order: "Flat",
+	/// "Grouped", "Date" or "Search". Any other value leaves the list empty.
+	/// </summary>
+	public class BookmarksListAdapter : TorritixBaseAdapter
+	{
+		private Context c;
+		private LocalBookmarksConverter bookmarksConverter;
+		private List<BookmarkLocal> bookmarksTemp;
+        public List<BookmarkLocal> bookmarks = new List<BookmarkLocal>();
+        private List<Publication> publications = new List<Publication>();
+        private List<String> publicationNames = new List<string>();
+		private bool buttonDeleteVisibility = false;
+        private string type;
+		private Dictionary<string, Bitmap> mMemoryCache;
+		private Bitmap defaultImage;
+		private Bitmap image;
+		private Dictionary<string, bool> images;
+		private BitmapWorkerTask bitmapLoader;
+		private LRUCache<string, Bitmap> memCache;
+
+
+
+		/// <summary>
+		/// When type is "Search", filter must name a SearchBarScopeType member or Enum.Parse throws
+		/// ArgumentException. The default "All" is read only in that case.
+		/// </summary>
+		public BookmarksListAdapter( Context c, string type, string filter = "All", string searchString = null )
+		{
+			this.bookmarksConverter = new LocalBookmarksConverter( ServiceFactory.Instance );
+
+			this.c = c;
+            this.bookmarksTemp = bookmarksConverter.ConvertBookmarks( Factory.Bookmarks.GetUsersBookmarks() );
+            this.type = type;
+            if (type == "Flat")
+			{
+				// "Flat" keeps only the bookmarks of the issue held in State.issue, which must be
+				// set before this adapter is built.
+				this.bookmarks = bookmarksTemp.FindAll(
+                    p => p.IssueId == Torritix.PrintStand.Mobile.Services.Utils.State.issue.Id);
+			}
+			else if ( type == "Grouped")
+			{
+                // GetView draws a header wherever a row's publication differs from the row above,
+                // so the grouping depends on this order.
+                this.bookmarks = bookmarksTemp.OrderBy(s => s.IssueId).ToList();
+			}
+			else if( type == "Date" )
+			{
+				this.bookmarks = bookmarksTemp.OrderBy( s => s.Date ).ToList();
+			}
+            else if( type == "Search" )
+            {
+                this.bookmarks = this.bookmarksTemp.ApplyFilter( searchString, ( SearchBarScopeType )Enum.Parse( typeof( SearchBarScopeType ), filter ) );
+            }
+
+			defaultImage = BitmapFactory.DecodeResource( c.Resources, Resource.Drawable.bookmark_placeholder );
+			memCache = new LRUCache<string, Bitmap>( this.bookmarks.Count );
+			this.InitializeMemoryCache( this.bookmarks.Count );
+		} 
+
+		public override int Count
+		{
+			get
+			{
+				return bookmarks.Count;
+			}
+		}
+
+		/// <summary>
+		/// Fills memCache for every bookmark up front, using the placeholder where the page
+		/// thumbnail is not downloaded, and records in images which Ids got a real thumbnail. In
+		/// "Grouped" mode it also adds one publication title per bookmark to publicationNames, in
+		/// list order.
+		/// </summary>
+		public void InitializeMemoryCache( int count)
+		{
+            GC.Collect();
+
+			mMemoryCache = new Dictionary<string, Bitmap>( count );
+			images = new Dictionary<string, bool>( count );
+
+			Bitmap defaultImage = BitmapFactory.DecodeResource( c.Resources, Resource.Drawable.bookmark_placeholder );
+
+            int i = 0;
+
+            foreach (BookmarkLocal b in bookmarks)
+			{
+                var issue = Factory.Issues.ById (b.IssueId);
+
+				if( type == "Grouped" )
+                {
+					var p = Factory.Publications.ById( issue.PublicationId );
+					publicationNames.Add( p.Title );
+				}
+
+				if( mMemoryCache.ContainsKey( b.Id ) == false )
+				{
+					//Check if items are downloaded
+                    if (Factory.Storage.IsIssueThumbnailDownloaded(issue, b.PageNumber ) )
+                    {
+                        String path = Factory.Storage.GetIssueItemPath(
+                            issue,
+                            IssueFileItemTypes.PageThumbnail,
+                            b.PageNumber);
+						memCache.Put( b.Id , BitmapFactory.DecodeFile( path ) );
+						// Dictionary.Add throws on a duplicate key, so bookmark Ids must be unique
+						// within the list.
+						images.Add( b.Id, true );
+					}
+					else
+                    {
+						memCache.Put( b.Id, defaultImage );
+						images.Add( b.Id, false );
+					}
+				}
+                i += 1;
+			}
+
+			publications.Clear();
+		}
+
+
+		public override Java.Lang.Object GetItem( int position )
+		{
+			return (Java.Lang.Object) bookmarks[ position ].Id;
+		}
+
+		public override long GetItemId( int position )
+		{
+			// The row id is the string hash of the bookmark Id, so two different Ids can map to
+			// the same row id.
+			return ( bookmarks[ position ].Id ).GetHashCode();
+		}
+
+        public override View GetView( int position, View v, ViewGroup parent )
+        {
+			// A recycled row keeps whatever it showed before, which is why DisplayBookmark hides
+			// the header first and it is shown again only where needed.
+			if( v == null )
+			{
+				LayoutInflater inflater = (LayoutInflater)c.GetSystemService( Context.LayoutInflaterService );
+				v = inflater.Inflate( Resource.Layout.bookmarks_row, null );
+			}
+           
+
+            this.DisplayBookmark(position, v);
+
+            var issue = Factory.Issues.ById( bookmarks[position].IssueId );
+
+			if( type == "Grouped" )
+			{
+				// The first row always starts a group.
+				if( position == 0 )
+				{
+					this.DisplayHeader( position, v );
+				}
+				else
+				{
+					var previousBookmarkIssue = Factory.Issues.ById( bookmarks[ position - 1 ].IssueId );
+
+					if( issue.PublicationId != previousBookmarkIssue.PublicationId )
+					{
+						this.DisplayHeader( position, v );
+					}
+				}
+			}
+
+            ImageView i = v.FindViewById<ImageView>(Resource.Id.bkmk_image);
+            i.SetWillNotCacheDrawing(false);
+            i.SetWillNotDraw(false);
+			i.SetScaleType( ImageView.ScaleType.FitCenter );
+			i.DrawingCacheQuality = DrawingCacheQuality.Low;
+
+
+			// On a cache hit the thumbnail is shown at once. On a miss the placeholder is shown
+			// and a BitmapWorkerTask is queued to fill the cache for this Id.
+			Bitmap bitmapTile = memCache.Get( this.bookmarks[position].Id );
+
+			if( bitmapTile != null )
+			{	
+                i.SetImageBitmap( bitmapTile );
+                bitmapTile = null;
+			}
+			else
+			{
+                i.SetImageBitmap( this.defaultImage );
+
+				bitmapLoader = new BitmapWorkerTask( this.bookmarks, this.images, this.defaultImage, i, this.memCache );
+				bitmapLoader.Execute( new string[]{ this.bookmarks[ position ].Id } );
+                }
+            return v;
+        }
+
+        /// <summary>
+        /// publicationNames has one entry per bookmark only in "Grouped" mode, so it is indexed by
+        /// row position and is valid only for that mode.
+        /// </summary>
+        private void DisplayHeader( int position, View v )
+        {
+            LinearLayout lhl = v.FindViewById<LinearLayout>(Resource.Id.issuesListHeaderLayout);
+            lhl.Visibility = ViewStates.Visible;
+            TextView title = v.FindViewById<TextView>( Resource.Id.issuesListTitleTextView );
+			title.Text = publicationNames[ position ];
+        }
+
+        private void DisplayBookmark( int position, View v )
+        {
+            LinearLayout lhl = v.FindViewById<LinearLayout>( Resource.Id.issuesListHeaderLayout );
+            lhl.Visibility = ViewStates.Gone;
+
+            TextView title = v.FindViewById<TextView>(Resource.Id.bkmk_title_text);
+            title.Text = bookmarks[position].BookmarkName;
+
+            TextView note = v.FindViewById<TextView>( Resource.Id.bookmarklist_txtNote );
+            note.Text = bookmarks[position].BookmarkNote;
+
+            TextView date = v.FindViewById<TextView>(Resource.Id.bookmarklist_txtPg);
+			date.Text = c.Resources.GetString( Resource.String.pagenumberlabel ) + bookmarks[position].PageNumber;
+
+        
+            //Bind editing listeners
+			Button btnEdit = v.FindViewById<Button>( Resource.Id.bookmarklist_btnDelete );
+			btnEdit.SetOnClickListener( new EditButtonClickListener( v, bookmarks[ position ] ) );
+
+            //Bind Delete listeners
+			Button btnDelete = v.FindViewById<Button>( Resource.Id.bookmarklist_btnEdit );
+            // The flag is read on every bind, so a change shows only on rows drawn afterwards.
+            if (!buttonDeleteVisibility)
+            {
+                btnDelete.Visibility = ViewStates.Gone;
+            }
+            else
+            {
+                btnDelete.Visibility = ViewStates.Visible;
+            }
+
+            btnDelete.SetOnClickListener( new DeleteButtonClickListener( ServiceFactory.Instance, this, bookmarks[position], v ) );
+
+            //Bind Linear layout onclick event (presents edition)
+			LinearLayout layoutBookmark = v.FindViewById<LinearLayout>( Resource.Id.bookmarklist_item );
+			layoutBookmark.Clickable = true;
+			layoutBookmark.SetOnClickListener( new ItemClickListener( layoutBookmark, bookmarks[ position ] ) );
+
+        }
+		/// <summary>
+		/// Affects only rows bound after the call, so the list has to be redrawn (for example with
+		/// NotifyDataSetChanged) for visible rows to change.
+		/// </summary>
+		public void SetbuttonDeleteVisibility( bool visibility )
+        {
+            this.buttonDeleteVisibility = visibility;
+
+        }
+
+		protected override void Dispose( bool disposing )
+		{
+			base.Dispose( disposing );
+
+			mMemoryCache.Clear();
+			mMemoryCache = null;
+			bookmarks.Clear();
+			bookmarks = null;
+            bookmarksTemp.Clear();
+            bookmarksTemp = null;
+			publications.Clear();
+			publications = null;
+			publicationNames.Clear();
+			publicationNames = null;
+			bitmapLoader = null;
+			memCache = null;
+
+			defaultImage.Dispose();
+			defaultImage = null;
+        }
+		/// <summary>
+		/// Passes the clicked bookmark to the hosting activity. The row's context must be an
+		/// Activities.Bookmarks, otherwise the cast throws InvalidCastException.
+		/// </summary>
+		public class ItemClickListener :Java.Lang.Object, View.IOnClickListener
+        {
+			View v ;
+			public Bookmark	bookmark{get;set;}
+			public ItemClickListener(View v ,Bookmark bookmark)
+            {
+				this.v = v;
+				this.bookmark = bookmark;
+            }
+
+			public void OnClick( View kl )
+            {
+				(( Activities.Bookmarks )v.Context).ListViewBookmarksItemClick (v, bookmark);
+            }
+        }
+
+		/// <summary>
+		/// Same rule as ItemClickListener: the row's context must be an Activities.Bookmarks.
+		/// </summary>
+		public class EditButtonClickListener: Java.Lang.Object, View.IOnClickListener
+        {
+			View v;
+			public BookmarkLocal	b{get;set;}
+			public EditButtonClickListener(View v, BookmarkLocal b)
+            {
+				this.v = v;
+				this.b = b;
+            }
+
+			public void OnClick( View kl )
+            {
+				(( Activities.Bookmarks )v.Context).CreateEditNoteDialog (b, v);
+            }
+        }
+		public class DeleteButtonClickListener: Java.Lang.Object, View.IOnClickListener
+        {
+			private List<BookmarkLocal>	bookmarks{get;set;}
+			View v;
+            BookmarkLocal bookmark;
+            BookmarksListAdapter parent;
+			IServiceFactory factory;
+
+
+			public DeleteButtonClickListener(IServiceFactory factory, BookmarksListAdapter parent, BookmarkLocal b, View v)
+            {
+				this.factory = factory;
+				this.parent = parent;
+                bookmark = b;
+                this.v = v;
+            }
+
+			/// <summary>
+			/// Deletes through the service using the plain Bookmark from DownCast, then removes the
+			/// entry from the adapter's list and refreshes it.
+			/// </summary>
+			public void OnClick( View kl )
+            {
+				Bookmark b = bookmark;
+
+				if (bookmark != null)
+				{
+					b = bookmark.DownCast();
+				}
+
+				factory.Bookmarks.Delete(b);
+
+				// List.Remove uses Equals, so this removes the same bookmark object this row was
+				// bound to, unless BookmarkLocal overrides Equals.
+				parent.bookmarks.Remove(bookmark);
+				parent.NotifyDataSetChanged();
+				parent.NotifyDataSetInvalidated();
+            }
+        }
+    }
+}

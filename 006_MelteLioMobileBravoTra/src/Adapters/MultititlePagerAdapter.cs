@@ -1,0 +1,37 @@
+using System;
+using Android.App;
+using Android.Content;
+using Android.OS;
+using Android.Runtime;
+using Android.Support.V4.View;
+using Android.Views;
+using Torritix.PrintStand.Mobile.Domain;
+
+namespace MelteLio.Mobile.BravoTra.Adapters
+{
+	class MultititlePagerAdapter : PagerAdapter
+	{
+		public MultititlePagerAdapter(int position)
+		{
+
+		}
+
+		public override int Count
+		{
+			get
+			{
+				throw new NotImplementedException();
+			}
+		}
+
+		public override bool IsViewFromObject(Android.Views.View p0, Java.Lang.Object p1)
+		{
+			throw new NotImplementedException();
+		}
+
+		public override Java.Lang.Object InstantiateItem(Android.Views.View p0, int p1)
+		{
+			return base.InstantiateItem(p0, p1);
+		}		
+	}
+}

@@ -1,0 +1,13 @@
+using ValvoLin.Utilities.Services;
+using ValvoLin.Utilities;
+namespace ValvoLin.Utilities
+{
+	/// <summary>
+	/// Receives reachability reports from a service; implementations decide which reports become
+	/// events.
+	/// </summary>
+	public interface INetworkStateListener
+	{
+		void NotifyNeworkStateChanged(IService sender, ReachabilityState changed);
+	}
+}

@@ -1,0 +1,11 @@
+using System;
+
+namespace ValvoLin.Utilities.Network
+{
+	public class DuplicateDownloadException : Exception
+	{
+		public DuplicateDownloadException(string downloadAlreadyExists) 
+		{
+		}
+	}
+}
