@@ -365,6 +365,12 @@ namespace MelteLio.Mobile.BravoTra {
 			// aapt resource value: 0x7f080003
 			public const int unpressed_item_click = 2131230723;
 			
+			// aapt resource value: 0x7f08004f
+			public const int fontBlue = 2131230799;
+			
+			// aapt resource value: 0x7f080050
+			public const int mw_dark_gray = 2131230800;
+			
 			static Color() {
 				global::Android.Runtime.ResourceIdManager.UpdateIdValues();
 			}
@@ -1067,6 +1073,111 @@ namespace MelteLio.Mobile.BravoTra {
 			
 			// aapt resource value: 0x7f0200e6
 			public const int web_button_shape = 2130837734;
+			
+			// aapt resource value: 0x7f0200e7
+			public const int backShopSegmentTabs = 2130837735;
+			
+			// aapt resource value: 0x7f0200e8
+			public const int backShopSegmentTabsPaid = 2130837736;
+			
+			// aapt resource value: 0x7f0200e9
+			public const int banner_1 = 2130837737;
+			
+			// aapt resource value: 0x7f0200ea
+			public const int banner_2 = 2130837738;
+			
+			// aapt resource value: 0x7f0200eb
+			public const int banner_3 = 2130837739;
+			
+			// aapt resource value: 0x7f0200ec
+			public const int bookmark_off = 2130837740;
+			
+			// aapt resource value: 0x7f0200ed
+			public const int bookmark_on = 2130837741;
+			
+			// aapt resource value: 0x7f0200ee
+			public const int bookmark_placeholder = 2130837742;
+			
+			// aapt resource value: 0x7f0200ef
+			public const int button = 2130837743;
+			
+			// aapt resource value: 0x7f0200f0
+			public const int button_blue_obrerix = 2130837744;
+			
+			// aapt resource value: 0x7f0200f1
+			public const int buttonbarButtonFlat = 2130837745;
+			
+			// aapt resource value: 0x7f0200f2
+			public const int buttonbarButtonFlatSelected = 2130837746;
+			
+			// aapt resource value: 0x7f0200f3
+			public const int buttonbarButtonGraySelected = 2130837747;
+			
+			// aapt resource value: 0x7f0200f4
+			public const int buttonbarButtonGrouped = 2130837748;
+			
+			// aapt resource value: 0x7f0200f5
+			public const int buttonbarButtonGroupedSelected = 2130837749;
+			
+			// aapt resource value: 0x7f0200f6
+			public const int buttonbarButtonLeftRadius = 2130837750;
+			
+			// aapt resource value: 0x7f0200f7
+			public const int buttonbarButtonLeftRadiusSelected = 2130837751;
+			
+			// aapt resource value: 0x7f0200f8
+			public const int default_thumbnail_land = 2130837752;
+			
+			// aapt resource value: 0x7f0200f9
+			public const int indicate_seven = 2130837753;
+			
+			// aapt resource value: 0x7f0200fa
+			public const int indicate_six = 2130837754;
+			
+			// aapt resource value: 0x7f0200fb
+			public const int issueportrait1 = 2130837755;
+			
+			// aapt resource value: 0x7f0200fc
+			public const int issueportrait10 = 2130837756;
+			
+			// aapt resource value: 0x7f0200fd
+			public const int issueportrait11 = 2130837757;
+			
+			// aapt resource value: 0x7f0200fe
+			public const int issueportrait12 = 2130837758;
+			
+			// aapt resource value: 0x7f0200ff
+			public const int issueportrait13 = 2130837759;
+			
+			// aapt resource value: 0x7f020100
+			public const int issueportrait14 = 2130837760;
+			
+			// aapt resource value: 0x7f020101
+			public const int issueportrait15 = 2130837761;
+			
+			// aapt resource value: 0x7f020102
+			public const int issueportrait2 = 2130837762;
+			
+			// aapt resource value: 0x7f020103
+			public const int issueportrait3 = 2130837763;
+			
+			// aapt resource value: 0x7f020104
+			public const int issueportrait4 = 2130837764;
+			
+			// aapt resource value: 0x7f020105
+			public const int issueportrait5 = 2130837765;
+			
+			// aapt resource value: 0x7f020106
+			public const int issueportrait6 = 2130837766;
+			
+			// aapt resource value: 0x7f020107
+			public const int not_selected = 2130837767;
+			
+			// aapt resource value: 0x7f020108
+			public const int selected = 2130837768;
+			
+			// aapt resource value: 0x7f020109
+			public const int sidebar_title = 2130837769;
 			
 			static Drawable() {
 				global::Android.Runtime.ResourceIdManager.UpdateIdValues();
@@ -1810,6 +1921,597 @@ namespace MelteLio.Mobile.BravoTra {
 			// aapt resource value: 0x7f0b00d5
 			public const int video_view = 2131427541;
 			
+			// aapt resource value: 0x7f0b00f4
+			public const int AMLalertText = 2131427572;
+			
+			// aapt resource value: 0x7f0b00f5
+			public const int AMLalertTitle = 2131427573;
+			
+			// aapt resource value: 0x7f0b00f6
+			public const int AMLokButton = 2131427574;
+			
+			// aapt resource value: 0x7f0b00f7
+			public const int BarTest = 2131427575;
+			
+			// aapt resource value: 0x7f0b00f8
+			public const int ButtonBack = 2131427576;
+			
+			// aapt resource value: 0x7f0b00f9
+			public const int ButtonClose = 2131427577;
+			
+			// aapt resource value: 0x7f0b00fa
+			public const int ButtonViewArchive = 2131427578;
+			
+			// aapt resource value: 0x7f0b00fb
+			public const int ChangeLanguageButton = 2131427579;
+			
+			// aapt resource value: 0x7f0b00fc
+			public const int GridViewIssues = 2131427580;
+			
+			// aapt resource value: 0x7f0b00fd
+			public const int ImageButtonCancelDownload = 2131427581;
+			
+			// aapt resource value: 0x7f0b00fe
+			public const int LayoutProgressBar = 2131427582;
+			
+			// aapt resource value: 0x7f0b00ff
+			public const int ListViewLanguages = 2131427583;
+			
+			// aapt resource value: 0x7f0b0100
+			public const int MultipageViewer = 2131427584;
+			
+			// aapt resource value: 0x7f0b0101
+			public const int PIToolbar = 2131427585;
+			
+			// aapt resource value: 0x7f0b0102
+			public const int PIViewPager = 2131427586;
+			
+			// aapt resource value: 0x7f0b0103
+			public const int PIbtnStepOut = 2131427587;
+			
+			// aapt resource value: 0x7f0b0104
+			public const int PIpageBar = 2131427588;
+			
+			// aapt resource value: 0x7f0b0105
+			public const int PPFrontPageImageView = 2131427589;
+			
+			// aapt resource value: 0x7f0b0106
+			public const int PPFrontPageProgressBar = 2131427590;
+			
+			// aapt resource value: 0x7f0b0107
+			public const int ProgressBarDownloadDocument = 2131427591;
+			
+			// aapt resource value: 0x7f0b0108
+			public const int RegistrationOne_ContinueButton = 2131427592;
+			
+			// aapt resource value: 0x7f0b0109
+			public const int RegistrationOne_EmailTextBox = 2131427593;
+			
+			// aapt resource value: 0x7f0b010a
+			public const int RegistrationOne_NameTextBox = 2131427594;
+			
+			// aapt resource value: 0x7f0b010b
+			public const int RegistrationOne_PasswordTextBox = 2131427595;
+			
+			// aapt resource value: 0x7f0b010c
+			public const int RegistrationOne_RepeatPasswordTextBox = 2131427596;
+			
+			// aapt resource value: 0x7f0b010d
+			public const int RegistrationOne_SurnameTextBox = 2131427597;
+			
+			// aapt resource value: 0x7f0b010e
+			public const int RegistrationTwo_ContinueButton = 2131427598;
+			
+			// aapt resource value: 0x7f0b010f
+			public const int RegistrationTwo_DatePicker = 2131427599;
+			
+			// aapt resource value: 0x7f0b0110
+			public const int RegistrationTwo_FemaleRadioButton = 2131427600;
+			
+			// aapt resource value: 0x7f0b0111
+			public const int RegistrationTwo_GenderRadioGroup = 2131427601;
+			
+			// aapt resource value: 0x7f0b0112
+			public const int RegistrationTwo_MaleRadioButton = 2131427602;
+			
+			// aapt resource value: 0x7f0b0113
+			public const int TVPageNumber = 2131427603;
+			
+			// aapt resource value: 0x7f0b0114
+			public const int TVPager = 2131427604;
+			
+			// aapt resource value: 0x7f0b0115
+			public const int TVSPMbtnBlackTheme = 2131427605;
+			
+			// aapt resource value: 0x7f0b0116
+			public const int TVSPMbtnColorTheme = 2131427606;
+			
+			// aapt resource value: 0x7f0b0117
+			public const int TVSPMbtnGrayTheme = 2131427607;
+			
+			// aapt resource value: 0x7f0b0118
+			public const int TVSPMbtnZoomIn = 2131427608;
+			
+			// aapt resource value: 0x7f0b0119
+			public const int TVSPMbtnZoomOut = 2131427609;
+			
+			// aapt resource value: 0x7f0b011a
+			public const int TVSPMllTopMenu = 2131427610;
+			
+			// aapt resource value: 0x7f0b011b
+			public const int TVToolbar = 2131427611;
+			
+			// aapt resource value: 0x7f0b011c
+			public const int TVbtnSettings = 2131427612;
+			
+			// aapt resource value: 0x7f0b011d
+			public const int TVbtnStepOut = 2131427613;
+			
+			// aapt resource value: 0x7f0b011e
+			public const int TWVContent = 2131427614;
+			
+			// aapt resource value: 0x7f0b011f
+			public const int TWVLoadingView = 2131427615;
+			
+			// aapt resource value: 0x7f0b0120
+			public const int TopElements = 2131427616;
+			
+			// aapt resource value: 0x7f0b0121
+			public const int bkmk_image = 2131427617;
+			
+			// aapt resource value: 0x7f0b0122
+			public const int bkmk_title_text = 2131427618;
+			
+			// aapt resource value: 0x7f0b0123
+			public const int bookmarkNote = 2131427619;
+			
+			// aapt resource value: 0x7f0b0124
+			public const int bookmarklist_btnDelete = 2131427620;
+			
+			// aapt resource value: 0x7f0b0125
+			public const int bookmarklist_btnEdit = 2131427621;
+			
+			// aapt resource value: 0x7f0b0126
+			public const int bookmarklist_item = 2131427622;
+			
+			// aapt resource value: 0x7f0b0127
+			public const int bookmarklist_txtNote = 2131427623;
+			
+			// aapt resource value: 0x7f0b0128
+			public const int bookmarklist_txtPg = 2131427624;
+			
+			// aapt resource value: 0x7f0b0129
+			public const int bookmarksButton = 2131427625;
+			
+			// aapt resource value: 0x7f0b012a
+			public const int bottomToolbar = 2131427626;
+			
+			// aapt resource value: 0x7f0b012b
+			public const int btntoc_dialog_close = 2131427627;
+			
+			// aapt resource value: 0x7f0b012c
+			public const int buttonBookmark = 2131427628;
+			
+			// aapt resource value: 0x7f0b012d
+			public const int buttonBookmarks = 2131427629;
+			
+			// aapt resource value: 0x7f0b012e
+			public const int buttonCancel = 2131427630;
+			
+			// aapt resource value: 0x7f0b012f
+			public const int buttonCancel2 = 2131427631;
+			
+			// aapt resource value: 0x7f0b0130
+			public const int buttonChangeLanguage = 2131427632;
+			
+			// aapt resource value: 0x7f0b0131
+			public const int buttonChangeTheme = 2131427633;
+			
+			// aapt resource value: 0x7f0b0132
+			public const int buttonDate = 2131427634;
+			
+			// aapt resource value: 0x7f0b0133
+			public const int buttonDelete = 2131427635;
+			
+			// aapt resource value: 0x7f0b0134
+			public const int buttonDownloadView = 2131427636;
+			
+			// aapt resource value: 0x7f0b0135
+			public const int buttonEdit = 2131427637;
+			
+			// aapt resource value: 0x7f0b0136
+			public const int buttonEditDone = 2131427638;
+			
+			// aapt resource value: 0x7f0b0137
+			public const int buttonFilterAll = 2131427639;
+			
+			// aapt resource value: 0x7f0b0138
+			public const int buttonFilterNote = 2131427640;
+			
+			// aapt resource value: 0x7f0b0139
+			public const int buttonFilterTitle = 2131427641;
+			
+			// aapt resource value: 0x7f0b013a
+			public const int buttonFlat = 2131427642;
+			
+			// aapt resource value: 0x7f0b013b
+			public const int buttonGrouped = 2131427643;
+			
+			// aapt resource value: 0x7f0b013c
+			public const int buttonHelp = 2131427644;
+			
+			// aapt resource value: 0x7f0b013d
+			public const int buttonHome = 2131427645;
+			
+			// aapt resource value: 0x7f0b013e
+			public const int buttonLoginLogout = 2131427646;
+			
+			// aapt resource value: 0x7f0b013f
+			public const int buttonMore = 2131427647;
+			
+			// aapt resource value: 0x7f0b0140
+			public const int buttonOk = 2131427648;
+			
+			// aapt resource value: 0x7f0b0141
+			public const int buttonRestore = 2131427649;
+			
+			// aapt resource value: 0x7f0b0142
+			public const int buttonRestorePurchases = 2131427650;
+			
+			// aapt resource value: 0x7f0b0143
+			public const int buttonSearch = 2131427651;
+			
+			// aapt resource value: 0x7f0b0144
+			public const int buttonSearchClose = 2131427652;
+			
+			// aapt resource value: 0x7f0b0145
+			public const int buttonSearchToggle = 2131427653;
+			
+			// aapt resource value: 0x7f0b0146
+			public const int buttonSettings = 2131427654;
+			
+			// aapt resource value: 0x7f0b0147
+			public const int buttonSettingsMain = 2131427655;
+			
+			// aapt resource value: 0x7f0b0148
+			public const int buttonShare = 2131427656;
+			
+			// aapt resource value: 0x7f0b0149
+			public const int buttonShowSettings = 2131427657;
+			
+			// aapt resource value: 0x7f0b014a
+			public const int buttonTextView = 2131427658;
+			
+			// aapt resource value: 0x7f0b014b
+			public const int buttonThemeChange = 2131427659;
+			
+			// aapt resource value: 0x7f0b014c
+			public const int buttonWeb = 2131427660;
+			
+			// aapt resource value: 0x7f0b014d
+			public const int button_cancel = 2131427661;
+			
+			// aapt resource value: 0x7f0b014e
+			public const int button_continueguest = 2131427662;
+			
+			// aapt resource value: 0x7f0b014f
+			public const int button_continuepurchase = 2131427663;
+			
+			// aapt resource value: 0x7f0b0150
+			public const int button_login = 2131427664;
+			
+			// aapt resource value: 0x7f0b0151
+			public const int button_register = 2131427665;
+			
+			// aapt resource value: 0x7f0b0152
+			public const int button_restore_purchased = 2131427666;
+			
+			// aapt resource value: 0x7f0b0153
+			public const int buyButton = 2131427667;
+			
+			// aapt resource value: 0x7f0b0154
+			public const int buySubscribeLayout = 2131427668;
+			
+			// aapt resource value: 0x7f0b0155
+			public const int changeLanguage = 2131427669;
+			
+			// aapt resource value: 0x7f0b0156
+			public const int checkBox1 = 2131427670;
+			
+			// aapt resource value: 0x7f0b0157
+			public const int content = 2131427671;
+			
+			// aapt resource value: 0x7f0b0158
+			public const int content_frame = 2131427672;
+			
+			// aapt resource value: 0x7f0b0159
+			public const int coverImageView = 2131427673;
+			
+			// aapt resource value: 0x7f0b015a
+			public const int customImageView = 2131427674;
+			
+			// aapt resource value: 0x7f0b015b
+			public const int dialog_message_text = 2131427675;
+			
+			// aapt resource value: 0x7f0b015c
+			public const int dialog_ok = 2131427676;
+			
+			// aapt resource value: 0x7f0b015d
+			public const int dialog_title_text = 2131427677;
+			
+			// aapt resource value: 0x7f0b015e
+			public const int docThumbImage = 2131427678;
+			
+			// aapt resource value: 0x7f0b015f
+			public const int editTextNote = 2131427679;
+			
+			// aapt resource value: 0x7f0b0160
+			public const int editTextSearch = 2131427680;
+			
+			// aapt resource value: 0x7f0b0161
+			public const int edittext_email = 2131427681;
+			
+			// aapt resource value: 0x7f0b0162
+			public const int edittext_password = 2131427682;
+			
+			// aapt resource value: 0x7f0b0163
+			public const int flTocContainer = 2131427683;
+			
+			// aapt resource value: 0x7f0b0164
+			public const int freeButton = 2131427684;
+			
+			// aapt resource value: 0x7f0b0165
+			public const int galery_thumbnails = 2131427685;
+			
+			// aapt resource value: 0x7f0b0166
+			public const int gallery_publications = 2131427686;
+			
+			// aapt resource value: 0x7f0b0167
+			public const int go_first = 2131427687;
+			
+			// aapt resource value: 0x7f0b0168
+			public const int go_last = 2131427688;
+			
+			// aapt resource value: 0x7f0b0169
+			public const int gridLayout1 = 2131427689;
+			
+			// aapt resource value: 0x7f0b016a
+			public const int gridview = 2131427690;
+			
+			// aapt resource value: 0x7f0b016b
+			public const int imageView2 = 2131427691;
+			
+			// aapt resource value: 0x7f0b016c
+			public const int imageView3 = 2131427692;
+			
+			// aapt resource value: 0x7f0b016d
+			public const int imageView4 = 2131427693;
+			
+			// aapt resource value: 0x7f0b016e
+			public const int imageViewArrowHelp = 2131427694;
+			
+			// aapt resource value: 0x7f0b016f
+			public const int imageViewHelpBuyTitle = 2131427695;
+			
+			// aapt resource value: 0x7f0b0170
+			public const int imageViewHelpSwitchTitle = 2131427696;
+			
+			// aapt resource value: 0x7f0b0171
+			public const int imageViewTitle = 2131427697;
+			
+			// aapt resource value: 0x7f0b0172
+			public const int image_no_content = 2131427698;
+			
+			// aapt resource value: 0x7f0b0173
+			public const int indicatorContainer = 2131427699;
+			
+			// aapt resource value: 0x7f0b0174
+			public const int indicators = 2131427700;
+			
+			// aapt resource value: 0x7f0b0175
+			public const int issueContainer = 2131427701;
+			
+			// aapt resource value: 0x7f0b0176
+			public const int issueCoverImageView = 2131427702;
+			
+			// aapt resource value: 0x7f0b0177
+			public const int issueDownloadProgress = 2131427703;
+			
+			// aapt resource value: 0x7f0b0178
+			public const int issueListItemBuy = 2131427704;
+			
+			// aapt resource value: 0x7f0b0179
+			public const int issueListItemCancel = 2131427705;
+			
+			// aapt resource value: 0x7f0b017a
+			public const int issueListItemDelete = 2131427706;
+			
+			// aapt resource value: 0x7f0b017b
+			public const int issueListItemPreview = 2131427707;
+			
+			// aapt resource value: 0x7f0b017c
+			public const int issueListItemToc = 2131427708;
+			
+			// aapt resource value: 0x7f0b017d
+			public const int issuesGrid_progress = 2131427709;
+			
+			// aapt resource value: 0x7f0b017e
+			public const int issuesListHeaderLayout = 2131427710;
+			
+			// aapt resource value: 0x7f0b017f
+			public const int issuesListTitleTextView = 2131427711;
+			
+			// aapt resource value: 0x7f0b0180
+			public const int itmlist_name = 2131427712;
+			
+			// aapt resource value: 0x7f0b0181
+			public const int ivHelpArrow = 2131427713;
+			
+			// aapt resource value: 0x7f0b0182
+			public const int ivHelpScreen = 2131427714;
+			
+			// aapt resource value: 0x7f0b0183
+			public const int ivHero = 2131427715;
+			
+			// aapt resource value: 0x7f0b0184
+			public const int line1 = 2131427716;
+			
+			// aapt resource value: 0x7f0b0185
+			public const int line2 = 2131427717;
+			
+			// aapt resource value: 0x7f0b0186
+			public const int linearlayout = 2131427718;
+			
+			// aapt resource value: 0x7f0b0187
+			public const int listViewBookmarks = 2131427719;
+			
+			// aapt resource value: 0x7f0b0188
+			public const int listview_home_categories = 2131427720;
+			
+			// aapt resource value: 0x7f0b0189
+			public const int llTableOfContentItem = 2131427721;
+			
+			// aapt resource value: 0x7f0b018a
+			public const int llTocFragmentContainer = 2131427722;
+			
+			// aapt resource value: 0x7f0b018b
+			public const int llgalleryThumbnails = 2131427723;
+			
+			// aapt resource value: 0x7f0b018c
+			public const int loadingLayout = 2131427724;
+			
+			// aapt resource value: 0x7f0b018d
+			public const int loginButton = 2131427725;
+			
+			// aapt resource value: 0x7f0b018e
+			public const int lvTitleList = 2131427726;
+			
+			// aapt resource value: 0x7f0b018f
+			public const int okButton = 2131427727;
+			
+			// aapt resource value: 0x7f0b0190
+			public const int paidButton = 2131427728;
+			
+			// aapt resource value: 0x7f0b0191
+			public const int passwordEditText = 2131427729;
+			
+			// aapt resource value: 0x7f0b0192
+			public const int pb_download = 2131427730;
+			
+			// aapt resource value: 0x7f0b0193
+			public const int plus = 2131427731;
+			
+			// aapt resource value: 0x7f0b0194
+			public const int progressBarCircularContainer = 2131427732;
+			
+			// aapt resource value: 0x7f0b0195
+			public const int registerButton = 2131427733;
+			
+			// aapt resource value: 0x7f0b0196
+			public const int relativeLayout1 = 2131427734;
+			
+			// aapt resource value: 0x7f0b0197
+			public const int relativeLayoutSwipeMore = 2131427735;
+			
+			// aapt resource value: 0x7f0b0198
+			public const int restore = 2131427736;
+			
+			// aapt resource value: 0x7f0b0199
+			public const int rlBottomBarButtons = 2131427737;
+			
+			// aapt resource value: 0x7f0b019a
+			public const int rlHelp = 2131427738;
+			
+			// aapt resource value: 0x7f0b019b
+			public const int scrollDescription = 2131427739;
+			
+			// aapt resource value: 0x7f0b019c
+			public const int seekBar1 = 2131427740;
+			
+			// aapt resource value: 0x7f0b019d
+			public const int seekBarOrientation = 2131427741;
+			
+			// aapt resource value: 0x7f0b019e
+			public const int splashscreen_ImageView = 2131427742;
+			
+			// aapt resource value: 0x7f0b019f
+			public const int tbToc = 2131427743;
+			
+			// aapt resource value: 0x7f0b01a0
+			public const int textViewAlertTitle = 2131427744;
+			
+			// aapt resource value: 0x7f0b01a1
+			public const int textViewIssueDetails = 2131427745;
+			
+			// aapt resource value: 0x7f0b01a2
+			public const int textViewMessageText = 2131427746;
+			
+			// aapt resource value: 0x7f0b01a3
+			public const int textViewPageNumber = 2131427747;
+			
+			// aapt resource value: 0x7f0b01a4
+			public const int textViewRegistration = 2131427748;
+			
+			// aapt resource value: 0x7f0b01a5
+			public const int textViewTitle = 2131427749;
+			
+			// aapt resource value: 0x7f0b01a6
+			public const int textView_publication = 2131427750;
+			
+			// aapt resource value: 0x7f0b01a7
+			public const int textView_showNumberLeft = 2131427751;
+			
+			// aapt resource value: 0x7f0b01a8
+			public const int textView_showNumberRight = 2131427752;
+			
+			// aapt resource value: 0x7f0b01a9
+			public const int titleBar = 2131427753;
+			
+			// aapt resource value: 0x7f0b01aa
+			public const int titleDescription = 2131427754;
+			
+			// aapt resource value: 0x7f0b01ab
+			public const int titleDescriptionContainer = 2131427755;
+			
+			// aapt resource value: 0x7f0b01ac
+			public const int titleDescriptionImage = 2131427756;
+			
+			// aapt resource value: 0x7f0b01ad
+			public const int titleDescriptionScrollView = 2131427757;
+			
+			// aapt resource value: 0x7f0b01ae
+			public const int titleIssueContainer = 2131427758;
+			
+			// aapt resource value: 0x7f0b01af
+			public const int titleIssueCover = 2131427759;
+			
+			// aapt resource value: 0x7f0b01b0
+			public const int titleName = 2131427760;
+			
+			// aapt resource value: 0x7f0b01b1
+			public const int toggleDescription = 2131427761;
+			
+			// aapt resource value: 0x7f0b01b2
+			public const int toolbarBottom = 2131427762;
+			
+			// aapt resource value: 0x7f0b01b3
+			public const int toolbarTop = 2131427763;
+			
+			// aapt resource value: 0x7f0b01b4
+			public const int tvDescFirst = 2131427764;
+			
+			// aapt resource value: 0x7f0b01b5
+			public const int usernameEditText = 2131427765;
+			
+			// aapt resource value: 0x7f0b01b6
+			public const int videoView1 = 2131427766;
+			
+			// aapt resource value: 0x7f0b01b7
+			public const int viewPagerMultititle = 2131427767;
+			
+			// aapt resource value: 0x7f0b01b8
+			public const int viewpager = 2131427768;
+			
 			static Id() {
 				global::Android.Runtime.ResourceIdManager.UpdateIdValues();
 			}
@@ -2044,6 +2746,132 @@ namespace MelteLio.Mobile.BravoTra {
 			
 			// aapt resource value: 0x7f03004a
 			public const int toc_item_selected = 2130903114;
+			
+			// aapt resource value: 0x7f03004b
+			public const int AlertMessageLayout = 2130903115;
+			
+			// aapt resource value: 0x7f03004c
+			public const int BookmarksLayout = 2130903116;
+			
+			// aapt resource value: 0x7f03004d
+			public const int BuyingActivity = 2130903117;
+			
+			// aapt resource value: 0x7f03004e
+			public const int ChangeLanguage = 2130903118;
+			
+			// aapt resource value: 0x7f03004f
+			public const int CoverItem = 2130903119;
+			
+			// aapt resource value: 0x7f030050
+			public const int DetailMain = 2130903120;
+			
+			// aapt resource value: 0x7f030051
+			public const int EditBookmarkNote = 2130903121;
+			
+			// aapt resource value: 0x7f030052
+			public const int Fragment_Table_Of_Contents_Layout = 2130903122;
+			
+			// aapt resource value: 0x7f030053
+			public const int GalleryTwoFingerZoomScroll_2 = 2130903123;
+			
+			// aapt resource value: 0x7f030054
+			public const int InAppBilling = 2130903124;
+			
+			// aapt resource value: 0x7f030055
+			public const int IssueView = 2130903125;
+			
+			// aapt resource value: 0x7f030056
+			public const int IssuesView = 2130903126;
+			
+			// aapt resource value: 0x7f030057
+			public const int LoadingDialog = 2130903127;
+			
+			// aapt resource value: 0x7f030058
+			public const int Login = 2130903128;
+			
+			// aapt resource value: 0x7f030059
+			public const int MenuPopUp = 2130903129;
+			
+			// aapt resource value: 0x7f03005a
+			public const int MenuPopUpOwnedIssue = 2130903130;
+			
+			// aapt resource value: 0x7f03005b
+			public const int NewPushNotification = 2130903131;
+			
+			// aapt resource value: 0x7f03005c
+			public const int NotificationAlert = 2130903132;
+			
+			// aapt resource value: 0x7f03005d
+			public const int NotificationLayout = 2130903133;
+			
+			// aapt resource value: 0x7f03005e
+			public const int PopupLayout = 2130903134;
+			
+			// aapt resource value: 0x7f03005f
+			public const int PreviewIssue = 2130903135;
+			
+			// aapt resource value: 0x7f030060
+			public const int PreviewPage = 2130903136;
+			
+			// aapt resource value: 0x7f030061
+			public const int RegistrationLayout = 2130903137;
+			
+			// aapt resource value: 0x7f030062
+			public const int RegistrationOne = 2130903138;
+			
+			// aapt resource value: 0x7f030063
+			public const int RegistrationTwo = 2130903139;
+			
+			// aapt resource value: 0x7f030064
+			public const int SplashScreen = 2130903140;
+			
+			// aapt resource value: 0x7f030065
+			public const int TableOfContentListItem = 2130903141;
+			
+			// aapt resource value: 0x7f030066
+			public const int TableOfContentTabletListItem = 2130903142;
+			
+			// aapt resource value: 0x7f030067
+			public const int TextViewLayout = 2130903143;
+			
+			// aapt resource value: 0x7f030068
+			public const int TextViewPageLayout = 2130903144;
+			
+			// aapt resource value: 0x7f030069
+			public const int TextViewSettingsPopUpMenu = 2130903145;
+			
+			// aapt resource value: 0x7f03006a
+			public const int TitleDetailItem = 2130903146;
+			
+			// aapt resource value: 0x7f03006b
+			public const int TitleList = 2130903147;
+			
+			// aapt resource value: 0x7f03006c
+			public const int bookmarks_row = 2130903148;
+			
+			// aapt resource value: 0x7f03006d
+			public const int categories_row = 2130903149;
+			
+			// aapt resource value: 0x7f03006e
+			public const int documentThumb = 2130903150;
+			
+			// aapt resource value: 0x7f03006f
+			public const int fragment_pager_support = 2130903151;
+			
+			// aapt resource value: 0x7f030070
+			public const int fragment_toc_dialog = 2130903152;
+			
+			// aapt resource value: 0x7f030071
+			public const int loginregister = 2130903153;
+			
+			// aapt resource value: 0x7f030072
+			public const int popup_element = 2130903154;
+			
+			// aapt resource value: 0x7f030073
+			public const int restore_purchase_content = 2130903155;
+			
+			// aapt resource value: 0x7f030074
+			public const int titleDetailItem = 2130903156;
 			
 			static Layout() {
 				global::Android.Runtime.ResourceIdManager.UpdateIdValues();
@@ -2476,6 +3304,246 @@ namespace MelteLio.Mobile.BravoTra {
 			// aapt resource value: 0x7f060014
 			public const int why_register_explain_two = 2131099668;
 			
+			// aapt resource value: 0x7f060088
+			public const int AppNotSupportedAlertEnd = 2131099784;
+			
+			// aapt resource value: 0x7f060089
+			public const int AppNotSupportedAlertStart = 2131099785;
+			
+			// aapt resource value: 0x7f06008a
+			public const int CANCEL = 2131099786;
+			
+			// aapt resource value: 0x7f06008b
+			public const int CommonText_AttentionTitle = 2131099787;
+			
+			// aapt resource value: 0x7f06008c
+			public const int ContactPublisher = 2131099788;
+			
+			// aapt resource value: 0x7f06008d
+			public const int DIALOG_BUTTON = 2131099789;
+			
+			// aapt resource value: 0x7f06008e
+			public const int InvaliRememberdLogin = 2131099790;
+			
+			// aapt resource value: 0x7f06008f
+			public const int LoginReg_Button_ContinueGuest = 2131099791;
+			
+			// aapt resource value: 0x7f060090
+			public const int LoginReg_Text_ErrorAutoLogin = 2131099792;
+			
+			// aapt resource value: 0x7f060091
+			public const int Login_Text_EnterLoginData = 2131099793;
+			
+			// aapt resource value: 0x7f060092
+			public const int Login_Text_EnterPassword = 2131099794;
+			
+			// aapt resource value: 0x7f060093
+			public const int Login_Text_InvalidEmail = 2131099795;
+			
+			// aapt resource value: 0x7f060094
+			public const int Page = 2131099796;
+			
+			// aapt resource value: 0x7f060095
+			public const int ServicesOffline = 2131099797;
+			
+			// aapt resource value: 0x7f060096
+			public const int SplashScreenAlertEnd = 2131099798;
+			
+			// aapt resource value: 0x7f060097
+			public const int SplashScreenAlertStart = 2131099799;
+			
+			// aapt resource value: 0x7f060098
+			public const int TitleDetailDeleteMessage = 2131099800;
+			
+			// aapt resource value: 0x7f060099
+			public const int TitleDetailOptionDeleteIssue = 2131099801;
+			
+			// aapt resource value: 0x7f06009a
+			public const int TitleDetailOptionReadIssue = 2131099802;
+			
+			// aapt resource value: 0x7f06009b
+			public const int TitleDetailOptionReadOnline = 2131099803;
+			
+			// aapt resource value: 0x7f06009c
+			public const int TitleDetailOptionRentIssue = 2131099804;
+			
+			// aapt resource value: 0x7f06009d
+			public const int To_download = 2131099805;
+			
+			// aapt resource value: 0x7f06009e
+			public const int WebPageLoadErrorMesage = 2131099806;
+			
+			// aapt resource value: 0x7f06009f
+			public const int WebPageLoadErrorTitle = 2131099807;
+			
+			// aapt resource value: 0x7f0600a0
+			public const int button_change_theme = 2131099808;
+			
+			// aapt resource value: 0x7f0600a1
+			public const int button_continue_purchase = 2131099809;
+			
+			// aapt resource value: 0x7f0600a2
+			public const int button_edit = 2131099810;
+			
+			// aapt resource value: 0x7f0600a3
+			public const int button_home = 2131099811;
+			
+			// aapt resource value: 0x7f0600a4
+			public const int button_share = 2131099812;
+			
+			// aapt resource value: 0x7f0600a5
+			public const int button_web = 2131099813;
+			
+			// aapt resource value: 0x7f0600a6
+			public const int buyIssue = 2131099814;
+			
+			// aapt resource value: 0x7f0600a7
+			public const int buySubscription = 2131099815;
+			
+			// aapt resource value: 0x7f0600a8
+			public const int cancel = 2131099816;
+			
+			// aapt resource value: 0x7f0600a9
+			public const int cancel_purchase_succed = 2131099817;
+			
+			// aapt resource value: 0x7f0600aa
+			public const int creatingUpdatingMessage = 2131099818;
+			
+			// aapt resource value: 0x7f0600ab
+			public const int download_already_started = 2131099819;
+			
+			// aapt resource value: 0x7f0600ac
+			public const int download_issue_error_message = 2131099820;
+			
+			// aapt resource value: 0x7f0600ad
+			public const int download_text = 2131099821;
+			
+			// aapt resource value: 0x7f0600ae
+			public const int downloads_disabled = 2131099822;
+			
+			// aapt resource value: 0x7f0600af
+			public const int edition = 2131099823;
+			
+			// aapt resource value: 0x7f0600b0
+			public const int error_while_retrieving_issues = 2131099824;
+			
+			// aapt resource value: 0x7f0600b1
+			public const int isNowAvailable = 2131099825;
+			
+			// aapt resource value: 0x7f0600b2
+			public const int is_now_available = 2131099826;
+			
+			// aapt resource value: 0x7f0600b3
+			public const int isavailable = 2131099827;
+			
+			// aapt resource value: 0x7f0600b4
+			public const int issueDetailDocumentNoDownloadedMessage = 2131099828;
+			
+			// aapt resource value: 0x7f0600b5
+			public const int issueDetailDocumentNoDownloadedTitle = 2131099829;
+			
+			// aapt resource value: 0x7f0600b6
+			public const int loginButtonText = 2131099830;
+			
+			// aapt resource value: 0x7f0600b7
+			public const int loginsignup = 2131099831;
+			
+			// aapt resource value: 0x7f0600b8
+			public const int logout = 2131099832;
+			
+			// aapt resource value: 0x7f0600b9
+			public const int logout_btn_text = 2131099833;
+			
+			// aapt resource value: 0x7f0600ba
+			public const int mainmessage = 2131099834;
+			
+			// aapt resource value: 0x7f0600bb
+			public const int message_from = 2131099835;
+			
+			// aapt resource value: 0x7f0600bc
+			public const int newIssue = 2131099836;
+			
+			// aapt resource value: 0x7f0600bd
+			public const int new_issue_available = 2131099837;
+			
+			// aapt resource value: 0x7f0600be
+			public const int newissue = 2131099838;
+			
+			// aapt resource value: 0x7f0600bf
+			public const int no_issue_pdf_no_connection = 2131099839;
+			
+			// aapt resource value: 0x7f0600c0
+			public const int pagenumberlabel = 2131099840;
+			
+			// aapt resource value: 0x7f0600c1
+			public const int please_refresh = 2131099841;
+			
+			// aapt resource value: 0x7f0600c2
+			public const int privacyPolicy = 2131099842;
+			
+			// aapt resource value: 0x7f0600c3
+			public const int purchase_cancelled = 2131099843;
+			
+			// aapt resource value: 0x7f0600c4
+			public const int registration = 2131099844;
+			
+			// aapt resource value: 0x7f0600c5
+			public const int restore_purchase_failed = 2131099845;
+			
+			// aapt resource value: 0x7f0600c6
+			public const int restore_purchases_wait = 2131099846;
+			
+			// aapt resource value: 0x7f0600c7
+			public const int restoring_purchases_text = 2131099847;
+			
+			// aapt resource value: 0x7f0600c8
+			public const int settingsMessageTitle = 2131099848;
+			
+			// aapt resource value: 0x7f0600c9
+			public const int subscription = 2131099849;
+			
+			// aapt resource value: 0x7f0600ca
+			public const int termsAndConditions = 2131099850;
+			
+			// aapt resource value: 0x7f0600cb
+			public const int textFor = 2131099851;
+			
+			// aapt resource value: 0x7f0600cc
+			public const int title = 2131099852;
+			
+			// aapt resource value: 0x7f0600cd
+			public const int with_title = 2131099853;
+			
+			// aapt resource value: 0x7f0600ce
+			public const int bookmarks_date = 2131099854;
+			
+			// aapt resource value: 0x7f0600cf
+			public const int bookmarks_flat = 2131099855;
+			
+			// aapt resource value: 0x7f0600d0
+			public const int bookmarks_grouped = 2131099856;
+			
+			// aapt resource value: 0x7f0600d1
+			public const int button_pdf_view = 2131099857;
+			
+			// aapt resource value: 0x7f0600d2
+			public const int button_view_archive = 2131099858;
+			
+			// aapt resource value: 0x7f0600d3
+			public const int button_zoom_in = 2131099859;
+			
+			// aapt resource value: 0x7f0600d4
+			public const int button_zoom_out = 2131099860;
+			
+			// aapt resource value: 0x7f0600d5
+			public const int home_free = 2131099861;
+			
+			// aapt resource value: 0x7f0600d6
+			public const int pager_first = 2131099862;
+			
+			// aapt resource value: 0x7f0600d7
+			public const int pager_last = 2131099863;
+			
 			static String() {
 				global::Android.Runtime.ResourceIdManager.UpdateIdValues();
 			}
@@ -2545,6 +3613,33 @@ namespace MelteLio.Mobile.BravoTra {
 			
 			// aapt resource value: 0x7f070012
 			public const int titledetail_gridview_light = 2131165202;
+			
+			// aapt resource value: 0x7f070014
+			public const int CustomDialogStyle = 2131165204;
+			
+			// aapt resource value: 0x7f070015
+			public const int DarkTheme = 2131165205;
+			
+			// aapt resource value: 0x7f070016
+			public const int DayTheme = 2131165206;
+			
+			// aapt resource value: 0x7f070017
+			public const int Dialog_Fullscreen = 2131165207;
+			
+			// aapt resource value: 0x7f070018
+			public const int FullscreenTheme = 2131165208;
+			
+			// aapt resource value: 0x7f070019
+			public const int LightTheme = 2131165209;
+			
+			// aapt resource value: 0x7f07001a
+			public const int NightTheme = 2131165210;
+			
+			// aapt resource value: 0x7f07001b
+			public const int dialogTheme = 2131165211;
+			
+			// aapt resource value: 0x7f07001c
+			public const int myDialog = 2131165212;
 			
 			static Style() {
 				global::Android.Runtime.ResourceIdManager.UpdateIdValues();
