@@ -27,10 +27,11 @@ namespace Torritix.PrintStand.Mobile.Domain
                     return flatResult;
 				case GroupType.Title:
                     // Bookmarks whose issue has no publication are left out of title grouping,
-                    // since the group key is the publication.
+                    // since the group key is the publication (by id, so two loaded copies of one
+                    // title share a section).
                     var groupTitle = bookmarkList.Where(item => item.Issue.Publication != null)
-                        .GroupBy((key) => key.Issue.Publication, 
-                        (key, group) => new { Title = key.Title, Bookmarks = group.OrderByDescending(item => item.Date).ToList()}).Select(item => new BookmarkSection() { Title = item.Title, Bookmarks = item.Bookmarks }).ToList();
+                        .GroupBy((key) => key.Issue.PublicationId, 
+                        (key, group) => new { Title = group.First().Issue.Publication.Title, Bookmarks = group.OrderByDescending(item => item.Date).ToList()}).Select(item => new BookmarkSection() { Title = item.Title, Bookmarks = item.Bookmarks }).ToList();
                     return groupTitle;
 				case GroupType.Date:
                     // Grouping on Date.Date drops the time of day, so two bookmarks made at 09:00

@@ -30,7 +30,18 @@ namespace Torritix.PrintStand.Mobile.Domain
         Audio = 4,
         PageThumbsForIssue = 5,
         FullIssueDirectory = 6,
-        PreviewImage = 7
+        PreviewImage = 7,
+        // Other names the code uses for the same kinds of file.
+        Cover = CoverImage,
+        Pdf = Document,
+        Thumbnail = PageThumb,
+        Thumb = PageThumb,
+        PageThumbnail = PageThumb,
+        pageThumbnails = PageThumb,
+        BatchThumbnail = PageThumbsForIssue,
+        FullIssue = FullIssueDirectory,
+        PagePreview = PreviewImage,
+        Preview = PreviewImage
     }
 
 
@@ -44,7 +55,9 @@ namespace Torritix.PrintStand.Mobile.Domain
         Facing = 3,
         FacingContinuous = 4,
         FacingCover = 5,
-        FacingCoverContinuous = 6
+        FacingCoverContinuous = 6,
+        // Two pages side by side, the first page on the left.
+        LeftFacingFacingFacing = Facing
     }
 
     public enum PublicationFilterTypes
@@ -59,7 +72,11 @@ namespace Torritix.PrintStand.Mobile.Domain
         IOS = 0,
         Android = 1,
         Web = 2,
-        Unknown = 3
+        Unknown = 3,
+        // Own values: the name is sent as text (PlatformType header), and an alias could
+        // change the text of Android.
+        Windows = 4,
+        Droid = 5
     }
 
     /// <summary>
@@ -71,7 +88,21 @@ namespace Torritix.PrintStand.Mobile.Domain
         PackOfItems = 1,//Passwords
         TimeBasedSubscription = 2,//e.g. first month is free then you have to unlock the content
         SingleItem = 3,//single issue, single article
-        FreeSubscription = 4
+        FreeSubscription = 4,
+        // Names the services and screens use for the strategies above.
+        Consumable = PackOfItems,
+        BySet = TimeBasedSubscription,
+        SUBSCRIPTION = TimeBasedSubscription,
+        AutoRenewingIAP = TimeBasedSubscription,
+        Unique = SingleItem,
+        MANUAL = SingleItem,
+        MANUAL_DISCOUNT = SingleItem,
+        IAPPurchase = SingleItem,
+        // Strategies with no counterpart above; a switch tells them apart from their neighbours.
+        Weekly = 5,
+        WebPurchase = 6,
+        NonRenewingIAP = 7,
+        ContentBlock = 8
     }
 
 
@@ -80,7 +111,9 @@ namespace Torritix.PrintStand.Mobile.Domain
         NotStarted = 0,
         Started = 1,
         Success = 2,
-        Fail = 3
+        Fail = 3,
+        Pass = Success,
+        Error = Fail
     }
 
     public enum Genders
@@ -90,7 +123,11 @@ namespace Torritix.PrintStand.Mobile.Domain
         /// text form.
         /// </summary>
         m = 0,
-        f = 1
+        f = 1,
+        // Own values, not aliases: the gender is sent as its name, and an alias could change
+        // the text of m or f.
+        Male = 2,
+        Female = 3
     }
 
     public enum SearchBarScopeType
@@ -103,7 +140,12 @@ namespace Torritix.PrintStand.Mobile.Domain
     public enum ApplicationTypes
     {
         MultiTitle = 0,
-        Full = 1
+        Full = 1,
+        // Titles and their issues (title list or detail, or the issue view).
+        Default = MultiTitle,
+        MagazinePublication = MultiTitle,
+        // The category home screen.
+        Management = Full
     }
 
     public enum ProductItemType
@@ -120,7 +162,8 @@ namespace Torritix.PrintStand.Mobile.Domain
     public enum LogerTags
     {
         MonoDroid = 0,
-        MonoTouch = 1
+        MonoTouch = 1,
+        InitializationError = 2
     }
 
     /// <summary>
@@ -141,7 +184,19 @@ namespace Torritix.PrintStand.Mobile.Domain
         torritix = 0,
         autologin = 1,
         facebook = 2,
-        twitter = 3
+        twitter = 3,
+        // Each name the code turns into text has its own value, since an alias could change
+        // the text of another member (Enum.ToString picks any name of a value).
+        None = 4,
+        NONE = 5,
+        TORRITIX = 6,
+        Email = 7,
+        Normal = 8,
+        Credentials = 9,
+        // Device sign-in without credentials.
+        phone = 10,
+        MW = 11,
+        EMall = MW
     }
 
     public enum GroupType

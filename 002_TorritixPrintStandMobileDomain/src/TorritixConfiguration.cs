@@ -155,13 +155,15 @@ namespace Torritix.PrintStand.Mobile.Domain {
             Categories,
             Users,
             Bookmarks,
-            Purchases
+            Purchases,
+            ISSUES = Issues
         }
 
         public enum Mode
         {
             Online,
-            Offline
+            Offline,
+            REMOTE = Online
         }
 
         public ServiceSetting All { get; set; }

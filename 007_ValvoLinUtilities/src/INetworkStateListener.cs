@@ -1,3 +1,4 @@
+using System;
 using ValvoLin.Utilities.Services;
 using ValvoLin.Utilities;
 namespace ValvoLin.Utilities
@@ -8,6 +9,8 @@ namespace ValvoLin.Utilities
 	/// </summary>
 	public interface INetworkStateListener
 	{
+		event EventHandler<NetworkStateChangedEventArgs> OnNetworkStateChanged;
+
 		void NotifyNeworkStateChanged(IService sender, ReachabilityState changed);
 	}
 }

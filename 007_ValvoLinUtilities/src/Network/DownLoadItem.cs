@@ -38,14 +38,13 @@ namespace ValvoLin.Utilities.Network
 
             var item = obj as DownloadItem;
 
-            // Reference comparison of the tokens, so two boxed equal values are not equal here.
-            return item.Token == Token;
+            // Tokens are compared by value, so two equal tokens name the same item.
+            return Equals(item.Token, Token);
         }
 
         public override int GetHashCode()
         {
-            // Throws if Token is null.
-            return Token.GetHashCode();
+            return Token == null ? 0 : Token.GetHashCode();
         }
 	}
 

@@ -82,7 +82,7 @@ namespace ValvoLin.Utilities.Network
 
         public override void CancelDownload(object token)
 		{
-            using (LockActiveDownloadList(false))
+            using (LockActiveDownloadList(true))
             {
                 // Matches by Token.Equals, so each queued downloader needs a non-null token.
                 var itemIndex = activeDownloadList.FindIndex(p => p.Token.Equals(token));
@@ -96,7 +96,7 @@ namespace ValvoLin.Utilities.Network
 
         public override void CancelBatchDownload(object batchToken)
 	    {
-            using (LockBatchDownloadList(false))
+            using (LockBatchDownloadList(true))
             {
                 var itemIndex = batchDownloads.Find(p => p.Token.Equals(batchToken));
 
@@ -149,7 +149,7 @@ namespace ValvoLin.Utilities.Network
 	            {
 	                EnsureSchedulerIsStarted();
 
-	                using (LockBatchDownloadList(false))
+	                using (LockBatchDownloadList(true))
 	                {
                         var batch = new BatchDownload(token);
 
@@ -176,7 +176,7 @@ namespace ValvoLin.Utilities.Network
 	    {
 	        // Starts a new scheduler thread when none exists or the previous one is not running,
 	        // such as after it exited on idle.
-	        if (mainThread == null || mainThread.ThreadState != ThreadState.Running)
+	        if (mainThread == null || !mainThread.IsAlive)
 	        {
 	            mainThread = new Thread(DownloadsScheduler);
 	            mainThread.Start();
@@ -202,7 +202,7 @@ namespace ValvoLin.Utilities.Network
 
 	    private void EnqueueBatch(BatchDownload batch)
 	    {
-            using (LockActiveDownloadList(false))
+            using (LockActiveDownloadList(true))
             {
                 foreach (var item in batch)
                 {
@@ -249,9 +249,8 @@ namespace ValvoLin.Utilities.Network
 
 		private void CleanCompletedDownloads()
 		{
-            // Removing while moving forward skips the item that shifts into the removed slot; it
-            // is picked up on a later cycle.
-            for (int i = 0; i < activeDownloadList.Count; i++)
+            // Walks backward, so removing an item does not skip the one after it.
+            for (int i = activeDownloadList.Count - 1; i >= 0; i--)
             {
                 if (activeDownloadList[i].IsCompleted)
                 {
@@ -293,8 +292,9 @@ namespace ValvoLin.Utilities.Network
 			IItemDownloader downloader = null;
             for (int i = 0; i < activeDownloadList.Count; i++)
             {
-                // List order decides priority: the earliest unstarted entry runs next.
-                if (activeDownloadList[i].IsStarted == false)
+                // List order decides priority: the earliest unstarted entry runs next; a
+                // cancelled one is never started again.
+                if (activeDownloadList[i].IsStarted == false && !activeDownloadList[i].IsCanceled)
                 {
                     downloader = activeDownloadList[i];
                     break;
@@ -345,7 +345,7 @@ namespace ValvoLin.Utilities.Network
 
 		void RemoveDownload(IItemDownloader d)
 		{
-            using (LockActiveDownloadList(false))
+            using (LockActiveDownloadList(true))
             {
                 activeDownloadList.Remove(d);
             }
@@ -357,7 +357,7 @@ namespace ValvoLin.Utilities.Network
 			{
 				RemoveDownload(item);
 			}
-            using (LockBatchDownloadList(false))
+            using (LockBatchDownloadList(true))
             {
                 batchDownloads.Remove(batch);
             }
@@ -368,7 +368,7 @@ namespace ValvoLin.Utilities.Network
         /// </summary>
         public override void Dispose()
         {
-            using (LockActiveDownloadList(false))
+            using (LockActiveDownloadList(true))
             {
                 activeDownloadList.Clear();
             }

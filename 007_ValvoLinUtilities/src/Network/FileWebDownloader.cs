@@ -64,7 +64,7 @@ namespace ValvoLin.Utilities.Network
 
                     // Start Async Download
                     Client.DownloadFileAsync(new Uri(item.Url), item.TempDestination, item.Token);
-                });
+                }).ContinueWith(t => OnClientCompleted(Client, new AsyncCompletedEventArgs(t.Exception.InnerException, false, Token)), TaskContinuationOptions.OnlyOnFaulted);
 		}
 
 		private void EnsureClientIsSet()
@@ -94,14 +94,16 @@ namespace ValvoLin.Utilities.Network
             if (Error != null || IsCanceled)
             {
                 CleanupIfNotDownlaoded();
+                RaiseOnDownloadCompleted(args);
             }
             else
             {
                 // Moving and tagging the file run off the callback thread; completion is raised
-                // after the move, even if it fails.
+                // after the move, with the move's error if it fails.
                 Task.Factory.StartNew(context =>
                     {
                         // Move Temp File to Destination
+                        File.Delete(Item.Destination);
                         File.Move(Item.TempDestination, Item.Destination);
                         fsSetter.SetAttributes(Item.Destination, new FileAttributes()
                             {
@@ -111,7 +113,8 @@ namespace ValvoLin.Utilities.Network
                     }, args)
                     .ContinueWith(t =>
                         {
-                            RaiseOnDownloadCompleted(args);
+                            Error = t.IsFaulted ? t.Exception.InnerException : null;
+                            RaiseOnDownloadCompleted(t.IsFaulted ? new AsyncCompletedEventArgs(Error, false, args.UserState) : args);
                             
                             if (t.IsFaulted)
                             {

@@ -8,6 +8,11 @@ namespace Torritix.PrintStand.Mobile.Domain.Themes.TextViewStyles
         None = 0,
         LightStyle = 1,
         SepiaStyle = 2,
-        DarkStyle = 3
+        DarkStyle = 3,
+        // Names of the reader's theme buttons and its default theme.
+        Ivory = LightStyle,
+        Gray = LightStyle,
+        Color = SepiaStyle,
+        Black = DarkStyle
     }
 }

@@ -1,0 +1,7 @@
+namespace ValvoLin.Utilities.Services
+{
+	public interface IService
+	{
+		bool IsOnline { get; }
+	}
+}
