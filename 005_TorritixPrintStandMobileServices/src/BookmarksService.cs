@@ -2,8 +2,6 @@ using System;
 using System.Collections.Generic;
 using ValvoLin.Utilities.Services;
 using Torritix.PrintStand.Mobile.Domain;
-using RestSharp;
-using ValvoLin.Utilities.Data;
 using Torritix.PrintStand.Mobile.Services.Utils;
 
 namespace Torritix.PrintStand.Mobile.Services

@@ -197,13 +197,15 @@ namespace Torritix.PrintStand.Mobile.Services
 			var syncToken = "GetUsersBookmarks";
 			int seconds = -1;
 
-			// Server results here are neither saved locally nor returned; only the sync time and
-			// the change notification follow.
+			// Server results are saved locally and reach callers through the change notification.
 			var cachedResults = Local.GetUsersBookmarks ();
 
 			if (this.IsRefreshNeeded (syncToken, seconds)) {
 				Task.Factory.StartNew (() => {
 					var res = Remote.GetUsersBookmarks ();
+					foreach (Bookmark item in res) {
+						Local.Save (item);
+					}
 					SaveSyncLog (syncToken, DateTime.Now);
 					return res;
 				}).ContinueWith ((System.Threading.Tasks.Task<List<Bookmark>> resp) => {

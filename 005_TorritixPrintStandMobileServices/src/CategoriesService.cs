@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using System.Threading.Tasks;
 using Torritix.PrintStand.Mobile.Services.Utils;
-using RestSharp;
 using ValvoLin.Utilities.Services;
 using Torritix.PrintStand.Mobile.Domain;
 using Newtonsoft.Json;

@@ -87,8 +87,7 @@ namespace Torritix.PrintStand.Mobile.Services
 			SQLiteFluent db = new SQLiteFluent (dbPath);
 			return db.OpenConnection<Category> (
 					delegate(SQLiteConnection conn) {
-						// The join rows are built before an insert can assign the id, so a new
-						// category's rows carry the id it had on entry.
+						// The join rows carry the category's own id, which the insert keeps.
 						var catpubs = category.Publications.ConvertAll<CategoryPublication>(p => 
 								new CategoryPublication() { CategoryId = category.Id, PublicationId = p});
 						// Old links are removed first, so the saved list replaces the stored one;
@@ -98,7 +97,7 @@ namespace Torritix.PrintStand.Mobile.Services
 						if (catInDb)
 							conn.Update (category);
 						else
-							category.Id = conn.Insert (category);
+							conn.Insert (category);
 
 						conn.InsertAll(catpubs);
 

@@ -490,7 +490,7 @@ namespace Torritix.PrintStand.Mobile.Services
 				TempDestination = Path.Combine(storage.TempDir, Guid.NewGuid().ToString() + ".jpg")
 			};
 
-			manager.CancelDownload(task);
+			manager.CancelDownload(task.Token);
 		}
 
 		public void CancelFullIssueDownload(Issue issue)

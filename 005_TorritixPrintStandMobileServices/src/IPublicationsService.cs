@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using Torritix.PrintStand.Mobile.Domain;
-using ValvoLin.Utilities.Domain;
 using ValvoLin.Utilities.Services;
 using System.Threading.Tasks;
 
@@ -15,6 +14,10 @@ namespace Torritix.PrintStand.Mobile.Services
 		/// </summary>
 		List<Publication> GetPublicationsByCategory (int categoryId, PublicationFilterTypes filter = PublicationFilterTypes.All);
 		List<Publication> GetUserPublications (User user);
+		/// <summary>
+		/// Subscriptions of the signed-in user.
+		/// </summary>
+		List<Subscription> GetSubscriptionsByEmail ();
 
 		/// <summary>
 		/// Async forms mirror the blocking lookups above and take the same arguments.

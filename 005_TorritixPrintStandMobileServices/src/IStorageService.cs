@@ -1,6 +1,5 @@
 using ValvoLin.Utilities.Services;
 using ValvoLin.Utilities;
-using ValvoLin.Utilities.Domain;
 
 namespace Torritix.PrintStand.Mobile.Services
 {

@@ -360,7 +360,7 @@ namespace Torritix.PrintStand.Mobile.Services
 						    }
 						}
                         
-                        conn.Delete<Issue>(issue);   
+                        conn.Delete(issue);   
                     });
             }
         }
@@ -384,7 +384,7 @@ namespace Torritix.PrintStand.Mobile.Services
                         conn.Delete(sett);
                     }
 					conn.Execute("delete from VideoAnnotation where IssueId=?", issue.Id);
-					conn.Delete<Issue>(issue);
+					conn.Delete(issue);
 		
 
                 });

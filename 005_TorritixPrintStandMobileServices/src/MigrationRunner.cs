@@ -48,7 +48,7 @@ namespace Torritix.PrintStand.Mobile.Services
         private String _VersionNumber;
         public String VersionNumber { get { return this._VersionNumber; } set { this._VersionNumber = value; } }
 
-        [ValvoLin.Utilities.SQLite.Ignore]
+        [Ignore]
         public ReadOnlyCollection<String> MigrationMessages
         {
             get

@@ -183,6 +183,11 @@ namespace Torritix.PrintStand.Mobile.Services
             throw new NotImplementedException();
         }
 
+        public List<Subscription> GetSubscriptionsByEmail()
+        {
+            return MasterService.GetSubscriptionsByEmail();
+        }
+
         /// <summary>
         /// Copies the given publications into every slave when SyncMasterWithSlaves is set. Every
         /// slave must implement IEditEnabled&lt;Publication&gt;, otherwise NotSupportedException.

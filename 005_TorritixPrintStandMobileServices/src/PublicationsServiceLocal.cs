@@ -108,14 +108,18 @@ namespace Torritix.PrintStand.Mobile.Services
         {
             return this.db.Transaction((conn) =>
             {
-                // filter is matched as a substring of PaymentFilter, so one stored value can
-                // satisfy several filter names.
                 List<Publication> pubs = conn.Query<Publication>(string.Format(@"select Publication.* from CategoryPublication
 						  join Publication on CategoryPublication.PublicationId = Publication.Id
-						where CategoryId = {0} and  PaymentFilter like '%{1}%'", categoryId, filter.ToString())).ToList();
+						where CategoryPublication.CategoryId = {0}", categoryId)).ToList();
 
 
                 pubs.ForEach(p => { p.PaymentModels = GetPublicationPaymentModels(conn, p.Id); });
+                // The filter is applied to the payment models: a publication is paid when one of
+                // its models is not free.
+                if (filter != PublicationFilterTypes.All)
+                {
+                    pubs = pubs.FindAll(p => p.PaymentModels.Exists(m => m.PaymentStrategy != PaymentStrategies.Free) == (filter == PublicationFilterTypes.Paid));
+                }
 
                 return pubs;
             });
@@ -124,6 +128,14 @@ namespace Torritix.PrintStand.Mobile.Services
         public List<Publication> GetUserPublications(User user)
         {
             throw new NotImplementedException();
+        }
+
+        /// <summary>
+        /// Subscriptions are not kept locally, so offline there are none.
+        /// </summary>
+        public List<Subscription> GetSubscriptionsByEmail()
+        {
+            return new List<Subscription>();
         }
 
         public Task<Publication> GetByIdAsync(int id)
@@ -194,7 +206,7 @@ namespace Torritix.PrintStand.Mobile.Services
         {
             this.db.Transaction((conn) =>
             {
-                conn.Delete<Publication>(item);
+                conn.Delete(item);
                 DeletePublicationPaymentModels(conn, item.Id);
             });
         }
@@ -206,7 +218,7 @@ namespace Torritix.PrintStand.Mobile.Services
             Publication item = ById(id);
             this.db.Transaction((conn) =>
             {
-                conn.Delete<Publication>(item);
+                conn.Delete(item);
                 DeletePublicationPaymentModels(conn, item.Id);
             });
         }

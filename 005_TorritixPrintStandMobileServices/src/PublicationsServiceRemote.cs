@@ -17,10 +17,12 @@ namespace Torritix.PrintStand.Mobile.Services
     public class PublicationsServiceRemote : ServiceBase, IPublicationsService
     {
         private readonly string baseUrl;  
+        private readonly IUsersService users;
         
         public PublicationsServiceRemote(string baseUrl, IStorageService storageRepo, IUsersService usersRepo, IContentDeliveryService cdn)
         {
             this.baseUrl = baseUrl;
+            this.users = usersRepo;
         }
 
         /// <summary>
@@ -76,6 +78,21 @@ namespace Torritix.PrintStand.Mobile.Services
         public List<Publication> GetUserPublications(Domain.User user)
         {
             throw new NotImplementedException();
+        }
+
+        /// <summary>
+        /// The server finds the user by the session cookie.
+        /// </summary>
+        public List<Subscription> GetSubscriptionsByEmail()
+        {
+            var request = new RestRequest(Method.GET)
+            {
+                Service = this,
+                Resource = "svc/subscriptions",
+                RequestFormat = DataFormat.Json
+            };
+            request.AddParameter("mwr.sid", users.AuthorisationToken, ParameterType.Cookie);
+            return PrintStandReponse<List<Subscription>>.ExecuteRest(request, this.baseUrl);
         }
 
 

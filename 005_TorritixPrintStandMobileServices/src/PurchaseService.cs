@@ -7,7 +7,6 @@ using Torritix.PrintStand.Mobile.Services.Utils;
 using Torritix.PrintStand.Mobile.Services;
 using System.Threading.Tasks;
 using ValvoLin.Utilities;
-using Torritix.PrintStand.Mobile.Services.Common;
 using System.Linq;
 using ValvoLin.Utilities.Services;
 
@@ -487,7 +486,7 @@ namespace Torritix.PrintStand.Mobile.Services
                         DateAdded = DateTime.UtcNow,
                         DateModified = DateTime.UtcNow
                     },
-                    Status = (state == TransactionState.Purchased) ? PurchaseCompletionStatus.Purchased : PurchaseCompletionStatus.Failed
+                    Status = (state == TransactionState.Purchased) ? PurchaseCompletionStatus.Success : PurchaseCompletionStatus.Error
                 });
             }
             

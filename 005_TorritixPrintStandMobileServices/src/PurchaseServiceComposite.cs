@@ -31,7 +31,7 @@ namespace Torritix.PrintStand.Mobile.Services
             local.OnPurchaseComplete += (sender, args) =>
             {
                 //record the purchase on the server if it went through
-                if (args.Status == PurchaseCompletedStatus.Success)
+                if (args.Status == PurchaseCompletionStatus.Success)
                 {
                     // The server's returned record replaces the store one, so the device keeps the
                     // server's identity for the purchase.

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using ValvoLin.Utilities;
-using ValvoLin.Utilities.Domain;
 
 namespace Torritix.PrintStand.Mobile.Services
 {
@@ -41,6 +40,7 @@ namespace Torritix.PrintStand.Mobile.Services
 		Success = 0, 
 		Error = 1, 
 		AlreadyPurchased = 2,
+		Consumed = 3,
 	}
 
 	public enum ResponseStatus 

@@ -54,7 +54,6 @@ namespace Torritix.PrintStand.Mobile.Services
 			master.OnInvalidRegister += new PrintStandEventHandler (master_OnInvalidRegister);
 			master.OnRegisterError += new PrintStandEventHandler (master_OnRegisterError);
 
-			master.OnInvalidAutoLogin += new PrintStandEventHandler (master_OnInvalidAutoLogin);
 			master.OnAutoLoginError += new PrintStandEventHandler (master_OnAutoLoginError);
 		}
 
@@ -163,7 +162,7 @@ namespace Torritix.PrintStand.Mobile.Services
 
 				//2. Check if there is something to update
 				this.logedInWithSlave = false;
-                this.SyncAuthenticationIfSet(authToken, new UserCredential { AccessToken = phoneId.Id, Email = null, Password = null }, AuthProviders.phone.ToString(), (IUsersService svc) => {
+                this.SyncAuthenticationIfSet(authToken, new UserCredential { AccessToken = phoneId.Id, Email = null, Password = null }, AuthProviders.autologin.ToString(), (IUsersService svc) => {
                                 svc.AutoLogin (phoneId);
 					});
 			} else {

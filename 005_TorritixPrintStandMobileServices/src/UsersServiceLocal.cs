@@ -161,7 +161,7 @@ namespace Torritix.PrintStand.Mobile.Services
 
 				};
 
-				string provider = AuthProviders.phone.ToString ();
+				string provider = AuthProviders.autologin.ToString ();
 				var loginToken = this.GetTokenFromDatabase (credential,provider);
 
 				this.AuthorisationToken = loginToken.Token;
@@ -268,7 +268,7 @@ namespace Torritix.PrintStand.Mobile.Services
 			object[] args = null;
 			switch (provider) {
 			case AuthProviders.facebook:
-			case AuthProviders.phone:
+			case AuthProviders.autologin:
 				//AccessToken used as key - phone id here is the access token
 				 query = "select * from LoginLogItem where Provider=? and AccessToken=?";
 				 args = new object[] { provider.ToString (), credential.AccessToken };
@@ -306,7 +306,8 @@ namespace Torritix.PrintStand.Mobile.Services
 			this.SaveUser (u);
 
 			//Auto Local Login
-			this.AutoLogin (new PhoneIdentification { Id = factory.Device.DeviceId,PlatformType = factory.Device.PlatformType });			
+			if (fallbackToAutoLogin)
+				this.AutoLogin (new PhoneIdentification { Id = factory.Device.DeviceId,PlatformType = factory.Device.PlatformType });			
 		}
 
 		#endregion

@@ -197,6 +197,8 @@ namespace PrintStand.Server
 				case "purchase":
 				case "purchases":
 					return Purchases(m, s, query, body, user);
+				case "subscriptions":
+					return s.Length == 1 ? Subscriptions(user) : null;
 				case "stats":
 					return m == "POST" && (b == "downloads" || b == "opens") ? Count(b, body) : null;
 			}
@@ -372,6 +374,33 @@ namespace PrintStand.Server
 			copy["Product"] = product;
 			copy["PaymentModel"] = product != null ? store.Models().FirstOrDefault(x => (string)x["_id"] == (string)product["PaymentModel"]) : null;
 			return copy;
+		}
+
+		/// <summary>
+		/// The user's subscriptions: purchases of a title's non-free payment model, lasting the
+		/// model's Length in months from the purchase.
+		/// </summary>
+		Reply Subscriptions(JObject user)
+		{
+			var list = new JArray();
+			foreach (var purchase in store.PurchasesOf(user))
+			{
+				var model = store.Models().FirstOrDefault(x => (string)x["_id"] == (string)purchase["PaymentModelId"]);
+				if (model == null || Store.IsFree(model) || (string)model["ItemType"] != "Title")
+					continue;
+				var start = Store.Date(purchase["DateAdded"]);
+				list.Add(new JObject
+				{
+					["_id"] = list.Count + 1,
+					["PublicationId"] = model["ItemId"],
+					["StartDate"] = start,
+					["EndDate"] = start.AddMonths((int?)model.SelectToken("Settings.Length") ?? 0),
+					["Model"] = model,
+					["Price"] = model["Price"],
+					["IsAutoRenew"] = false
+				});
+			}
+			return Ok(list);
 		}
 
 		Reply Purchases(string m, string[] s, string query, JToken body, JObject user)

@@ -101,9 +101,8 @@ namespace Torritix.PrintStand.Mobile.Services.Utils
                 // above.
                 if (json.Status=="ok")
                 {
-                    // typeof(T) is a Type, which never implements ICollection, so this branch does
-                    // not run as written.
-                    if(json.Data==null && typeof(T) is System.Collections.ICollection){
+                    // A null list comes back as an empty one.
+                    if(json.Data==null && typeof(System.Collections.ICollection).IsAssignableFrom(typeof(T))){
                         return Activator.CreateInstance<T>();
                     }
                     return json.Data;

@@ -3,17 +3,13 @@ using System.Text.RegularExpressions;
 
 namespace Torritix.PrintStand.Mobile.Domain.Utils
 {
-    public class FormValidation
+    public static class FormValidation
     {
-        public FormValidation()
-        {
-            
-        }
         /// <summary>
         /// Returns false when the address does not match; a null address is not handled here and
         /// reaches Regex.IsMatch as is.
         /// </summary>
-        public static Boolean IsValidEmail(string email)
+        public static Boolean IsValidEmail(this string email)
         {
             // Local part is dot-separated runs with no leading, trailing or doubled dot; the
             // domain needs at least one dot and each label starts with a letter.
