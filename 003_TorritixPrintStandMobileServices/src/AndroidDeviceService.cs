@@ -5,7 +5,6 @@ using Android.Net;
 using Android.OS;
 using Android.Telephony;
 using Torritix.PrintStand.Mobile.Domain;
-using Torritix.PrintStand.Mobile.Services.Platforms.Droid;
 
 namespace Torritix.PrintStand.Mobile.Services
 {

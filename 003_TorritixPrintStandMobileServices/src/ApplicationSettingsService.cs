@@ -34,6 +34,11 @@ namespace Torritix.PrintStand.Mobile.Services
             }
         }
 
+        public string DownloadIssueOnWifiLabel
+        {
+            get { return "Download issues on Wi-Fi only".Localized(); }
+        }
+
         public bool OfflineMode
         {
             get
@@ -45,6 +50,11 @@ namespace Torritix.PrintStand.Mobile.Services
                 EnsureEditor();
                 editor.PutBoolean("offlineMode", value);
             }
+        }
+
+        public string OfflineModeLabel
+        {
+            get { return "Offline mode".Localized(); }
         }
 
         public void Commit()

@@ -158,7 +158,7 @@ namespace Torritix.PrintStand.Mobile.Services {
 					var StatisticsServiceLocal = new StatisticsServiceLocal(this, DatabasePath);
 					// cacheInterval is in milliseconds: 1000 * 60 * 60 * 24 = 86,400,000, i.e. one
 					// day.
-					var statisticsWithLocalCache = new StatisticsWithLocalCache(this, DatabasePath, StatisticsServiceRemote, StatisticsServiceLocal, cacheInterval:1000 * 60 * 60 * 24);
+					var statisticsWithLocalCache = new StatisticsWithLocalCache(this, DatabasePath, StatisticsServiceRemote, StatisticsServiceLocal, updateInterval:1000 * 60 * 60 * 24, networkState: true);
 					return statisticsWithLocalCache;
 				}, target => {
 					return new StatisticsServiceLocal(this, DatabasePath);
@@ -222,7 +222,7 @@ namespace Torritix.PrintStand.Mobile.Services {
 					// The static Instance is passed, not this. The two differ after SetInstance
 					// has replaced the singleton.
 					var localInstance = new IssuesServiceLocal(Instance, DatabasePath);
-					return new IssuesServiceWithLocalCache(Instance, DatabasePath, localInstance, remoteInstance, cacheInterval: interval);
+					return new IssuesServiceWithLocalCache(Instance, DatabasePath, localInstance, remoteInstance, updateInterval: interval);
 				}, target => {
 					if(target is IssuesServiceWithLocalCache)
 						return ((IssuesServiceWithLocalCache)target).Local;
@@ -239,8 +239,7 @@ namespace Torritix.PrintStand.Mobile.Services {
 				}, target => {
                     // Every switch to offline builds a fresh local service; nothing is taken from
                     // the cached online instance.
-                    return new BookmarksServiceLocal(this, this.DatabasePath,
-                        new DbBookmarksRepository(this, new BookmarksCache(this, DatabasePath)));
+                    return new BookmarksServiceLocal(this, this.DatabasePath);
 				},ref bookmarksRepo);				
 
 			}

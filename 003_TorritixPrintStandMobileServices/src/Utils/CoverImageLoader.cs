@@ -56,7 +56,7 @@ namespace Torritix.PrintStand.Mobile.Services.Utils
 
         public void LoadImage(ImageView v, Issue issue)
         {
-            var coverPath = factory.Storage.GetIssueItemPath(issue, IssueFileItemTypes.Thumbnail);
+            var coverPath = factory.Storage.GetIssueItemPath(issue, IssueFileItemTypes.Cover);
             Drawable drw = null;
             if (cache[issue.Id] != null)
             {
