@@ -16,8 +16,6 @@ using Torritix.PrintStand.Mobile.Domain;
 using Torritix.PrintStand.Mobile.Services;
 using Torritix.PrintStand.Mobile.Services.Utils;
 using MelteLio.Mobile.BravoTra.Utils;
-using Torritix.PrintStand.Api.Domain;
-using Torritix.PrintStand.Api;
 using MelteLio.Mobile.BravoTra.Activities;
 using MelteLio.Mobile.BravoTra.Activities.NewUI;
 

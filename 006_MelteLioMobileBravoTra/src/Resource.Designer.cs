@@ -2512,6 +2512,36 @@ namespace MelteLio.Mobile.BravoTra {
 			// aapt resource value: 0x7f0b01b8
 			public const int viewpager = 2131427768;
 			
+			// aapt resource value: 0x7f0b01b9
+			public const int checkBoxDownloadOnWifi = 2131427769;
+			
+			// aapt resource value: 0x7f0b01ba
+			public const int checkBoxOfflineMode = 2131427770;
+			
+			// aapt resource value: 0x7f0b01bb
+			public const int registrationItemForm = 2131427771;
+			
+			// aapt resource value: 0x7f0b01bc
+			public const int registrationItemFirstName = 2131427772;
+			
+			// aapt resource value: 0x7f0b01bd
+			public const int registrationItemLastName = 2131427773;
+			
+			// aapt resource value: 0x7f0b01be
+			public const int registrationItemEmail = 2131427774;
+			
+			// aapt resource value: 0x7f0b01bf
+			public const int registrationItemPassword = 2131427775;
+			
+			// aapt resource value: 0x7f0b01c0
+			public const int registrationItemPasswordAgain = 2131427776;
+			
+			// aapt resource value: 0x7f0b01c1
+			public const int registrationItemButton = 2131427777;
+			
+			// aapt resource value: 0x7f0b01c2
+			public const int RegistrationThree_RegisterButton = 2131427778;
+			
 			static Id() {
 				global::Android.Runtime.ResourceIdManager.UpdateIdValues();
 			}
@@ -2872,6 +2902,12 @@ namespace MelteLio.Mobile.BravoTra {
 			
 			// aapt resource value: 0x7f030074
 			public const int titleDetailItem = 2130903156;
+			
+			// aapt resource value: 0x7f030075
+			public const int RegistrationItem = 2130903157;
+			
+			// aapt resource value: 0x7f030076
+			public const int Settings = 2130903158;
 			
 			static Layout() {
 				global::Android.Runtime.ResourceIdManager.UpdateIdValues();

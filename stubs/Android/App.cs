@@ -35,6 +35,9 @@ namespace Android.App
 		public bool NoHistory { get; set; }
 
 		public ConfigChanges ConfigurationChanges { get; set; }
+
+		/// <summary>The activity's Java class name, which Class.ForName finds it by.</summary>
+		public string Name { get; set; }
 	}
 
 	[AttributeUsage(AttributeTargets.Class)]

@@ -18,7 +18,6 @@ using MelteLio.Mobile.BravoTra.Utils;
 using Torritix.PrintStand.Mobile.Domain;
 using Torritix.PrintStand.Mobile.Services.Utils;
 
-using ValvoLin.Utilities.Logging;
 
 namespace MelteLio.Mobile.BravoTra.Activities
 {

@@ -17,7 +17,7 @@ namespace MelteLio.Mobile.BravoTra.Activities
     /// Handling these configuration changes itself keeps the activity, and the billing connection,
     /// alive across rotation.
     /// </summary>
-    [Activity(Label = "BuyingActivity", ConfigurationChanges = global::Android.Content.PM.ConfigChanges.Orientation | global::Android.Content.PM.ConfigChanges.ScreenSize | global::Android.Content.PM.ConfigChanges.KeyboardHidden)]
+    [Activity(Label = "BuyingActivity", Name = "torritix.printstand.mobile.presentation.PurchaseHandler", ConfigurationChanges = global::Android.Content.PM.ConfigChanges.Orientation | global::Android.Content.PM.ConfigChanges.ScreenSize | global::Android.Content.PM.ConfigChanges.KeyboardHidden)]
     public class BuyingActivity : Activity, IPlayListener
     {
         private BillingService m_service;

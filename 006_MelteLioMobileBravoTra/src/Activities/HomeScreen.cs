@@ -8,7 +8,6 @@ using Torritix.PrintStand.Mobile.Domain;
 using MelteLio.Mobile.BravoTra.Utils;
 using System.Timers;
 using Android.Graphics.Drawables;
-using com.xamarin.sample.fragments;
 using Android.Util;
 
 namespace MelteLio.Mobile.BravoTra.Activities

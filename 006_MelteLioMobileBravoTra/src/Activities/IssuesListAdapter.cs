@@ -39,7 +39,7 @@ namespace MelteLio.Mobile.BravoTra.Activities
             {
                 try
                 {
-                    ImageView i = v.FindViewById<ImageView>(Resource.Id.issueCoverImageView);
+                    ImageView i = v.FindViewById<ImageView>(Resource.Id.coverImageView);
 
                     i.SetWillNotCacheDrawing(false);
                     i.SetWillNotDraw(false);

@@ -5,7 +5,6 @@ using Android.Widget;
 using Android.OS;
 using Android.Support.V4.View;
 using Android.Support.V4.App;
-using com.xamarin.sample.fragments;
 using Android.Content;
 using Torritix.PrintStand.Mobile.Services;
 using Torritix.PrintStand.Mobile.Domain;

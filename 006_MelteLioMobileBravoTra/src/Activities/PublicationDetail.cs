@@ -19,7 +19,6 @@ namespace MelteLio.Mobile.BravoTra.Activities{    using System;
 
     using MelteLio.Mobile.BravoTra.Adapters;
     using MelteLio.Mobile.BravoTra.Utils;
-    using MelteLio.Mobile.BravoTra.Common;
 
     using Torritix.PrintStand.Mobile.Domain;
     using Torritix.PrintStand.Mobile.Services;

@@ -18,7 +18,6 @@ using MelteLio.Mobile.BravoTra.Utils;
 using Torritix.PrintStand.Mobile.Domain;
 
 using ValvoLin.Utilities.Services;
-using ValvoLin.Utilities.Extensions;
 using Android.Graphics.Drawables;
 using Android.Graphics;
 using Android.Provider;
@@ -26,17 +25,11 @@ using Android.Views.InputMethods;
 using Java.Util;
 using Java.Text;
 using Torritix.PrintStand.Mobile.ViewModels;
-using Torritix.PrintStand.Mobile.ViewModels.Abstracts;
 
-using ValvoLin.Utilities.Logging;
 using ValvoLin.Utilities;
-using Torritix.PrintStand.Mobile.Domain.Extensions;
-using Torritix.PrintStand.Mobile.Services.Custom;
-using Torritix.PrintStand.Mobile.Domain.Custom.Utils;
 using Android.Views.Animations;
 using Android.Support.V4.View;
 
-using EcoGallery;
 
 
 namespace MelteLio.Mobile.BravoTra.Activities

@@ -18,10 +18,7 @@ using Torritix.PrintStand.Mobile.Services.Utils;
 using PushSharp.Client;
 using MelteLio.Mobile.BravoTra.Utils;
 using Android.Telephony;
-using Torritix.PrintStand.Mobile.Services.PresentationService;
-using PresentationCommon;
 using ValvoLin.Utilities.Services;
-using Torritix.PrintStand.Mobile.Domain.PresentationEntities;
 using ValvoLin.Utilities;
 
 namespace MelteLio.Mobile.BravoTra.Activities

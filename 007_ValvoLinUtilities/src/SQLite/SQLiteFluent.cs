@@ -14,9 +14,18 @@ namespace ValvoLin.Utilities.SQLite
 			this.dbPath = dbPath;
 		}
 
+		/// <summary>
+		/// Callers open their own connections from several threads; a writer waits for another's
+		/// lock instead of failing with "database is locked".
+		/// </summary>
+		SQLiteConnection Open()
+		{
+			return new SQLiteConnection(dbPath) { BusyTimeout = TimeSpan.FromSeconds(10) };
+		}
+
 		public void OpenConnection(Action<SQLiteConnection> action)
 		{
-			using (var conn = new SQLiteConnection(dbPath))
+			using (var conn = Open())
 			{
 				action(conn);
 			}
@@ -24,7 +33,7 @@ namespace ValvoLin.Utilities.SQLite
 
 		public T OpenConnection<T>(Func<SQLiteConnection, T> func)
 		{
-			using (var conn = new SQLiteConnection(dbPath))
+			using (var conn = Open())
 			{
 				return func(conn);
 			}
@@ -36,7 +45,7 @@ namespace ValvoLin.Utilities.SQLite
 		/// </summary>
 		public void Transaction(Action<SQLiteConnection> action)
 		{
-			using (var conn = new SQLiteConnection(dbPath))
+			using (var conn = Open())
 			{
 				conn.RunInTransaction(() => action(conn));
 			}
@@ -44,7 +53,7 @@ namespace ValvoLin.Utilities.SQLite
 
 		public T Transaction<T>(Func<SQLiteConnection, T> func)
 		{
-			using (var conn = new SQLiteConnection(dbPath))
+			using (var conn = Open())
 			{
 				var result = default(T);
 				conn.RunInTransaction(() => result = func(conn));

@@ -1,5 +1,6 @@
-// Stand-in for the Android platform: the main thread and its message queue (android.os.Looper),
-// plus counts of background work the platform starts (timers, AsyncTask), used to tell idleness.
+// Stand-in for the Android platform: the main thread and its message queue (android.os.Looper) with the
+// synchronization context Mono for Android gives that thread, plus counts of background work the
+// platform starts (timers, AsyncTask), used to tell idleness.
 using System;
 using System.Collections.Generic;
 using System.Threading;
@@ -100,6 +101,7 @@ namespace Android.Host
 
 		static void Loop()
 		{
+			SynchronizationContext.SetSynchronizationContext(new LooperSynchronizationContext());
 			while (Platform.Crash == null)
 			{
 				Message next;
@@ -131,6 +133,29 @@ namespace Android.Host
 					}
 				}
 			}
+		}
+	}
+
+	/// <summary>The UI thread's synchronization context: work posted to it runs on the main looper.</summary>
+	internal sealed class LooperSynchronizationContext : SynchronizationContext
+	{
+		public override void Post(SendOrPostCallback d, object state)
+		{
+			MainLooper.Post(() => d(state));
+		}
+
+		public override void Send(SendOrPostCallback d, object state)
+		{
+			MainLooper.Invoke<object>(() =>
+			{
+				d(state);
+				return null;
+			});
+		}
+
+		public override SynchronizationContext CreateCopy()
+		{
+			return this;
 		}
 	}
 

@@ -394,7 +394,7 @@ namespace Android.Host
 		}
 	}
 
-	/// <summary>The app's types by Java name: the [Register] name, or the .NET full name in any case.</summary>
+	/// <summary>The app's types by Java name: the [Register] or [Activity] name, or the .NET full name in any case.</summary>
 	internal static class TypeLookup
 	{
 		static readonly object gate = new object();
@@ -447,6 +447,11 @@ namespace Android.Host
 						if (register != null && !byName.ContainsKey(register.Name.Replace('/', '.')))
 						{
 							byName[register.Name.Replace('/', '.')] = type;
+						}
+						var activity = (ActivityAttribute)Attribute.GetCustomAttribute(type, typeof(ActivityAttribute), false);
+						if (activity != null && activity.Name != null && !byName.ContainsKey(activity.Name))
+						{
+							byName[activity.Name] = type;
 						}
 						var fullName = (type.FullName ?? type.Name).ToLowerInvariant();
 						if (!byName.ContainsKey(fullName))

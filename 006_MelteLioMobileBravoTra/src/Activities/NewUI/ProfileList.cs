@@ -300,7 +300,7 @@ namespace MelteLio.Mobile.BravoTra.Activities.NewUI
 
             // The ViewPager belongs to the activity layout, so it is found through the root view.
             // This runs after OnCreateView, so imageViewTitle is already set.
-            pager = imageViewTitle.RootView.FindViewById<ViewPager>(Resource.Id.viewpager);
+            pager = imageViewTitle.RootView.FindViewById<ViewPager>(Resource.Id.pager);
             if (pager != null)
             {
                 var imageBunnerContainer = imageViewTitle.Parent as LinearLayout;

@@ -16,6 +16,7 @@ using Torritix.PrintStand.Mobile.Services;
 using Torritix.PrintStand.Mobile.Services.Utils;
 using Torritix.PrintStand.Mobile.Domain;
 using ValvoLin.Utilities;
+using ValvoLin.Utilities.Services;
 using System.Linq;
 using MelteLio.Mobile.BravoTra.Utils;
 using Java.Lang;
@@ -567,7 +568,7 @@ namespace MelteLio.Mobile.BravoTra.Activities.NewUI
                         if (consumedItem)
                         {
                             StartDownloading();
-                            Factory.Purchases.SaveConsumedItem(tpur, tpur.CreateConsumedItem(item));
+                            Factory.Purchases.SaveConsumedItem(tpur, item.CreateConsumedItem(tpur));
                         }
                         else if (freeModel != null && paymentModels.Count == 1 || item.IsPurchased)
                         {
@@ -938,7 +939,7 @@ namespace MelteLio.Mobile.BravoTra.Activities.NewUI
             var view = gridViewIssues.GetChildAt(index - gridViewIssues.FirstVisiblePosition);
             if (view != null)
             {
-                progressBar = (ProgressBar)view.FindViewById(Resource.Id.pb_download);
+                progressBar = (ProgressBar)view.FindViewById(Resource.Id.issueDownloadProgress);
             }
         }
 
@@ -947,9 +948,9 @@ namespace MelteLio.Mobile.BravoTra.Activities.NewUI
             View view = pager.FindViewWithTag(pageNumber);
             if (view != null)
             {
-                var imageview = view.FindViewById<ImageView>(Resource.Id.customImageView);
-                var buttonMore = view.FindViewById<Button>(Resource.Id.buttonMore);
-                var scrollview = view.FindViewById<ScrollView>(Resource.Id.scrollDescription);
+                var imageview = view.FindViewById<ImageView>(Resource.Id.titleDescriptionImage);
+                var buttonMore = view.FindViewById<Button>(Resource.Id.toggleDescription);
+                var scrollview = view.FindViewById<ScrollView>(Resource.Id.titleDescriptionScrollView);
                 if (Resources.Configuration.Orientation == Android.Content.Res.Orientation.Portrait)
                 {
                     scrollview.LayoutParameters.Height = 0;
@@ -1193,7 +1194,7 @@ namespace MelteLio.Mobile.BravoTra.Activities.NewUI
 				{
 					return;
 				}
-                var scrollView = view.FindViewById<ScrollView>(Resource.Id.scrollDescription);
+                var scrollView = view.FindViewById<ScrollView>(Resource.Id.titleDescriptionScrollView);
 				if(Resources.Configuration.Orientation == Android.Content.Res.Orientation.Portrait && scrollView.Height > 0)
                 {
                     scrollView.LayoutParameters.Height = 0;
@@ -1261,7 +1262,7 @@ namespace MelteLio.Mobile.BravoTra.Activities.NewUI
                 moreButton = null;
 
                 var locationTitle = new int[2];
-                var topElements = FindViewById<ImageView>(Resource.Id.customImageView).Parent as LinearLayout;
+                var topElements = FindViewById<ImageView>(Resource.Id.titleDescriptionImage).Parent as LinearLayout;
                 topElements.GetLocationOnScreen(locationTitle);
                 imgSwitch.SetY(locationTitle[1] - ConvertInPixels(StatusBarHeight)
                             + topElements.Height
