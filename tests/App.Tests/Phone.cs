@@ -12,7 +12,7 @@ namespace App.Tests
 	/// device stand-in on the app (its own config.json pointing at that port) with a person's commands and
 	/// returns what the device printed. Runs with the same data name are later starts of the same phone.
 	/// </summary>
-	public sealed class Phone : IDisposable
+	public class Phone : IDisposable
 	{
 		static readonly string Root = Path.GetFullPath(Path.Combine(Path.GetDirectoryName(typeof(Phone).Assembly.Location), "../../../../.."));
 		static readonly string AppBin = Path.Combine(Root, "006_MelteLioMobileBravoTra/bin/Debug/net48");
@@ -20,7 +20,12 @@ namespace App.Tests
 		public readonly string ServerUrl;
 		readonly Process server;
 
-		public Phone()
+		public Phone() : this(config => config)
+		{
+		}
+
+		/// <summary>A phone whose app configuration is edited first, e.g. another ApplicationType.</summary>
+		protected Phone(Func<string, string> editConfig)
 		{
 			var probe = new TcpListener(IPAddress.Loopback, 0);
 			probe.Start();
@@ -40,7 +45,7 @@ namespace App.Tests
 					File.Copy(file, copy);
 				}
 			var config = Path.Combine(Folder, "app/Assets/config.json");
-			File.WriteAllText(config, File.ReadAllText(config).Replace("127.0.0.1:8765", "127.0.0.1:" + port));
+			File.WriteAllText(config, editConfig(File.ReadAllText(config).Replace("127.0.0.1:8765", "127.0.0.1:" + port)));
 		}
 
 		/// <summary>Starts the app on the phone whose data folder has this name, types the commands and quits.</summary>
