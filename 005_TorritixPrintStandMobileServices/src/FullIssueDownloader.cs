@@ -191,6 +191,7 @@ namespace Torritix.PrintStand.Mobile.Services
                 EnsureErrorSummaryExists();
                 ((DownloadExceptionSummary)this.Error).AddException(args.Error);
                 File.Delete(this.document.TempDestination);
+                this.documentPercentage = 100;
             }
             else if (this.IsCanceled)
             {

@@ -139,7 +139,7 @@ namespace Torritix.PrintStand.Mobile.Services
                     { 
                         // Matches the exception by its exact message text to tell a missing row
                         // apart from other data errors.
-                        if(ie.Message.Equals("The source sequence is empty"))
+                        if(ie.Message.Equals("The source sequence is empty") || ie.Message.Equals("Sequence contains no elements"))
                         {
                             throw new IdentifierDoesNotExistsException("Id does not exists", ie);
                         }
@@ -273,7 +273,8 @@ namespace Torritix.PrintStand.Mobile.Services
                     }
                     else
                     {
-                        conn.Insert(issue);
+                        // A refresh on another thread may have inserted the issue since the check.
+                        conn.InsertOrReplace(issue);
                         if (issue.Settings != null)
                         {
                             issue.Settings.Id = issue.Id;

@@ -19,6 +19,9 @@ namespace Torritix.PrintStand.Mobile.Services
 
         SQLiteFluent db;
 
+        // LastIssue is no column of Publication: it is read back from the issue store, which a save
+        // seeds with it only while it holds no issue of the title (the issue refresh owns those rows).
+        IssuesServiceLocal issues;
 
 
 
@@ -28,6 +31,7 @@ namespace Torritix.PrintStand.Mobile.Services
         public PublicationsServiceLocal(string dbPath)
         {
             this.db = new SQLiteFluent(dbPath);
+            this.issues = new IssuesServiceLocal(null, dbPath);
             // Creating the tables on construction means every later query can assume they exist.
             this.db.OpenConnection((conn) =>
             {
@@ -78,6 +82,7 @@ namespace Torritix.PrintStand.Mobile.Services
                     // to fall back to the master.
                     var pub = conn.Get<Publication>(id);
                     pub.PaymentModels = GetPublicationPaymentModels(conn, pub.Id);
+                    pub.LastIssue = issues.GetIssuesForPublication(pub.Id).LastOrDefault();
                     return pub;
                 }
                 catch (InvalidOperationException e)
@@ -113,7 +118,7 @@ namespace Torritix.PrintStand.Mobile.Services
 						where CategoryPublication.CategoryId = {0}", categoryId)).ToList();
 
 
-                pubs.ForEach(p => { p.PaymentModels = GetPublicationPaymentModels(conn, p.Id); });
+                pubs.ForEach(p => { p.PaymentModels = GetPublicationPaymentModels(conn, p.Id); p.LastIssue = issues.GetIssuesForPublication(p.Id).LastOrDefault(); });
                 // The filter is applied to the payment models: a publication is paid when one of
                 // its models is not free.
                 if (filter != PublicationFilterTypes.All)
@@ -185,6 +190,8 @@ namespace Torritix.PrintStand.Mobile.Services
             {
                 // Payment models are rewritten before the publication row itself.
                 SavePublicationPaymentModels(conn, item);
+                if (item.LastIssue != null && issues.GetIssueCountForPublication(item.Id) == 0)
+                    issues.Save(item.LastIssue);
 
                 if (pubExists)
                 {

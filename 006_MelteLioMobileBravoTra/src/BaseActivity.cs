@@ -336,9 +336,9 @@ namespace MelteLio.Mobile.BravoTra
 
 			var provider = user.Provider;
 
-			// For an anonymous user, the logout and fresh auto-login run in the background while
+			// For a signed-in account, the logout and fresh auto-login run in the background while
 			// the login screen opens straight away.
-			if(provider == AuthProviders.None.ToString())
+			if(provider == AuthProviders.torritix.ToString())
 			{
 				Task.Factory.StartNew(() => {
 
@@ -405,7 +405,7 @@ namespace MelteLio.Mobile.BravoTra
 			{
 				this.popupMenu.ShowAsDropDown(buttonShowSettings, 0, 0);
 
-				if (Factory.Users.GetUser ().Provider != AuthProviders.Email.ToString ()) {
+				if (Factory.Users.GetUser ().Provider != AuthProviders.torritix.ToString ()) {
 					if (buttonLoginLogout != null)
 						buttonLoginLogout.Text = this.Resources.GetString (Resource.String.loginsignup);
 				} 

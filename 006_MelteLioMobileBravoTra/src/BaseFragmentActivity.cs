@@ -383,7 +383,7 @@ namespace MelteLio.Mobile.BravoTra
 
                     TorritixConfiguration config = Factory.Configuration.GetConfig();
 
-                    if (config.Authentication == AuthProviders.TORRITIX)
+                    if (config.Authentication == AuthProviders.None)
                     {
                         buttonLoginLogout.Click += buttonLoginLogout_Click;
                     }
@@ -428,7 +428,7 @@ namespace MelteLio.Mobile.BravoTra
         private void buttonLoginLogout_Click(object sender, EventArgs e)
         {
             string user = Factory.Users.GetUser().Provider;
-            if (user == AuthProviders.TORRITIX.ToString())
+            if (user == AuthProviders.torritix.ToString())
             {
                 Task.Factory.StartNew(() =>
                 {
@@ -619,7 +619,7 @@ namespace MelteLio.Mobile.BravoTra
 
                 if(buttonLoginLogout != null)
                 {
-                    if(Factory.Users.GetUser().Provider != AuthProviders.NONE.ToString())
+                    if(Factory.Users.GetUser().Provider != AuthProviders.autologin.ToString())
                         buttonLoginLogout.Text = this.Resources.GetString(Resource.String.logout);
                 }
             }

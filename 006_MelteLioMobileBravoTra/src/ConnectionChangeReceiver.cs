@@ -12,8 +12,8 @@ using Torritix.PrintStand.Mobile.Services;
 namespace MelteLio.Mobile.BravoTra
 {
     /// <summary>
-    /// Reacts to connectivity broadcasts. isConnected and isAvailable are computed, but the
-    /// listener is always told the state is Wifi.
+    /// Reacts to connectivity broadcasts: the listener is told Wifi while a network is connected,
+    /// else not reachable.
     /// </summary>
     public class ConnectionChangeReceiver : BroadcastReceiver
     {
@@ -27,7 +27,7 @@ namespace MelteLio.Mobile.BravoTra
 
             bool isConnected = info != null && info.IsConnected;
             bool isAvailable = mobileInfo != null && mobileInfo.IsAvailable;
-            ServiceFactory.Instance.NetworkStateListener.NotifyNeworkStateChanged(null,ValvoLin.Utilities.ReachabilityState.Wifi);
+            ServiceFactory.Instance.NetworkStateListener.NotifyNeworkStateChanged(null,isConnected ? ValvoLin.Utilities.ReachabilityState.Wifi : ValvoLin.Utilities.ReachabilityState.NOT_REACHABLE);
         }
 
         #endregion

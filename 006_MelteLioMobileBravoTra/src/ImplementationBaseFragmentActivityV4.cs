@@ -757,7 +757,7 @@ namespace MelteLio.Mobile.BravoTra
 		void buttonLoginLogout_Click(object sender, System.EventArgs e)
 		{
 			var provider = Factory.Users.GetUser().Provider;
-			if (provider == AuthProviders.None.ToString())
+			if (provider == AuthProviders.torritix.ToString())
 			{
 				Task.Factory.StartNew (() => 
 					{

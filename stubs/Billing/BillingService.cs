@@ -125,13 +125,15 @@ namespace play.billing.v3
 				return Task.FromResult(new Response(false, Store.Describe(response)));
 			}
 			pendingRequest = request;
-			pendingBuy = new TaskCompletionSource<Response>(TaskCreationOptions.RunContinuationsAsynchronously);
+			var buy = new TaskCompletionSource<Response>(TaskCreationOptions.RunContinuationsAsynchronously);
+			pendingBuy = buy;
 			var intent = new Intent(activity, typeof(PurchaseActivity));
 			intent.PutExtra("ITEM_ID", request.Sku);
 			intent.PutExtra("ITEM_TYPE", request.ItemType);
 			intent.PutExtra("DEVELOPER_PAYLOAD", request.ExtraData);
 			activity.RunOnUiThread(() => activity.StartActivityForResult(intent, request.RequestId));
-			return pendingBuy.Task;
+			// The store may have answered (and cleared pendingBuy) before this line runs.
+			return buy.Task;
 		}
 
 		/// <summary>Everything owned of the item type; refused whole when one signature fails the check.</summary>

@@ -145,7 +145,9 @@ namespace MelteLio.Mobile.BravoTra.Activities
             // The download-finished event is raised off the UI thread, and adapters must be
             // notified on it.
             RunOnUiThread(() => { 
-                publicationsAdapter.NotifyDataSetChanged (); 
+                // Covers also finish for other screens before any gallery is open here.
+                if (publicationsAdapter != null)
+                    publicationsAdapter.NotifyDataSetChanged (); 
             });
         }
 

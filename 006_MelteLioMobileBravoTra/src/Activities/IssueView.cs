@@ -113,6 +113,9 @@ namespace MelteLio.Mobile.BravoTra.Activities
 
 		public void cdn_DownloadIssueDocumentFinished (object sender, System.ComponentModel.AsyncCompletedEventArgs e)
 		{
+			// Only a finished download of this issue opens the reader, not a cancelled or failed one.
+			if (e.Cancelled || e.Error != null || ((Torritix.PrintStand.Mobile.Services.IssueCDNToken)e.UserState).Issue.Id != issue.Id)
+				return;
 			RunOnUiThread(() => {
 				
 				layoutProgressBar.Visibility = Android.Views.ViewStates.Gone;
@@ -164,7 +167,7 @@ namespace MelteLio.Mobile.BravoTra.Activities
 			}
 			else
 			{
-				if (issue.ProductId == string.Empty )
+				if (string.IsNullOrEmpty(issue.ProductId))
 				{
 					((TextView)buttonBuyDownload).Text = "Download";
 					
@@ -177,7 +180,7 @@ namespace MelteLio.Mobile.BravoTra.Activities
 				
 				else
 				{
-					((TextView)buttonBuyDownload).Text = "Buy   " + publication.PaymentModels[0].Price + " " + publication.PaymentModels[0].CurrencyCode;
+					((TextView)buttonBuyDownload).Text = "Buy   " + issue.PaymentModels[0].Price + " " + issue.PaymentModels[0].CurrencyCode;
 				}
 			}
 		}
@@ -210,7 +213,9 @@ namespace MelteLio.Mobile.BravoTra.Activities
             }
 			else
 			{
-				if (issue.ProductId == string.Empty || issue.ProductId != string.Empty && Factory.Purchases.IsIssuePurchased(issue).Equals(true))
+				// The purchase service reads the title's payment models through the issue.
+				issue.Publication = publication;
+				if (string.IsNullOrEmpty(issue.ProductId) || Factory.Purchases.IsIssuePurchased(issue).Equals(true))
 					StartDownload();
 				else
 				{
@@ -293,6 +298,9 @@ namespace MelteLio.Mobile.BravoTra.Activities
 
 		protected override void OnDestroy()
 		{
+			Factory.CDN.DownloadIssueDocumentFinished -= cdn_DownloadIssueDocumentFinished;
+			Factory.CDN.DownloadIssueDocumentProgressChanged -= cdn_DownloadIssueDocumentProgressChanged;
+			Factory.CDN.DownloadIssueCoverFinished -= cdn_DownloadIssueCoverFinished;
 			imageViewTitle.Dispose();
 			buttonBuyDownload.Dispose();
 			layoutProgressBar.Dispose();

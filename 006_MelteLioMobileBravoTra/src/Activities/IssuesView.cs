@@ -33,10 +33,20 @@ namespace MelteLio.Mobile.BravoTra.Activities
 			});
 		}
 
+		// The issues come from the cache first; the list refreshed from the server arrives here.
+		void issues_OnRepositoryDataChanged(object sender, ValvoLin.Utilities.Services.RepositoryChangedEventArgs e)
+		{
+			RunOnUiThread(() => {
+				issueList = Factory.Issues.GetIssuesForPublication(Intent.GetIntExtra("PublicationId", 0), false);
+				issuesAdapter.RefreshData();
+			});
+		}
+
 		protected override void OnCreate(Bundle bundle)
 		{
 			base.OnCreate (bundle);
 			Factory.CDN.DownloadIssueCoverFinished += new System.ComponentModel.AsyncCompletedEventHandler(cdn_DownloadIssueCoverFinished);
+			Factory.Issues.OnRepositoryDataChanged += issues_OnRepositoryDataChanged;
 			SetContentView(Resource.Layout.IssuesView);
 
 
@@ -72,6 +82,8 @@ namespace MelteLio.Mobile.BravoTra.Activities
 
 		protected override void OnDestroy()
 		{
+			Factory.CDN.DownloadIssueCoverFinished -= cdn_DownloadIssueCoverFinished;
+			Factory.Issues.OnRepositoryDataChanged -= issues_OnRepositoryDataChanged;
 			gridViewIssues.Dispose();
 			base.OnDestroy();
 		}

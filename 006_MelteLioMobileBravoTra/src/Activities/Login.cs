@@ -58,9 +58,7 @@ namespace MelteLio.Mobile.BravoTra.Activities
             }
             else
             {
-                // This branch runs only when the email is empty and the password is not, so the
-                // IsValidEmail check below sees an empty string.
-                if (editTextPassword.Text != string.Empty && editTextEmail.Text == string.Empty)
+                if (editTextPassword.Text != string.Empty && editTextEmail.Text != string.Empty)
                 {
 
                     if (editTextEmail.Text.IsValidEmail ().Equals(false)) 
@@ -82,7 +80,7 @@ namespace MelteLio.Mobile.BravoTra.Activities
                     Task.Factory.StartNew(() => { return token = Factory.Users.Login(new UserCredential {
                             Email = editTextEmail.Text.ToLower (),
                             Password = editTextPassword.Text
-                        }, "YOUR_API_KEY"); })
+                        }, AuthProviders.torritix.ToString()); })
                         .ContinueWith(res => GetToken(res.Result));
                 }
             }
@@ -195,8 +193,7 @@ namespace MelteLio.Mobile.BravoTra.Activities
 
         private void LoginError(List<string> messages, string status)
         {
-            // Unlike InvalidLogin, this shows the toast without RunOnUiThread.
-            Toast.MakeText (this, this.Resources.GetString (Resource.String.ServicesOffline), ToastLength.Long).Show ();
+            RunOnUiThread (() => Toast.MakeText (this, this.Resources.GetString (Resource.String.ServicesOffline), ToastLength.Long).Show ());
         }
 
         protected override void OnStart ()

@@ -97,7 +97,7 @@ namespace MelteLio.Mobile.BravoTra.Activities
                     // credentials.
                     string result = Factory.Users.AutoLogin(new PhoneIdentification { Id = Factory.Device.DeviceId, PlatformType = Factory.Device.PlatformType});
                     return result;
-                }).ContinueWith(res =>
+                }).ContinueWith(res => RunOnUiThread(() =>
                 {
                     // A null result means the auto-login failed. The dialog is shown, and the
                     // activity closes once it is dismissed.
@@ -125,7 +125,7 @@ namespace MelteLio.Mobile.BravoTra.Activities
                     }
                     else
                     {
-                        AlertDialog dialog = MelteLio.Mobile.BravoTra.Utils.UIHelpers.CreateAlertDialog (this, this.Resources.GetString (Resource.String.CommonText_AttentionTitle), this.Resources.GetString (Resource.String.LoginReg_Text_ErrorAutoLogin));
+                        AlertDialog dialog = MelteLio.Mobile.BravoTra.Utils.UIHelpers.CreateAlertDialog (this, this.Resources.GetString (Resource.String.LoginReg_Text_ErrorAutoLogin), this.Resources.GetString (Resource.String.CommonText_AttentionTitle));
 
                         dialog.DismissEvent +=  (object senders, EventArgs evt) => 
                         {
@@ -134,7 +134,7 @@ namespace MelteLio.Mobile.BravoTra.Activities
 
                         dialog.Show ();
                     }
-                });                
+                }));                
                 break;
             default:
                 break;

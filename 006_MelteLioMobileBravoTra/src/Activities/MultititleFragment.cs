@@ -92,6 +92,9 @@ namespace MelteLio.Mobile.BravoTra.Activities
 
 		public void cdn_DownloadIssueDocumentFinished (object sender, System.ComponentModel.AsyncCompletedEventArgs e)
 		{
+			// Every page listens: only a finished download of this page's issue opens the reader.
+			if (e.Cancelled || e.Error != null || ((Torritix.PrintStand.Mobile.Services.IssueCDNToken)e.UserState).Issue.Id != issue.Id)
+				return;
 
 			layoutProgressBar.Visibility = Android.Views.ViewStates.Gone;
 			System.GC.Collect();
@@ -202,7 +205,7 @@ namespace MelteLio.Mobile.BravoTra.Activities
 			}
 			else
 			{
-				if (issue.ProductId == string.Empty )
+				if (string.IsNullOrEmpty(issue.ProductId))
 				{
 					((TextView)buttonBuyDownload).Text = "Download";
 
@@ -214,7 +217,7 @@ namespace MelteLio.Mobile.BravoTra.Activities
 
 				else
 				{
-					((TextView)buttonBuyDownload).Text = "Buy   " + publication.PaymentModels[0].Price + " " + publication.PaymentModels[0].CurrencyCode;
+					((TextView)buttonBuyDownload).Text = "Buy   " + issue.PaymentModels[0].Price + " " + issue.PaymentModels[0].CurrencyCode;
 				}
 			}
 		}
@@ -248,7 +251,9 @@ namespace MelteLio.Mobile.BravoTra.Activities
             }
 			else
 			{
-				if (issue.ProductId == string.Empty || issue.ProductId != string.Empty && Factory.Purchases.IsIssuePurchased(issue).Equals(true))
+				// The purchase service reads the title's payment models through the issue.
+				issue.Publication = publication;
+				if (string.IsNullOrEmpty(issue.ProductId) || Factory.Purchases.IsIssuePurchased(issue).Equals(true))
 					StartDownload();
 				else
 				{
@@ -316,6 +321,9 @@ namespace MelteLio.Mobile.BravoTra.Activities
 		}
 		public override void OnDestroy()
 		{
+			Factory.CDN.DownloadIssueDocumentFinished -= cdn_DownloadIssueDocumentFinished;
+			Factory.CDN.DownloadIssueDocumentProgressChanged -= cdn_DownloadIssueDocumentProgressChanged;
+			Factory.CDN.DownloadIssueCoverFinished -= cdn_DownloadIssueCoverFinished;
 			try
 			{
 				imageViewTitle.Dispose();

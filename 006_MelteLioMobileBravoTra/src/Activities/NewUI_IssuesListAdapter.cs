@@ -398,6 +398,7 @@ namespace MelteLio.Mobile.BravoTra.Activities
         {
             var imagePath = Factory.Storage.GetIssueItemPath(data[key], IssueFileItemTypes.Cover);
             var imageUrl = new Uri(imagePath);
+            imagesContainer[imageUrl] = imageView;
 
             //// If the image is in the cache return it
             var retValue = ImageLoader.DefaultRequestImage (imageUrl, this);

@@ -929,6 +929,12 @@ namespace MelteLio.Mobile.BravoTra.Activities{    using System;
 					textViewIssueDetails.Text = State.issue.Title;
                     seekBar.Max = State.issue.PageCount -1;
 
+                    // The table of contents follows the issue now shown; it reloads on next read.
+                    tableOfContentVM.Issue = State.issue;
+                    tableOfContentVM.TocList = null;
+                    tocFragment.RefreshData();
+                    tbToc.Visibility = State.issue.HasTableOfContents ? ViewStates.Visible : ViewStates.Gone;
+
 					pages = "/" + State.issue.PageCount;
 
                     textViewPageNumber.Text = Resources.GetString (Resource.String.Page) + data.GetIntExtra ("pageNumber", 1) + pages;

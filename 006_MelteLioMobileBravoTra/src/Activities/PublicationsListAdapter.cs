@@ -68,7 +68,9 @@ namespace MelteLio.Mobile.BravoTra.Activities
                 i.SetWillNotDraw(false);
                 i.SetScaleType(ImageView.ScaleType.FitCenter);
                 i.DrawingCacheQuality = DrawingCacheQuality.High;
-                i.SetImageBitmap(mMemoryCache[position]);
+                // Decoded here: the cache built at construction is keyed by position and goes
+                // stale once the data is refreshed (another filter, a cover downloaded since).
+                i.SetImageBitmap(BitmapFactory.DecodeFile(this.Factory.Storage.GetIssueItemPath(data[position].LastIssue, IssueFileItemTypes.Cover)));
             }
             else
             {

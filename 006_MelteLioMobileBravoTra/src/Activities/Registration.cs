@@ -106,6 +106,7 @@ namespace MelteLio.Mobile.BravoTra.Activities
 
             adapter = new RegistrationPagerAdapter(SupportFragmentManager);
             pager.Adapter = adapter;
+            pager.SetOnPageChangeListener(this);
 
             textViewRegistration = this.FindViewById<TextView>(Resource.Id.textViewRegistration);
 

@@ -167,8 +167,7 @@ namespace MelteLio.Mobile.BravoTra.Activities
         protected override void OnActivityResult(int requestCode, Result resultCode, Intent data)
         {
             base.OnActivityResult(requestCode, resultCode, data);
-            // This compares the request code, not resultCode, against Result.Ok.
-            if (requestCode.Equals(Result.Ok))
+            if (resultCode.Equals(Result.Ok))
             {
                 this.Finish();
             }

@@ -98,7 +98,7 @@ namespace MelteLio.Mobile.BravoTra.Activities
 
             Intent intent = new Intent();
             intent.SetClass(this, typeof(RegistrationThree));
-            this.StartActivity(intent);
+            this.StartActivityForResult(intent, 1);
         }
 
         private Boolean CheckGender()
@@ -146,8 +146,9 @@ namespace MelteLio.Mobile.BravoTra.Activities
         protected override void OnActivityResult(int requestCode, Result resultCode, Intent data)
         {
             base.OnActivityResult(requestCode, resultCode, data);
-            if (requestCode.Equals(Result.Ok))
+            if (resultCode.Equals(Result.Ok))
             {
+                this.SetResult(Result.Ok);
                 this.Finish();
             }
         }

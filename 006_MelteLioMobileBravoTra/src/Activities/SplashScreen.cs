@@ -177,9 +177,9 @@ namespace MelteLio.Mobile.BravoTra.Activities
                 var cp = Factory.Configuration.GetConfig();                    
                 
                 bool newIssueNotification = false;
-                // True when either the NewIssueNotification or the PublisherMessage extra is
+                // True when either the UpdatePublication or the PublisherMessage extra is
                 // non-empty; that sends the user straight to a title detail screen.
-                if (!((Intent.GetStringExtra("NewIssueNotification") == null || Intent.GetStringExtra("NewIssueNotification") == string.Empty) && (Intent.GetStringExtra("PublisherMessage") == null || Intent.GetStringExtra("PublisherMessage") == string.Empty)))
+                if (!((Intent.GetStringExtra("UpdatePublication") == null || Intent.GetStringExtra("UpdatePublication") == string.Empty) && (Intent.GetStringExtra("PublisherMessage") == null || Intent.GetStringExtra("PublisherMessage") == string.Empty)))
                 {
                     newIssueNotification = true;
                 }
@@ -265,7 +265,7 @@ namespace MelteLio.Mobile.BravoTra.Activities
                         }
                         else
                         {
-                            var id = autoLogin.Login(credentials.ToUserCredential(),AuthProviders.None.ToString());
+                            var id = autoLogin.Login(credentials.ToUserCredential(),credentials.Provider);
                             if(id != null)
                             {
                                 GetIssuesForPublications();
@@ -366,9 +366,8 @@ namespace MelteLio.Mobile.BravoTra.Activities
         /// </summary>
         void RefreshNewPublishedIssue()
         {
-            // Read as an int extra, while OnCreate reads the same key as a string; if the stored
-            // type differs this gets the default 0 and nothing is fetched.
-            int publicationId = Intent.GetIntExtra("UpdatePublication", 0);
+            // The push notification puts the issue id as a string; no extra gives 0.
+            int publicationId = Convert.ToInt32(Intent.GetStringExtra("UpdatePublication"));
             if (publicationId > 0)
             {
                 try
@@ -416,10 +415,7 @@ namespace MelteLio.Mobile.BravoTra.Activities
 
                         for(int n = 0; n < mult; n++)
                         {
-                            // The check uses issue n from the front, while the download takes
-                            // issue Count-n-1 from the back; for 5 issues, checking index 0
-                            // downloads index 4.
-                            if(!Factory.Storage.IsIssueCoverDownloaded(issueList[n]))
+                            if(!Factory.Storage.IsIssueCoverDownloaded(issueList[issueList.Count - n - 1]))
                             {
                                 Factory.CDN.DownloadIssueCoverAsync(issueList[issueList.Count - n - 1]);	
                             }

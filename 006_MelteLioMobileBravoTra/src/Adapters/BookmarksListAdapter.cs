@@ -55,10 +55,10 @@ namespace MelteLio.Mobile.BravoTra.Adapters
             this.type = type;
             if (type == "Flat")
 			{
-				// "Flat" keeps only the bookmarks of the issue held in State.issue, which must be
-				// set before this adapter is built.
+				// "Flat" keeps only the bookmarks of the issue held in State.issue; with no issue
+				// open (the home screen's button) it keeps them all.
 				this.bookmarks = bookmarksTemp.FindAll(
-                    p => p.IssueId == Torritix.PrintStand.Mobile.Services.Utils.State.issue.Id);
+                    p => State.issue == null || p.IssueId == Torritix.PrintStand.Mobile.Services.Utils.State.issue.Id);
 			}
 			else if ( type == "Grouped")
 			{

@@ -99,6 +99,8 @@ namespace MelteLio.Mobile.BravoTra.Adapters
             var fileName = Factory.Storage.GetIssueItemPath(issue, IssueFileItemTypes.Thumb, position + 1);
 
             var imageView = v.FindViewById<ImageView>(Resource.Id.docThumbImage);
+            // ImageWrapper compares the tag with the URI of the image that arrives.
+            imageView.Tag = new Uri(fileName).ToString();
 
             // A new wrapper is made on every bind and receives the image when it arrives later. A
             // null result from the loader means it is still pending.

@@ -47,9 +47,10 @@ namespace MelteLio.Mobile.BravoTra.Fragments
 			button.Text = Resources.GetString(position == 2 ? Resource.String.button_register : Resource.String.button_next);
 			button.Click += button_Click;
 
-			if (position == 0)
+			// The pager reports later page changes; the page shown first sets the dot and text here.
+			if (position == pager.CurrentItem)
 			{
-				((Registration)Activity).LoadIndicator(0);
+				((Registration)Activity).LoadIndicator(position);
 			}
 			return view;
 		}
@@ -63,7 +64,6 @@ namespace MelteLio.Mobile.BravoTra.Fragments
 			if (position < 2)
 			{
 				pager.CurrentItem = position + 1;
-				((Registration)Activity).LoadIndicator(position + 1);
 				return;
 			}
 			Register();

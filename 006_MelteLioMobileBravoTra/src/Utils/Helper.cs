@@ -54,8 +54,8 @@ namespace MelteLio.Mobile.BravoTra.Utils
         }
 
         /// <summary>
-        /// Only BaseActivity and BaseFragmentActivity report IsActive. Any other activity type
-        /// never gets a message.
+        /// Only the three base activities report IsActive. Any other activity type never gets a
+        /// message.
         /// </summary>
         static bool CanDisplayMessage(Activity activity)
         {
@@ -66,6 +66,10 @@ namespace MelteLio.Mobile.BravoTra.Utils
             else if (activity is BaseFragmentActivity)
             {
                 return (activity as BaseFragmentActivity).IsActive;
+            }
+            else if (activity is BaseFragmentActivityV4)
+            {
+                return (activity as BaseFragmentActivityV4).IsActive;
             }
 
             return false;

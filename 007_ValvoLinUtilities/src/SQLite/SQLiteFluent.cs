@@ -9,6 +9,10 @@ namespace ValvoLin.Utilities.SQLite
 	{
 		readonly string dbPath;
 
+		/// <summary>Transactions open on this thread; a nested one reads on its own connection.</summary>
+		[ThreadStatic]
+		static int depth;
+
 		public SQLiteFluent(string dbPath)
 		{
 			this.dbPath = dbPath;
@@ -20,7 +24,11 @@ namespace ValvoLin.Utilities.SQLite
 		/// </summary>
 		SQLiteConnection Open()
 		{
-			return new SQLiteConnection(dbPath) { BusyTimeout = TimeSpan.FromSeconds(10) };
+			var conn = new SQLiteConnection(dbPath) { BusyTimeout = TimeSpan.FromSeconds(10) };
+			// Write-ahead log: readers never wait for a writer, so a read on a second connection
+			// inside another connection's transaction cannot deadlock with a committing writer.
+			conn.EnableWriteAheadLogging();
+			return conn;
 		}
 
 		public void OpenConnection(Action<SQLiteConnection> action)
@@ -41,14 +49,16 @@ namespace ValvoLin.Utilities.SQLite
 
 		/// <summary>
 		/// Runs the callback in one transaction: committed when it returns, rolled back when it
-		/// throws.
+		/// throws. The outermost one on a thread takes the write lock at once, so two threads that
+		/// read and then write wait for each other instead of one failing with "database is locked".
 		/// </summary>
 		public void Transaction(Action<SQLiteConnection> action)
 		{
-			using (var conn = Open())
+			Transaction<object>(conn =>
 			{
-				conn.RunInTransaction(() => action(conn));
-			}
+				action(conn);
+				return null;
+			});
 		}
 
 		public T Transaction<T>(Func<SQLiteConnection, T> func)
@@ -56,7 +66,22 @@ namespace ValvoLin.Utilities.SQLite
 			using (var conn = Open())
 			{
 				var result = default(T);
-				conn.RunInTransaction(() => result = func(conn));
+				if (depth++ == 0)
+				{
+					conn.Execute("begin immediate");
+				}
+				try
+				{
+					conn.RunInTransaction(() => result = func(conn));
+					if (depth == 1)
+					{
+						conn.Execute("commit");
+					}
+				}
+				finally
+				{
+					depth--;
+				}
 				return result;
 			}
 		}

@@ -179,14 +179,15 @@ namespace Android.Host
 			}
 		}
 
-		/// <summary>Waits until the platform has stayed idle for a moment; false on timeout or crash.</summary>
+		/// <summary>Waits until the platform has stayed idle for a moment (longer than the 100 ms pause of a
+		/// polling worker thread, such as a download scheduler); false on timeout or crash.</summary>
 		public static bool WaitForIdle(TimeSpan timeout)
 		{
 			var end = DateTime.UtcNow + timeout;
 			for (int calm = 0; Crash == null && DateTime.UtcNow < end; System.Threading.Thread.Sleep(20))
 			{
 				calm = IsIdle ? calm + 1 : 0;
-				if (calm == 3)
+				if (calm == 10)
 				{
 					return true;
 				}
@@ -533,7 +534,8 @@ namespace Android.Host
 		}
 
 		/// <summary>A view id by name: the app's Resource.Id, an android id (framework set or an
-		/// "android:" prefix), or one given out to a layout id the Resource class lacks (when create is set).</summary>
+		/// "android:" prefix), one given out to a layout id the Resource class lacks (when create is set),
+		/// or a number (an id the app set in code, shown so where it has no name).</summary>
 		internal static int IdFor(string name, bool framework, bool create)
 		{
 			if (name.StartsWith("android:"))
@@ -542,7 +544,7 @@ namespace Android.Host
 				framework = true;
 			}
 			int id;
-			if (!framework && (id = ResourceId("Id", name)) != 0 || framework && frameworkIds.TryGetValue(name, out id))
+			if (!framework && (id = ResourceId("Id", name)) != 0 || framework && frameworkIds.TryGetValue(name, out id) || !framework && int.TryParse(name, out id))
 			{
 				return id;
 			}
@@ -564,7 +566,8 @@ namespace Android.Host
 		{
 			return ResourceName("Id", id)
 				?? frameworkIds.Where(p => p.Value == id).Select(p => "android:" + p.Key).FirstOrDefault()
-				?? generatedIds.Where(p => p.Value == id).Select(p => p.Key).FirstOrDefault();
+				?? generatedIds.Where(p => p.Value == id).Select(p => p.Key).FirstOrDefault()
+				?? (id > 0 ? id.ToString() : null);
 		}
 	}
 }
