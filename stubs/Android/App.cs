@@ -524,9 +524,14 @@ namespace Android.App
 	public class NotificationManager : Java.Lang.Object
 	{
 		internal static readonly NotificationManager Instance = new NotificationManager();
+		internal static readonly Dictionary<int, Notification> Shown = new Dictionary<int, Notification>();
 
 		public void Notify(int id, Notification notification)
 		{
+			lock (Shown)
+			{
+				Shown[id] = notification;
+			}
 			Platform.Print("NOTIFICATION " + id + ": " + notification.Title + " | " + (notification.Text ?? string.Empty).Replace("\n", "\\n"));
 		}
 	}

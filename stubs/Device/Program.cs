@@ -193,6 +193,9 @@ namespace PrintStand.Device
 					}
 					Platform.SetNetwork(rest[0] == "on");
 					return true;
+				case "notification/1":
+					Platform.OpenNotification(int.Parse(rest[0]));
+					return true;
 				case "video/1":
 					Video(rest[0]);
 					return true;

@@ -47,7 +47,7 @@ namespace App.Tests
 		public void PushesInTheBackgroundNotifyAndOpeningTheAppShowsThem()
 		{
 			var output = phone.Run("back", "wait", "tap button_continueguest", "wait", "key back", "push MessageType=IssuePublished Value=103",
-				"push MessageType=PublisherMessage MessageText=Sale", "wait", "start SplashScreen PublisherMessage=Sale", "wait", "screen");
+				"push MessageType=PublisherMessage MessageText=Sale", "wait", "notification 1", "wait", "screen");
 			Assert.Contains("NOTIFICATION 100: New Issue | A new issue is available.", output);
 			Assert.Contains("NOTIFICATION 1: Sale", output);
 			var screen = SignInTests.Screens(output).Last();

@@ -22,6 +22,16 @@ namespace App.Tests
 		}
 
 		[Fact]
+		public void ThemeSwitchesBetweenDarkAndLightAndIsKeptOnTheNextScreen()
+		{
+			var screens = SignInTests.Screens(phone.Run("themed", "wait", "tap button_continueguest", "wait", "tap buttonShowSettings", "tap buttonThemeChange", "wait", "screen",
+				"tap lvTitleList[0]/titleDescriptionImage", "wait", "screen", "tap buttonShowSettings", "tap buttonChangeTheme", "wait", "screen"));
+			Assert.StartsWith("ACTIVITY TitleList (theme DarkTheme)", screens[0]);
+			Assert.StartsWith("ACTIVITY TitleDetail (theme DarkTheme)", screens[1]);
+			Assert.StartsWith("ACTIVITY TitleDetail (theme LightTheme)", screens[2]);
+		}
+
+		[Fact]
 		public void HelpShowsTheOverlayUntilHelpOrBack()
 		{
 			var screens = SignInTests.Screens(phone.Run("helped", "wait", "tap button_continueguest", "wait", "tap buttonShowSettings", "tap buttonHelp", "screen",

@@ -137,6 +137,24 @@ namespace Android.Host
 			ActivityStack.Start(intent, null, -1, null);
 		}
 
+		/// <summary>Opens a notification the app has shown, as a tap on it does: its intent starts.</summary>
+		public static void OpenNotification(int id)
+		{
+			Notification notification;
+			lock (NotificationManager.Shown)
+			{
+				if (!NotificationManager.Shown.TryGetValue(id, out notification))
+				{
+					throw new InvalidOperationException("No notification " + id + ".");
+				}
+				if ((notification.Flags & NotificationFlags.AutoCancel) != 0)
+				{
+					NotificationManager.Shown.Remove(id);
+				}
+			}
+			StartActivity(notification.ContentIntent.Intent);
+		}
+
 		/// <summary>The activity on screen, or null when the home screen shows.</summary>
 		public static Activity ForegroundActivity
 		{
@@ -207,7 +225,8 @@ namespace Android.Host
 				{
 					return "HOME" + Environment.NewLine;
 				}
-				text.AppendLine("ACTIVITY " + activity.GetType().Name);
+				var theme = ResourceName("Style", activity.ThemeResId);
+				text.AppendLine("ACTIVITY " + activity.GetType().Name + (theme != null ? " (theme " + theme + ")" : string.Empty));
 				Describe(activity.Window.Content, 0, text);
 				foreach (var window in WindowList.Over(activity))
 				{
