@@ -20,7 +20,6 @@ namespace PrintStand.Device
 	{
 		const string Commands = "commands: screen | tap <id> | tap <list>[<n>]/<id> | type <id> <text> | item <list> <n> | swipe <pager> <n> | key back | network on|off | push key=value ... | start <Activity> [key=value ...] | video <file> | wait [seconds] | quit";
 		static readonly Regex rowView = new Regex(@"^([\w:]+)\[(\d+)\]/([\w:]+)$");
-		static List<Type> appTypes;
 
 		public static int Main(string[] args)
 		{
@@ -50,14 +49,19 @@ namespace PrintStand.Device
 
 			var app = LoadApp(Path.GetFullPath(dll));
 			var resource = app.GetTypes().Where(t => t.Name == "Resource").OrderBy(t => t.GetNestedType("Layout") == null).FirstOrDefault();
-			var application = appTypes.FirstOrDefault(t => Attribute.IsDefined(t, typeof(ApplicationAttribute)) && typeof(Application).IsAssignableFrom(t)) ?? typeof(Application);
-			var launcher = appTypes.FirstOrDefault(t => t.GetCustomAttributes(typeof(ActivityAttribute), false).Cast<ActivityAttribute>().Any(a => a.MainLauncher));
-			if (resource == null || launcher == null)
+			if (resource == null)
 			{
-				Console.Error.WriteLine("The app has no " + (resource == null ? "Resource class." : "MainLauncher activity."));
+				Console.Error.WriteLine("The app has no Resource class.");
 				return 1;
 			}
 			Platform.Configure(appFolder, data, resource);
+			var application = Platform.AppTypes.FirstOrDefault(t => Attribute.IsDefined(t, typeof(ApplicationAttribute)) && typeof(Application).IsAssignableFrom(t)) ?? typeof(Application);
+			var launcher = Platform.AppTypes.FirstOrDefault(t => t.GetCustomAttributes(typeof(ActivityAttribute), false).Cast<ActivityAttribute>().Any(a => a.MainLauncher));
+			if (launcher == null)
+			{
+				Console.Error.WriteLine("The app has no MainLauncher activity.");
+				return 1;
+			}
 			Print("DEVICE " + app.GetName().Name + ": " + application.Name + ", " + launcher.Name + "; data " + Platform.DataFolder);
 			Platform.CreateApplication(application);
 			if (Platform.Crash == null)
@@ -114,41 +118,7 @@ namespace PrintStand.Device
 				var file = new[] { ".dll", ".exe" }.Select(x => Path.Combine(folder, name + x)).FirstOrDefault(File.Exists);
 				return file == null ? null : Assembly.LoadFrom(file);
 			};
-			var app = Assembly.LoadFrom(path);
-			var assemblies = new List<Assembly>();
-			Collect(app, assemblies);
-			appTypes = assemblies.SelectMany(a =>
-			{
-				try
-				{
-					return a.GetTypes();
-				}
-				catch (ReflectionTypeLoadException e)
-				{
-					return e.Types.Where(t => t != null).ToArray();
-				}
-			}).ToList();
-			return app;
-		}
-
-		static void Collect(Assembly assembly, List<Assembly> found)
-		{
-			var name = assembly.GetName().Name;
-			if (found.Contains(assembly) || name == "mscorlib" || name == "netstandard" || name.StartsWith("System") || name.StartsWith("Microsoft"))
-			{
-				return;
-			}
-			found.Add(assembly);
-			foreach (var reference in assembly.GetReferencedAssemblies())
-			{
-				try
-				{
-					Collect(Assembly.Load(reference), found);
-				}
-				catch (Exception)
-				{
-				}
-			}
+			return Assembly.LoadFrom(path);
 		}
 
 		/// <summary>Does one command; false on quit.</summary>
@@ -214,7 +184,7 @@ namespace PrintStand.Device
 			}
 			else if (command == "push")
 			{
-				var service = appTypes.FirstOrDefault(t => t.FullName == "PushSharp.PushService");
+				var service = Platform.AppTypes.FirstOrDefault(t => t.FullName == "PushSharp.PushService");
 				if (service == null)
 				{
 					throw new InvalidOperationException("The app has no push client.");
@@ -239,8 +209,8 @@ namespace PrintStand.Device
 		/// are ints, "quoted" values and any other are strings.</summary>
 		static Intent ActivityIntent(string name, IEnumerable<string> extras)
 		{
-			var type = appTypes.FirstOrDefault(t => typeof(Activity).IsAssignableFrom(t) && !t.IsAbstract && (t.Name == name || t.FullName == name))
-				?? appTypes.FirstOrDefault(t => typeof(Activity).IsAssignableFrom(t) && !t.IsAbstract && string.Equals(t.Name, name, StringComparison.OrdinalIgnoreCase));
+			var type = Platform.AppTypes.FirstOrDefault(t => typeof(Activity).IsAssignableFrom(t) && !t.IsAbstract && (t.Name == name || t.FullName == name))
+				?? Platform.AppTypes.FirstOrDefault(t => typeof(Activity).IsAssignableFrom(t) && !t.IsAbstract && string.Equals(t.Name, name, StringComparison.OrdinalIgnoreCase));
 			if (type == null)
 			{
 				throw new ArgumentException("No activity " + name + " in the app.");

@@ -137,6 +137,12 @@ namespace Android.Host
 			ActivityStack.Start(intent, null, -1, null);
 		}
 
+		/// <summary>The types of the app and the assemblies it references (after Configure).</summary>
+		public static List<Type> AppTypes
+		{
+			get { return TypeLookup.AppTypes(); }
+		}
+
 		/// <summary>Opens a notification the app has shown, as a tap on it does: its intent starts.</summary>
 		public static void OpenNotification(int id)
 		{
