@@ -2,7 +2,7 @@
 // (OnCreate), starts its MainLauncher activity on the Android stand-in, then reads one command a line on
 // stdin and does it through Android.Host.Platform. Toasts and notifications are printed as they happen.
 // Usage: mono PrintStand.Device.exe [--app <folder>] [--assembly <dll>] [--data <folder>]
-//        [--device-id <imei>] [--sim-serial <number>] [--serial <serial>]
+//        [--device-id <imei>] [--sim-serial <number>] [--serial <serial>] [--network off]
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -28,7 +28,7 @@ namespace PrintStand.Device
 			{
 				if (!args[i].StartsWith("--") || i + 1 == args.Length)
 				{
-					Console.Error.WriteLine("Usage: PrintStand.Device.exe [--app <folder>] [--assembly <dll>] [--data <folder>] [--device-id <imei>] [--sim-serial <number>] [--serial <serial>]");
+					Console.Error.WriteLine("Usage: PrintStand.Device.exe [--app <folder>] [--assembly <dll>] [--data <folder>] [--device-id <imei>] [--sim-serial <number>] [--serial <serial>] [--network off]");
 					return 2;
 				}
 				options[args[i].Substring(2)] = args[i + 1];
@@ -46,6 +46,7 @@ namespace PrintStand.Device
 			Platform.DeviceId = options.TryGetValue("device-id", out value) ? value : Platform.DeviceId;
 			Platform.SimSerialNumber = options.TryGetValue("sim-serial", out value) ? value : Platform.SimSerialNumber;
 			Platform.Serial = options.TryGetValue("serial", out value) ? value : Platform.Serial;
+			bool offline = options.TryGetValue("network", out value) && value == "off";
 
 			var app = LoadApp(Path.GetFullPath(dll));
 			var resource = app.GetTypes().Where(t => t.Name == "Resource").OrderBy(t => t.GetNestedType("Layout") == null).FirstOrDefault();
@@ -64,6 +65,10 @@ namespace PrintStand.Device
 			}
 			Print("DEVICE " + app.GetName().Name + ": " + application.Name + ", " + launcher.Name + "; data " + Platform.DataFolder);
 			Platform.CreateApplication(application);
+			if (offline)
+			{
+				Platform.SetNetwork(false);
+			}
 			if (Platform.Crash == null)
 			{
 				Platform.StartActivity(new Intent(null, launcher).SetAction("android.intent.action.MAIN"));
