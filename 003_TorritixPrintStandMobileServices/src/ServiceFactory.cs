@@ -129,14 +129,16 @@ namespace Torritix.PrintStand.Mobile.Services {
 			get {
 				return ConstructByNetworkState<IUsersService, UsersServiceComposite, UsersServiceLocal>(target => {
 					// When coming back online from a local service, that local instance is wrapped
-					// and the last logged-in user is logged in again, so the session survives the
-					// switch.
+					// and the last logged-in user is logged in again (with none, the device's guest
+					// auto-login, as SplashScreen does), so the session survives the switch.
 					if (target is UsersServiceLocal) {
 					    var local = target as UsersServiceLocal;
 					    var us = new UsersServiceComposite(new UsersService(this, ServiceUrl), local);
 					    var lastLogin = us.GetLastLoginUser();
 					    if (lastLogin != null) {
 					        us.Login(lastLogin.ToUserCredential(), lastLogin.Provider);
+					    } else {
+					        us.AutoLogin(new PhoneIdentification { Id = Device.DeviceId, PlatformType = Device.PlatformType });
 					    }
 					    return us;
                     }

@@ -453,13 +453,13 @@ namespace Torritix.PrintStand.Mobile.Services
         /// </summary>
         private void RaiseIfCompleted()
         {
-            if (this.TotalPercentage == 100 && !this.IsCompleted)
-            {               
-                
-                this.RaiseOnDownloadCompleted(new AsyncCompletedEventArgs(this.Error, this.IsCanceled, this.Token));
+            lock (this.percentCompletedLock)
+            {
+                if (this.TotalPercentage != 100 || this.IsCompleted)
+                    return;
                 this.IsCompleted = true;
-                              
             }
+            this.RaiseOnDownloadCompleted(new AsyncCompletedEventArgs(this.Error, this.IsCanceled, this.Token));
         }
     }
 }

@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Concurrent;
 using System.Collections.Generic;
 using System.Threading.Tasks;
 using Torritix.PrintStand.Mobile.Domain;
@@ -22,7 +23,7 @@ namespace Torritix.PrintStand.Mobile.Services
         private string dbPath;
         private long updateInterval;
         private IServiceFactory factory;
-        private bool issuesAreRefreshing;
+        private ConcurrentDictionary<int, bool> issuesAreRefreshing = new ConcurrentDictionary<int, bool>();
 
         public IssuesServiceWithLocalCache(IServiceFactory factory, string dbPath, IIssuesServiceEditEnabled local, IIssuesService remote,long updateInterval):base(dbPath)
         {
@@ -77,13 +78,13 @@ namespace Torritix.PrintStand.Mobile.Services
             var syncToken = "IssuesForPublication-" + publicationId + factory.Users.GetUser().Id;
             var local = Local.GetIssuesForPublication(publicationId, false);
 
-            // The flag is a plain field that is read and set without refreshLock, so two calls at
-            // nearly the same time can both start a refresh.
-            if (!issuesAreRefreshing)
+            // The flag is kept per publication and is read and set without refreshLock, so two calls
+            // for one publication at nearly the same time can both start a refresh.
+            if (!issuesAreRefreshing.GetOrAdd(publicationId, false))
             {
                 if (forceUpdate || IsRefreshNeeded(syncToken, updateInterval))
                 {
-                    issuesAreRefreshing = true;
+                    issuesAreRefreshing[publicationId] = true;
                     Remote.GetIssuesForPublicationAsync(publicationId).ContinueWith(res =>
                         {
                             if (res.IsFaulted)
@@ -91,7 +92,7 @@ namespace Torritix.PrintStand.Mobile.Services
                                 ServiceErrorListener.Instance.NotifyServiceError(res.Exception, this);
                                 // Cleared on failure too; otherwise no later call could refresh
                                 // again.
-                                issuesAreRefreshing = false;
+                                issuesAreRefreshing[publicationId] = false;
                                 return;
                             }
                         
@@ -113,7 +114,7 @@ namespace Torritix.PrintStand.Mobile.Services
 
 
                             this.NotifyRepositoryDataChanged(this, new RepositoryChangedEventArgs(args));
-                            issuesAreRefreshing = false;
+                            issuesAreRefreshing[publicationId] = false;
                         });
                 }
             }

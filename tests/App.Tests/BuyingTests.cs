@@ -2,6 +2,7 @@ using System;
 using System.IO;
 using System.Linq;
 using System.Reflection;
+using System.Text.RegularExpressions;
 using Xunit;
 
 namespace App.Tests
@@ -18,9 +19,11 @@ namespace App.Tests
 		[Fact]
 		public void AnIssueWithOnePaymentModelGoesToTheStoreWhichLeavesItUnpaid()
 		{
-			var output = phone.Run("unpaid", TitleSteps.Title(1, new[] { "tap gridview[0]/issueListItemBuy" }.Concat(TitleSteps.Settle).Concat(new[] { "screen" }).ToArray()));
+			var buy = new[] { "tap gridview[0]/issueListItemBuy" }.Concat(TitleSteps.Settle);
+			var output = phone.Run("unpaid", TitleSteps.Title(1, buy.Concat(buy).Concat(new[] { "screen" }).ToArray()));
 			Assert.Contains("TOAST: Purchase failure. Error: 1:User Canceled", output);
-			Assert.Contains("TOAST: The purchase was cancelled.", output);
+			// One message a purchase.
+			Assert.Equal(2, Regex.Matches(output, "TOAST: The purchase was cancelled.").Count);
 			Assert.Equal("$2.49", TitleSteps.Label(TitleSteps.Screens(output)[0], "March"));
 			Assert.Contains("\"purchases\": []", phone.ServerState());
 		}

@@ -69,8 +69,9 @@ namespace App.Tests
 		[Fact]
 		public void WithoutNetworkTheGridComesFromTheDeviceAndNothingDownloads()
 		{
-			phone.Run("offline", TitleSteps.FirstStart);
-			var screens = TitleSteps.Screens(phone.Run("offline", TitleSteps.Title(0, "network off", "swipe pager 1", "wait", "tap gridview[0]/issueListItemBuy", "wait", "screen")));
+			// Start-up alone preloads every title's issues.
+			phone.Run("offline", "wait", "wait");
+			var screens = TitleSteps.Screens(phone.RunWith(new[] { "--network", "off" }, "offline", TitleSteps.Title(0, "swipe pager 1", "wait", "tap gridview[0]/issueListItemBuy", "wait", "screen")));
 			Assert.Contains("GridView #gridview (4 items)", screens[0]);
 			Assert.Contains("\"April\"", screens[0]);
 			Assert.Contains("\"This issue is not on the device and there is no internet connection.\"", screens[0]);

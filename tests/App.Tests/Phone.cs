@@ -51,9 +51,15 @@ namespace App.Tests
 		/// <summary>Starts the app on the phone whose data folder has this name, types the commands and quits.</summary>
 		public string Run(string data, params string[] commands)
 		{
-			var device = Start(Path.Combine(Root, "stubs/Device/bin/Debug/net48/PrintStand.Device.exe"),
+			return RunWith(new string[0], data, commands);
+		}
+
+		/// <summary>Run with device options too, e.g. "--network", "off" for a start without network.</summary>
+		public string RunWith(string[] options, string data, params string[] commands)
+		{
+			var device = Start(Path.Combine(Root, "stubs/Device/bin/Debug/net48/PrintStand.Device.exe"), new[] {
 				"--app", Path.Combine(Folder, "app"), "--assembly", Path.Combine(AppBin, "MelteLio.Mobile.BravoTra.dll"),
-				"--data", Path.Combine(Folder, data), "--device-id", "35" + Math.Abs(data.GetHashCode()));
+				"--data", Path.Combine(Folder, data), "--device-id", "35" + Math.Abs(data.GetHashCode()) }.Concat(options).ToArray());
 			var output = device.StandardOutput.ReadToEndAsync();
 			device.StandardInput.Write(string.Join("\n", commands.Concat(new[] { "quit" })) + "\n");
 			device.StandardInput.Close();

@@ -98,5 +98,13 @@ namespace App.Tests
 			Screens(phone, "offline", OpenWeek2.Take(5).Concat(new[] { "tap gridview[1]/issueListItemBuy", "wait" }).ToArray());
 			Assert.Equal(opens + 2, Opens(phone));
 		}
+
+		[Fact]
+		public void AGuestStaysSignedInWhenTheNetworkComesBack()
+		{
+			var s = Screens(phone, "back", OpenWeek2.Take(11).Concat(new[] { "network off", "wait", "tap gridview[1]/issueListItemBuy", "wait", "key back", "wait",
+				"network on", "wait", "tap gridview[1]/issueListItemBuy", "wait", "screen" }).ToArray());
+			Assert.Contains("ACTIVITY PublicationDetail", s[0]);
+		}
 	}
 }

@@ -1,3 +1,4 @@
+using System;
 using System.IO;
 using System.Linq;
 using System.Text.RegularExpressions;
@@ -26,9 +27,11 @@ namespace App.Tests
 		{
 			var output = phone.Run("reader", "wait", "tap button_login", "wait", "tap button_login", "type edittext_email bad", "tap button_login",
 				"type edittext_password x", "tap button_login", "type edittext_email reader@example.com", "tap button_login", "wait",
+				"type edittext_email", "tap button_login", "type edittext_email reader@example.com",
 				"type edittext_password reader123", "tap button_login", "wait", "screen");
-			foreach (var toast in new[] { "Please enter your e-mail address and password.", "Please enter your password.", "Please enter a valid e-mail address.", "Wrong e-mail address or password" })
-				Assert.Contains("TOAST: " + toast, output);
+			// An empty e-mail with a password is refused on the phone, not sent to the server.
+			Assert.Equal(new[] { "Please enter your e-mail address and password.", "Please enter your password.", "Please enter a valid e-mail address.",
+				"Wrong e-mail address or password", "Please enter a valid e-mail address." }, Regex.Matches(output.Substring(output.IndexOf("> tap button_login")), "TOAST: (.*)").Cast<Match>().Select(m => m.Groups[1].Value.Trim()).ToArray());
 			Assert.StartsWith("ACTIVITY TitleList", Screens(output).Last());
 
 			// The stored account signs in again: online, then with the network off (from the local data).
@@ -67,13 +70,16 @@ namespace App.Tests
 		[Fact]
 		public void OldRegistrationStepsCreateTheAccountAndClose()
 		{
-			var output = phone.Run("old", "wait", "start RegistrationOld", "wait", "type RegistrationOne_EmailTextBox bob@example.com", "type RegistrationOne_NameTextBox Bob",
+			Func<string, string[]> steps = email => new[] { "wait", "start RegistrationOld", "wait", "type RegistrationOne_EmailTextBox " + email, "type RegistrationOne_NameTextBox Bob",
 				"type RegistrationOne_SurnameTextBox Stone", "type RegistrationOne_PasswordTextBox longpass1", "type RegistrationOne_RepeatPasswordTextBox longpass1",
 				"tap RegistrationOne_ContinueButton", "wait", "tap RegistrationTwo_ContinueButton", "tap RegistrationTwo_FemaleRadioButton",
-				"tap RegistrationTwo_ContinueButton", "wait", "tap RegistrationThree_RegisterButton", "wait", "screen");
+				"tap RegistrationTwo_ContinueButton", "wait", "tap RegistrationThree_RegisterButton", "wait", "screen" };
+			var output = phone.Run("old", steps("bob@example.com"));
 			Assert.Contains("TOAST: Please select your gender", output);
 			Assert.StartsWith("ACTIVITY LoginReg", Screens(output).Last());
 			Assert.Matches("\"bob@example.com\"[^}]*\"FirstName\": \"Bob\"[^}]*\"Gender\": \"f\"", File.ReadAllText(Path.Combine(phone.Folder, "server/state.json")));
+			// An e-mail that exists is refused with the server's reason.
+			Assert.Contains("TOAST: The e-mail address reader@example.com is already registered", phone.Run("old-taken", steps("reader@example.com")));
 		}
 
 		/// <summary>Each printed screen, from its "ACTIVITY X" or "HOME" line up to the next command.</summary>

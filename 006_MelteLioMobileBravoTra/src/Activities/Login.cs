@@ -58,7 +58,7 @@ namespace MelteLio.Mobile.BravoTra.Activities
             }
             else
             {
-                if (editTextPassword.Text != string.Empty && editTextEmail.Text != string.Empty)
+                if (editTextPassword.Text != string.Empty)
                 {
 
                     if (editTextEmail.Text.IsValidEmail ().Equals(false)) 

@@ -1,9 +1,11 @@
 using System;
+using System.Collections.Generic;
 using System.Threading.Tasks;
 using Android.App;
 using Android.OS;
 using Android.Widget;
 using Torritix.PrintStand.Mobile.Domain;
+using Torritix.PrintStand.Mobile.Services;
 using Torritix.PrintStand.Mobile.Services.Utils;
 
 namespace MelteLio.Mobile.BravoTra.Activities
@@ -26,14 +28,22 @@ namespace MelteLio.Mobile.BravoTra.Activities
 
 		void buttonRegister_Click(object sender, EventArgs e)
 		{
+			var users = Factory.Users;
 			var credential = new UserCredential { Email = State.getUser.Email, Password = State.password };
+			List<string> problems = null;
+			PrintStandEventHandler failed = (messages, status) => problems = messages;
+			users.OnInvalidRegister += failed;
+			users.OnRegisterError += failed;
 
-			Task.Factory.StartNew(() => Factory.Users.Register(State.getUser, credential, AuthProviders.torritix.ToString()))
+			Task.Factory.StartNew(() => users.Register(State.getUser, credential, AuthProviders.torritix.ToString()))
 				.ContinueWith(t => RunOnUiThread(() =>
 				{
+					users.OnInvalidRegister -= failed;
+					users.OnRegisterError -= failed;
 					if (t.IsFaulted || t.Result == null)
 					{
-						Toast.MakeText(this, Resources.GetString(Resource.String.creatingUpdatingMessage), ToastLength.Long).Show();
+						var text = problems != null && problems.Count > 0 ? string.Join("\n", problems) : Resources.GetString(Resource.String.creatingUpdatingMessage);
+						Toast.MakeText(this, text, ToastLength.Long).Show();
 						return;
 					}
 					SetResult(Result.Ok);

@@ -166,6 +166,7 @@ namespace MelteLio.Mobile.BravoTra.Activities.NewUI
         private TorritixConfiguration config;
         private NewUI_IssuesListAdapter issuesAdapter;
         private Issue item;
+        private EventHandler<PurchaseCompletedEventArgs> purchaseCompleteHandler;
         private List<Issue> issuesList;
         private List<ItemPaymentModel> paymentModels;
         private List<UserProductPurchase> purchases;
@@ -851,7 +852,8 @@ namespace MelteLio.Mobile.BravoTra.Activities.NewUI
 
 		private void PurchaseItem(ItemPaymentModel model)
 		{
-			Factory.Purchases.OnPurchaseComplete += (sender, args) =>
+			Factory.Purchases.OnPurchaseComplete -= purchaseCompleteHandler;
+			Factory.Purchases.OnPurchaseComplete += purchaseCompleteHandler = (sender, args) =>
 			{
 				if (args.Status == PurchaseCompletionStatus.Success)
 				{
