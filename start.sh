@@ -1,14 +1,20 @@
 #!/usr/bin/env bash
-# Usage: bash start.sh [--data <folder>] [device options: --device-id <imei> --sim-serial <n> --serial <s>] < commands
+# Usage: bash start.sh [--data <folder>] [--config <file>] [device options: --device-id <imei> --sim-serial <n> --serial <s>] < commands
 # Builds if needed, starts the server stand-in on 127.0.0.1:8765 (data in <folder>/server), then runs the app on
 # the device stand-in (data in <folder>/device), which reads commands on stdin; "screen", "wait", "quit", ... (see
-# stubs/Device/Program.cs). The server stops when the device ends. <folder> defaults to data/ here.
+# stubs/Device/Program.cs). The server stops when the device ends. <folder> defaults to data/ here. --config <file>
+# runs the app with that file as its config.json, e.g. 006_MelteLioMobileBravoTra/Assets/config.management.json.
 set -uo pipefail
 data=$(dirname "$0")/data
-if [ "${1:-}" = "--data" ] && [ $# -ge 2 ]; then
-	data=$2
+config=()
+while [ $# -ge 2 ] && { [ "$1" = "--data" ] || [ "$1" = "--config" ]; }; do
+	if [ "$1" = "--data" ]; then
+		data=$2
+	else
+		config=(--config "$(realpath -m "$2")")
+	fi
 	shift 2
-fi
+done
 data=$(realpath -m "$data")
 cd "$(dirname "$0")"
 if ! command -v mono >/dev/null 2>&1; then
@@ -36,4 +42,4 @@ for i in $(seq 100); do
 	sleep 0.2
 done
 export LD_LIBRARY_PATH="$PWD/$app${LD_LIBRARY_PATH:+:$LD_LIBRARY_PATH}"
-mono "$device" --data "$data/device" "$@"
+mono "$device" --data "$data/device" "${config[@]}" "$@"

@@ -87,7 +87,8 @@ namespace Android.Content.Res
 
 		static string PathOf(string fileName)
 		{
-			return System.IO.Path.Combine(Platform.AppFolder, "Assets", fileName);
+			string file;
+			return Platform.AssetFiles.TryGetValue(fileName, out file) ? file : System.IO.Path.Combine(Platform.AppFolder, "Assets", fileName);
 		}
 
 		internal bool Exists(string fileName)

@@ -2,7 +2,8 @@
 // (OnCreate), starts its MainLauncher activity on the Android stand-in, then reads one command a line on
 // stdin and does it through Android.Host.Platform. Toasts and notifications are printed as they happen.
 // Usage: mono PrintStand.Device.exe [--app <folder>] [--assembly <dll>] [--data <folder>]
-//        [--device-id <imei>] [--sim-serial <number>] [--serial <serial>] [--network off]
+//        [--device-id <imei>] [--sim-serial <number>] [--serial <serial>] [--network off] [--config <file>]
+// --config serves the file as the app's config.json asset, as installing a build of the app with it would.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -28,7 +29,7 @@ namespace PrintStand.Device
 			{
 				if (!args[i].StartsWith("--") || i + 1 == args.Length)
 				{
-					Console.Error.WriteLine("Usage: PrintStand.Device.exe [--app <folder>] [--assembly <dll>] [--data <folder>] [--device-id <imei>] [--sim-serial <number>] [--serial <serial>] [--network off]");
+					Console.Error.WriteLine("Usage: PrintStand.Device.exe [--app <folder>] [--assembly <dll>] [--data <folder>] [--device-id <imei>] [--sim-serial <number>] [--serial <serial>] [--network off] [--config <file>]");
 					return 2;
 				}
 				options[args[i].Substring(2)] = args[i + 1];
@@ -47,6 +48,15 @@ namespace PrintStand.Device
 			Platform.SimSerialNumber = options.TryGetValue("sim-serial", out value) ? value : Platform.SimSerialNumber;
 			Platform.Serial = options.TryGetValue("serial", out value) ? value : Platform.Serial;
 			bool offline = options.TryGetValue("network", out value) && value == "off";
+			if (options.TryGetValue("config", out value))
+			{
+				if (!File.Exists(value))
+				{
+					Console.Error.WriteLine("No config file " + value + ".");
+					return 1;
+				}
+				Platform.AssetFiles["config.json"] = Path.GetFullPath(value);
+			}
 
 			var app = LoadApp(Path.GetFullPath(dll));
 			var resource = app.GetTypes().Where(t => t.Name == "Resource").OrderBy(t => t.GetNestedType("Layout") == null).FirstOrDefault();

@@ -5,13 +5,12 @@ using Xunit;
 namespace App.Tests
 {
 	/// <summary>
-	/// The app configured as ApplicationType Management. SplashScreen routes by ApplicationType after
-	/// the MW auto-login, so the configuration also names that provider.
+	/// The app on the configuration it ships for ApplicationType Management. SplashScreen routes by
+	/// ApplicationType after the MW auto-login, so the configuration also names that provider.
 	/// </summary>
 	public class ManagementPhone : Phone
 	{
-		public ManagementPhone() : base(c => c.Replace("\"ApplicationType\": \"Default\"", "\"ApplicationType\": \"Management\"")
-			.Replace("\"Authentication\": \"None\"", "\"Authentication\": \"MW\""))
+		public ManagementPhone() : base("config.management.json")
 		{
 		}
 	}

@@ -9,8 +9,9 @@ namespace App.Tests
 {
 	/// <summary>
 	/// The server stand-in on a free 127.0.0.1 port, and the app as start.sh runs it: each Run starts the
-	/// device stand-in on the app (its own config.json pointing at that port) with a person's commands and
-	/// returns what the device printed. Runs with the same data name are later starts of the same phone.
+	/// device stand-in on the app (its own config file pointing at that port, given as start.sh's --config)
+	/// with a person's commands and returns what the device printed. Runs with the same data name are later
+	/// starts of the same phone.
 	/// </summary>
 	public class Phone : IDisposable
 	{
@@ -19,13 +20,23 @@ namespace App.Tests
 		public readonly string Folder = Path.Combine(Path.GetTempPath(), "phone-" + Guid.NewGuid().ToString("N"));
 		public readonly string ServerUrl;
 		readonly Process server;
+		readonly string config;
 
 		public Phone() : this(config => config)
 		{
 		}
 
 		/// <summary>A phone whose app configuration is edited first, e.g. another ApplicationType.</summary>
-		protected Phone(Func<string, string> editConfig)
+		protected Phone(Func<string, string> editConfig) : this("config.json", editConfig)
+		{
+		}
+
+		/// <summary>A phone on another configuration file the app ships in its Assets.</summary>
+		protected Phone(string configFile) : this(configFile, config => config)
+		{
+		}
+
+		Phone(string configFile, Func<string, string> editConfig)
 		{
 			var probe = new TcpListener(IPAddress.Loopback, 0);
 			probe.Start();
@@ -44,7 +55,7 @@ namespace App.Tests
 					Directory.CreateDirectory(Path.GetDirectoryName(copy));
 					File.Copy(file, copy);
 				}
-			var config = Path.Combine(Folder, "app/Assets/config.json");
+			config = Path.Combine(Folder, "app/Assets", configFile);
 			File.WriteAllText(config, editConfig(File.ReadAllText(config).Replace("127.0.0.1:8765", "127.0.0.1:" + port)));
 		}
 
@@ -53,7 +64,7 @@ namespace App.Tests
 		{
 			var device = Start(Path.Combine(Root, "stubs/Device/bin/Debug/net48/PrintStand.Device.exe"),
 				"--app", Path.Combine(Folder, "app"), "--assembly", Path.Combine(AppBin, "MelteLio.Mobile.BravoTra.dll"),
-				"--data", Path.Combine(Folder, data), "--device-id", "35" + Math.Abs(data.GetHashCode()));
+				"--data", Path.Combine(Folder, data), "--config", config, "--device-id", "35" + Math.Abs(data.GetHashCode()));
 			var output = device.StandardOutput.ReadToEndAsync();
 			device.StandardInput.Write(string.Join("\n", commands.Concat(new[] { "quit" })) + "\n");
 			device.StandardInput.Close();

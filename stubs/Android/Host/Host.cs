@@ -34,6 +34,9 @@ namespace Android.Host
 		/// <summary>The app's folder, holding Resources/, Assets/ and Properties/AndroidManifest.xml.</summary>
 		public static string AppFolder { get; private set; }
 
+		/// <summary>Assets served from other files, by asset name, as another build of the app would ship them.</summary>
+		public static Dictionary<string, string> AssetFiles { get; } = new Dictionary<string, string>();
+
 		/// <summary>The app's data folder: files/, shared_prefs/, sdcard/ (external storage) and log.txt.</summary>
 		public static string DataFolder { get; private set; } = Path.Combine(Path.GetTempPath(), "android-data");
 
