@@ -521,7 +521,7 @@ namespace Android.Webkit
 	{
 	}
 
-	/// <summary>Loads pages (http, file, about:blank) without rendering them; javascript: URLs are not run.</summary>
+	/// <summary>Loads pages (http only with network, file, about:blank) without rendering them; javascript: URLs are not run.</summary>
 	public class WebView : ViewGroup
 	{
 		WebViewClient client = new WebViewClient();
@@ -587,6 +587,12 @@ namespace Android.Webkit
 					{
 						code = ClientError.FileNotFound;
 						text = System.IO.File.ReadAllText(new System.Uri(url).LocalPath);
+					}
+					else if (!Platform.NetworkOn)
+					{
+						// Without a connection Android's WebView fails the page as a host lookup error.
+						code = ClientError.HostLookup;
+						error = "net::ERR_INTERNET_DISCONNECTED";
 					}
 					else
 					{

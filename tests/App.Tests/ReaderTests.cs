@@ -89,11 +89,13 @@ namespace App.Tests
 		}
 
 		[Fact]
-		public void AnOfflineOpenIsSentWithTheNextOnlineOne()
+		public void AnOfflineOpenIsSentWithTheNextOnlineOneAndTheTextViewFails()
 		{
 			int opens = Opens(phone);
-			var s = Screens(phone, "offline", OpenWeek2.Take(11).Concat(new[] { "network off", "wait", "tap gridview[1]/issueListItemBuy", "wait", "tap MultipageViewer", "wait", "screen" }).ToArray());
+			var s = Screens(phone, "offline", OpenWeek2.Take(11).Concat(new[] { "network off", "wait", "tap gridview[1]/issueListItemBuy", "wait", "tap MultipageViewer", "wait", "screen",
+				"item galery_thumbnails 1", "wait", "tap buttonTextView", "wait", "screen" }).ToArray());
 			Assert.Contains("\"Page1/10\"", s[0]);
+			Assert.Matches("ACTIVITY TextViewFragment[\\s\\S]+DIALOG\\s+LinearLayout\\s+TextView #AMLalertTitle \"Page not available\"", s[1]);
 			Assert.Equal(opens, Opens(phone));
 			Screens(phone, "offline", OpenWeek2.Take(5).Concat(new[] { "tap gridview[1]/issueListItemBuy", "wait" }).ToArray());
 			Assert.Equal(opens + 2, Opens(phone));
