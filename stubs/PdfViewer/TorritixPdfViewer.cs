@@ -3,7 +3,8 @@
 // "/Type /Page" objects), keeps the current page (1-based) and reports each move with PdfPageChange
 // on the UI thread, as the Java listener does, and keeps the zoom, cache and mode settings as plain
 // values. A tap on the view (a touch down and up, as the device sends) is a confirmed single tap for
-// the tool manager; TapVideo is a host's tap on a video annotation that names a file.
+// the tool manager; TapVideo is a host's tap on a video annotation that names a file; Swipe is a
+// finger's swipes, which turn the pages one at a time.
 using System;
 using System.IO;
 using System.Text;
@@ -188,6 +189,19 @@ namespace Pdftroncustomizations
 			{
 				long now = System.Environment.TickCount;
 				ToolManagerPeer.VideoClicked(toolManager, MotionEvent.Obtain(now, now, MotionEventActions.Up, Width / 2f, Height / 2f, 0), fileName);
+			}
+		}
+
+		/// <summary>For a host: finger swipes, each turning one page, until the page (1-based) shows.</summary>
+		public void Swipe(int page)
+		{
+			if (page < 1 || page > DocPageCount)
+			{
+				throw new InvalidOperationException("The document has no page " + page + ".");
+			}
+			while (currentPage != page)
+			{
+				CurrentPage = currentPage + Math.Sign(page - currentPage);
 			}
 		}
 

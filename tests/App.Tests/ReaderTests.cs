@@ -54,10 +54,10 @@ namespace App.Tests
 		}
 
 		[Fact]
-		public void PagesTurnFromTheThumbnailsAndTheSeekBarMovesTheStripOnly()
+		public void PagesTurnFromTheThumbnailsAndASwipeAndTheSeekBarMovesTheStripOnly()
 		{
 			var s = Screens(phone, "pages", OpenWeek2.Concat(new[] { "item galery_thumbnails 2", "wait", "screen", "item galery_thumbnails 4", "wait", "screen",
-				"type seekBar1 7", "wait", "screen", "tap MultipageViewer", "wait", "screen" }).ToArray());
+				"type seekBar1 7", "wait", "screen", "tap MultipageViewer", "wait", "screen", "swipe MultipageViewer 2", "wait", "tap MultipageViewer", "wait", "screen" }).ToArray());
 			Assert.Contains("\"Page3/10\"", s[0]);
 			Assert.Contains("#buttonTextView", s[0]);
 			Assert.Contains("\"Page5/10\"", s[1]);
@@ -66,6 +66,8 @@ namespace App.Tests
 			Assert.Contains("\"Page8/10\"", s[2]);
 			Assert.DoesNotContain("#buttonTextView", s[2]);
 			Assert.DoesNotContain("#toolbarTop", s[3]);
+			Assert.Contains("\"Page2/10\"", s[4]);
+			Assert.Contains("#buttonTextView", s[4]);
 		}
 
 		[Fact]
