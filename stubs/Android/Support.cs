@@ -24,6 +24,7 @@ namespace Android.Support.V4.App
 		internal ViewGroup Container;
 		internal bool Hidden, Detached;
 		FragmentManager children;
+		Dictionary<int, object> savedViewState;
 
 		public FragmentActivity Activity
 		{
@@ -179,6 +180,11 @@ namespace Android.Support.V4.App
 						State = 2;
 						break;
 					case 2:
+						// As Android does, the views' state is kept for a view made again (a detached page coming back).
+						if (View != null)
+						{
+							View.SaveHierarchyState(savedViewState = new Dictionary<int, object>());
+						}
 						if (View != null && View.ParentGroup != null)
 						{
 							View.ParentGroup.RemoveView(View);
@@ -189,6 +195,7 @@ namespace Android.Support.V4.App
 						break;
 					default:
 						OnDestroy();
+						savedViewState = null;
 						State = 0;
 						break;
 				}
@@ -215,6 +222,11 @@ namespace Android.Support.V4.App
 					View.Visibility = ViewStates.Gone;
 				}
 				OnViewCreated(View, null);
+				if (savedViewState != null)
+				{
+					View.RestoreHierarchyState(savedViewState);
+					savedViewState = null;
+				}
 			}
 			AfterCreateView(View);
 		}
@@ -626,7 +638,8 @@ namespace Android.Support.V4.App
 
 		public abstract Fragment GetItem(int position);
 
-		/// <summary>A page's fragment is kept (detached) when it leaves the screen and attached again when it comes back.</summary>
+		/// <summary>A page's fragment is kept (detached) when it leaves the screen and attached again when it comes back,
+		/// its views' state with it.</summary>
 		public override Java.Lang.Object InstantiateItem(ViewGroup container, int position)
 		{
 			transaction = transaction ?? manager.BeginTransaction();

@@ -443,6 +443,15 @@ namespace Android.Views
 			return tag.Equals(Tag) ? this : null;
 		}
 
+		/// <summary>Keeps the state of the views with an id, as saveHierarchyState does (an edit field's text).</summary>
+		internal virtual void SaveHierarchyState(Dictionary<int, object> state)
+		{
+		}
+
+		internal virtual void RestoreHierarchyState(Dictionary<int, object> state)
+		{
+		}
+
 		public Java.Lang.Object GetTag(int key)
 		{
 			Java.Lang.Object value = null;
@@ -795,6 +804,22 @@ namespace Android.Views
 				}
 			}
 			return null;
+		}
+
+		internal override void SaveHierarchyState(Dictionary<int, object> state)
+		{
+			foreach (var child in children)
+			{
+				child.SaveHierarchyState(state);
+			}
+		}
+
+		internal override void RestoreHierarchyState(Dictionary<int, object> state)
+		{
+			foreach (var child in children)
+			{
+				child.RestoreHierarchyState(state);
+			}
 		}
 
 		public class LayoutParams : Java.Lang.Object

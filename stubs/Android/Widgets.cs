@@ -2,6 +2,7 @@
 // Android.Webkit of Mono.Android. Each keeps the state the app sets and reads; a WebView fetches its
 // page on a background thread and reports the result to its WebViewClient on the UI thread.
 using System;
+using System.Collections.Generic;
 using System.Net;
 using System.Threading.Tasks;
 using Android.Content;
@@ -97,6 +98,23 @@ namespace Android.Widget
 	{
 		public EditText(Context context) : base(context)
 		{
+		}
+
+		internal override void SaveHierarchyState(Dictionary<int, object> state)
+		{
+			if (Id != -1)
+			{
+				state[Id] = Text;
+			}
+		}
+
+		internal override void RestoreHierarchyState(Dictionary<int, object> state)
+		{
+			object text;
+			if (Id != -1 && state.TryGetValue(Id, out text))
+			{
+				Text = (string)text;
+			}
 		}
 	}
 

@@ -37,18 +37,20 @@ namespace App.Tests
 		}
 
 		[Fact]
-		public void SignUpPagesCreateTheAccountAfterARefusal()
+		public void SignUpPagesKeepTheFormAndCreateTheAccountAfterARefusal()
 		{
 			var form = new[] { "type registrationItemFirstName Ann", "type registrationItemLastName Lee", "type registrationItemPassword secret123", "type registrationItemPasswordAgain secret123" };
 			var output = phone.Run("newcomer", new[] { "wait", "tap button_register", "wait", "screen" }.Concat(form)
-				.Concat(new[] { "type registrationItemEmail reader@example.com", "tap registrationItemButton", "screen", "tap registrationItemButton", "screen", "tap registrationItemButton", "wait", "key back", "key back" })
-				.Concat(form).Concat(new[] { "type registrationItemEmail ann@example.com", "tap registrationItemButton", "tap registrationItemButton", "tap registrationItemButton", "wait", "screen" }).ToArray());
+				.Concat(new[] { "type registrationItemEmail reader@example.com", "tap registrationItemButton", "screen", "tap registrationItemButton", "screen", "tap registrationItemButton", "wait", "key back", "key back", "screen",
+					"type registrationItemEmail ann@example.com", "tap registrationItemButton", "tap registrationItemButton", "tap registrationItemButton", "wait", "screen" }).ToArray());
 			var screens = Screens(output);
 			Assert.Contains("\"Register to keep your purchases", screens[0]);
 			Assert.Contains("\"By registering you accept", screens[1]);
 			Assert.Contains("\"Your data is kept private", screens[2]);
 			Assert.Contains("TOAST: The e-mail address reader@example.com is already registered", output);
-			Assert.StartsWith("ACTIVITY TitleList", screens[3]);
+			// Page 0 was detached on page 2 and keeps what was typed.
+			Assert.Contains("#registrationItemFirstName \"Ann\"", screens[3]);
+			Assert.StartsWith("ACTIVITY TitleList", screens[4]);
 			Assert.Contains("ann@example.com", File.ReadAllText(Path.Combine(phone.Folder, "server/state.json")));
 		}
 
