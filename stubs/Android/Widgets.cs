@@ -2,6 +2,7 @@
 // Android.Webkit of Mono.Android. Each keeps the state the app sets and reads; a WebView fetches its
 // page on a background thread and reports the result to its WebViewClient on the UI thread.
 using System;
+using System.Collections.Generic;
 using System.Net;
 using System.Threading.Tasks;
 using Android.Content;
@@ -97,6 +98,23 @@ namespace Android.Widget
 	{
 		public EditText(Context context) : base(context)
 		{
+		}
+
+		internal override void SaveHierarchyState(Dictionary<int, object> state)
+		{
+			if (Id != -1)
+			{
+				state[Id] = Text;
+			}
+		}
+
+		internal override void RestoreHierarchyState(Dictionary<int, object> state)
+		{
+			object text;
+			if (Id != -1 && state.TryGetValue(Id, out text))
+			{
+				Text = (string)text;
+			}
 		}
 	}
 
@@ -521,7 +539,7 @@ namespace Android.Webkit
 	{
 	}
 
-	/// <summary>Loads pages (http, file, about:blank) without rendering them; javascript: URLs are not run.</summary>
+	/// <summary>Loads pages (http only with network, file, about:blank) without rendering them; javascript: URLs are not run.</summary>
 	public class WebView : ViewGroup
 	{
 		WebViewClient client = new WebViewClient();
@@ -587,6 +605,12 @@ namespace Android.Webkit
 					{
 						code = ClientError.FileNotFound;
 						text = System.IO.File.ReadAllText(new System.Uri(url).LocalPath);
+					}
+					else if (!Platform.NetworkOn)
+					{
+						// Without a connection Android's WebView fails the page as a host lookup error.
+						code = ClientError.HostLookup;
+						error = "net::ERR_INTERNET_DISCONNECTED";
 					}
 					else
 					{

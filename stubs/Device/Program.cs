@@ -2,7 +2,8 @@
 // (OnCreate), starts its MainLauncher activity on the Android stand-in, then reads one command a line on
 // stdin and does it through Android.Host.Platform. Toasts and notifications are printed as they happen.
 // Usage: mono PrintStand.Device.exe [--app <folder>] [--assembly <dll>] [--data <folder>]
-//        [--device-id <imei>] [--sim-serial <number>] [--serial <serial>] [--network off]
+//        [--device-id <imei>] [--sim-serial <number>] [--serial <serial>] [--network off] [--config <file>]
+// --config serves the file as the app's config.json asset, as installing a build of the app with it would.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -18,7 +19,7 @@ namespace PrintStand.Device
 {
 	public static class Program
 	{
-		const string Commands = "commands: screen | tap <id> | tap <list>[<n>]/<id> | type <id> <text> | item <list> <n> | swipe <pager> <n> | key back | network on|off | push key=value ... | start <Activity> [key=value ...] | video <file> | wait [seconds] | quit";
+		const string Commands = "commands: screen | tap <id> | tap <list>[<n>]/<id> | type <id> <text> | item <list> <n> | swipe <pager|viewer> <n> | key back | network on|off | push key=value ... | start <Activity> [key=value ...] | video <file> | wait [seconds] | quit";
 		static readonly Regex rowView = new Regex(@"^([\w:]+)\[(\d+)\]/([\w:]+)$");
 
 		public static int Main(string[] args)
@@ -28,7 +29,7 @@ namespace PrintStand.Device
 			{
 				if (!args[i].StartsWith("--") || i + 1 == args.Length)
 				{
-					Console.Error.WriteLine("Usage: PrintStand.Device.exe [--app <folder>] [--assembly <dll>] [--data <folder>] [--device-id <imei>] [--sim-serial <number>] [--serial <serial>] [--network off]");
+					Console.Error.WriteLine("Usage: PrintStand.Device.exe [--app <folder>] [--assembly <dll>] [--data <folder>] [--device-id <imei>] [--sim-serial <number>] [--serial <serial>] [--network off] [--config <file>]");
 					return 2;
 				}
 				options[args[i].Substring(2)] = args[i + 1];
@@ -47,6 +48,15 @@ namespace PrintStand.Device
 			Platform.SimSerialNumber = options.TryGetValue("sim-serial", out value) ? value : Platform.SimSerialNumber;
 			Platform.Serial = options.TryGetValue("serial", out value) ? value : Platform.Serial;
 			bool offline = options.TryGetValue("network", out value) && value == "off";
+			if (options.TryGetValue("config", out value))
+			{
+				if (!File.Exists(value))
+				{
+					Console.Error.WriteLine("No config file " + value + ".");
+					return 1;
+				}
+				Platform.AssetFiles["config.json"] = Path.GetFullPath(value);
+			}
 
 			var app = LoadApp(Path.GetFullPath(dll));
 			var resource = app.GetTypes().Where(t => t.Name == "Resource").OrderBy(t => t.GetNestedType("Layout") == null).FirstOrDefault();
@@ -152,7 +162,7 @@ namespace PrintStand.Device
 					Platform.TapItem(rest[0], int.Parse(rest[1]));
 					return true;
 				case "swipe/2":
-					Platform.Swipe(rest[0], int.Parse(rest[1]));
+					Swipe(rest[0], int.Parse(rest[1]));
 					return true;
 				case "key/1":
 					if (rest[0] != "back")
@@ -264,6 +274,35 @@ namespace PrintStand.Device
 				viewer.GetType().GetMethod("TapVideo").Invoke(viewer, new object[] { fileName });
 				return true;
 			});
+		}
+
+		/// <summary>Swipes a pager to page N, or the PDF reader's viewer with that id to its page N (1-based),
+		/// one page at a time (the viewer's Swipe).</summary>
+		static void Swipe(string id, int page)
+		{
+			var ids = Platform.ResourceClass.GetNestedType("Id");
+			var field = ids == null ? null : ids.GetField(id);
+			bool swiped = field != null && Platform.Run(() =>
+			{
+				var activity = Platform.ForegroundActivity;
+				var viewer = activity == null ? null : Find(activity.Window.DecorView, v => v.GetType().Name == "TorritixPdfViewer" && v.Id == (int)field.GetValue(null));
+				try
+				{
+					if (viewer != null)
+					{
+						viewer.GetType().GetMethod("Swipe").Invoke(viewer, new object[] { page });
+					}
+				}
+				catch (TargetInvocationException e)
+				{
+					throw e.InnerException;
+				}
+				return viewer != null;
+			});
+			if (!swiped)
+			{
+				Platform.Swipe(id, page);
+			}
 		}
 
 		static View Find(View view, Func<View, bool> match)
