@@ -188,13 +188,8 @@ namespace Torritix.PrintStand.Mobile.Domain
         // Each name the code turns into text has its own value, since an alias could change
         // the text of another member (Enum.ToString picks any name of a value).
         None = 4,
-        NONE = 5,
-        TORRITIX = 6,
-        Email = 7,
         Normal = 8,
         Credentials = 9,
-        // Device sign-in without credentials.
-        phone = 10,
         MW = 11,
         EMall = MW
     }

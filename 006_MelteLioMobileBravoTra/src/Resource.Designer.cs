@@ -2146,9 +2146,6 @@ namespace MelteLio.Mobile.BravoTra {
 			// aapt resource value: 0x7f0b013e
 			public const int buttonLoginLogout = 2131427646;
 			
-			// aapt resource value: 0x7f0b013f
-			public const int buttonMore = 2131427647;
-			
 			// aapt resource value: 0x7f0b0140
 			public const int buttonOk = 2131427648;
 			
@@ -2226,9 +2223,6 @@ namespace MelteLio.Mobile.BravoTra {
 			
 			// aapt resource value: 0x7f0b0159
 			public const int coverImageView = 2131427673;
-			
-			// aapt resource value: 0x7f0b015a
-			public const int customImageView = 2131427674;
 			
 			// aapt resource value: 0x7f0b015b
 			public const int dialog_message_text = 2131427675;
@@ -2311,9 +2305,6 @@ namespace MelteLio.Mobile.BravoTra {
 			// aapt resource value: 0x7f0b0175
 			public const int issueContainer = 2131427701;
 			
-			// aapt resource value: 0x7f0b0176
-			public const int issueCoverImageView = 2131427702;
-			
 			// aapt resource value: 0x7f0b0177
 			public const int issueDownloadProgress = 2131427703;
 			
@@ -2395,9 +2386,6 @@ namespace MelteLio.Mobile.BravoTra {
 			// aapt resource value: 0x7f0b0191
 			public const int passwordEditText = 2131427729;
 			
-			// aapt resource value: 0x7f0b0192
-			public const int pb_download = 2131427730;
-			
 			// aapt resource value: 0x7f0b0193
 			public const int plus = 2131427731;
 			
@@ -2421,9 +2409,6 @@ namespace MelteLio.Mobile.BravoTra {
 			
 			// aapt resource value: 0x7f0b019a
 			public const int rlHelp = 2131427738;
-			
-			// aapt resource value: 0x7f0b019b
-			public const int scrollDescription = 2131427739;
 			
 			// aapt resource value: 0x7f0b019c
 			public const int seekBar1 = 2131427740;
@@ -2508,9 +2493,6 @@ namespace MelteLio.Mobile.BravoTra {
 			
 			// aapt resource value: 0x7f0b01b7
 			public const int viewPagerMultititle = 2131427767;
-			
-			// aapt resource value: 0x7f0b01b8
-			public const int viewpager = 2131427768;
 			
 			// aapt resource value: 0x7f0b01b9
 			public const int checkBoxDownloadOnWifi = 2131427769;
