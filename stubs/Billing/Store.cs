@@ -1,7 +1,7 @@
 // Stand-in for the Google Play store app behind the play.billing.v3 library: what each account owns
 // (kept in shared preferences, so per data folder), its purchase screen, and its answers. The store
-// answers UNPAID: its purchase screen cancels unless a test has set PayNextPurchases. It signs
-// purchase data only with a key a test gives it; the app checks that signature against its own key.
+// answers UNPAID: its purchase screen cancels unless a test has set PayNextPurchases. It holds no
+// developer key and signs nothing: every purchase it returns carries an empty signature.
 using System;
 using System.Collections.Generic;
 using System.Linq;
