@@ -67,6 +67,8 @@ namespace Torritix.PrintStand.Mobile.Domain
 
         public string Price { get; set; }
 
+        public string PaymentFilter { get; set; }
+
         [Ignore]
         public string ItemId { get { return Id.ToString(); } }
         [Ignore]

@@ -113,18 +113,14 @@ namespace Torritix.PrintStand.Mobile.Services
         {
             return this.db.Transaction((conn) =>
             {
+                // filter is matched as a substring of PaymentFilter, so one stored value can
+                // satisfy several filter names.
                 List<Publication> pubs = conn.Query<Publication>(string.Format(@"select Publication.* from CategoryPublication
 						  join Publication on CategoryPublication.PublicationId = Publication.Id
-						where CategoryPublication.CategoryId = {0}", categoryId)).ToList();
+						where CategoryPublication.CategoryId = {0} and  PaymentFilter like '%{1}%'", categoryId, filter.ToString())).ToList();
 
 
                 pubs.ForEach(p => { p.PaymentModels = GetPublicationPaymentModels(conn, p.Id); p.LastIssue = issues.GetIssuesForPublication(p.Id).LastOrDefault(); });
-                // The filter is applied to the payment models: a publication is paid when one of
-                // its models is not free.
-                if (filter != PublicationFilterTypes.All)
-                {
-                    pubs = pubs.FindAll(p => p.PaymentModels.Exists(m => m.PaymentStrategy != PaymentStrategies.Free) == (filter == PublicationFilterTypes.Paid));
-                }
 
                 return pubs;
             });

@@ -147,7 +147,8 @@ namespace PrintStand.Server
 					{
 						var cat = store.Categories().FirstOrDefault(c => (int)c["_id"] == id);
 						var ids = cat != null ? cat["Publications"].Select(p => (int)p).ToList() : new List<int>();
-						return Ok(new JArray(store.Publications.Where(p => ids.Contains((int)p["_id"]))));
+						var filter = Query(query, "paymentFilter").FirstOrDefault() ?? "All";
+						return Ok(new JArray(store.Publications.Where(p => ids.Contains((int)p["_id"]) && ((string)p["PaymentFilter"]).Contains(filter))));
 					}
 					return null;
 				case "publications":

@@ -80,14 +80,18 @@ namespace PrintStand.Server
 
 		/// <summary>
 		/// Joins catalog and published issues, fills the defaults the client needs non-null and
-		/// recomputes each publication's Issues, LastIssue and the IsNewest flags.
+		/// recomputes each publication's Issues, LastIssue, PaymentFilter and the IsNewest flags.
 		/// </summary>
 		public void Normalize()
 		{
 			Issues = Catalog["Issues"].Concat(State["issues"]).Cast<JObject>().ToList();
 			Toc = Catalog["TableOfContents"].Concat(State["toc"]).Cast<JObject>().ToList();
 			foreach (var p in Publications)
+			{
 				FillModels(p, "Title", 1);
+				// The client matches a filter name as a substring: "All" and either "Free" or "Paid".
+				p["PaymentFilter"] = p["PaymentModels"].Cast<JObject>().All(IsFree) ? "All Free" : "All Paid";
+			}
 			foreach (var i in Issues)
 			{
 				Default(i, "IsPublished", true);
