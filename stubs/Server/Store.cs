@@ -104,6 +104,9 @@ namespace PrintStand.Server
 				foreach (JObject v in i["VideoAnnotations"])
 					v["IssueId"] = i["_id"];
 				FillModels(i, "Issue", 0);
+				// The client takes an issue whose ProductId is empty for a free one.
+				if (i["PaymentModels"].Cast<JObject>().All(IsFree))
+					Default(i, "ProductId", "");
 			}
 			foreach (var t in Toc)
 			{

@@ -167,7 +167,7 @@ namespace MelteLio.Mobile.BravoTra.Activities
 			}
 			else
 			{
-				if (string.IsNullOrEmpty(issue.ProductId))
+				if (issue.ProductId == string.Empty )
 				{
 					((TextView)buttonBuyDownload).Text = "Download";
 					
@@ -180,7 +180,7 @@ namespace MelteLio.Mobile.BravoTra.Activities
 				
 				else
 				{
-					((TextView)buttonBuyDownload).Text = "Buy   " + issue.PaymentModels[0].Price + " " + issue.PaymentModels[0].CurrencyCode;
+					((TextView)buttonBuyDownload).Text = "Buy   " + publication.PaymentModels[0].Price + " " + publication.PaymentModels[0].CurrencyCode;
 				}
 			}
 		}
@@ -215,7 +215,7 @@ namespace MelteLio.Mobile.BravoTra.Activities
 			{
 				// The purchase service reads the title's payment models through the issue.
 				issue.Publication = publication;
-				if (string.IsNullOrEmpty(issue.ProductId) || Factory.Purchases.IsIssuePurchased(issue).Equals(true))
+				if (issue.ProductId == string.Empty || issue.ProductId != string.Empty && Factory.Purchases.IsIssuePurchased(issue).Equals(true))
 					StartDownload();
 				else
 				{
