@@ -136,9 +136,9 @@ namespace Torritix.PrintStand.Mobile.Domain
             }
             set 
             {
-                // Stores the new value as JSON (null stays null) and drops the cache, so the next
-                // read parses and sorts again.
-                _PreviewPagesSerialized = value == null ? null : Newtonsoft.Json.JsonConvert.SerializeObject(value);
+                // Stores the new value as JSON and drops the cache, so the next read parses and
+                // sorts again.
+                _PreviewPagesSerialized = Newtonsoft.Json.JsonConvert.SerializeObject(value);
                 _PreviewPages = null;
             }
         }
@@ -166,7 +166,7 @@ namespace Torritix.PrintStand.Mobile.Domain
             }
             set 
             {
-				_TextViewIncludedPagesSerialized = value == null ? null : Newtonsoft.Json.JsonConvert.SerializeObject(value);
+				_TextViewIncludedPagesSerialized = Newtonsoft.Json.JsonConvert.SerializeObject(value);
                 _textViewIncludedPages = null;
             }
         }
@@ -178,8 +178,8 @@ namespace Torritix.PrintStand.Mobile.Domain
         [Ignore]
         public int TextViewTotalPages
         {
-            // Zero when no text view pages are stored.
-            get { return TextViewIncludedPages == null ? 0 : TextViewIncludedPages.Count; }
+            // Throws when no text view pages are stored, because the list is then null.
+            get { return TextViewIncludedPages.Count; }
         }
 
 		/// <summary>
@@ -205,7 +205,7 @@ namespace Torritix.PrintStand.Mobile.Domain
         public int TextViewPositionForPageNumber(int pageNumber)
         {
             // Returns -1 when the page is not in the text view; with pages 2,4,6, page 4 gives 1.
-            return TextViewIncludedPages == null ? -1 : TextViewIncludedPages.IndexOf(pageNumber);
+            return TextViewIncludedPages.IndexOf(pageNumber);
         }
 
     }

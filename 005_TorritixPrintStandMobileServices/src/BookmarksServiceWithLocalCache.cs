@@ -16,18 +16,6 @@ namespace Torritix.PrintStand.Mobile.Services
 	{
 		private IServiceFactory factory;
 
-		// Server calls, with the local saves of what they fetch, run one at a time; a change is
-		// written locally again after its server call, so a fetch that overlapped it cannot leave
-		// the old bookmark in the local cache.
-		static readonly object remoteSync = new object ();
-
-		static T Synced<T> (Func<T> call)
-		{
-			lock (remoteSync) {
-				return call ();
-			}
-		}
-
 		/// <summary>
 		/// Authorization token of the 
 		/// current user
@@ -127,7 +115,7 @@ namespace Torritix.PrintStand.Mobile.Services
 			var syncToken = "GetBookmarksByIssueAndPage" + IssueId + PageNumber;
 			int seconds = -1;
 			if (this.IsRefreshNeeded (syncToken, seconds)) {
-				Task.Factory.StartNew (() => Synced (() => {
+				Task.Factory.StartNew (() => {
 					var res = Remote.GetBookmarksByIssueAndPage (IssueId, PageNumber);
 
 					foreach (Bookmark item in res) {
@@ -138,7 +126,7 @@ namespace Torritix.PrintStand.Mobile.Services
 					// locally.
 					SaveSyncLog (syncToken, DateTime.Now);
 					return res;
-				})).ContinueWith ((System.Threading.Tasks.Task<List<Bookmark>> resp) => {
+				}).ContinueWith ((System.Threading.Tasks.Task<List<Bookmark>> resp) => {
 					if (resp.IsFaulted) {
 							//handle error
 						} else {
@@ -174,11 +162,10 @@ namespace Torritix.PrintStand.Mobile.Services
 			Bookmark res = Local.Save (bookmark);
 			// The server save runs after the local save returns and receives that saved instance;
 			// server failures are only logged.
-			Task.Factory.StartNew (() => Synced (() => {
+			Task.Factory.StartNew (() => {
 				Bookmark resp = Remote.Save (res);
-				Local.Save (res);
 				return resp;
-			})).ContinueWith ((System.Threading.Tasks.Task<Bookmark> resp) => {
+			}).ContinueWith ((System.Threading.Tasks.Task<Bookmark> resp) => {
 				if (resp.IsFaulted) {
 						factory.Loger.LogException ("BOOKMARKS_SERVICE", resp.Exception, true);
 					}
@@ -200,11 +187,9 @@ namespace Torritix.PrintStand.Mobile.Services
 		public void Delete (Bookmark bookmark)
 		{
 			Local.Delete (bookmark);
-			Task.Factory.StartNew (() => Synced (() => {
+			Task.Factory.StartNew (() => {
 				Remote.Delete (bookmark);
-				Local.Delete (bookmark);
-				return true;
-			}));
+			});
 		}
 
 		public List<Bookmark> GetUsersBookmarks ()
@@ -216,14 +201,14 @@ namespace Torritix.PrintStand.Mobile.Services
 			var cachedResults = Local.GetUsersBookmarks ();
 
 			if (this.IsRefreshNeeded (syncToken, seconds)) {
-				Task.Factory.StartNew (() => Synced (() => {
+				Task.Factory.StartNew (() => {
 					var res = Remote.GetUsersBookmarks ();
 					foreach (Bookmark item in res) {
 						Local.Save (item);
 					}
 					SaveSyncLog (syncToken, DateTime.Now);
 					return res;
-				})).ContinueWith ((System.Threading.Tasks.Task<List<Bookmark>> resp) => {
+				}).ContinueWith ((System.Threading.Tasks.Task<List<Bookmark>> resp) => {
 					if (resp.IsFaulted) {
 							//handle error
 						} else {

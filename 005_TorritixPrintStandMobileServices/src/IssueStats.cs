@@ -99,7 +99,7 @@ namespace Torritix.PrintStand.Mobile.Services
                 //In case there isnt alrady a record for this issue
                 db.OpenConnection(conn =>
                 {
-                    return conn.Insert(new IssueStats { IssueId = issue.Id, Downloads = 0, Opens = 1, OpensToUpload = networkState ? 0 : 1 });
+                    return conn.Insert(new IssueStats { IssueId = issue.Id, Downloads = 1, Opens = 1, OpensToUpload = 0 });
                 });
             }
             return issue;

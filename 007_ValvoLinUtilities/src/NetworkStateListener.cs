@@ -24,7 +24,6 @@ namespace ValvoLin.Utilities
 
 		public void NotifyNeworkStateChanged(IService sender, ReachabilityState changed)
 		{
-			NetworkStateChangedEventArgs args = null;
 			lock (stateLocker)
 				{
 					// Reports equal to the current state are dropped, so listeners only hear about
@@ -34,18 +33,16 @@ namespace ValvoLin.Utilities
 						previosState = currentState;
 						currentState = changed;
 
-						args = new NetworkStateChangedEventArgs(previosState, currentState);
+						if (OnNetworkStateChanged != null)		
+						{
+							// Raised while holding the state lock, so a handler that reports back
+							// on this listener from another thread waits until it returns.
+							OnNetworkStateChanged(this, new NetworkStateChangedEventArgs(previosState, currentState));
+						}
 					}
 
 				}
-			// Raised after the state lock is released, so a handler may report back on this
-			// listener from another thread.
-			var handler = OnNetworkStateChanged;
-			if (args != null && handler != null)
-			{
-				handler(this, args);
-			}
-
+			
 		}
 	}
 	

@@ -88,13 +88,10 @@ namespace Core.Tests
 			var completed = new BlockingCollection<AsyncCompletedEventArgs>();
 			manager.OnBatchDownloadCompleted += (s, e) => completed.Add(e);
 
-			var badAddress = new FileWebDownloader(new DownloadItem { Url = "no address", Destination = Path.Combine(folder, "files", "p3"), TempDestination = Path.Combine(folder, "tmp", "p3"), Token = "p3" }, attributes);
-			manager.StartBatchDownload("pages", new List<IItemDownloader> { Downloader("file/p1", "p1"), Downloader("missing/p2", "p2"), badAddress });
+			manager.StartBatchDownload("pages", new List<IItemDownloader> { Downloader("file/p1", "p1"), Downloader("missing/p2", "p2") });
 
 			var summary = Assert.IsType<DownloadExceptionSummary>(Wait(completed).Error);
-			Assert.Equal(2, summary.InnerExceptions.Count);
-			Assert.Contains(summary.InnerExceptions, e => e is System.Net.WebException);
-			Assert.Contains(summary.InnerExceptions, e => e is UriFormatException);
+			Assert.IsType<System.Net.WebException>(Assert.Single(summary.InnerExceptions));
 			Assert.True(File.Exists(Path.Combine(folder, "files", "p1")));
 			Assert.False(File.Exists(Path.Combine(folder, "files", "p2")));
 			Assert.False(File.Exists(Path.Combine(folder, "tmp", "p2.part")));

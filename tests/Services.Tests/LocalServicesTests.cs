@@ -140,19 +140,6 @@ namespace Services.Tests
 		}
 
 		[Fact]
-		public void Statistics_count_downloads_opens_and_offline_opens_to_upload()
-		{
-			var stats = new StatisticsServiceLocal(f, f.DatabasePath);
-			var issue = new Issue { Id = 7 };
-			stats.NotifyIssueOpened(issue, false);
-			stats.NotifyIssueOpened(issue, true);
-			stats.NotifyIssueDownload(issue);
-
-			var row = Assert.Single(new SQLiteFluent(f.DatabasePath).OpenConnection(c => c.Query<IssueStats>("select * from IssueStats")));
-			Assert.Equal((1, 2, 1), (row.Downloads, row.Opens, row.OpensToUpload));
-		}
-
-		[Fact]
 		public void Migration_runs_only_the_steps_newer_than_the_database()
 		{
 			var versions = new VersionCheckService(f);

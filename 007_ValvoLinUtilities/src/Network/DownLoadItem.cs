@@ -44,7 +44,8 @@ namespace ValvoLin.Utilities.Network
 
         public override int GetHashCode()
         {
-            return Token == null ? 0 : Token.GetHashCode();
+            // Throws if Token is null.
+            return Token.GetHashCode();
         }
 	}
 

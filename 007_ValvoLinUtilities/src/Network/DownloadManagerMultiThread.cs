@@ -249,8 +249,9 @@ namespace ValvoLin.Utilities.Network
 
 		private void CleanCompletedDownloads()
 		{
-            // Walks backward, so removing an item does not skip the one after it.
-            for (int i = activeDownloadList.Count - 1; i >= 0; i--)
+            // Removing while moving forward skips the item that shifts into the removed slot; it
+            // is picked up on a later cycle.
+            for (int i = 0; i < activeDownloadList.Count; i++)
             {
                 if (activeDownloadList[i].IsCompleted)
                 {

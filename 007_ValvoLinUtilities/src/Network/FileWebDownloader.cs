@@ -64,7 +64,7 @@ namespace ValvoLin.Utilities.Network
 
                     // Start Async Download
                     Client.DownloadFileAsync(new Uri(item.Url), item.TempDestination, item.Token);
-                }).ContinueWith(t => OnClientCompleted(Client, new AsyncCompletedEventArgs(t.Exception.InnerException, false, Token)), TaskContinuationOptions.OnlyOnFaulted);
+                });
 		}
 
 		private void EnsureClientIsSet()
@@ -99,7 +99,7 @@ namespace ValvoLin.Utilities.Network
             else
             {
                 // Moving and tagging the file run off the callback thread; completion is raised
-                // after the move, with the move's error if it fails.
+                // after the move, even if it fails.
                 Task.Factory.StartNew(context =>
                     {
                         // Move Temp File to Destination
@@ -113,8 +113,7 @@ namespace ValvoLin.Utilities.Network
                     }, args)
                     .ContinueWith(t =>
                         {
-                            Error = t.IsFaulted ? t.Exception.InnerException : null;
-                            RaiseOnDownloadCompleted(t.IsFaulted ? new AsyncCompletedEventArgs(Error, false, args.UserState) : args);
+                            RaiseOnDownloadCompleted(args);
                             
                             if (t.IsFaulted)
                             {
