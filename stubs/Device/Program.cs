@@ -162,7 +162,7 @@ namespace PrintStand.Device
 					Platform.TapItem(rest[0], int.Parse(rest[1]));
 					return true;
 				case "swipe/2":
-					Swipe(rest[0], int.Parse(rest[1]));
+					Platform.Swipe(rest[0], int.Parse(rest[1]));
 					return true;
 				case "key/1":
 					if (rest[0] != "back")
@@ -274,35 +274,6 @@ namespace PrintStand.Device
 				viewer.GetType().GetMethod("TapVideo").Invoke(viewer, new object[] { fileName });
 				return true;
 			});
-		}
-
-		/// <summary>Swipes a pager to page N, or the PDF reader's viewer with that id to its page N (1-based),
-		/// one page at a time (the viewer's Swipe).</summary>
-		static void Swipe(string id, int page)
-		{
-			var ids = Platform.ResourceClass.GetNestedType("Id");
-			var field = ids == null ? null : ids.GetField(id);
-			bool swiped = field != null && Platform.Run(() =>
-			{
-				var activity = Platform.ForegroundActivity;
-				var viewer = activity == null ? null : Find(activity.Window.DecorView, v => v.GetType().Name == "TorritixPdfViewer" && v.Id == (int)field.GetValue(null));
-				try
-				{
-					if (viewer != null)
-					{
-						viewer.GetType().GetMethod("Swipe").Invoke(viewer, new object[] { page });
-					}
-				}
-				catch (TargetInvocationException e)
-				{
-					throw e.InnerException;
-				}
-				return viewer != null;
-			});
-			if (!swiped)
-			{
-				Platform.Swipe(id, page);
-			}
 		}
 
 		static View Find(View view, Func<View, bool> match)

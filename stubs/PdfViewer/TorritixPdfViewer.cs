@@ -195,10 +195,6 @@ namespace Pdftroncustomizations
 		/// <summary>For a host: finger swipes, each turning one page, until the page (1-based) shows.</summary>
 		public void Swipe(int page)
 		{
-			if (page < 1 || page > DocPageCount)
-			{
-				throw new InvalidOperationException("The document has no page " + page + ".");
-			}
 			while (currentPage != page)
 			{
 				CurrentPage = currentPage + Math.Sign(page - currentPage);

@@ -388,7 +388,18 @@ namespace Android.Host
 		{
 			Act(() =>
 			{
-				var pager = FindShown(pagerId) as ViewPager;
+				var view = FindShown(pagerId);
+				// A binding's paged view (the PDF viewer stand-in) turns its own pages, 1 to DocPageCount.
+				var turn = view.GetType().GetMethod("Swipe", new[] { typeof(int) });
+				if (turn != null && !(view is ViewPager))
+				{
+					if (page < 1 || page > (int)view.GetType().GetProperty("DocPageCount").GetValue(view))
+					{
+						throw new InvalidOperationException("The document has no page " + page + ".");
+					}
+					return () => turn.Invoke(view, new object[] { page });
+				}
+				var pager = view as ViewPager;
 				if (pager == null || pager.Adapter == null || page < 0 || page >= pager.Adapter.Count)
 				{
 					throw new InvalidOperationException("#" + pagerId + " is not a pager with a page " + page + ".");
