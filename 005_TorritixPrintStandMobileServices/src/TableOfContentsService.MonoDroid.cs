@@ -202,7 +202,7 @@ namespace Torritix.PrintStand.Mobile.Services
             // through the repository-changed notification.
             if (IsRefreshNeeded(syncToken, 10))
             {
-                    Task.Factory.StartNew(() =>
+                    Task.Run(() =>
                     {
                         // With no explicit timestamp, only changes since the last recorded refresh
                         // are requested.
