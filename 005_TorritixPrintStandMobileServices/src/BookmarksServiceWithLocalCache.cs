@@ -16,6 +16,11 @@ namespace Torritix.PrintStand.Mobile.Services
 	{
 		private IServiceFactory factory;
 
+		// Shared by every instance, since services are rebuilt when the network state flips: the
+		// last server write asked for, and the ids of bookmarks deleted here.
+		static Task serverWrites = Task.FromResult (true);
+		static readonly HashSet<string> deletedIds = new HashSet<string> ();
+
 		/// <summary>
 		/// Authorization token of the 
 		/// current user
@@ -90,7 +95,7 @@ namespace Torritix.PrintStand.Mobile.Services
 				Task.Factory.StartNew (() => {
 					List<Bookmark> remoteBookmarks = Remote.SearchBookmarks (criteria);               
 					foreach (var bookmark in remoteBookmarks) {
-						Local.Save (bookmark);
+						SaveUnlessDeleted (bookmark);
 					}                               
 					return remoteBookmarks;
 				}).ContinueWith ((System.Threading.Tasks.Task<List<Bookmark>> resp) => {
@@ -119,7 +124,7 @@ namespace Torritix.PrintStand.Mobile.Services
 					var res = Remote.GetBookmarksByIssueAndPage (IssueId, PageNumber);
 
 					foreach (Bookmark item in res) {
-						Local.Save (item);
+						SaveUnlessDeleted (item);
 					}
 					
 					// The sync time is stored only after every fetched bookmark has been saved
@@ -162,7 +167,7 @@ namespace Torritix.PrintStand.Mobile.Services
 			Bookmark res = Local.Save (bookmark);
 			// The server save runs after the local save returns and receives that saved instance;
 			// server failures are only logged.
-			Task.Factory.StartNew (() => {
+			InOrder (() => {
 				Bookmark resp = Remote.Save (res);
 				return resp;
 			}).ContinueWith ((System.Threading.Tasks.Task<Bookmark> resp) => {
@@ -178,18 +183,52 @@ namespace Torritix.PrintStand.Mobile.Services
 		{
 			// Local removal happens first; the remote delete runs in the background and its
 			// failures are not observed here.
-			Local.DeleteById (id);
-			Task.Factory.StartNew (() => {
+			lock (deletedIds) {
+				deletedIds.Add (Convert.ToString (id));
+				Local.DeleteById (id);
+			}
+			InOrder (() => {
 				Remote.DeleteById (id);
+				return true;
 			});
 		}
 
 		public void Delete (Bookmark bookmark)
 		{
-			Local.Delete (bookmark);
-			Task.Factory.StartNew (() => {
+			lock (deletedIds) {
+				deletedIds.Add (bookmark.Id);
+				Local.Delete (bookmark);
+			}
+			InOrder (() => {
 				Remote.Delete (bookmark);
+				return true;
 			});
+		}
+
+		/// <summary>
+		/// Runs a server write in the background after the writes asked for before it, so the
+		/// server never gets a delete ahead of the save it undoes.
+		/// </summary>
+		private Task<T> InOrder<T> (Func<T> write)
+		{
+			lock (deletedIds) {
+				var next = serverWrites.ContinueWith (previous => write (), TaskScheduler.Default);
+				serverWrites = next;
+				return next;
+			}
+		}
+
+		/// <summary>
+		/// Saves a bookmark that a refresh fetched, unless it was deleted here: the server may have
+		/// answered before that delete reached it.
+		/// </summary>
+		private void SaveUnlessDeleted (Bookmark bookmark)
+		{
+			lock (deletedIds) {
+				if (!deletedIds.Contains (bookmark.Id)) {
+					Local.Save (bookmark);
+				}
+			}
 		}
 
 		public List<Bookmark> GetUsersBookmarks ()
@@ -204,7 +243,7 @@ namespace Torritix.PrintStand.Mobile.Services
 				Task.Factory.StartNew (() => {
 					var res = Remote.GetUsersBookmarks ();
 					foreach (Bookmark item in res) {
-						Local.Save (item);
+						SaveUnlessDeleted (item);
 					}
 					SaveSyncLog (syncToken, DateTime.Now);
 					return res;

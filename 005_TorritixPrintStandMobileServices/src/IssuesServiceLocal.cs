@@ -315,7 +315,8 @@ namespace Torritix.PrintStand.Mobile.Services
                         {
                             p.ItemId = issue.Id;
                             p.ItemType = ProductItemType.Issue.ToString();
-                            conn.Insert(p);
+                            // Another save of this issue may have inserted it since the delete.
+                            conn.InsertOrReplace(p);
                         });
                     });
 
@@ -326,7 +327,7 @@ namespace Torritix.PrintStand.Mobile.Services
                         {
                             if (p.Settings != null)
                             {
-                                // The Id set by Insert in the step before is copied into each
+                                // The Id saved in the step before is copied into each
                                 // model's settings, so this step has to run after it.
                                 p.Settings.PaymentModelId = p.Id;
                             }
@@ -336,7 +337,7 @@ namespace Torritix.PrintStand.Mobile.Services
                     var ids = settings.ConvertAll(p => "?");
                     // With no settings the list is "in ()".
                     conn.Execute(string.Format("delete from PaymentModelSettings where PaymentModelId in ({0})", string.Join(",", ids)), settings.ConvertAll(p => (object)p.PaymentModelId).ToArray());
-                    conn.InsertAll(settings);
+                    conn.InsertAll(settings, "OR REPLACE");
                 });
         }
         public void Delete(Issue issue)

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Threading.Tasks;
 using SQLite;
 using Torritix.PrintStand.Mobile.Domain;
 using Torritix.PrintStand.Mobile.Services;
@@ -165,6 +166,19 @@ namespace Services.Tests
 			var defaults = new Issue { Id = 2 }.GetSettings();
 			Assert.Equal((f.Config.CDNUrl, "/doc.pdf", "/thumbs/{0}.jpg", false), (defaults.CdnUrl, defaults.PDFDocFormat, defaults.ThumbsFormat, defaults.IsOptimized));
 			Assert.Equal(f.Config.CDNUrl, new Issue { Id = 2 }.GetSettings().CdnUrl);
+		}
+
+		[Fact]
+		public void Overlapping_saves_of_one_issue_with_its_payment_models_all_succeed()
+		{
+			// As a forced refresh of a title and a lookup that missed locally both save one issue.
+			var issues = new IssuesServiceLocal(f, f.DatabasePath);
+			Func<Task> save = () => Task.Run(() => issues.Save(new Issue { Id = 103, PaymentModels = new List<ItemPaymentModel> {
+				new ItemPaymentModel { Id = "single", Settings = new PaymentModelSettings { Length = 1 } } } }));
+			for (int i = 0; i < 200; i++)
+				Task.WaitAll(save(), save());
+
+			Assert.Equal("single", issues.ById(103).PaymentModels.Single().Id);
 		}
 	}
 }
