@@ -128,7 +128,7 @@ namespace Torritix.PrintStand.Mobile.Services
 					}
 					
 					// The sync time is stored only after every fetched bookmark has been saved
-					// locally.
+					// locally, or skipped as deleted here.
 					SaveSyncLog (syncToken, DateTime.Now);
 					return res;
 				}).ContinueWith ((System.Threading.Tasks.Task<List<Bookmark>> resp) => {
