@@ -519,6 +519,8 @@ namespace MelteLio.Mobile.BravoTra
 				connectivityManager = (ConnectivityManager)this.GetSystemService(Context.ConnectivityService);
 			}
 			var info = connectivityManager.GetNetworkInfo(connectionType == NetworkConnectionType.Wifi ? Android.Net.ConnectivityType.Wifi : Android.Net.ConnectivityType.Mobile);
+			// A device without this network type (e.g. no mobile radio) has no info for it.
+			if (info == null) return ConnectionStatus.Disconnected;
 
 			// Connected is checked first because IsConnectedOrConnecting is also true when
 			// connected.

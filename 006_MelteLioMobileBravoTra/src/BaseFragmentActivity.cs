@@ -141,8 +141,9 @@ namespace MelteLio.Mobile.BravoTra
             base.OnPause();
             this.IsActive = false;
             // Unsubscribed here and resubscribed in OnResume so only the activity in the
-            // foreground reacts to network changes.
+            // foreground reacts to network changes and service errors.
             ServiceFactory.Instance.NetworkStateListener.OnNetworkStateChanged -= OnNetworkStateChanged;
+            ServiceErrorListener.Instance.OnServiceError -= OnServiceError;
         }
 
         protected override void OnResume()
@@ -263,11 +264,6 @@ namespace MelteLio.Mobile.BravoTra
 
             if (!string.IsNullOrEmpty(value))
             {
-                // The cast means a non-empty value is only handled on a TitleDetail screen; any
-                // other screen throws an InvalidCastException here. The publication id is taken
-                // from the pager's current page on the UI thread, before the background work
-                // starts.
-                int publicationId = Factory.Configuration.GetConfig().Titles[((TitleDetail)this).pager.CurrentItem];
                 Task.Factory.StartNew(() =>
                     {
                         // Auto-login is posted to the UI thread and is not awaited, so the issue
@@ -292,7 +288,7 @@ namespace MelteLio.Mobile.BravoTra
                         // only the text update and Show are marshalled back.
                         Issue issue = r.Result;
 
-                        Publication publication = Factory.Publications.ById(publicationId);
+                        Publication publication = Factory.Publications.ById(issue.PublicationId);
                         RunOnUiThread(() =>
                             {
                                 if (messageType == "IssuePublished")

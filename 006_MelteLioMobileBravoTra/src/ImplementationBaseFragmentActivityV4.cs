@@ -937,6 +937,12 @@ namespace MelteLio.Mobile.BravoTra
 			NetworkInfo networkInfo = connectivityManager.GetNetworkInfo(
 				connectionType == NetworkConnectionType.Wifi ? ConnectivityType.Wifi : ConnectivityType.Mobile);
 
+			// A device without this network type (e.g. no mobile radio) has no info for it.
+			if (networkInfo == null)
+			{
+				return ConnectionStatus.Disconnected;
+			}
+
 			// A network that is fully connected reports Connected. A network still connecting
 			// reports Connecting. Both count as available for the checks below.
 			if (networkInfo.IsConnected)

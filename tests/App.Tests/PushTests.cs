@@ -41,6 +41,9 @@ namespace App.Tests
 				"tap okButton", "push MessageType=PublisherMessage MessageText=Sale", "wait", "screen");
 			Assert.Contains("#textViewMessageText \"Torritix Weekly\\nhas a new issue.\\n\\nEdition Week 3 is available.\"", output);
 			Assert.Contains("#textViewMessageText \"Sale\"", output);
+			// On a fragment screen other than a title's detail, e.g. the sign-up pages.
+			output = phone.Run("front-signup", "wait", "tap button_register", "wait", "push MessageType=IssuePublished Value=103", "wait", "screen");
+			Assert.Contains("#dialog_message_text \"Torritix Weekly\\nA new issue is available.\\n\\nIssue Week 3 is now available.\"", output);
 		}
 
 		[Fact]

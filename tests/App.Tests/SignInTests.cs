@@ -25,7 +25,10 @@ namespace App.Tests
 		[Fact]
 		public void SignInChecksTheFieldsAndLaterStartsSignInAgainOnlineAndOffline()
 		{
-			var output = phone.Run("reader", "wait", "tap button_login", "wait", "tap button_login", "type edittext_email bad", "tap button_login",
+			// The old sign-in screen, opened and closed first, shows nothing later; the sign-in screen is stopped and
+			// started again (another screen over it) before its first refusal.
+			var output = phone.Run("reader", "wait", "start LoginOld", "wait", "key back", "wait", "tap button_login", "wait", "start SettingsActivity", "wait", "key back", "wait",
+				"tap button_login", "type edittext_email bad", "tap button_login",
 				"type edittext_password x", "tap button_login", "type edittext_email reader@example.com", "tap button_login", "wait",
 				"type edittext_email", "tap button_login", "type edittext_email reader@example.com",
 				"type edittext_password reader123", "tap button_login", "wait", "screen");
@@ -82,6 +85,11 @@ namespace App.Tests
 			Assert.Matches("\"bob@example.com\"[^}]*\"FirstName\": \"Bob\"[^}]*\"Gender\": \"f\"", File.ReadAllText(Path.Combine(phone.Folder, "server/state.json")));
 			// An e-mail that exists is refused with the server's reason.
 			Assert.Contains("TOAST: The e-mail address reader@example.com is already registered", phone.Run("old-taken", steps("reader@example.com")));
+			// A long password shortened to match the repeat, with no focus change since, is still too short.
+			output = phone.Run("old-short", steps("short@example.com").Take(8).Concat(new[] { "type RegistrationOne_RepeatPasswordTextBox short1",
+				"type RegistrationOne_PasswordTextBox short1", "tap RegistrationOne_ContinueButton", "wait", "screen" }).ToArray());
+			Assert.Contains("TOAST: Minimum 8 characters required", output);
+			Assert.StartsWith("ACTIVITY RegistrationOld", Screens(output).Last());
 		}
 
 		/// <summary>Each printed screen, from its "ACTIVITY X" or "HOME" line up to the next command.</summary>

@@ -200,15 +200,15 @@ namespace MelteLio.Mobile.BravoTra.Activities
         {
             base.OnStart ();
 
-            // Handlers are added in OnStart but removed only in OnDestroy. Each stop/start cycle
-            // adds one more subscription, and the same toast then shows once per subscription.
+            // Handlers are added in OnStart and removed in OnStop, so each start holds one
+            // subscription.
             Factory.Users.OnInvalidLogin += new PrintStandEventHandler(InvalidLogin);
             Factory.Users.OnLoginError += new PrintStandEventHandler(LoginError);
         }
 
-        protected override void OnDestroy ()
+        protected override void OnStop ()
         {
-            base.OnDestroy ();
+            base.OnStop ();
 
             Factory.Users.OnInvalidLogin -= InvalidLogin;
             Factory.Users.OnLoginError -= LoginError;

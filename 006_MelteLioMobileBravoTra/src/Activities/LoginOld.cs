@@ -45,6 +45,16 @@ namespace MelteLio.Mobile.BravoTra.Activities
         }
 
         /// <summary>
+        /// Removes the handlers added in the constructor
+        /// </summary>
+        protected override void OnDestroy()
+        {
+            base.OnDestroy();
+            this.Factory.Users.OnInvalidLogin -= this.InvalidLogin;
+            this.Factory.Users.OnLoginError -= this.LoginError;
+        }
+
+        /// <summary>
         /// Handler of OnInvalidLogin event
         /// </summary>
         /// <param name="messages"></param>

@@ -247,10 +247,17 @@ namespace MelteLio.Mobile.BravoTra.Activities
         {
             base.OnStart ();
 
-            // Subscribed in OnStart but removed only in OnDestroy, so each restart adds another
-            // subscription.
+            // Subscribed in OnStart and removed in OnStop, so each start holds one subscription.
             Factory.Users.OnInvalidAutoLogin += new PrintStandEventHandler(Users_OnInvalidAutoLogin);
             Factory.Users.OnAutoLoginError += new PrintStandEventHandler(Users_OnAutoLoginError);
+        }
+
+        protected override void OnStop ()
+        {
+            base.OnStop ();
+
+            Factory.Users.OnInvalidAutoLogin -= Users_OnInvalidAutoLogin;
+            Factory.Users.OnAutoLoginError -= Users_OnAutoLoginError;
         }
 
         protected override void OnDestroy ()
@@ -259,9 +266,6 @@ namespace MelteLio.Mobile.BravoTra.Activities
             // Disposes the Java peer of the guest button after base.OnDestroy.
             this.buttonContinueGuest.Dispose ();
             this.buttonContinueGuest = null;
-
-            Factory.Users.OnInvalidAutoLogin -= Users_OnInvalidAutoLogin;
-            Factory.Users.OnAutoLoginError -= Users_OnAutoLoginError;
         }
     }
 }

@@ -205,7 +205,8 @@ namespace MelteLio.Mobile.BravoTra.Activities
 
         /// <summary>
         /// Always uses notification id 1, so each publisher message replaces the previous one.
-        /// Flags 0 keeps an existing pending intent's extras.
+        /// Its pending intent has request code 1, apart from the issue notifications' 0, and
+        /// CancelCurrent replaces the previous message's, so a tap carries the newest message.
         /// </summary>
         private void CreateNotification(string title, string desc)
         {
@@ -218,7 +219,7 @@ namespace MelteLio.Mobile.BravoTra.Activities
 
             // build the pending intent that will start the appropriate activity
             var pendingIntent = PendingIntent.GetActivity
-                (this, 0, i, 0);
+                (this, 1, i, PendingIntentFlags.CancelCurrent);
             
             
 

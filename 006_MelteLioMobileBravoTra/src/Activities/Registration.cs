@@ -247,8 +247,8 @@ namespace MelteLio.Mobile.BravoTra.Activities
         }
 
         /// <summary>
-        /// Handlers are added in OnStart but removed only in OnDestroy, so each stop and restart
-        /// before destruction adds them again.
+        /// Handlers are added in OnStart and removed in OnStop, so each start holds one
+        /// subscription.
         /// </summary>
         protected override void OnStart()
         {
@@ -257,9 +257,9 @@ namespace MelteLio.Mobile.BravoTra.Activities
             Factory.Users.OnLoginError += this.LoginError;
         }
 
-        protected override void OnDestroy()
+        protected override void OnStop()
         {
-            base.OnDestroy();
+            base.OnStop();
             Factory.Users.OnInvalidLogin -= this.InvalidLogin;
             Factory.Users.OnLoginError -= this.LoginError;
         }

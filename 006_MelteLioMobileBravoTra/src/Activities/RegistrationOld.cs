@@ -28,8 +28,7 @@ namespace MelteLio.Mobile.BravoTra.Activities
         private EditText ed_password;
         private EditText ed_re_password;
         /// <summary>
-        /// Set only when the password field loses or gains focus, so it stays false until the
-        /// password box has been focused at least once.
+        /// Set when the password field loses or gains focus, and again when continue is tapped.
         /// </summary>
         private Boolean passLength = false;
         //UI---------------------------------------------<<
@@ -136,6 +135,8 @@ namespace MelteLio.Mobile.BravoTra.Activities
                     {
                         // Checks run in order (email format, match, length) and stop at the first
                         // failure, so only one toast shows per click.
+                        // Read again: the password may have changed since its last focus change.
+                        passLength = ed_password.Text.Length >= 8;
                         if (!ed_re_password.Text.Equals(ed_password.Text))
                         {
                             Toast.MakeText(this, "Password do not mach", ToastLength.Long).Show();
