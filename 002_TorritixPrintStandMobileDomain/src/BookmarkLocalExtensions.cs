@@ -68,10 +68,10 @@ namespace Torritix.PrintStand.Mobile.Domain
                     filteredBookmarks = bookmarks.Where(item => item.BookmarkName.ContainsAll(splitWords) 
                 	|| (item.BookmarkNote != null && item.BookmarkNote.ContainsAll(splitWords))
                     || item.Issue.Title.ContainsAll(splitWords)
-                	|| item.Issue.Publication.Title.ContainsAll(splitWords)).ToList();
+                	|| (item.Issue.Publication != null && item.Issue.Publication.Title.ContainsAll(splitWords))).ToList();
                     break;
                 case SearchBarScopeType.Titles:
-                    filteredBookmarks = bookmarks.Where(item => item.Issue.Publication.Title.ContainsAll(splitWords)).ToList();
+                    filteredBookmarks = bookmarks.Where(item => item.Issue.Publication != null && item.Issue.Publication.Title.ContainsAll(splitWords)).ToList();
                     break;
                 case SearchBarScopeType.Notes:
                     filteredBookmarks = bookmarks.Where(item => item.BookmarkNote != null && item.BookmarkNote.ContainsAll(splitWords)).ToList();

@@ -136,9 +136,9 @@ namespace Torritix.PrintStand.Mobile.Domain
             }
             set 
             {
-                // Stores the new value as JSON and drops the cache, so the next read parses and
-                // sorts again.
-                _PreviewPagesSerialized = Newtonsoft.Json.JsonConvert.SerializeObject(value);
+                // Stores the new value as JSON (null stays null) and drops the cache, so the next
+                // read parses and sorts again.
+                _PreviewPagesSerialized = value == null ? null : Newtonsoft.Json.JsonConvert.SerializeObject(value);
                 _PreviewPages = null;
             }
         }
@@ -166,7 +166,7 @@ namespace Torritix.PrintStand.Mobile.Domain
             }
             set 
             {
-				_TextViewIncludedPagesSerialized = Newtonsoft.Json.JsonConvert.SerializeObject(value);
+				_TextViewIncludedPagesSerialized = value == null ? null : Newtonsoft.Json.JsonConvert.SerializeObject(value);
                 _textViewIncludedPages = null;
             }
         }

@@ -56,7 +56,7 @@ namespace Torritix.PrintStand.Mobile.ViewModels
 			builder.Build();
 		}
 		
-		public static void Equals<T> ( this RuleBuilder<T> builder , object value )
+		public static void Equal<T> ( this RuleBuilder<T> builder , object value )
 		{
 			builder.SetRule ( new EqualValidator<T> ( builder.Name , builder.Property , value ) );
 			builder.Build();
@@ -110,8 +110,9 @@ namespace Torritix.PrintStand.Mobile.ViewModels
 			{
 				if ( ( ruleSet == null || ruleSet == rule.RuleSet ) && rule.IsConditionSatisfied ( item ) )
 				{
-					// Rules keep their Messages list between calls and Validate only appends, so
-					// calling Validate twice on the same validator repeats earlier messages.
+					// Rules keep their Messages list between calls, so it is cleared before each
+					// run; otherwise a second Validate would repeat earlier messages.
+					rule.Messages.Clear ();
 					rule.Validate ( item );
 					
 					if ( !rule.IsValid )
@@ -159,7 +160,7 @@ namespace Torritix.PrintStand.Mobile.ViewModels
 		}
 				
 		/// <summary>
-		/// Valid only while no message has been added since construction.
+		/// Valid only while no message has been added since the messages were last cleared.
 		/// </summary>
 		public virtual bool IsValid 
 		{
@@ -243,8 +244,7 @@ namespace Torritix.PrintStand.Mobile.ViewModels
 		}
 		
 		/// <summary>
-		/// Build copies RuleSet, Name and Formatter onto the rule, but Condition is never copied,
-		/// so When has no effect on the built rule.
+		/// Build copies RuleSet, Name, Formatter and a When condition onto the rule.
 		/// </summary>
 		public void Build ()
 		{
@@ -257,6 +257,9 @@ namespace Torritix.PrintStand.Mobile.ViewModels
 			// WithMessageWithAgrs was called first.
 			if ( Formatter != null )
 				rule.Formater = Formatter;
+				
+			if ( Condition != null )
+				rule.Contidion = Condition;
 				
 			Holder.AddRule( rule );
 		}

@@ -88,13 +88,65 @@ namespace Core.Tests
 			var completed = new BlockingCollection<AsyncCompletedEventArgs>();
 			manager.OnBatchDownloadCompleted += (s, e) => completed.Add(e);
 
-			manager.StartBatchDownload("pages", new List<IItemDownloader> { Downloader("file/p1", "p1"), Downloader("missing/p2", "p2") });
+			var badAddress = new FileWebDownloader(new DownloadItem { Url = "no address", Destination = Path.Combine(folder, "files", "p3"), TempDestination = Path.Combine(folder, "tmp", "p3"), Token = "p3" }, attributes);
+			manager.StartBatchDownload("pages", new List<IItemDownloader> { Downloader("file/p1", "p1"), Downloader("missing/p2", "p2"), badAddress });
 
 			var summary = Assert.IsType<DownloadExceptionSummary>(Wait(completed).Error);
-			Assert.IsType<System.Net.WebException>(Assert.Single(summary.InnerExceptions));
+			Assert.Equal(2, summary.InnerExceptions.Count);
+			Assert.Contains(summary.InnerExceptions, e => e is System.Net.WebException);
+			Assert.Contains(summary.InnerExceptions, e => e is UriFormatException);
 			Assert.True(File.Exists(Path.Combine(folder, "files", "p1")));
 			Assert.False(File.Exists(Path.Combine(folder, "files", "p2")));
 			Assert.False(File.Exists(Path.Combine(folder, "tmp", "p2.part")));
+		}
+
+		[Fact]
+		public void BatchItemsCompletingTogetherCompleteTheBatchOnce()
+		{
+			var batch = new BatchDownload("together");
+			var items = new[] { new FinishingItem("a"), new FinishingItem("b") };
+			foreach (var item in items)
+			{
+				batch.AddDownloader(item);
+			}
+			// Both items are past their count before either goes on to the completion.
+			var bothCounted = new Barrier(2);
+			batch.OnBatchDownloadProgressChanged += (s, e) => bothCounted.SignalAndWait(Timeout);
+			var completions = 0;
+			batch.OnBatchDownloadCompleted += (s, e) => Interlocked.Increment(ref completions);
+
+			var threads = items.Select(item => new Thread(item.Finish)).ToList();
+			threads.ForEach(t => t.Start());
+			threads.ForEach(t => t.Join());
+
+			Assert.Equal(1, completions);
+		}
+
+		[Fact]
+		public void AFailedMoveIsReportedAsAnError()
+		{
+			var completed = new BlockingCollection<AsyncCompletedEventArgs>();
+			manager.OnDownloadCompleted += (s, e) => completed.Add(e);
+			Directory.CreateDirectory(Path.Combine(folder, "files", "cover"));
+
+			manager.StartDownload(Downloader("file/cover.jpg", "cover"));
+
+			Assert.NotNull(Wait(completed).Error);
+		}
+
+		[Fact]
+		public void ADownloadCancelledRightAfterItsStartIsReportedOnceAndNeverFetched()
+		{
+			var completed = new BlockingCollection<AsyncCompletedEventArgs>();
+			var downloader = Downloader("slow", "document");
+			downloader.OnDownloadCompleted += (s, e) => completed.Add(e);
+
+			downloader.Start();
+			downloader.Cancel();
+
+			Assert.True(Wait(completed).Cancelled);
+			Assert.False(server.SlowStarted.Wait(5000));
+			Assert.Empty(completed);
 		}
 
 		[Fact]
@@ -129,6 +181,32 @@ namespace Core.Tests
 				Directory.Delete(folder, true);
 			}
 			catch (IOException)
+			{
+			}
+		}
+
+		sealed class FinishingItem : ItemDownloaderBase
+		{
+			public FinishingItem(object token)
+			{
+				Token = token;
+			}
+
+			public void Finish()
+			{
+				IsCompleted = true;
+				RaiseOnDownloadCompleted(new AsyncCompletedEventArgs(null, false, Token));
+			}
+
+			public override void Cancel()
+			{
+			}
+
+			public override void Start()
+			{
+			}
+
+			public override void Dispose()
 			{
 			}
 		}

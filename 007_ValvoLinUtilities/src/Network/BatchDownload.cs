@@ -93,9 +93,15 @@ namespace ValvoLin.Utilities.Network
 		    {
 		        if (args.Error != null)
 		        {
-		            exceptionSummary.AddException(args.Error);
+		            using (progressLocker.LockForWrite())
+		            {
+		                exceptionSummary.AddException(args.Error);
+		            }
 		        }
 
+		        // Taken inside the lock, so only the item that completes the batch reports it.
+		        bool finished;
+		        int percent;
 		        using (progressLocker.LockForWrite())
 		        using (progressLocker.LockForRead())
 		        {
@@ -113,13 +119,15 @@ namespace ValvoLin.Utilities.Network
 		                // the int cast.
 		                PercentFinished = (double) FinishedCount/Count*100;
 		            }
+		            finished = IsFinished;
+		            percent = (int) PercentFinished;
 		        }
 		        if (OnBatchDownloadProgressChanged != null)
 		        {
 		            OnBatchDownloadProgressChanged(this,
-		                new BatchDownloadProgressChangedEventArgs(args.UserState, Token, (int) PercentFinished));
+		                new BatchDownloadProgressChangedEventArgs(args.UserState, Token, percent));
 		        }
-		        if (IsFinished)
+		        if (finished)
 		        {
 		            if (OnBatchDownloadCompleted != null)
 		            {

@@ -56,6 +56,12 @@ namespace ValvoLin.Utilities.Network
                     var item = Item;
                     EnsureClientIsSet();
 
+                    // Cancelled before the client existed: Cancel has already reported it.
+                    if (IsCanceled)
+                    {
+                        return;
+                    }
+
                     // Both folders are created up front so the download and the later move do not
                     // fail for a missing directory.
                     Directory.CreateDirectory(Path.GetDirectoryName(item.TempDestination));
@@ -64,7 +70,7 @@ namespace ValvoLin.Utilities.Network
 
                     // Start Async Download
                     Client.DownloadFileAsync(new Uri(item.Url), item.TempDestination, item.Token);
-                });
+                }).ContinueWith(t => OnClientCompleted(Client, new AsyncCompletedEventArgs(t.Exception.InnerException, false, Token)), TaskContinuationOptions.OnlyOnFaulted);
 		}
 
 		private void EnsureClientIsSet()
@@ -99,7 +105,7 @@ namespace ValvoLin.Utilities.Network
             else
             {
                 // Moving and tagging the file run off the callback thread; completion is raised
-                // after the move, even if it fails.
+                // after the move, with the move's error if it fails.
                 Task.Factory.StartNew(context =>
                     {
                         // Move Temp File to Destination
@@ -113,7 +119,8 @@ namespace ValvoLin.Utilities.Network
                     }, args)
                     .ContinueWith(t =>
                         {
-                            RaiseOnDownloadCompleted(args);
+                            Error = t.IsFaulted ? t.Exception.InnerException : null;
+                            RaiseOnDownloadCompleted(t.IsFaulted ? new AsyncCompletedEventArgs(Error, false, args.UserState) : args);
                             
                             if (t.IsFaulted)
                             {
