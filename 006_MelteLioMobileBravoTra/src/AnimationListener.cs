@@ -10,7 +10,7 @@ namespace MelteLio.Mobile.BravoTra
 	/// Bridges animation end to a managed delegate; only the end callback is ever invoked, start
 	/// and repeat do nothing.
 	/// </summary>
-	public class AnimationListener : Android.Views.Animations.Animation.IAnimationListener
+	public class AnimationListener : Java.Lang.Object, Android.Views.Animations.Animation.IAnimationListener
 	{   
 		public Action<Animation> onEndAction;
 		/// <summary>
@@ -22,12 +22,6 @@ namespace MelteLio.Mobile.BravoTra
 		{
 		}
 		
-		public IntPtr Handle {
-			get {
-				return IntPtr.Zero;
-			}
-		}
-
 		/// <summary>
 		/// Returns this so the listener can be built and attached in one expression.
 		/// </summary>
@@ -47,8 +41,6 @@ namespace MelteLio.Mobile.BravoTra
 		public void OnAnimationRepeat(Animation animation) {}
 
 		public void OnAnimationStart(Animation animation) {}
-
-		public void Dispose() { }		
 		}
 
 }

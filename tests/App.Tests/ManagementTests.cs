@@ -63,6 +63,15 @@ namespace App.Tests
 		}
 
 		[Fact]
+		public void MyLibraryOpensWithTheTabsAndASecondTapClosesIt()
+		{
+			var s = Screens("library", "wait", "tap itmlist_name", "wait", "tap paidButton", "wait", "screen", "tap itmlist_name", "wait", "screen");
+			Assert.Contains("#buttonEditDone \"Edit\"", s[0]);
+			Assert.DoesNotContain("#buttonEditDone", s[1]);
+			Assert.DoesNotContain("#gallery_publications", s[1]);
+		}
+
+		[Fact]
 		public void IssueDownloadsOpensInTheReaderAndDeletes()
 		{
 			var s = Screens("issue", OpenNewsTitle, "screen", Download, "screen");

@@ -136,6 +136,34 @@ namespace App.Tests
 		}
 	}
 
+	/// <summary>An app configured with more titles than the list shows at once.</summary>
+	public class ManyTitlesPhone : Phone
+	{
+		public ManyTitlesPhone() : base(config => config.Replace("\"Titles\": [1, 2, 3]", "\"Titles\": [1, 2, 3, 1, 2, 3, 1, 2, 3]"))
+		{
+		}
+	}
+
+	public sealed class ManyTitlesTests : IClassFixture<ManyTitlesPhone>
+	{
+		readonly Phone phone;
+
+		public ManyTitlesTests(ManyTitlesPhone phone)
+		{
+			this.phone = phone;
+		}
+
+		[Fact]
+		public void ARowScrolledIntoViewShowsAndOpensItsOwnTitle()
+		{
+			var screens = TitleSteps.Screens(phone.Run("many", "wait", "tap button_continueguest", "wait", "item lvTitleList 8", "screen",
+				"tap lvTitleList[8]/titleDescriptionImage", "wait", "screen"));
+			Assert.Matches("ListView #lvTitleList \\(9 items\\)\\s+\\[8\\][^\\[]+\"Technology reviewed.\"", screens[0]);
+			Assert.Contains("ACTIVITY TitleDetail", screens[1]);
+			Assert.Contains("Technology reviewed.", screens[1]);
+		}
+	}
+
 	/// <summary>An app configured with one title.</summary>
 	public class SingleTitlePhone : Phone
 	{

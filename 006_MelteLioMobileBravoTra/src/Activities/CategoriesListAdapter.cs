@@ -27,6 +27,11 @@ namespace MelteLio.Mobile.BravoTra.Activities
 			Category myLibrary = new Category();
 			myLibrary.Title = "My Library";
 			data.Insert(0, myLibrary);
+
+			// One state per row, My Library included; every row starts with its issues hidden.
+			mExpanded = new ViewStates[data.Count];
+			for (int i = 0; i < mExpanded.Length; i++)
+				mExpanded[i] = ViewStates.Gone;
 		}
 
         public override long GetItemId(int position)

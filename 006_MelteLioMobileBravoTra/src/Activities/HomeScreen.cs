@@ -117,21 +117,22 @@ namespace MelteLio.Mobile.BravoTra.Activities
 
             layoutBottomToolbar = FindViewById<RelativeLayout> (Resource.Id.bottomToolbar);
 
-            // A non-null bundle means the activity is being restored, and the saved category is
-            // reopened when the timer fires.
-            if (bundle != null) {
+            // A non-null bundle means the activity is being restored, and the saved category (none
+            // when -1 was saved) is reopened when the timer fires.
+            if (bundle != null && bundle.GetInt ("savedPosition", 1) != -1) {
                 this.bundle = bundle;
                 doubleTapTimer.Start ();
             }
         }
 
         /// <summary>
-        /// Fires on a System.Timers thread, not the UI thread. It falls back to position 1 and id 1
-        /// when nothing was saved, then stops so the click happens only once.
+        /// Fires on a System.Timers thread, not the UI thread, so the click is posted to the UI
+        /// thread. It falls back to position 1 and id 1 when nothing was saved, then stops so the
+        /// click happens only once.
         /// </summary>
         private void timer_Elapsed (object sender, ElapsedEventArgs e)
         {
-            listViewHomeCategories.PerformItemClick (listViewHomeCategories.Adapter.GetView(bundle.GetInt("savedPosition", 1 ), null, null), bundle.GetInt("savedPosition", 1 ), bundle.GetLong("Id", 1));
+            RunOnUiThread (() => listViewHomeCategories.PerformItemClick (listViewHomeCategories.Adapter.GetView(bundle.GetInt("savedPosition", 1 ), null, null), bundle.GetInt("savedPosition", 1 ), bundle.GetLong("Id", 1)));
             doubleTapTimer.Stop ();
         }
         #endregion
@@ -173,12 +174,13 @@ namespace MelteLio.Mobile.BravoTra.Activities
         }
 
         /// <summary>
-        /// Re-queries the open category with the current filter. This only works after ShowListData
-        /// has created publicationsAdapter for a non-zero position.
+        /// Re-queries the open category with the current filter. Row 0 (My Library) has no
+        /// publications, so only a category from row 1 on, whose adapter ShowListData created, is
+        /// re-queried.
         /// </summary>
         private void ReloadData()
         {
-            if (savedPosition != -1) 
+            if (savedPosition > 0) 
             {
                 publications = Factory.Publications.GetPublicationsByCategory (categoryId, filter);
                 publicationsAdapter.DataProvider = () => 
@@ -225,8 +227,8 @@ namespace MelteLio.Mobile.BravoTra.Activities
             // cover bitmaps.
             GC.Collect ();
             // Only one category stays expanded: the previously clicked row's gallery is collapsed
-            // first.
-            if (listState.view != null)
+            // first, unless that row is the one clicked now.
+            if (listState.view != null && listState.view != e.View)
             {
                 View previousGallery = listState.view.FindViewById(Resource.Id.gallery_publications);
                 View previousTextView = listState.view.FindViewById (Resource.Id.textView_publication);            
@@ -271,8 +273,8 @@ namespace MelteLio.Mobile.BravoTra.Activities
 
         private void ShowListData(TextView textViewPublication, Gallery galleryPublications, View view, int position)
         {
-            // Row 0 isn't a category gallery. It toggles the restore and edit buttons, and each
-            // call adds their Click handlers again.
+            // Row 0 isn't a category gallery. It toggles the restore and edit buttons, whose Click
+            // handlers are removed before they are added so each runs once per tap.
             if (position.Equals (0))
             {
                 Button buttonRestorePurchased = (Button)view.FindViewById (Resource.Id.button_restore_purchased);
@@ -288,7 +290,9 @@ namespace MelteLio.Mobile.BravoTra.Activities
                     buttonRestorePurchased.Visibility = ViewStates.Gone;
                     buttonEditDone.Visibility = ViewStates.Gone;
                 }
+                buttonRestorePurchased.Click -= buttonRestorePurchased_Click;
                 buttonRestorePurchased.Click += buttonRestorePurchased_Click;
+                buttonEditDone.Click -= buttonEditDone_Click;
                 buttonEditDone.Click += buttonEditDone_Click;
 
             }
@@ -321,9 +325,11 @@ namespace MelteLio.Mobile.BravoTra.Activities
                 galleryPublications.Adapter = publicationsAdapter;                
 
                 galleryPublications.SetCallbackDuringFling (true);
-                // Handlers are added on every call, so reopening a category adds duplicate
-                // ItemSelected and ItemClick handlers.
+                // Handlers are removed before they are added, so reopening a category keeps one
+                // ItemSelected and one ItemClick handler.
+                galleryPublications.ItemSelected -= gallery_ItemSelected;
                 galleryPublications.ItemSelected += gallery_ItemSelected;
+                galleryPublications.ItemClick -= gallery_ItemClick;
                 galleryPublications.ItemClick += gallery_ItemClick;
             }
         }
@@ -376,8 +382,16 @@ namespace MelteLio.Mobile.BravoTra.Activities
             base.OnConfigurationChanged (newConfig);
 
             // Rebuilds the open category after rotation; listState.position is -1 when none has
-            // been opened.
-            ShowListData (textViewPublication, galleryPublications, view, listState.position);
+            // been opened, and then there is nothing to rebuild.
+            if (listState.position != -1)
+                ShowListData (textViewPublication, galleryPublications, view, listState.position);
+        }
+
+        protected override void OnDestroy ()
+        {
+            // Pairs with the subscription in the constructor, so a destroyed screen is released.
+            Factory.CDN.DownloadIssueCoverFinished -= cdn_DownloadIssueCoverFinished;
+            base.OnDestroy ();
         }
 
         protected override void OnSaveInstanceState (Bundle outState)

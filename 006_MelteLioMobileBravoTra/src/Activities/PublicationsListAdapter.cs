@@ -74,8 +74,12 @@ namespace MelteLio.Mobile.BravoTra.Activities
             }
             else
             {
-                if (!this.currentlyDownloading.Any(p => p == this.data[position].LastIssue))
+                // Each cover is requested once; a redraw while it downloads asks for nothing more.
+                if (!this.currentlyDownloading.Any(p => p == this.data[position].LastIssue) && this.OnDownloadRequested != null)
+                {
+                    this.currentlyDownloading.Add(this.data[position].LastIssue);
                     this.OnDownloadRequested(this.data[position]);
+                }
             }
 
             return v;

@@ -165,10 +165,10 @@ namespace MelteLio.Mobile.BravoTra.Activities.NewUI
             {
                 // On narrow portrait screens the banner spans the display width minus 4 px,
                 // keeping its aspect ratio. For example, width 480 with an 800x200 drawable gives
-                // floor(200*476/800) = 119.
-                if (windowManager.DefaultDisplay.Width < 600)
+                // floor(200*476/800) = 119. A title with no banner drawable keeps the layout's height.
+                if (imageViewTitle.Drawable != null && windowManager.DefaultDisplay.Width < 600)
                     imageViewTitle.LayoutParameters.Height = Convert.ToInt32(Math.Floor((imageViewTitle.Drawable.IntrinsicHeight * (windowManager.DefaultDisplay.Width - 4) / (float)imageViewTitle.Drawable.IntrinsicWidth)));
-                else
+                else if (imageViewTitle.Drawable != null)
                     imageViewTitle.LayoutParameters.Height = Convert.ToInt32(Math.Floor((imageViewTitle.MeasuredWidth * imageViewTitle.Drawable.IntrinsicHeight / (float)imageViewTitle.Drawable.IntrinsicWidth))/Resources.DisplayMetrics.Density);
 
                 var titleDescContainer = toggleDescription.Parent as LinearLayout;

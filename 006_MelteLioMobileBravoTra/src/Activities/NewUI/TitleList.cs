@@ -317,11 +317,13 @@ namespace MelteLio.Mobile.BravoTra.Activities.NewUI
             public override View GetView(int position, View v, ViewGroup parent)
             {
 
-               // Setup runs only for a newly inflated row; a recycled view is returned as it is.
+               // A row is inflated only when no recycled view is given, and either one is set up for
+               // this position: a recycled row still shows the title it was last set up for.
                if (v == null)
                     {
                         LayoutInflater inflater  = (LayoutInflater)context.GetSystemService(Context.LayoutInflaterService);
                         v = inflater.Inflate(Resource.Layout.TitleDetailItem, null);              
+                    }
                         this.imageBunner = v.FindViewById<ImageView>(Resource.Id.titleDescriptionImage);
 
                             imageBunner.SetWillNotCacheDrawing(false);                          
@@ -339,7 +341,9 @@ namespace MelteLio.Mobile.BravoTra.Activities.NewUI
                     {
                         Drawable drawable = imageBunner.Drawable;
                         imageBunner.LayoutParameters.Width = Convert.ToInt32(windowManager.DefaultDisplay.Width * 0.6);
-                        imageBunner.LayoutParameters.Height = System.Convert.ToInt32(imageBunner.LayoutParameters.Width * drawable.IntrinsicHeight / drawable.IntrinsicWidth);
+                        // A title with no banner drawable has no ratio to keep.
+                        if (drawable != null)
+                            imageBunner.LayoutParameters.Height = System.Convert.ToInt32(imageBunner.LayoutParameters.Width * drawable.IntrinsicHeight / drawable.IntrinsicWidth);
                         // The banner height that takes effect is always 220 in landscape, and the
                         // description scroll view matches it.
                         imageBunner.LayoutParameters.Height = 220;
@@ -348,9 +352,10 @@ namespace MelteLio.Mobile.BravoTra.Activities.NewUI
                     }
                     else
                     {
-                        if (windowManager.DefaultDisplay.Width < 600)
+                        // A title with no banner drawable keeps the layout's height.
+                        if (imageBunner.Drawable != null && windowManager.DefaultDisplay.Width < 600)
                             imageBunner.LayoutParameters.Height = Convert.ToInt32(Math.Floor((windowManager.DefaultDisplay.Width - 4) * (float)imageBunner.Drawable.IntrinsicHeight / imageBunner.Drawable.IntrinsicWidth));
-                        else
+                        else if (imageBunner.Drawable != null)
                         {
                             imageBunner.LayoutParameters.Height = Convert.ToInt32(Math.Floor((imageBunner.MeasuredWidth * (float)imageBunner.Drawable.IntrinsicHeight / imageBunner.Drawable.IntrinsicWidth))/context.Resources.DisplayMetrics.Density);
                             //To add padding
@@ -365,7 +370,6 @@ namespace MelteLio.Mobile.BravoTra.Activities.NewUI
                         titleDescription.Text = data[position].Description;
                         imageBunner.SetOnClickListener(new ImageBunnerClickListener(context, position));
                                            
-                    }
                
                 return v;
             }
