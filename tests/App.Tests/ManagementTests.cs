@@ -67,6 +67,7 @@ namespace App.Tests
 		{
 			var s = Screens("library", "wait", "tap itmlist_name", "wait", "tap paidButton", "wait", "screen", "tap itmlist_name", "wait", "screen");
 			Assert.Contains("#buttonEditDone \"Edit\"", s[0]);
+			Assert.DoesNotContain("UNHANDLED_EXCEPTION", File.ReadAllText(Files("library", "logging.log").Single()));
 			Assert.DoesNotContain("#buttonEditDone", s[1]);
 			Assert.DoesNotContain("#gallery_publications", s[1]);
 		}
