@@ -20,10 +20,11 @@ namespace App.Tests
 		public void AnIssueWithOnePaymentModelGoesToTheStoreWhichLeavesItUnpaid()
 		{
 			var buy = new[] { "tap gridview[0]/issueListItemBuy" }.Concat(TitleSteps.Settle);
-			var output = phone.Run("unpaid", TitleSteps.Title(1, buy.Concat(buy).Concat(new[] { "screen" }).ToArray()));
+			var reopen = new[] { "key back", "wait", "tap lvTitleList[1]/titleDescriptionImage", "wait", "wait" };
+			var output = phone.Run("unpaid", TitleSteps.Title(1, buy.Concat(buy).Concat(reopen).Concat(buy).Concat(new[] { "screen" }).ToArray()));
 			Assert.Contains("TOAST: Purchase failure. Error: 1:User Canceled", output);
-			// One message a purchase.
-			Assert.Equal(2, Regex.Matches(output, "TOAST: The purchase was cancelled.").Count);
+			// One message a purchase, also after the title's screen is closed and opened again.
+			Assert.Equal(3, Regex.Matches(output, "TOAST: The purchase was cancelled.").Count);
 			Assert.Equal("$2.49", TitleSteps.Label(TitleSteps.Screens(output)[0], "March"));
 			Assert.Contains("\"purchases\": []", phone.ServerState());
 		}

@@ -1414,6 +1414,7 @@ namespace MelteLio.Mobile.BravoTra.Activities.NewUI
 
         protected override void OnDestroy()
         {
+            Factory.Purchases.OnPurchaseComplete -= purchaseCompleteHandler;
             Factory.Issues.OnRepositoryDataChanged -= OnRepositoryDataChanged;
             Factory.CDN.RemoveIssueCDNListener(this);
             IndicatorContainer.Dispose();
