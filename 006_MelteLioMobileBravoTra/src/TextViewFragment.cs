@@ -142,6 +142,13 @@ namespace MelteLio.Mobile.BravoTra
             SettingsButton = FindViewById<Button>(Resource.Id.TVbtnSettings);
 		}
 
+		protected override void OnDestroy()
+		{
+			// The view settings are shared, so the handler added in OnCreate goes with the activity.
+			model.ViewSettings.PropertyChanged -= OnThemeChanged;
+			base.OnDestroy();
+		}
+
 		/// <summary>
 		/// Wires the settings button and builds the popup with zoom and theme controls, bound to
 		/// the shared view settings.
