@@ -88,7 +88,9 @@ namespace MelteLio.Mobile.BravoTra.Activities
 			System.ComponentModel.AsyncCompletedEventArgs args
 		)
 		{
-			imageViewTitle.SetImageURI(Android.Net.Uri.Parse(Factory.Storage.GetIssueItemPath (issue, IssueFileItemTypes.Cover)));
+			RunOnUiThread(() => {
+				imageViewTitle.SetImageURI(Android.Net.Uri.Parse(Factory.Storage.GetIssueItemPath (issue, IssueFileItemTypes.Cover)));
+			});
 		}
 
 		void cdn_DownloadIssueDocumentProgressChanged (object sender, ItemDownloadProgressChangedEventArgs e)
