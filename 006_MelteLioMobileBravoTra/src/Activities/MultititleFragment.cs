@@ -70,6 +70,9 @@ namespace MelteLio.Mobile.BravoTra.Activities
 
 		void cdn_DownloadIssueDocumentProgressChanged (object sender, ItemDownloadProgressChangedEventArgs e)
 		{
+			// Every page listens: only the download of this page's issue moves its progress.
+			if (((Torritix.PrintStand.Mobile.Services.IssueCDNToken)e.UserState).Issue.Id != issue.Id)
+				return;
 			Activity.RunOnUiThread(() => {
 				
 				if (buttonBuyDownload.Clickable)
@@ -96,10 +99,12 @@ namespace MelteLio.Mobile.BravoTra.Activities
 			if (e.Cancelled || e.Error != null || ((Torritix.PrintStand.Mobile.Services.IssueCDNToken)e.UserState).Issue.Id != issue.Id)
 				return;
 
-			layoutProgressBar.Visibility = Android.Views.ViewStates.Gone;
-			System.GC.Collect();
-			showPdf(Factory.Storage.GetIssueItemPath(issue, IssueFileItemTypes.Document));
-			CheckDownloaded();
+			Activity.RunOnUiThread(() => {
+				layoutProgressBar.Visibility = Android.Views.ViewStates.Gone;
+				System.GC.Collect();
+				showPdf(Factory.Storage.GetIssueItemPath(issue, IssueFileItemTypes.Document));
+				CheckDownloaded();
+			});
 		}
 
         public override void OnCreate(Android.OS.Bundle bundle)
