@@ -24,8 +24,16 @@ namespace MelteLio.Mobile.BravoTra
 
 		public TableOfContentsViewModel Model { get; set; }
 		
+		public TocFragmentDialog() : base()
+		{
+		}
+
 		public TocFragmentDialog(Issue issue) : base()
 		{
+			// The issue's id also goes into the arguments, which a dialog the system restores gets
+			// back.
+			Arguments = new Bundle();
+			Arguments.PutInt("IssueId", issue.Id);
 			Model = new TableOfContentsViewModel(FactoryFacade.Factory, issue);
 			// Must be set before the fragment reads the model, since the fragment is built from
 			// this same instance.
@@ -33,6 +41,19 @@ namespace MelteLio.Mobile.BravoTra
 			SetStyle (DialogFragment.StyleNormal, Android.Resource.Style.Theme);
 		}
 		
+		public override void OnCreate (Bundle savedInstanceState)
+		{
+			base.OnCreate (savedInstanceState);
+			// A dialog the system restores is made with the parameterless constructor; its model
+			// then comes from the arguments.
+			if (Model == null)
+			{
+				Model = new TableOfContentsViewModel(FactoryFacade.Factory, FactoryFacade.Factory.Issues.ById(Arguments.GetInt("IssueId")));
+				Model.ShowAsDialog = true;
+				SetStyle (DialogFragment.StyleNormal, Android.Resource.Style.Theme);
+			}
+		}
+
 		public override View OnCreateView (LayoutInflater inflater, ViewGroup container, Bundle savedInstanceState)
 		{
 			// Window features must be requested before the content view is created, so this runs

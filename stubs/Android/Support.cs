@@ -43,6 +43,8 @@ namespace Android.Support.V4.App
 
 		public bool RetainInstance { get; set; }
 
+		public Bundle Arguments { get; set; }
+
 		public AView View { get; private set; }
 
 		public void StartActivity(Intent intent)
