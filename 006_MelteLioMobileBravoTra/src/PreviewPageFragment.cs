@@ -10,6 +10,7 @@ using Android.Widget;
 using Torritix.PrintStand.Mobile.ViewModels;
 using Torritix.PrintStand.Mobile.Domain;
 using Torritix.PrintStand.Mobile.Services;
+using Torritix.PrintStand.Mobile.Services.Utils;
 using Android.Graphics;
 using Android.Net;
 using Android.Support.V4.App;
@@ -26,6 +27,12 @@ namespace MelteLio.Mobile.BravoTra
 		private ImageView imageView;
         private Bitmap image;
         private ProgressBar progress;
+
+        // The system restores a page with this constructor; the adapter gives it its model as it
+        // does a new page.
+        public PreviewPageFragment() : this(FactoryFacade.Factory)
+        {
+        }
 
         public PreviewPageFragment(IServiceFactory factory)
 		{
