@@ -72,10 +72,10 @@ namespace MelteLio.Mobile.BravoTra
 			set
 			{
 				totalItems = value;
-				// The layout is emptied here but Items is not cleared. Setting TotalItems again
-				// appends new dots after the stale TextViews, so Items indexes no longer match the
-				// dots on screen.
+				// The layout and Items are emptied together, so setting TotalItems again leaves
+				// Items indexes matching the dots on screen.
 				layout.RemoveAllViews ();
+				Items.Clear ();
 				for (int i = 0; i < totalItems; i++)
 				{
 					var item = new TextView (layout.Context);
@@ -239,7 +239,7 @@ namespace MelteLio.Mobile.BravoTra
         {
             // URIs not requested through LoadImage, or left after Dispose cleared the map, are
             // ignored.
-            ImageView cachedImage = imagesContainer.ContainsKey(uri) ? imagesContainer[uri] : null;
+            ImageView cachedImage = imagesContainer != null && imagesContainer.ContainsKey(uri) ? imagesContainer[uri] : null;
             if (cachedImage != null)
             {
                 // A null listener is passed so this second request does not trigger another
@@ -268,6 +268,10 @@ namespace MelteLio.Mobile.BravoTra
 		#endregion Fields.
 
 		#region Methods.
+
+		public TocFragment()
+		{
+		}
 
 		public TocFragment(TableOfContentsViewModel model)
 			: base()

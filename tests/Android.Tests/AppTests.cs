@@ -147,6 +147,34 @@ namespace Android.Tests
 		}
 
 		[Fact]
+		public void A_cover_whose_download_failed_is_downloaded_when_it_is_next_loaded()
+		{
+			var issue = new Issue { Id = 301, PublicationId = 3, Title = "Spring", ContentFolderName = "vr-301" };
+			var view = new Android.Widget.ImageView(Android.App.Application.Context);
+			var loader = new CoverImageLoader(factory, 10, null);
+			// Subscribed after the loader, so it hears of each download once the loader has.
+			var finished = new System.Threading.AutoResetEvent(false);
+			System.ComponentModel.AsyncCompletedEventHandler done = (sender, e) => finished.Set();
+			factory.CDN.DownloadIssueCoverFinished += done;
+			try
+			{
+				// The CDN cannot be reached for the first try.
+				issue.Settings = new IssueSettings { CdnUrl = "http://127.0.0.1:1" };
+				loader.LoadImage(view, issue);
+				Assert.True(finished.WaitOne(Timeout));
+				issue.Settings.CdnUrl = null;
+				loader.LoadImage(view, issue);
+				Assert.True(finished.WaitOne(Timeout));
+				Assert.True(File.Exists(factory.Storage.GetIssueItemPath(issue, IssueFileItemTypes.Cover)));
+			}
+			finally
+			{
+				factory.CDN.DownloadIssueCoverFinished -= done;
+				loader.Dispose();
+			}
+		}
+
+		[Fact]
 		public void A_chosen_locale_is_kept_and_applied_to_the_resources()
 		{
 			var resources = Android.App.Application.Context.Resources;

@@ -16,6 +16,7 @@ namespace Torritix.PrintStand.Mobile.Services.Utils
         IServiceFactory factory;
         int cacheSize;
         Dictionary<int, ImageView> downloadingItems;
+        Dictionary<ImageView, int> viewIssues = new Dictionary<ImageView, int>();
         Drawable defaultDrawable;
        
         object dictLocker = new object();
@@ -44,19 +45,21 @@ namespace Torritix.PrintStand.Mobile.Services.Utils
                 this.cache[t.Issue.Id] = Drawable.CreateFromPath(t.ResultPath);
 
                 var item = downloadingItems[t.Issue.Id];
-                // A view that is no longer shown keeps the cached cover but is not updated. Its
-                // entry stays in downloadingItems, so the same issue will not be downloaded again
-                // by this loader.
-                if (item.IsShown)
+                // A view that is no longer shown, or now shows another issue, keeps the cached
+                // cover but is not updated. The entry is dropped once the view is done with, so
+                // a failed cover is downloaded again when it is next loaded.
+                if (item.IsShown && viewIssues[item] == t.Issue.Id)
                 {
                     LoadImage(item, t.Issue);
                 }
+                downloadingItems.Remove(t.Issue.Id);
             }
         }
 
         public void LoadImage(ImageView v, Issue issue)
         {
             var coverPath = factory.Storage.GetIssueItemPath(issue, IssueFileItemTypes.Cover);
+            viewIssues[v] = issue.Id;
             Drawable drw = null;
             if (cache[issue.Id] != null)
             {

@@ -384,8 +384,8 @@ namespace MelteLio.Mobile.BravoTra.Activities
             ImageView noContentView = (ImageView)FindViewById(Resource.Id.image_no_content);
             View firstListItem = res.GetChildAt(res.FirstVisiblePosition);
 
-            // The image is visible when the adapter has items and hidden when it has none.
-            if (res.Adapter.Count != 0) { noContentView.Visibility = ViewStates.Visible; } else { noContentView.Visibility = ViewStates.Invisible; }
+            // The image is visible when the adapter has no items and hidden when it has some.
+            if (res.Adapter.Count == 0) { noContentView.Visibility = ViewStates.Visible; } else { noContentView.Visibility = ViewStates.Invisible; }
 
             firstListItem = null;
             noContentView = null;

@@ -523,8 +523,9 @@ namespace MelteLio.Mobile.BravoTra.Activities
 
         public void UpdatedImage(Uri uri)
         {
-            // Only views stored in imagesContainer are refreshed. Unknown URIs are ignored.
-            ImageView imgView = !imagesContainer.ContainsKey (uri) ? null : imagesContainer [uri];
+            // Only views stored in imagesContainer are refreshed. Unknown URIs, and any after
+            // Dispose, are ignored.
+            ImageView imgView = imagesContainer == null || !imagesContainer.ContainsKey (uri) ? null : imagesContainer [uri];
             if(imgView!=null)
             {
                 imgView.SetImageDrawable(ImageLoader.DefaultRequestImage (uri, null));

@@ -64,7 +64,7 @@ namespace MelteLio.Mobile.BravoTra.Adapters
 			{
                 // GetView draws a header wherever a row's publication differs from the row above,
                 // so the grouping depends on this order.
-                this.bookmarks = bookmarksTemp.OrderBy(s => s.IssueId).ToList();
+                this.bookmarks = bookmarksTemp.OrderBy(s => Factory.Issues.ById(s.IssueId).PublicationId).ThenBy(s => s.IssueId).ToList();
 			}
 			else if( type == "Date" )
 			{
@@ -365,8 +365,11 @@ namespace MelteLio.Mobile.BravoTra.Adapters
 				factory.Bookmarks.Delete(b);
 
 				// List.Remove uses Equals, so this removes the same bookmark object this row was
-				// bound to, unless BookmarkLocal overrides Equals.
+				// bound to, unless BookmarkLocal overrides Equals. In "Grouped" mode its publication
+				// title goes too, so publicationNames stays in step with the rows.
+				int index = parent.bookmarks.IndexOf(bookmark);
 				parent.bookmarks.Remove(bookmark);
+				if (parent.type == "Grouped") { parent.publicationNames.RemoveAt(index); }
 				parent.NotifyDataSetChanged();
 				parent.NotifyDataSetInvalidated();
             }

@@ -63,16 +63,21 @@ namespace MelteLio.Mobile.BravoTra.AsyncWorkers
             // Id hits the cache and does not queue another task.
             memCache.Put( key , image );
 
-			if (imageView.IsShown) 
+            // The view is touched on the UI thread only; image is cleared below, so the post
+            // takes its own copy.
+            var bitmap = image;
+			((Activity)imageView.Context).RunOnUiThread(() =>
 			{
-				imageView.SetImageBitmap (image);
-			}
+				if (imageView.IsShown) 
+				{
+					imageView.SetImageBitmap (bitmap);
+				}
+			});
+            // The bookmarks, the images map and the placeholder belong to the adapter and are
+            // shared with its other tasks, so only the references are dropped.
             this.memCache = null;
-            this.images.Clear();
             this.images = null;
-            this.defaultImage.Dispose();
             this.defaultImage = null;
-            this.bookmarks.Clear();
             this.bookmarks = null;
             this.image = null;
             return null;
