@@ -40,9 +40,9 @@ namespace Torritix.PrintStand.Mobile.Services
         {
             RestRequest request = new RestRequest(Method.GET);
             request.Service = this;
-            // The search text is placed in the URL path as given; an empty string yields
-            // "svc/bookmarks/search/".
-            request.Resource = string.Format("svc/bookmarks/search/{0}", criteria.SearchString);
+            // The search text is placed in the URL path escaped as one segment; an empty string
+            // yields "svc/bookmarks/search/".
+            request.Resource = string.Format("svc/bookmarks/search/{0}", Uri.EscapeDataString(criteria.SearchString));
             // The session token travels as the mwr.sid cookie on every request.
             request.AddParameter("mwr.sid", AuthorisationToken, ParameterType.Cookie);
             request.RequestFormat = DataFormat.Json;

@@ -414,9 +414,9 @@ namespace Torritix.PrintStand.Mobile.Services
 		{
 			issue.VideoAnnotations = FactoryFacade.Factory.Issues.GetVideos(issue);
 			var distictVideos = issue.VideoAnnotations.Distinct().ToList();
-			// The index is the position in the de-duplicated list. It names the stored file and
-			// token index.
-			return distictVideos.ConvertAll(p => CreateVideoDownloadItem(issue, distictVideos.IndexOf(p)));
+			// The index is the video's first position in the issue's list. It names the stored file
+			// and token index.
+			return distictVideos.ConvertAll(p => CreateVideoDownloadItem(issue, issue.VideoAnnotations.IndexOf(p)));
 		}
 
 		private DownloadItem CreateVideoDownloadItem(Issue issue, int videoNum)
@@ -449,7 +449,7 @@ namespace Torritix.PrintStand.Mobile.Services
 			FactoryFacade.Factory.Storage.EnsureIssueStorageIsSet(issue);
 
 			// The lists are built off the caller's thread, including the videos fetch. Exceptions
-			// in this task do not reach the caller.
+			// in this task reach the caller only as a finished full-issue download with the error.
 			var task = Task.Factory.StartNew(() =>
 			{
 				var tasks = CreateIssueThumnailDownloadList(issue);
@@ -470,6 +470,8 @@ namespace Torritix.PrintStand.Mobile.Services
 				var downloader = new FullIssueDownloader(token, document, tasks, videos, factory.Storage.FSAttributeSetter);
 				manager.StartDownload(downloader);
 			});
+			task.ContinueWith(t => OnDownloadCompleted(this, new AsyncCompletedEventArgs(t.Exception.InnerException, false,
+				new IssueCDNToken { Index = -1, Issue = issue, ItemType = IssueFileItemTypes.FullIssue })), TaskContinuationOptions.OnlyOnFaulted);
 		}
 
 		public void CancelIssueDocumentDownload(Issue issue)

@@ -254,9 +254,10 @@ namespace Torritix.PrintStand.Mobile.Services
                         conn.Update(issue);
                         if (issue.Settings != null)
                         {
-                            // Settings share the issue's Id, giving one settings row per issue.
+                            // Settings share the issue's Id, giving one settings row per issue; a
+                            // stored issue may have none yet.
                             issue.Settings.Id = issue.Id;
-                            conn.Update(issue.Settings);
+                            conn.InsertOrReplace(issue.Settings);
                         }
                         //delete and save the objects that have changed
 						conn.Execute("delete from VideoAnnotation where IssueId=?", issue.Id);

@@ -26,15 +26,15 @@ namespace Torritix.PrintStand.Mobile.Services
         }
 
         /// <summary>
-        /// The search string goes into the URL path unescaped, so the service sees it exactly as
-        /// the caller typed it.
+        /// The search string goes into the URL path escaped as one segment, so the service sees it
+        /// exactly as the caller typed it.
         /// </summary>
         public List<Domain.Publication> SearchPublications(Domain.SearchCriteria criteria)
         {
             var request = new RestRequest(Method.GET)
             {
                 Service = this,
-                Resource = string.Format("svc/publications/search/{0}", criteria.SearchString),
+                Resource = string.Format("svc/publications/search/{0}", Uri.EscapeDataString(criteria.SearchString)),
                 RequestFormat = DataFormat.Json
             };
 

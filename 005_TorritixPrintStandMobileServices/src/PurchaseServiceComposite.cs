@@ -57,9 +57,8 @@ namespace Torritix.PrintStand.Mobile.Services
             local.OnRestoreComplete += LocalRestoreCompleted;
             local.OnRestoreError += (messages, status) =>
             {
-                // Raised without a null check, so with no subscriber on OnRestoreError this throws
-                // NullReferenceException.
-                this.OnRestoreError(messages, status);
+                if (this.OnRestoreError != null)
+                    this.OnRestoreError(messages, status);
             };
         }
 
@@ -188,9 +187,8 @@ namespace Torritix.PrintStand.Mobile.Services
 
             // Cleared after reconciliation so later lookups pick up the purchases just recorded.
             this.local.ResetCache();
-            // Raised without a null check, so a missing subscriber throws here after all recording
-            // is done.
-            this.OnRestoreComplete(messages, status);
+            if (this.OnRestoreComplete != null)
+                this.OnRestoreComplete(messages, status);
         }
 
         public System.Collections.Generic.List<Torritix.PrintStand.Mobile.Domain.UserProductPurchase> GetByTransactionId(System.Collections.Generic.List<string> list)

@@ -235,9 +235,8 @@ namespace Torritix.PrintStand.Mobile.Services
 
         public List<TableOfContentsItem> GetTocForIssue(int[] issueIds, long timeStamp = -1)
         {
-            // The key is the sum of the ids, so different sets with the same sum, e.g. {1,4} and
-            // {2,3}, share one sync entry.
-            string syncToken = "TOC-" + issueIds.Sum();
+            // The key lists the ids, e.g. {1,4} uses "TOC-1,4", so each set has its own sync entry.
+            string syncToken = "TOC-" + string.Join(",", issueIds);
 
             if (IsRefreshNeeded(syncToken,1))
             {

@@ -1,10 +1,15 @@
 using System;
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
+using System.Threading;
 using System.Threading.Tasks;
 using SQLite;
 using Torritix.PrintStand.Mobile.Domain;
+using Torritix.PrintStand.Mobile.Domain.Annotations;
 using Torritix.PrintStand.Mobile.Services;
+using ValvoLin.Utilities;
+using ValvoLin.Utilities.Network;
 using ValvoLin.Utilities.SQLite;
 using Xunit;
 
@@ -124,6 +129,32 @@ namespace Services.Tests
 			Assert.Empty(purchases.GetUnknownPurchases());
 		}
 
+		sealed class KeysAsText : IApplicationLocale
+		{
+			public event EventHandler<LanguageChangedEventArgs> OnLanguageChanged { add { } remove { } }
+			public string CurrentLocale { get; set; }
+			public string DefaultLocale { get { return null; } }
+			public string SystemLocale { get { return null; } }
+			public List<LanguageSetting> AvailableLanguages { get { return null; } }
+
+			public string StringForKey(string key)
+			{
+				return key;
+			}
+		}
+
+		[Fact]
+		public void A_store_restore_ends_quietly_when_no_screen_listens()
+		{
+			f.SignIn("buyer");
+			f.ApplicationLocale = new KeysAsText();
+			var store = new StorePurchases(f);
+			new PurchaseServiceComposite(null, store);
+
+			store.RaiseRestoreError(new Exception("store"));
+			store.RaiseRestoreFinished();
+		}
+
 		[Fact]
 		public void Table_of_contents_is_ordered_by_page_and_drops_deleted_items()
 		{
@@ -166,6 +197,42 @@ namespace Services.Tests
 			var defaults = new Issue { Id = 2 }.GetSettings();
 			Assert.Equal((f.Config.CDNUrl, "/doc.pdf", "/thumbs/{0}.jpg", false), (defaults.CdnUrl, defaults.PDFDocFormat, defaults.ThumbsFormat, defaults.IsOptimized));
 			Assert.Equal(f.Config.CDNUrl, new Issue { Id = 2 }.GetSettings().CdnUrl);
+
+			// An issue stored without settings keeps the ones it gets later.
+			var issues = new IssuesServiceLocal(f, f.DatabasePath);
+			issues.Save(new Issue { Id = 3, PaymentModels = new List<ItemPaymentModel>() });
+			issues.Save(new Issue { Id = 3, PaymentModels = new List<ItemPaymentModel>(), Settings = new IssueSettings { CdnUrl = "http://127.0.0.1/third" } });
+			Assert.Equal("http://127.0.0.1/third", new Issue { Id = 3 }.GetSettings().CdnUrl);
+		}
+
+		sealed class NoAttributes : IFileSystemAttributesSetter
+		{
+			public void SetAttributes(string path, ValvoLin.Utilities.FileAttributes attributes)
+			{
+			}
+		}
+
+		[Fact]
+		public void A_full_issue_download_stores_each_distinct_video_once()
+		{
+			f.SignIn("reader");
+			var sources = Directory.CreateDirectory(Path.Combine(f.Folder, "sources")).FullName;
+			Func<string, VideoAnnotation> video = name => new VideoAnnotation { IssueId = 7, FileName = name, SourceUrl = new Uri(Path.Combine(sources, name)).AbsoluteUri };
+			File.WriteAllText(Path.Combine(sources, "a.mp4"), "a");
+			File.WriteAllText(Path.Combine(sources, "b.mp4"), "b");
+			var issues = new IssuesServiceLocal(f, f.DatabasePath);
+			f.Issues = issues;
+			var issue = issues.Save(new Issue { Id = 7, PublicationId = 1, ContentFolderName = "tw-7", PaymentModels = new List<ItemPaymentModel>(),
+				VideoAnnotations = new List<VideoAnnotation> { video("a.mp4"), video("a.mp4"), video("b.mp4") } });
+			var storage = new FSStorageService(f.Folder, Directory.CreateDirectory(Path.Combine(f.Folder, "temp")).FullName, new NoAttributes());
+			f.Storage = storage;
+			var cdn = new ContentDeliveryService(f, f.Config.CDNUrl, storage, null, null, new DownloadManagerMultiThread(2, false));
+			var finished = new ManualResetEventSlim();
+			cdn.DownloadFullIssueFinished += (s, e) => finished.Set();
+
+			cdn.DownloadFullIssueAsync(issue);
+			Assert.True(finished.Wait(TimeSpan.FromSeconds(20)));
+			Assert.Equal("b", File.ReadAllText(storage.GetVideoPath(issue, "b.mp4")));
 		}
 
 		[Fact]

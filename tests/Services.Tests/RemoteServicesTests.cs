@@ -8,6 +8,7 @@ using System.Net.Sockets;
 using System.Threading;
 using Torritix.PrintStand.Mobile.Domain;
 using Torritix.PrintStand.Mobile.Services;
+using Torritix.PrintStand.Mobile.Services.Utils;
 using ValvoLin.Utilities.Services;
 using Xunit;
 
@@ -129,6 +130,55 @@ namespace Services.Tests
 
 			local.Delete(local.ById(3));
 			Assert.Equal(new[] { 1 }, local.GetPublicationsByCategory(1, PublicationFilterTypes.All).Select(p => p.Id));
+		}
+
+		[Fact]
+		public void Searches_send_the_typed_text_whole()
+		{
+			var publications = new PublicationsServiceRemote(f.ServiceUrl, null, null, null);
+			Assert.Equal(2, Assert.Single(publications.SearchPublications(new SearchCriteria { SearchString = "Melte Monthly" })).Id);
+			Assert.Empty(publications.SearchPublications(new SearchCriteria { SearchString = "Monthly/Weekly" }));
+
+			f.Users = new UsersService(f, f.ServiceUrl);
+			f.Users.Login(Reader, "torritix");
+			var bookmarks = new BookmarksService(f, f.ServiceUrl);
+			bookmarks.Save(new Bookmark { IssueId = 101, PageNumber = 5, BookmarkName = "Sport" });
+			bookmarks.Save(new Bookmark { IssueId = 101, PageNumber = 5, BookmarkName = "Sport?Scores" });
+			Assert.Equal("Sport?Scores", Assert.Single(bookmarks.SearchBookmarks(new SearchCriteria { SearchString = "Sport?Scores" })).BookmarkName);
+		}
+
+		[Fact]
+		public void Tables_of_contents_of_issue_sets_with_the_same_id_sum_refresh_apart()
+		{
+			f.Users = new UsersService(f, f.ServiceUrl);
+			f.Users.Login(Reader, "torritix");
+			var local = new TableOfContentsServiceLocal(f, f.DatabasePath);
+			var toc = new TableOfContentsServiceWithLocalCache(f, new TableOfContentsService(f.ServiceUrl, f.Users), local, f.Loger);
+
+			WaitForChange(toc, () => toc.GetTocForIssue(new[] { 101, 202 }));
+			WaitForChange(toc, () => toc.GetTocForIssue(new[] { 102, 201 }));
+			Assert.Equal(new[] { "Interview", "Weather" }, local.GetTocForIssue(102).Select(t => t.Title));
+		}
+
+		[Fact]
+		public void An_empty_answer_is_reported_as_a_failed_call()
+		{
+			var probe = new TcpListener(IPAddress.Loopback, 0);
+			probe.Start();
+			var url = "http://127.0.0.1:" + ((IPEndPoint)probe.LocalEndpoint).Port;
+			probe.Stop();
+			var listener = new HttpListener();
+			listener.Prefixes.Add(url + "/");
+			listener.Start();
+			listener.BeginGetContext(r => listener.EndGetContext(r).Response.Close(), null);
+			try
+			{
+				Assert.Null(PrintStandReponse<List<Bookmark>>.ExecuteRest(new RestRequest(Method.GET) { Resource = "svc/bookmarks" }, url));
+			}
+			finally
+			{
+				listener.Close();
+			}
 		}
 	}
 }

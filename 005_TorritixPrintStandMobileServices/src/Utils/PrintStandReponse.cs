@@ -86,6 +86,11 @@ namespace Torritix.PrintStand.Mobile.Services.Utils
                 try
                 {
                     json=JsonConvert.DeserializeObject<PrintStandReponse<T>>(response);
+                    // An empty body deserializes to null and is treated as unreadable.
+                    if (json == null)
+                    {
+                        throw new JsonSerializationException("The response is empty");
+                    }
 
                 }
                 catch (Exception ex)
@@ -97,8 +102,6 @@ namespace Torritix.PrintStand.Mobile.Services.Utils
             }            
             if (doDeserialization)
             {               
-                // A response that parses to null json would throw here rather than in the catch
-                // above.
                 if (json.Status=="ok")
                 {
                     // A null list comes back as an empty one.
