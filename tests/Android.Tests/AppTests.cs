@@ -163,6 +163,8 @@ namespace Android.Tests
 				loader.LoadImage(view, issue);
 				Assert.True(finished.WaitOne(Timeout));
 				issue.Settings.CdnUrl = null;
+				// The download queue drops the failed item on its next 100 ms round; until then a new request is a duplicate.
+				System.Threading.Thread.Sleep(1000);
 				loader.LoadImage(view, issue);
 				Assert.True(finished.WaitOne(Timeout));
 				Assert.True(File.Exists(factory.Storage.GetIssueItemPath(issue, IssueFileItemTypes.Cover)));

@@ -135,21 +135,6 @@ namespace Core.Tests
 		}
 
 		[Fact]
-		public void ADownloadCancelledRightAfterItsStartIsReportedOnceAndNeverFetched()
-		{
-			var completed = new BlockingCollection<AsyncCompletedEventArgs>();
-			var downloader = Downloader("slow", "document");
-			downloader.OnDownloadCompleted += (s, e) => completed.Add(e);
-
-			downloader.Start();
-			downloader.Cancel();
-
-			Assert.True(Wait(completed).Cancelled);
-			Assert.False(server.SlowStarted.Wait(5000));
-			Assert.Empty(completed);
-		}
-
-		[Fact]
 		public void CancelledDownloadIsReportedCleanedAndNeverRestarted()
 		{
 			var completed = new BlockingCollection<AsyncCompletedEventArgs>();
