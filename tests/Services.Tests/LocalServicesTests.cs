@@ -129,7 +129,7 @@ namespace Services.Tests
 			Assert.Empty(purchases.GetUnknownPurchases());
 		}
 
-		sealed class KeysAsText : IApplicationLocale
+		internal sealed class KeysAsText : IApplicationLocale
 		{
 			public event EventHandler<LanguageChangedEventArgs> OnLanguageChanged { add { } remove { } }
 			public string CurrentLocale { get; set; }
