@@ -24,12 +24,19 @@ namespace Services.Tests
 		readonly string data = Path.Combine(Path.GetTempPath(), "server-" + Guid.NewGuid().ToString("N"));
 		readonly Process process;
 
-		public ServerFixture()
+		/// <summary>A 127.0.0.1 port that is free now.</summary>
+		public static int FreePort()
 		{
 			var probe = new TcpListener(IPAddress.Loopback, 0);
 			probe.Start();
 			int port = ((IPEndPoint)probe.LocalEndpoint).Port;
 			probe.Stop();
+			return port;
+		}
+
+		public ServerFixture()
+		{
+			int port = FreePort();
 			var exe = Path.GetFullPath(Path.Combine(Path.GetDirectoryName(typeof(ServerFixture).Assembly.Location), "../../../../../stubs/Server/bin/Debug/net48/PrintStand.Server.exe"));
 			process = Process.Start(new ProcessStartInfo("mono", string.Format("\"{0}\" --port {1} --data \"{2}\"", exe, port, data)) { UseShellExecute = false, RedirectStandardOutput = true });
 			// The server prints one line once it listens.
@@ -163,10 +170,7 @@ namespace Services.Tests
 		[Fact]
 		public void An_empty_answer_is_reported_as_a_failed_call()
 		{
-			var probe = new TcpListener(IPAddress.Loopback, 0);
-			probe.Start();
-			var url = "http://127.0.0.1:" + ((IPEndPoint)probe.LocalEndpoint).Port;
-			probe.Stop();
+			var url = "http://127.0.0.1:" + ServerFixture.FreePort();
 			var listener = new HttpListener();
 			listener.Prefixes.Add(url + "/");
 			listener.Start();
