@@ -3,7 +3,7 @@
 # Builds if needed, starts the server stand-in on 127.0.0.1:8765 (data in <folder>/server), then runs the app on
 # the device stand-in (data in <folder>/device), which reads commands on stdin; "screen", "wait", "quit", ... (see
 # stubs/Device/Program.cs). The server stops when the device ends. <folder> defaults to data/ here. --config <file>
-# runs the app with that file as its config.json, e.g. 006_MelteLioMobileBravoTra/Assets/config.management.json.
+# runs the app with that file as its config.json, e.g. MelteLio.Mobile.BravoTra/Assets/config.management.json.
 set -uo pipefail
 data=$(dirname "$0")/data
 config=()
@@ -21,7 +21,7 @@ if ! command -v mono >/dev/null 2>&1; then
 	apt-get update -qq && DEBIAN_FRONTEND=noninteractive apt-get install -y -qq mono-devel >/dev/null || exit 1
 fi
 export MONO_IOMAP=all
-app=006_MelteLioMobileBravoTra/bin/Debug/net48
+app=MelteLio.Mobile.BravoTra/bin/Debug/net48
 device=stubs/Device/bin/Debug/net48/PrintStand.Device.exe
 server=stubs/Server/bin/Debug/net48/PrintStand.Server.exe
 log=$(dotnet build PrintStand.slnx -nologo -v q -clp:ErrorsOnly 2>&1) || { echo "$log" >&2; exit 1; }

@@ -36,7 +36,7 @@ namespace PrintStand.Device
 			}
 			string value;
 			var root = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "..", "..", "..", "..", "..");
-			var appFolder = Path.GetFullPath(options.TryGetValue("app", out value) ? value : Path.Combine(root, "006_MelteLioMobileBravoTra"));
+			var appFolder = Path.GetFullPath(options.TryGetValue("app", out value) ? value : Path.Combine(root, "MelteLio.Mobile.BravoTra"));
 			var dll = options.TryGetValue("assembly", out value) ? value : Directory.GetFiles(appFolder, "*.csproj").Select(p => Path.Combine(appFolder, "bin", "Debug", "net48", Path.GetFileNameWithoutExtension(p) + ".dll")).FirstOrDefault();
 			var data = options.TryGetValue("data", out value) ? value : Path.Combine("data", "device");
 			if (dll == null || !File.Exists(dll))

@@ -44,7 +44,7 @@ namespace Android.Tests
 				throw new InvalidOperationException("The server stand-in did not start: " + exe);
 			ServerUrl = "http://127.0.0.1:" + port;
 
-			var config = File.ReadAllText(Path.Combine(root, "006_MelteLioMobileBravoTra/Assets/config.json"));
+			var config = File.ReadAllText(Path.Combine(root, "MelteLio.Mobile.BravoTra/Assets/config.json"));
 			Directory.CreateDirectory(Path.Combine(folder, "app/Assets"));
 			File.WriteAllText(Path.Combine(folder, "app/Assets/config.json"), config.Replace("127.0.0.1:8765", "127.0.0.1:" + port));
 			Data = Path.Combine(folder, "data");

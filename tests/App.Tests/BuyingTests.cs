@@ -54,7 +54,7 @@ namespace App.Tests
 		[Fact]
 		public void APaidPurchaseWithoutSignatureIsRefusedAndNothingIsRecorded()
 		{
-			var bin = Path.GetFullPath(Path.Combine(Path.GetDirectoryName(typeof(Phone).Assembly.Location), "../../../../../006_MelteLioMobileBravoTra/bin/Debug/net48"));
+			var bin = Path.GetFullPath(Path.Combine(Path.GetDirectoryName(typeof(Phone).Assembly.Location), "../../../../../MelteLio.Mobile.BravoTra/bin/Debug/net48"));
 			AppDomain.CurrentDomain.AssemblyResolve += (sender, e) =>
 			{
 				var file = Path.Combine(bin, new AssemblyName(e.Name).Name + ".dll");

@@ -16,7 +16,7 @@ namespace App.Tests
 	public class Phone : IDisposable
 	{
 		static readonly string Root = Path.GetFullPath(Path.Combine(Path.GetDirectoryName(typeof(Phone).Assembly.Location), "../../../../.."));
-		static readonly string AppBin = Path.Combine(Root, "006_MelteLioMobileBravoTra/bin/Debug/net48");
+		static readonly string AppBin = Path.Combine(Root, "MelteLio.Mobile.BravoTra/bin/Debug/net48");
 		public readonly string Folder = Path.Combine(Path.GetTempPath(), "phone-" + Guid.NewGuid().ToString("N"));
 		public readonly string ServerUrl;
 		readonly Process server;
@@ -47,7 +47,7 @@ namespace App.Tests
 			if (server.StandardOutput.ReadLine() == null)
 				throw new InvalidOperationException("The server stand-in did not start");
 			ServerUrl = "http://127.0.0.1:" + port;
-			var app = Path.Combine(Root, "006_MelteLioMobileBravoTra");
+			var app = Path.Combine(Root, "MelteLio.Mobile.BravoTra");
 			foreach (var dir in new[] { "Assets", "Resources", "Properties" })
 				foreach (var file in Directory.GetFiles(Path.Combine(app, dir), "*", SearchOption.AllDirectories))
 				{
