@@ -85,7 +85,7 @@ namespace MelteLio.Mobile.BravoTra.Activities
             var txtpassword = FindViewById<EditText>(Resource.Id.passwordEditText);
 
             var check = FindViewById<CheckBox>(Resource.Id.checkBox1);
-            State.getUser.AutoLogin = check.Checked;
+            State.user.AutoLogin = check.Checked;
             if (txtusername.Text == string.Empty)
             {
                 Toast.MakeText(this, "Edit Username", ToastLength.Long).Show();

@@ -150,9 +150,9 @@ namespace MelteLio.Mobile.BravoTra.Activities
                         {
                             // Values go into the shared State user so that the later registration
                             // steps can read and complete the same record.
-                            State.getUser.Email = ed_email.Text;
-                            State.getUser.FirstName = ed_name.Text;
-                            State.getUser.LastName = ed_surename.Text;
+                            State.user.Email = ed_email.Text;
+                            State.user.FirstName = ed_name.Text;
+                            State.user.LastName = ed_surename.Text;
                             State.password = ed_re_password.Text;
 
                             Intent intent = new Intent(this, typeof(RegistrationTwo));

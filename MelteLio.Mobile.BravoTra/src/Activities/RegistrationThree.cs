@@ -29,13 +29,13 @@ namespace MelteLio.Mobile.BravoTra.Activities
 		void buttonRegister_Click(object sender, EventArgs e)
 		{
 			var users = Factory.Users;
-			var credential = new UserCredential { Email = State.getUser.Email, Password = State.password };
+			var credential = new UserCredential { Email = State.user.Email, Password = State.password };
 			List<string> problems = null;
 			PrintStandEventHandler failed = (messages, status) => problems = messages;
 			users.OnInvalidRegister += failed;
 			users.OnRegisterError += failed;
 
-			Task.Factory.StartNew(() => users.Register(State.getUser, credential, AuthProviders.torritix.ToString()))
+			Task.Factory.StartNew(() => users.Register(State.user, credential, AuthProviders.torritix.ToString()))
 				.ContinueWith(t => RunOnUiThread(() =>
 				{
 					users.OnInvalidRegister -= failed;

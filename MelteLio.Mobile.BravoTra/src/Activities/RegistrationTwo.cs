@@ -109,10 +109,10 @@ namespace MelteLio.Mobile.BravoTra.Activities
                 switch (this.rg_gender.CheckedRadioButtonId)
                 {
                     case Resource.Id.RegistrationTwo_MaleRadioButton:
-                        State.getUser.Gender = Genders.Male;
+                        State.user.Gender = Genders.Male;
                         break;
                     case Resource.Id.RegistrationTwo_FemaleRadioButton:
-                        State.getUser.Gender = Genders.Female;
+                        State.user.Gender = Genders.Female;
                         break;
                 }
                 return true;
@@ -126,13 +126,13 @@ namespace MelteLio.Mobile.BravoTra.Activities
             // DatePicker months run from 0, DateTime months from 1; for example picker month 0
             // with day 15 becomes 15 January.
             DateTime date = new DateTime(dp_birth_date.Year, dp_birth_date.Month + 1, dp_birth_date.DayOfMonth);
-            State.getUser.DOB = date;
+            State.user.DOB = date;
         }
 
         public void SetFields()
         {
             // Other gender values leave the radio group unchecked, so the user must pick again.
-            switch (State.getUser.Gender)
+            switch (State.user.Gender)
             {
                 case Genders.Male:
                     rg_gender.Check(Resource.Id.RegistrationTwo_MaleRadioButton);

@@ -82,9 +82,9 @@ namespace MelteLio.Mobile.BravoTra.Fragments
 				Toast.MakeText(Activity, string.Join("\n", result.Messages), ToastLength.Long).Show();
 				return false;
 			}
-			State.getUser.FirstName = model.User.FirstName;
-			State.getUser.LastName = model.User.LastName;
-			State.getUser.Email = model.User.Email;
+			State.user.FirstName = model.User.FirstName;
+			State.user.LastName = model.User.LastName;
+			State.user.Email = model.User.Email;
 			State.password = model.Password;
 			return true;
 		}
@@ -93,13 +93,13 @@ namespace MelteLio.Mobile.BravoTra.Fragments
 		{
 			var activity = (Registration)Activity;
 			var users = activity.Factory.Users;
-			var credential = new UserCredential { Email = State.getUser.Email, Password = State.password };
+			var credential = new UserCredential { Email = State.user.Email, Password = State.password };
 			List<string> problems = null;
 			PrintStandEventHandler failed = (messages, status) => problems = messages;
 			users.OnInvalidRegister += failed;
 			users.OnRegisterError += failed;
 
-			Task.Factory.StartNew(() => users.Register(State.getUser, credential, AuthProviders.torritix.ToString()))
+			Task.Factory.StartNew(() => users.Register(State.user, credential, AuthProviders.torritix.ToString()))
 				.ContinueWith(t => activity.RunOnUiThread(() =>
 				{
 					users.OnInvalidRegister -= failed;

@@ -13,7 +13,7 @@ namespace Torritix.PrintStand.Mobile.Services.Utils
 		public static int themeId = -1;
 		public static bool isPhone;
 		public static bool autoLogin;
-		public static User getUser = new User();
+		public static User user = new User();
 		public static string password;
 		public static Issue issue;
 		public static object savedSender;
