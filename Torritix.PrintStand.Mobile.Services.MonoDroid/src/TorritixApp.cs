@@ -67,10 +67,10 @@ namespace Torritix.PrintStand.Mobile.Services
             Context = ApplicationContext;
 
             //set the files path on the application
-            var w = new ContextWrapper(Context);
+            var wrapper = new ContextWrapper(Context);
             // FilesDir is set before Products is resolved below.
-            FactoryFacade.Factory.FilesDir = w.FilesDir.AbsolutePath;
-            w = null;
+            FactoryFacade.Factory.FilesDir = wrapper.FilesDir.AbsolutePath;
+            wrapper = null;
 
 	        FactoryFacade.Factory.Products.ForApp();
 	    }
