@@ -37,29 +37,29 @@ namespace Torritix.PrintStand.Mobile.Services.Utils
         /// </summary>
         void CDN_DownloadIssueCoverFinished(object sender, AsyncCompletedEventArgs e)
         {
-            var t = e.UserState as IssueCDNToken;
-            if (downloadingItems.ContainsKey(t.Issue.Id))
+            var token = e.UserState as IssueCDNToken;
+            if (downloadingItems.ContainsKey(token.Issue.Id))
             {
                 // The downloaded cover is cached before the view is refreshed, so the LoadImage
                 // call below hits the cache and does not start another download.
-                this.cache[t.Issue.Id] = Drawable.CreateFromPath(t.ResultPath);
+                this.cache[token.Issue.Id] = Drawable.CreateFromPath(token.ResultPath);
 
-                var item = downloadingItems[t.Issue.Id];
+                var item = downloadingItems[token.Issue.Id];
                 // A view that is no longer shown, or now shows another issue, keeps the cached
                 // cover but is not updated. The entry is dropped once the view is done with, so
                 // a failed cover is downloaded again when it is next loaded.
-                if (item.IsShown && viewIssues[item] == t.Issue.Id)
+                if (item.IsShown && viewIssues[item] == token.Issue.Id)
                 {
-                    LoadImage(item, t.Issue);
+                    LoadImage(item, token.Issue);
                 }
-                downloadingItems.Remove(t.Issue.Id);
+                downloadingItems.Remove(token.Issue.Id);
             }
         }
 
-        public void LoadImage(ImageView v, Issue issue)
+        public void LoadImage(ImageView view, Issue issue)
         {
             var coverPath = factory.Storage.GetIssueItemPath(issue, IssueFileItemTypes.Cover);
-            viewIssues[v] = issue.Id;
+            viewIssues[view] = issue.Id;
             Drawable drw = null;
             if (cache[issue.Id] != null)
             {
@@ -75,13 +75,13 @@ namespace Torritix.PrintStand.Mobile.Services.Utils
                 // Need to Download
                 if (!downloadingItems.ContainsKey(issue.Id))
                 {
-                    downloadingItems.Add(issue.Id, v);
+                    downloadingItems.Add(issue.Id, view);
                     factory.CDN.DownloadIssueCoverAsync(issue);
                 }
             }
             if (drw != null)
             {
-                v.SetImageDrawable(drw);
+                view.SetImageDrawable(drw);
                 drw = null;
             }
         }
