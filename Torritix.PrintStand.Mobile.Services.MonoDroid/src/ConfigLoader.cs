@@ -18,8 +18,8 @@ namespace Torritix.PrintStand.Mobile.Services
 		{
 			// Only the file name of the path is used, so the config must sit at the root of the
 			// bundled assets folder. Open throws if the asset is missing.
-			Stream s = Application.Context.Assets.Open (Path.GetFileName(path));
-			return T2SConfiguration<TorritixConfiguration>.Load (s);
+			Stream stream = Application.Context.Assets.Open (Path.GetFileName(path));
+			return T2SConfiguration<TorritixConfiguration>.Load (stream);
 		}
 		#endregion
 	}
