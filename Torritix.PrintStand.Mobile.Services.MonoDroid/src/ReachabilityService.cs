@@ -109,8 +109,8 @@ namespace Torritix.PrintStand.Mobile.Services
         /// <returns><c>true</c>, if on wifi was ised, <c>false</c> otherwise.</returns>
         private bool IsConnectedOnWifi()
         {
-            NetworkInfo carrier = ConnectivityManager.GetNetworkInfo(ConnectivityType.Wifi);
-            return carrier != null && carrier.IsAvailable && carrier.IsConnected;
+            NetworkInfo wifi = ConnectivityManager.GetNetworkInfo(ConnectivityType.Wifi);
+            return wifi != null && wifi.IsAvailable && wifi.IsConnected;
         }
 
         /// <summary>
