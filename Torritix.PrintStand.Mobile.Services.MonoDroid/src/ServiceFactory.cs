@@ -156,11 +156,11 @@ namespace Torritix.PrintStand.Mobile.Services {
 		public virtual IStatisticsService Statistics {
 			get {
 				return ConstructByNetworkState<IStatisticsService, StatisticsWithLocalCache, StatisticsServiceLocal>(target=> {
-					var StatisticsServiceRemote = new StatisticsServiceRemote(this, this.ServiceUrl);
-					var StatisticsServiceLocal = new StatisticsServiceLocal(this, DatabasePath);
+					var statisticsServiceRemote = new StatisticsServiceRemote(this, this.ServiceUrl);
+					var statisticsServiceLocal = new StatisticsServiceLocal(this, DatabasePath);
 					// cacheInterval is in milliseconds: 1000 * 60 * 60 * 24 = 86,400,000, i.e. one
 					// day.
-					var statisticsWithLocalCache = new StatisticsWithLocalCache(this, DatabasePath, StatisticsServiceRemote, StatisticsServiceLocal, updateInterval:1000 * 60 * 60 * 24, networkState: true);
+					var statisticsWithLocalCache = new StatisticsWithLocalCache(this, DatabasePath, statisticsServiceRemote, statisticsServiceLocal, updateInterval:1000 * 60 * 60 * 24, networkState: true);
 					return statisticsWithLocalCache;
 				}, target => {
 					return new StatisticsServiceLocal(this, DatabasePath);
