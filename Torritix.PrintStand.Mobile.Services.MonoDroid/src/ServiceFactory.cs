@@ -77,10 +77,9 @@ namespace Torritix.PrintStand.Mobile.Services {
 
         public virtual string DatabasePath {
 			get {
-				var storage = Storage;
 				// This uses the storage service's root, not StorageRootPath above. For both
 				// storage types built here, that root is the external storage directory.
-				return System.IO.Path.Combine(storage.StorageRootPath, DatabaseName);
+				return System.IO.Path.Combine(Storage.StorageRootPath, DatabaseName);
 			}
 		}
 
@@ -160,8 +159,7 @@ namespace Torritix.PrintStand.Mobile.Services {
 					var statisticsServiceLocal = new StatisticsServiceLocal(this, DatabasePath);
 					// cacheInterval is in milliseconds: 1000 * 60 * 60 * 24 = 86,400,000, i.e. one
 					// day.
-					var statisticsWithLocalCache = new StatisticsWithLocalCache(this, DatabasePath, statisticsServiceRemote, statisticsServiceLocal, updateInterval:1000 * 60 * 60 * 24, networkState: true);
-					return statisticsWithLocalCache;
+					return new StatisticsWithLocalCache(this, DatabasePath, statisticsServiceRemote, statisticsServiceLocal, updateInterval:1000 * 60 * 60 * 24, networkState: true);
 				}, target => {
 					return new StatisticsServiceLocal(this, DatabasePath);
 				}, ref statistics);
@@ -461,7 +459,6 @@ namespace Torritix.PrintStand.Mobile.Services {
         /// <param name="target">Reference to the target to construct or leave as it is when already constructed with the correct service</param>
         /// <returns>The target service constructed with the correct service type</returns>
 		private T ConstructByNetworkState<T, Online, Offline>(Func<T,T> onlineMode, Func<T,T> offlineMode, ref T target) where T : IService {
-            var tmpLocal = (IService)target;
             // The OfflineMode setting is ignored for the users service. Users switch to offline
             // only when the device itself reports no connection.
             var offlineModeForUsers = this.ApplicationSettings.OfflineMode && !typeof(T).Equals(typeof (IUsersService));
