@@ -132,14 +132,14 @@ namespace Torritix.PrintStand.Mobile.Services {
 					// auto-login, as SplashScreen does), so the session survives the switch.
 					if (target is UsersServiceLocal) {
 					    var local = target as UsersServiceLocal;
-					    var us = new UsersServiceComposite(new UsersService(this, ServiceUrl), local);
-					    var lastLogin = us.GetLastLoginUser();
+					    var users = new UsersServiceComposite(new UsersService(this, ServiceUrl), local);
+					    var lastLogin = users.GetLastLoginUser();
 					    if (lastLogin != null) {
-					        us.Login(lastLogin.ToUserCredential(), lastLogin.Provider);
+					        users.Login(lastLogin.ToUserCredential(), lastLogin.Provider);
 					    } else {
-					        us.AutoLogin(new PhoneIdentification { Id = Device.DeviceId, PlatformType = Device.PlatformType });
+					        users.AutoLogin(new PhoneIdentification { Id = Device.DeviceId, PlatformType = Device.PlatformType });
 					    }
-					    return us;
+					    return users;
                     }
 					return new UsersServiceComposite(new UsersService(this, ServiceUrl), new UsersServiceLocal(this, DatabasePath));
 				}, target => {
