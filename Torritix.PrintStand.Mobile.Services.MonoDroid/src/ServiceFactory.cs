@@ -461,8 +461,8 @@ namespace Torritix.PrintStand.Mobile.Services {
 		private T ConstructByNetworkState<T, Online, Offline>(Func<T,T> onlineMode, Func<T,T> offlineMode, ref T target) where T : IService {
             // The OfflineMode setting is ignored for the users service. Users switch to offline
             // only when the device itself reports no connection.
-            var offlineModeForUsers = this.ApplicationSettings.OfflineMode && !typeof(T).Equals(typeof (IUsersService));
-            if ((!offlineModeForUsers) && Device.IsOnline)
+            var offlineModeApplies = this.ApplicationSettings.OfflineMode && !typeof(T).Equals(typeof (IUsersService));
+            if ((!offlineModeApplies) && Device.IsOnline)
             {
 				// An existing instance is reused only while it is already the expected Online or
 				// Offline type. Otherwise the builder gets the old instance, so it can reuse that
