@@ -430,20 +430,20 @@ namespace Torritix.PrintStand.Mobile.Services {
 			// Each property read forces lazy creation, choosing online or offline variants by the
 			// current network state. Reading Statistics the second time changes nothing unless
 			// connectivity changed in between.
-			IService v = Users;
-			v = Configuration;
-			v = Device;
-			v = Statistics;
-			v = Categories;
-			v = Publications;
-			v = Issues;
-			v = Bookmarks;
-			v = Statistics;
-			v = Storage;
-			v = Purchases;
-			var w = ApplicationSettings;
-			v = null;
-			w = null;
+			IService service = Users;
+			service = Configuration;
+			service = Device;
+			service = Statistics;
+			service = Categories;
+			service = Publications;
+			service = Issues;
+			service = Bookmarks;
+			service = Statistics;
+			service = Storage;
+			service = Purchases;
+			var settings = ApplicationSettings;
+			service = null;
+			settings = null;
 		}
 
         /// <summary>
