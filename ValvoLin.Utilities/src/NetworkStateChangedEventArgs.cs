@@ -8,7 +8,7 @@ namespace ValvoLin.Utilities
     /// </summary>
     public class NetworkStateChangedEventArgs : EventArgs
     {
-        public ReachabilityState PreviosState
+        public ReachabilityState PreviousState
         {
             get;
             private set;
@@ -20,9 +20,9 @@ namespace ValvoLin.Utilities
             private set;
         }
 
-        public NetworkStateChangedEventArgs(ReachabilityState previos, ReachabilityState current)
+        public NetworkStateChangedEventArgs(ReachabilityState previous, ReachabilityState current)
         {
-            PreviosState = previos;
+            PreviousState = previous;
             CurrentState = current;
         }
     }

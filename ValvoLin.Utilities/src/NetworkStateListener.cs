@@ -14,7 +14,7 @@ namespace ValvoLin.Utilities
 		private object stateLocker = new object();
 
 		private ReachabilityState currentState;
-		private ReachabilityState previosState;
+		private ReachabilityState previousState;
 
 		public NetworkStateListener(ReachabilityState initialState)
 		{
@@ -30,14 +30,14 @@ namespace ValvoLin.Utilities
 					// real transitions.
 					if (!changed.Equals(currentState))		
 					{
-						previosState = currentState;
+						previousState = currentState;
 						currentState = changed;
 
 						if (OnNetworkStateChanged != null)		
 						{
 							// Raised while holding the state lock, so a handler that reports back
 							// on this listener from another thread waits until it returns.
-							OnNetworkStateChanged(this, new NetworkStateChangedEventArgs(previosState, currentState));
+							OnNetworkStateChanged(this, new NetworkStateChangedEventArgs(previousState, currentState));
 						}
 					}
 
