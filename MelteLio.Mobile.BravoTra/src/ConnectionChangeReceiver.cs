@@ -27,7 +27,7 @@ namespace MelteLio.Mobile.BravoTra
 
             bool isConnected = info != null && info.IsConnected;
             bool isAvailable = mobileInfo != null && mobileInfo.IsAvailable;
-            ServiceFactory.Instance.NetworkStateListener.NotifyNeworkStateChanged(null,isConnected ? ValvoLin.Utilities.ReachabilityState.Wifi : ValvoLin.Utilities.ReachabilityState.NOT_REACHABLE);
+            ServiceFactory.Instance.NetworkStateListener.NotifyNetworkStateChanged(null,isConnected ? ValvoLin.Utilities.ReachabilityState.Wifi : ValvoLin.Utilities.ReachabilityState.NOT_REACHABLE);
         }
 
         #endregion

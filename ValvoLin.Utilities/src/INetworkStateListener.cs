@@ -11,6 +11,6 @@ namespace ValvoLin.Utilities
 	{
 		event EventHandler<NetworkStateChangedEventArgs> OnNetworkStateChanged;
 
-		void NotifyNeworkStateChanged(IService sender, ReachabilityState changed);
+		void NotifyNetworkStateChanged(IService sender, ReachabilityState changed);
 	}
 }

@@ -22,7 +22,7 @@ namespace ValvoLin.Utilities
               {currentState = initialState;}
 		}
 
-		public void NotifyNeworkStateChanged(IService sender, ReachabilityState changed)
+		public void NotifyNetworkStateChanged(IService sender, ReachabilityState changed)
 		{
 			lock (stateLocker)
 				{
