@@ -119,7 +119,7 @@ namespace ValvoLin.Utilities.Network
                     {
                         // A downloader whose token is already queued is ignored and does not get
                         // handlers twice.
-                        if (IsInDownlaodQueue(downloader))
+                        if (IsInDownloadQueue(downloader))
                         {
                             return;
                         }
@@ -132,7 +132,7 @@ namespace ValvoLin.Utilities.Network
             }
 		}
 
-        public bool IsInDownlaodQueue(IItemDownloader downloader)
+        public bool IsInDownloadQueue(IItemDownloader downloader)
         {
             return activeDownloadList.Any(p => p.Token.Equals(downloader.Token));
         }
