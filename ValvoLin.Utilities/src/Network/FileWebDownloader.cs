@@ -99,7 +99,7 @@ namespace ValvoLin.Utilities.Network
 		    Error = args.Error;
             if (Error != null || IsCanceled)
             {
-                CleanupIfNotDownlaoded();
+                CleanupIfNotDownloaded();
                 RaiseOnDownloadCompleted(args);
             }
             else
@@ -140,7 +140,7 @@ namespace ValvoLin.Utilities.Network
             RaiseOnDownloadProgressChanged(new ItemDownloadProgressChangedEventArgs(args.UserState, args.ProgressPercentage));
 		}
 
-        protected void CleanupIfNotDownlaoded()
+        protected void CleanupIfNotDownloaded()
         {
             if (Client != null)
             {
