@@ -10,7 +10,7 @@ namespace ValvoLin.Utilities.Network
 {
 	/// <summary>
 	/// Keeps one list of queued and running downloaders, and a background thread that starts at
-	/// most maxConcurentDownloads of them at a time.
+	/// most maxConcurrentDownloads of them at a time.
 	/// </summary>
 	public class DownloadManagerMultiThread : IDownloadManager
 	{
@@ -52,7 +52,7 @@ namespace ValvoLin.Utilities.Network
         private readonly ReaderWriterObjectLocker activeDownloadListSync = new ReaderWriterObjectLocker();
 	    private readonly ReaderWriterObjectLocker batchDownloadsListSync = new ReaderWriterObjectLocker();
 
-		int maxConcurentDownloads = 10;
+		int maxConcurrentDownloads = 10;
 
 		readonly ReaderWriterObjectLocker mainThreadSync = new ReaderWriterObjectLocker();
 		bool debugMode;
@@ -60,9 +60,9 @@ namespace ValvoLin.Utilities.Network
 
 		int inactiveCycles;
 
-		public DownloadManagerMultiThread(int maxConcurentDownloads, bool debugMode = true)
+		public DownloadManagerMultiThread(int maxConcurrentDownloads, bool debugMode = true)
 		{
-            this.maxConcurentDownloads = maxConcurentDownloads;
+            this.maxConcurrentDownloads = maxConcurrentDownloads;
 		}
 
 		public static void SetInstance(int maxThreads, bool debugMode = false)
@@ -284,7 +284,7 @@ namespace ValvoLin.Utilities.Network
 			}
 			// Counts downloaders marked started, including those that finished but were not yet
 			// cleaned.
-			return startedTasks < maxConcurentDownloads;
+			return startedTasks < maxConcurrentDownloads;
 		}
 
 		IItemDownloader GetNextPendingDownloadItemIfAny()
