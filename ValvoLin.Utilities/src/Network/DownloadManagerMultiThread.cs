@@ -98,11 +98,11 @@ namespace ValvoLin.Utilities.Network
 	    {
             using (LockBatchDownloadList(true))
             {
-                var itemIndex = batchDownloads.Find(p => p.Token.Equals(batchToken));
+                var batch = batchDownloads.Find(p => p.Token.Equals(batchToken));
 
-                if (itemIndex != null)
+                if (batch != null)
                 {
-                    itemIndex.Cancel();
+                    batch.Cancel();
                 }
             }
 	    }
