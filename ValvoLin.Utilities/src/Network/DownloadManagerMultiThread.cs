@@ -344,11 +344,11 @@ namespace ValvoLin.Utilities.Network
 			RaiseOnBatchDownloadCompleted(args);
 		}
 
-		void RemoveDownload(IItemDownloader d)
+		void RemoveDownload(IItemDownloader downloader)
 		{
             using (LockActiveDownloadList(true))
             {
-                activeDownloadList.Remove(d);
+                activeDownloadList.Remove(downloader);
             }
 		}
 
