@@ -4,7 +4,7 @@ namespace ValvoLin.Utilities.Network
 {
 	public class DuplicateDownloadException : Exception
 	{
-		public DuplicateDownloadException(string downloadAlreadyExists) : base(downloadAlreadyExists)
+		public DuplicateDownloadException(string message) : base(message)
 		{
 		}
 	}
