@@ -8,16 +8,16 @@ namespace ValvoLin.Utilities
 	/// </summary>
 	public static class StreamHelper
 	{
-		public static void WriteUTFToStream(string data, Stream s)
+		public static void WriteUTFToStream(string data, Stream stream)
 		{
 			var bytes = new UTF8Encoding(false).GetBytes(data);
-			s.Write(bytes, 0, bytes.Length);
-			s.Flush();
+			stream.Write(bytes, 0, bytes.Length);
+			stream.Flush();
 		}
 
-		public static string ReadUTFFromStream(Stream s)
+		public static string ReadUTFFromStream(Stream stream)
 		{
-			using (var reader = new StreamReader(s, Encoding.UTF8, true, 4096, true))
+			using (var reader = new StreamReader(stream, Encoding.UTF8, true, 4096, true))
 			{
 				return reader.ReadToEnd();
 			}
