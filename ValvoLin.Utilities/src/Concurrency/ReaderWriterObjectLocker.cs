@@ -35,10 +35,10 @@ namespace ValvoLin.Utilities.Concurrency
 			public void Dispose()
 			{
 				// Released once, even if disposed twice.
-				var r = Interlocked.Exchange(ref release, null);
-				if (r != null)
+				var pendingRelease = Interlocked.Exchange(ref release, null);
+				if (pendingRelease != null)
 				{
-					r();
+					pendingRelease();
 				}
 			}
 		}
