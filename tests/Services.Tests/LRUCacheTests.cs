@@ -1,7 +1,7 @@
 using Torritix.PrintStand.Mobile.Services.Utils;
 using Xunit;
 
-namespace Core.Tests
+namespace Services.Tests
 {
 	public class LRUCacheTests
 	{
