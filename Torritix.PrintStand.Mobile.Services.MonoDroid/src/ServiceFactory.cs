@@ -77,10 +77,9 @@ namespace Torritix.PrintStand.Mobile.Services {
 
         public virtual string DatabasePath {
 			get {
-				var storage = Storage;
 				// This uses the storage service's root, not StorageRootPath above. For both
 				// storage types built here, that root is the external storage directory.
-				return System.IO.Path.Combine(storage.StorageRootPath, DatabaseName);
+				return System.IO.Path.Combine(Storage.StorageRootPath, DatabaseName);
 			}
 		}
 
@@ -133,14 +132,14 @@ namespace Torritix.PrintStand.Mobile.Services {
 					// auto-login, as SplashScreen does), so the session survives the switch.
 					if (target is UsersServiceLocal) {
 					    var local = target as UsersServiceLocal;
-					    var us = new UsersServiceComposite(new UsersService(this, ServiceUrl), local);
-					    var lastLogin = us.GetLastLoginUser();
+					    var users = new UsersServiceComposite(new UsersService(this, ServiceUrl), local);
+					    var lastLogin = users.GetLastLoginUser();
 					    if (lastLogin != null) {
-					        us.Login(lastLogin.ToUserCredential(), lastLogin.Provider);
+					        users.Login(lastLogin.ToUserCredential(), lastLogin.Provider);
 					    } else {
-					        us.AutoLogin(new PhoneIdentification { Id = Device.DeviceId, PlatformType = Device.PlatformType });
+					        users.AutoLogin(new PhoneIdentification { Id = Device.DeviceId, PlatformType = Device.PlatformType });
 					    }
-					    return us;
+					    return users;
                     }
 					return new UsersServiceComposite(new UsersService(this, ServiceUrl), new UsersServiceLocal(this, DatabasePath));
 				}, target => {
@@ -156,12 +155,11 @@ namespace Torritix.PrintStand.Mobile.Services {
 		public virtual IStatisticsService Statistics {
 			get {
 				return ConstructByNetworkState<IStatisticsService, StatisticsWithLocalCache, StatisticsServiceLocal>(target=> {
-					var StatisticsServiceRemote = new StatisticsServiceRemote(this, this.ServiceUrl);
-					var StatisticsServiceLocal = new StatisticsServiceLocal(this, DatabasePath);
+					var statisticsServiceRemote = new StatisticsServiceRemote(this, this.ServiceUrl);
+					var statisticsServiceLocal = new StatisticsServiceLocal(this, DatabasePath);
 					// cacheInterval is in milliseconds: 1000 * 60 * 60 * 24 = 86,400,000, i.e. one
 					// day.
-					var statisticsWithLocalCache = new StatisticsWithLocalCache(this, DatabasePath, StatisticsServiceRemote, StatisticsServiceLocal, updateInterval:1000 * 60 * 60 * 24, networkState: true);
-					return statisticsWithLocalCache;
+					return new StatisticsWithLocalCache(this, DatabasePath, statisticsServiceRemote, statisticsServiceLocal, updateInterval:1000 * 60 * 60 * 24, networkState: true);
 				}, target => {
 					return new StatisticsServiceLocal(this, DatabasePath);
 				}, ref statistics);
@@ -432,20 +430,20 @@ namespace Torritix.PrintStand.Mobile.Services {
 			// Each property read forces lazy creation, choosing online or offline variants by the
 			// current network state. Reading Statistics the second time changes nothing unless
 			// connectivity changed in between.
-			IService v = Users;
-			v = Configuration;
-			v = Device;
-			v = Statistics;
-			v = Categories;
-			v = Publications;
-			v = Issues;
-			v = Bookmarks;
-			v = Statistics;
-			v = Storage;
-			v = Purchases;
-			var w = ApplicationSettings;
-			v = null;
-			w = null;
+			IService service = Users;
+			service = Configuration;
+			service = Device;
+			service = Statistics;
+			service = Categories;
+			service = Publications;
+			service = Issues;
+			service = Bookmarks;
+			service = Statistics;
+			service = Storage;
+			service = Purchases;
+			var settings = ApplicationSettings;
+			service = null;
+			settings = null;
 		}
 
         /// <summary>
@@ -461,11 +459,10 @@ namespace Torritix.PrintStand.Mobile.Services {
         /// <param name="target">Reference to the target to construct or leave as it is when already constructed with the correct service</param>
         /// <returns>The target service constructed with the correct service type</returns>
 		private T ConstructByNetworkState<T, Online, Offline>(Func<T,T> onlineMode, Func<T,T> offlineMode, ref T target) where T : IService {
-            var tmpLocal = (IService)target;
             // The OfflineMode setting is ignored for the users service. Users switch to offline
             // only when the device itself reports no connection.
-            var offlineModeForUsers = this.ApplicationSettings.OfflineMode && !typeof(T).Equals(typeof (IUsersService));
-            if ((!offlineModeForUsers) && Device.IsOnline)
+            var offlineModeApplies = this.ApplicationSettings.OfflineMode && !typeof(T).Equals(typeof (IUsersService));
+            if ((!offlineModeApplies) && Device.IsOnline)
             {
 				// An existing instance is reused only while it is already the expected Online or
 				// Offline type. Otherwise the builder gets the old instance, so it can reuse that

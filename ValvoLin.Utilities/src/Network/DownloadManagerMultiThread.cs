@@ -10,7 +10,7 @@ namespace ValvoLin.Utilities.Network
 {
 	/// <summary>
 	/// Keeps one list of queued and running downloaders, and a background thread that starts at
-	/// most maxConcurentDownloads of them at a time.
+	/// most maxConcurrentDownloads of them at a time.
 	/// </summary>
 	public class DownloadManagerMultiThread : IDownloadManager
 	{
@@ -52,7 +52,7 @@ namespace ValvoLin.Utilities.Network
         private readonly ReaderWriterObjectLocker activeDownloadListSync = new ReaderWriterObjectLocker();
 	    private readonly ReaderWriterObjectLocker batchDownloadsListSync = new ReaderWriterObjectLocker();
 
-		int maxConcurentDownloads = 10;
+		int maxConcurrentDownloads = 10;
 
 		readonly ReaderWriterObjectLocker mainThreadSync = new ReaderWriterObjectLocker();
 		bool debugMode;
@@ -60,9 +60,9 @@ namespace ValvoLin.Utilities.Network
 
 		int inactiveCycles;
 
-		public DownloadManagerMultiThread(int maxConcurentDownloads, bool debugMode = true)
+		public DownloadManagerMultiThread(int maxConcurrentDownloads, bool debugMode = true)
 		{
-            this.maxConcurentDownloads = maxConcurentDownloads;
+            this.maxConcurrentDownloads = maxConcurrentDownloads;
 		}
 
 		public static void SetInstance(int maxThreads, bool debugMode = false)
@@ -98,11 +98,11 @@ namespace ValvoLin.Utilities.Network
 	    {
             using (LockBatchDownloadList(true))
             {
-                var itemIndex = batchDownloads.Find(p => p.Token.Equals(batchToken));
+                var batch = batchDownloads.Find(p => p.Token.Equals(batchToken));
 
-                if (itemIndex != null)
+                if (batch != null)
                 {
-                    itemIndex.Cancel();
+                    batch.Cancel();
                 }
             }
 	    }
@@ -119,7 +119,7 @@ namespace ValvoLin.Utilities.Network
                     {
                         // A downloader whose token is already queued is ignored and does not get
                         // handlers twice.
-                        if (IsInDownlaodQueue(downloader))
+                        if (IsInDownloadQueue(downloader))
                         {
                             return;
                         }
@@ -132,7 +132,7 @@ namespace ValvoLin.Utilities.Network
             }
 		}
 
-        public bool IsInDownlaodQueue(IItemDownloader downloader)
+        public bool IsInDownloadQueue(IItemDownloader downloader)
         {
             return activeDownloadList.Any(p => p.Token.Equals(downloader.Token));
         }
@@ -284,7 +284,7 @@ namespace ValvoLin.Utilities.Network
 			}
 			// Counts downloaders marked started, including those that finished but were not yet
 			// cleaned.
-			return startedTasks < maxConcurentDownloads;
+			return startedTasks < maxConcurrentDownloads;
 		}
 
 		IItemDownloader GetNextPendingDownloadItemIfAny()
@@ -344,11 +344,11 @@ namespace ValvoLin.Utilities.Network
 			RaiseOnBatchDownloadCompleted(args);
 		}
 
-		void RemoveDownload(IItemDownloader d)
+		void RemoveDownload(IItemDownloader downloader)
 		{
             using (LockActiveDownloadList(true))
             {
-                activeDownloadList.Remove(d);
+                activeDownloadList.Remove(downloader);
             }
 		}
 
