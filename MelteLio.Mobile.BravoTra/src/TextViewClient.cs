@@ -17,7 +17,7 @@ namespace MelteLio.Mobile.BravoTra
 		public Action<PageLoadFinishedEventArgs> PageLoadFinished;
         public Action<UrlClickEventArgs> UrlClick;
 		
-		private const string blanUrl = "about:blank";
+		private const string blankUrl = "about:blank";
 		
 		public TextViewClient () : base() {}
 		
@@ -37,7 +37,7 @@ namespace MelteLio.Mobile.BravoTra
         public override void OnPageFinished(WebView view, string url)
         {
 			// The blank page loaded after an error must not trigger the styling and reveal logic.
-			if (this.PageLoadFinished != null && url != blanUrl) {
+			if (this.PageLoadFinished != null && url != blankUrl) {
             	PageLoadFinished(new PageLoadFinishedEventArgs(url));
 			} else {
 				base.OnPageFinished(view, url);
