@@ -21,9 +21,9 @@ namespace MelteLio.Mobile.BravoTra
 
         public override void OnReceive (Context context, Intent intent)
         {
-            ConnectivityManager conectivity=((ConnectivityManager)context.GetSystemService(Context.ConnectivityService));
-            NetworkInfo info = conectivity.ActiveNetworkInfo;
-            NetworkInfo mobileInfo =  conectivity.GetNetworkInfo(ConnectivityType.Mobile);
+            ConnectivityManager connectivity=((ConnectivityManager)context.GetSystemService(Context.ConnectivityService));
+            NetworkInfo info = connectivity.ActiveNetworkInfo;
+            NetworkInfo mobileInfo =  connectivity.GetNetworkInfo(ConnectivityType.Mobile);
 
             bool isConnected = info != null && info.IsConnected;
             bool isAvailable = mobileInfo != null && mobileInfo.IsAvailable;
