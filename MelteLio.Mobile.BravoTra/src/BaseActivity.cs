@@ -455,7 +455,7 @@ namespace MelteLio.Mobile.BravoTra
 
 		void OnNetworkStateChanged(object sender, NetworkStateChangedEventArgs args)
 		{
-			UIHelpers.DisplaNetworkStatusChange(this, args);
+			UIHelpers.DisplayNetworkStatusChange(this, args);
 		}
 
 		public int ConvertInPixels(int value)

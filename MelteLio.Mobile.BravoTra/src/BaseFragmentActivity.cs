@@ -313,7 +313,7 @@ namespace MelteLio.Mobile.BravoTra
 
         protected virtual void OnNetworkStateChanged(object sender, NetworkStateChangedEventArgs args)
         {
-            UIHelpers.DisplaNetworkStatusChange(this, args);
+            UIHelpers.DisplayNetworkStatusChange(this, args);
         }
 
         protected override void OnStart()

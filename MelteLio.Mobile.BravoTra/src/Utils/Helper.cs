@@ -27,7 +27,7 @@ namespace MelteLio.Mobile.BravoTra.Utils
         /// Debounces network changes. Each call cancels the pending timer, so only the last state
         /// within 200 ms is considered, and a state equal to the last one shown is not shown again.
         /// </summary>
-        public static void DisplaNetworkStatusChange(Activity activity, NetworkStateChangedEventArgs args)
+        public static void DisplayNetworkStatusChange(Activity activity, NetworkStateChangedEventArgs args)
         {
             if (statusTimer!=null)
             {
