@@ -184,7 +184,7 @@ namespace MelteLio.Mobile.BravoTra.Utils
 
             var result = IsTabletDevice(context);
 
-            var hasTelephoneManager = HasTeleponeManager(context);
+            var hasTelephoneManager = HasTelephoneManager(context);
 
             if (result == true)
             {
@@ -199,7 +199,7 @@ namespace MelteLio.Mobile.BravoTra.Utils
             return false;
         }
 
-        public static bool HasTeleponeManager(Context context)
+        public static bool HasTelephoneManager(Context context)
         {
             var tm = (Android.Telephony.TelephonyManager)context.GetSystemService(Context.TelephonyService);
             return tm.PhoneType != Android.Telephony.PhoneType.None;
