@@ -161,11 +161,11 @@ namespace MelteLio.Mobile.BravoTra.Utils
         /// Converts dp to pixels, rounding to the nearest whole pixel. For example, 10 dp at
         /// density 1.5 gives 10*1.5+0.5 = 15.5, which truncates to 15.
         /// </summary>
-        public static int ConvertInPixels(int value, Context c)
+        public static int ConvertInPixels(int value, Context context)
         {
             float dip = (float)value;
-            Resources r = c.Resources;
-            c = null;
+            Resources r = context.Resources;
+            context = null;
             return (int)(dip * r.DisplayMetrics.Density + 0.5f);
         }
 
