@@ -12,13 +12,13 @@ namespace MelteLio.Mobile.BravoTra.Utils
     /// </summary>
     public class SystemCheckings
     {
-        Context c;
+        Context context;
         /// <summary>
         /// SystemUtils
         /// </summary>
-        public SystemCheckings(Context c)
+        public SystemCheckings(Context context)
         {
-            this.c = c;
+            this.context = context;
         }
 
         /// <summary>
@@ -31,7 +31,7 @@ namespace MelteLio.Mobile.BravoTra.Utils
             bool mobile = false;
 
             ConnectivityManager cm = (ConnectivityManager)
-            this.c.GetSystemService(Context.ConnectivityService);
+            this.context.GetSystemService(Context.ConnectivityService);
 
             NetworkInfo[] netInfo = cm.GetAllNetworkInfo();
 
