@@ -22,7 +22,7 @@ namespace MelteLio.Mobile.BravoTra.Adapters
     {
         private static Timer cacheTimer;
         private static Timer mainImgTimer;
-        private PublicationDetail c;
+        private PublicationDetail activity;
         private Issue issue;
         private int count;
         LRUCache<int, Drawable> mMemoryCache;
@@ -32,10 +32,10 @@ namespace MelteLio.Mobile.BravoTra.Adapters
 
         private Drawable defaultImage;
 
-        public DocumentThumbnailsAdapter(PublicationDetail c, int count, int isPhone)
+        public DocumentThumbnailsAdapter(PublicationDetail activity, int count, int isPhone)
         {
-            this.c = c;
-            this.defaultImage = c.Resources.GetDrawable(Resource.Drawable.default_thumbnail_land);
+            this.activity = activity;
+            this.defaultImage = activity.Resources.GetDrawable(Resource.Drawable.default_thumbnail_land);
             this.issue = State.issue;
             this.count = count;
             SetImageSize(isPhone);
@@ -57,13 +57,13 @@ namespace MelteLio.Mobile.BravoTra.Adapters
             switch (isPhone)
             {
                 case 3:
-                    height = UIHelpers.ConvertInPixels(96, c);
+                    height = UIHelpers.ConvertInPixels(96, activity);
                     break;
                 case 4:
-                    height = UIHelpers.ConvertInPixels(128, c);
+                    height = UIHelpers.ConvertInPixels(128, activity);
                     break;
                 default:
-                    height = UIHelpers.ConvertInPixels(160, c);
+                    height = UIHelpers.ConvertInPixels(160, activity);
                     break;
             }
         }
@@ -91,7 +91,7 @@ namespace MelteLio.Mobile.BravoTra.Adapters
         {
             if (v == null)
             {
-                var inflater = (LayoutInflater)c.GetSystemService(Context.LayoutInflaterService);
+                var inflater = (LayoutInflater)activity.GetSystemService(Context.LayoutInflaterService);
                 v = inflater.Inflate(Resource.Layout.documentThumb, null);
             }
 
@@ -104,7 +104,7 @@ namespace MelteLio.Mobile.BravoTra.Adapters
 
             // A new wrapper is made on every bind and receives the image when it arrives later. A
             // null result from the loader means it is still pending.
-            var imgWrapper = new ImageWrapper(imageView, c, height);
+            var imgWrapper = new ImageWrapper(imageView, activity, height);
             var drawable = ImageLoader.DefaultRequestImage(new Uri(fileName), imgWrapper);
             if (drawable!=null)
             {
