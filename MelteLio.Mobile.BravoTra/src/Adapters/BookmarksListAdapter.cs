@@ -25,7 +25,7 @@ namespace MelteLio.Mobile.BravoTra.Adapters
 	/// </summary>
 	public class BookmarksListAdapter : TorritixBaseAdapter
 	{
-		private Context c;
+		private Context context;
 		private LocalBookmarksConverter bookmarksConverter;
 		private List<BookmarkLocal> bookmarksTemp;
         public List<BookmarkLocal> bookmarks = new List<BookmarkLocal>();
@@ -46,11 +46,11 @@ namespace MelteLio.Mobile.BravoTra.Adapters
 		/// When type is "Search", filter must name a SearchBarScopeType member or Enum.Parse throws
 		/// ArgumentException. The default "All" is read only in that case.
 		/// </summary>
-		public BookmarksListAdapter( Context c, string type, string filter = "All", string searchString = null )
+		public BookmarksListAdapter( Context context, string type, string filter = "All", string searchString = null )
 		{
 			this.bookmarksConverter = new LocalBookmarksConverter( ServiceFactory.Instance );
 
-			this.c = c;
+			this.context = context;
             this.bookmarksTemp = bookmarksConverter.ConvertBookmarks( Factory.Bookmarks.GetUsersBookmarks() );
             this.type = type;
             if (type == "Flat")
@@ -75,7 +75,7 @@ namespace MelteLio.Mobile.BravoTra.Adapters
                 this.bookmarks = this.bookmarksTemp.ApplyFilter( searchString, ( SearchBarScopeType )Enum.Parse( typeof( SearchBarScopeType ), filter ) );
             }
 
-			defaultImage = BitmapFactory.DecodeResource( c.Resources, Resource.Drawable.bookmark_placeholder );
+			defaultImage = BitmapFactory.DecodeResource( context.Resources, Resource.Drawable.bookmark_placeholder );
 			memCache = new LRUCache<string, Bitmap>( this.bookmarks.Count );
 			this.InitializeMemoryCache( this.bookmarks.Count );
 		} 
@@ -101,7 +101,7 @@ namespace MelteLio.Mobile.BravoTra.Adapters
 			mMemoryCache = new Dictionary<string, Bitmap>( count );
 			images = new Dictionary<string, bool>( count );
 
-			Bitmap defaultImage = BitmapFactory.DecodeResource( c.Resources, Resource.Drawable.bookmark_placeholder );
+			Bitmap defaultImage = BitmapFactory.DecodeResource( context.Resources, Resource.Drawable.bookmark_placeholder );
 
             int i = 0;
 
@@ -160,7 +160,7 @@ namespace MelteLio.Mobile.BravoTra.Adapters
 			// the header first and it is shown again only where needed.
 			if( v == null )
 			{
-				LayoutInflater inflater = (LayoutInflater)c.GetSystemService( Context.LayoutInflaterService );
+				LayoutInflater inflater = (LayoutInflater)context.GetSystemService( Context.LayoutInflaterService );
 				v = inflater.Inflate( Resource.Layout.bookmarks_row, null );
 			}
            
@@ -237,7 +237,7 @@ namespace MelteLio.Mobile.BravoTra.Adapters
             note.Text = bookmarks[position].BookmarkNote;
 
             TextView date = v.FindViewById<TextView>(Resource.Id.bookmarklist_txtPg);
-			date.Text = c.Resources.GetString( Resource.String.pagenumberlabel ) + bookmarks[position].PageNumber;
+			date.Text = context.Resources.GetString( Resource.String.pagenumberlabel ) + bookmarks[position].PageNumber;
 
         
             //Bind editing listeners
