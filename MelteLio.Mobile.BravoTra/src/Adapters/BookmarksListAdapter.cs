@@ -187,11 +187,11 @@ namespace MelteLio.Mobile.BravoTra.Adapters
 				}
 			}
 
-            ImageView i = v.FindViewById<ImageView>(Resource.Id.bkmk_image);
-            i.SetWillNotCacheDrawing(false);
-            i.SetWillNotDraw(false);
-			i.SetScaleType( ImageView.ScaleType.FitCenter );
-			i.DrawingCacheQuality = DrawingCacheQuality.Low;
+            ImageView imageView = v.FindViewById<ImageView>(Resource.Id.bkmk_image);
+            imageView.SetWillNotCacheDrawing(false);
+            imageView.SetWillNotDraw(false);
+			imageView.SetScaleType( ImageView.ScaleType.FitCenter );
+			imageView.DrawingCacheQuality = DrawingCacheQuality.Low;
 
 
 			// On a cache hit the thumbnail is shown at once. On a miss the placeholder is shown
@@ -200,14 +200,14 @@ namespace MelteLio.Mobile.BravoTra.Adapters
 
 			if( bitmapTile != null )
 			{	
-                i.SetImageBitmap( bitmapTile );
+                imageView.SetImageBitmap( bitmapTile );
                 bitmapTile = null;
 			}
 			else
 			{
-                i.SetImageBitmap( this.defaultImage );
+                imageView.SetImageBitmap( this.defaultImage );
 
-				bitmapLoader = new BitmapWorkerTask( this.bookmarks, this.images, this.defaultImage, i, this.memCache );
+				bitmapLoader = new BitmapWorkerTask( this.bookmarks, this.images, this.defaultImage, imageView, this.memCache );
 				bitmapLoader.Execute( new string[]{ this.bookmarks[ position ].Id } );
                 }
             return v;
