@@ -105,9 +105,9 @@ namespace MelteLio.Mobile.BravoTra.Adapters
 
             int i = 0;
 
-            foreach (BookmarkLocal b in bookmarks)
+            foreach (BookmarkLocal bookmark in bookmarks)
 			{
-                var issue = Factory.Issues.ById (b.IssueId);
+                var issue = Factory.Issues.ById (bookmark.IssueId);
 
 				if( type == "Grouped" )
                 {
@@ -115,24 +115,24 @@ namespace MelteLio.Mobile.BravoTra.Adapters
 					publicationNames.Add( p.Title );
 				}
 
-				if( mMemoryCache.ContainsKey( b.Id ) == false )
+				if( mMemoryCache.ContainsKey( bookmark.Id ) == false )
 				{
 					//Check if items are downloaded
-                    if (Factory.Storage.IsIssueThumbnailDownloaded(issue, b.PageNumber ) )
+                    if (Factory.Storage.IsIssueThumbnailDownloaded(issue, bookmark.PageNumber ) )
                     {
                         String path = Factory.Storage.GetIssueItemPath(
                             issue,
                             IssueFileItemTypes.PageThumbnail,
-                            b.PageNumber);
-						memCache.Put( b.Id , BitmapFactory.DecodeFile( path ) );
+                            bookmark.PageNumber);
+						memCache.Put( bookmark.Id , BitmapFactory.DecodeFile( path ) );
 						// Dictionary.Add throws on a duplicate key, so bookmark Ids must be unique
 						// within the list.
-						images.Add( b.Id, true );
+						images.Add( bookmark.Id, true );
 					}
 					else
                     {
-						memCache.Put( b.Id, defaultImage );
-						images.Add( b.Id, false );
+						memCache.Put( bookmark.Id, defaultImage );
+						images.Add( bookmark.Id, false );
 					}
 				}
                 i += 1;
