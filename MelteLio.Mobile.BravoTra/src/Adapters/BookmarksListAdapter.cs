@@ -111,8 +111,8 @@ namespace MelteLio.Mobile.BravoTra.Adapters
 
 				if( type == "Grouped" )
                 {
-					var p = Factory.Publications.ById( issue.PublicationId );
-					publicationNames.Add( p.Title );
+					var publication = Factory.Publications.ById( issue.PublicationId );
+					publicationNames.Add( publication.Title );
 				}
 
 				if( mMemoryCache.ContainsKey( bookmark.Id ) == false )
