@@ -219,16 +219,16 @@ namespace MelteLio.Mobile.BravoTra.Adapters
         /// </summary>
         private void DisplayHeader( int position, View v )
         {
-            LinearLayout lhl = v.FindViewById<LinearLayout>(Resource.Id.issuesListHeaderLayout);
-            lhl.Visibility = ViewStates.Visible;
+            LinearLayout headerLayout = v.FindViewById<LinearLayout>(Resource.Id.issuesListHeaderLayout);
+            headerLayout.Visibility = ViewStates.Visible;
             TextView title = v.FindViewById<TextView>( Resource.Id.issuesListTitleTextView );
 			title.Text = publicationNames[ position ];
         }
 
         private void DisplayBookmark( int position, View v )
         {
-            LinearLayout lhl = v.FindViewById<LinearLayout>( Resource.Id.issuesListHeaderLayout );
-            lhl.Visibility = ViewStates.Gone;
+            LinearLayout headerLayout = v.FindViewById<LinearLayout>( Resource.Id.issuesListHeaderLayout );
+            headerLayout.Visibility = ViewStates.Gone;
 
             TextView title = v.FindViewById<TextView>(Resource.Id.bkmk_title_text);
             title.Text = bookmarks[position].BookmarkName;
