@@ -308,7 +308,7 @@ namespace MelteLio.Mobile.BravoTra.Adapters
 				this.bookmark = bookmark;
             }
 
-			public void OnClick( View kl )
+			public void OnClick( View view )
             {
 				(( Activities.Bookmarks )v.Context).ListViewBookmarksItemClick (v, bookmark);
             }
@@ -327,7 +327,7 @@ namespace MelteLio.Mobile.BravoTra.Adapters
 				this.b = b;
             }
 
-			public void OnClick( View kl )
+			public void OnClick( View view )
             {
 				(( Activities.Bookmarks )v.Context).CreateEditNoteDialog (b, v);
             }
@@ -353,7 +353,7 @@ namespace MelteLio.Mobile.BravoTra.Adapters
 			/// Deletes through the service using the plain Bookmark from DownCast, then removes the
 			/// entry from the adapter's list and refreshes it.
 			/// </summary>
-			public void OnClick( View kl )
+			public void OnClick( View view )
             {
 				Bookmark b = bookmark;
 
