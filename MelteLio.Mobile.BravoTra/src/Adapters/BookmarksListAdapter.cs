@@ -320,16 +320,16 @@ namespace MelteLio.Mobile.BravoTra.Adapters
 		public class EditButtonClickListener: Java.Lang.Object, View.IOnClickListener
         {
 			View v;
-			public BookmarkLocal	b{get;set;}
-			public EditButtonClickListener(View v, BookmarkLocal b)
+			public BookmarkLocal	bookmark{get;set;}
+			public EditButtonClickListener(View v, BookmarkLocal bookmark)
             {
 				this.v = v;
-				this.b = b;
+				this.bookmark = bookmark;
             }
 
 			public void OnClick( View view )
             {
-				(( Activities.Bookmarks )v.Context).CreateEditNoteDialog (b, v);
+				(( Activities.Bookmarks )v.Context).CreateEditNoteDialog (bookmark, v);
             }
         }
 		public class DeleteButtonClickListener: Java.Lang.Object, View.IOnClickListener
