@@ -341,11 +341,11 @@ namespace MelteLio.Mobile.BravoTra.Adapters
 			IServiceFactory factory;
 
 
-			public DeleteButtonClickListener(IServiceFactory factory, BookmarksListAdapter parent, BookmarkLocal b, View v)
+			public DeleteButtonClickListener(IServiceFactory factory, BookmarksListAdapter parent, BookmarkLocal bookmark, View v)
             {
 				this.factory = factory;
 				this.parent = parent;
-                bookmark = b;
+                this.bookmark = bookmark;
                 this.v = v;
             }
 
