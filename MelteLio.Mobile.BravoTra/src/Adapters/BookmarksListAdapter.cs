@@ -355,14 +355,14 @@ namespace MelteLio.Mobile.BravoTra.Adapters
 			/// </summary>
 			public void OnClick( View view )
             {
-				Bookmark b = bookmark;
+				Bookmark plainBookmark = bookmark;
 
 				if (bookmark != null)
 				{
-					b = bookmark.DownCast();
+					plainBookmark = bookmark.DownCast();
 				}
 
-				factory.Bookmarks.Delete(b);
+				factory.Bookmarks.Delete(plainBookmark);
 
 				// List.Remove uses Equals, so this removes the same bookmark object this row was
 				// bound to, unless BookmarkLocal overrides Equals. In "Grouped" mode its publication
