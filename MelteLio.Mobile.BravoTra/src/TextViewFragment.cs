@@ -62,7 +62,7 @@ namespace MelteLio.Mobile.BravoTra
             // The activity restyles its own chrome on theme change, while each page fragment
             // restyles its web content.
             model.ViewSettings.PropertyChanged += OnThemeChanged;
-            InitSetingMenu();
+            InitSettingsMenu();
             // Forcing the toolbar hidden also sets up the PDF button and settings button style
             // before the pager exists.
             ToolbarToggle(false);
@@ -153,7 +153,7 @@ namespace MelteLio.Mobile.BravoTra
 		/// Wires the settings button and builds the popup with zoom and theme controls, bound to
 		/// the shared view settings.
 		/// </summary>
-		public void InitSetingMenu()
+		public void InitSettingsMenu()
         {
             SettingsButton = FindViewById<Button>(Resource.Id.TVbtnSettings);
             SettingsButton.Click += (object sender, EventArgs e) =>
