@@ -229,8 +229,8 @@ namespace MelteLio.Mobile.BravoTra
                 }
                 else if (item is TextView)
                 {
-                    TextView fTI = item as TextView;
-                    fTI.SetTextColor(Color.ParseColor(style.SettingsMenuTextColor));
+                    TextView textView = item as TextView;
+                    textView.SetTextColor(Color.ParseColor(style.SettingsMenuTextColor));
                 }
             }
             catch (Exception)
