@@ -38,8 +38,7 @@ namespace MelteLio.Mobile.BravoTra
 		
 		public override Android.Support.V4.App.Fragment GetItem(int position)
 		{
-			Java.Lang.Object obj = CreateItem(position);
-			return (TextViewPageFragment) obj;
+			return (TextViewPageFragment) CreateItem(position);
 		}
 
         public override Java.Lang.Object InstantiateItem(ViewGroup container, int position)
