@@ -76,11 +76,9 @@ namespace MelteLio.Mobile.BravoTra
 		/// </summary>
 		private Java.Lang.Object CreateItem(int position)
 		{
-			var fragment = new TextViewPageFragment()
+			return new TextViewPageFragment()
 				.OnError(p => { WebPageError(this, p); })
 				.OnTapEvent(p => { OnTapEvent(this, p); });
-
-			return fragment;
 		}
 	}
 }
