@@ -109,9 +109,7 @@ namespace MelteLio.Mobile.BravoTra
 
 		public override global::Android.Support.V4.App.Fragment GetItem(int position)
 		{
-			PreviewPageFragment fragment = new PreviewPageFragment (FactoryFacade.Factory);
-
-			return fragment;
+			return new PreviewPageFragment (FactoryFacade.Factory);
 		}
 
         public override Java.Lang.Object InstantiateItem(ViewGroup container, int position)
