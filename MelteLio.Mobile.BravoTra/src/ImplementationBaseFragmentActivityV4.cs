@@ -281,8 +281,7 @@ namespace MelteLio.Mobile.BravoTra
 
 		public static TocFragment Create(TableOfContentsViewModel model)
 		{
-			var tocFragment = new TocFragment(model);
-			return tocFragment;
+			return new TocFragment(model);
 		}
 
 		public override void OnCreate(Bundle savedInstanceState)
