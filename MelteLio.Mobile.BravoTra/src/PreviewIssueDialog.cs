@@ -24,7 +24,7 @@ namespace MelteLio.Mobile.BravoTra
 	[Activity(Label = "PreviewFragment")]
 	public class PreviewIssueDialog : Android.Support.V4.App.DialogFragment
 	{
-        private PageIndicator pager;
+        private PageIndicator pageIndicator;
 		public PreviewIssueViewModel Model {  get; set; }
 
 		public PreviewIssueDialog() : base() {
@@ -68,11 +68,11 @@ namespace MelteLio.Mobile.BravoTra
             vPager.Adapter = adapter;
             vPager.SetCurrentItem(0, true);
 
-            this.pager = new PageIndicator(llPB);
-            this.pager.TotalItems = Model.Issue.PreviewPages.Count;
+            this.pageIndicator = new PageIndicator(llPB);
+            this.pageIndicator.TotalItems = Model.Issue.PreviewPages.Count;
             vPager.PageSelected += (object sender, ViewPager.PageSelectedEventArgs e) =>
                 {
-                    pager.SelectedItem = e.Position;
+                    pageIndicator.SelectedItem = e.Position;
                 }; 
 
             return view;
