@@ -36,8 +36,8 @@ namespace MelteLio.Mobile.BravoTra
 			PreviewIssueDialog pIssueDialog = new PreviewIssueDialog ();
 			Issue issue = FactoryFacade.Factory.Issues.ById(issueId);
 			pIssueDialog.Model = new PreviewIssueViewModel (issue, FactoryFacade.Factory);
-			// Style 0 with the plain platform theme makes the dialog cover the screen.
-			pIssueDialog.SetStyle (0, Android.Resource.Style.Theme);
+			// The normal style with the plain platform theme makes the dialog cover the screen.
+			pIssueDialog.SetStyle (StyleNormal, Android.Resource.Style.Theme);
 
             return pIssueDialog;
         }		
