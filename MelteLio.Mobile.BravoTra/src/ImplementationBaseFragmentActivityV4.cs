@@ -146,7 +146,7 @@ namespace MelteLio.Mobile.BravoTra
 			var resourceId = model.ShowAsDialog ? Resource.Layout.TableOfContentTabletListItem : Resource.Layout.TableOfContentListItem;
 			view = inflater.Inflate (resourceId, null);
 
-			ApplayTextForView (view, element);
+			ApplyTextForView (view, element);
 			ApplayStyleForView (view, element);
 
             // Thumbnails are loaded only in the inline list. The dialog layout is not assumed to
@@ -195,7 +195,7 @@ namespace MelteLio.Mobile.BravoTra
 			}
 		}
 
-		public void ApplayTextForView(Android.Views.View view, TableOfContentsItem element)
+		public void ApplyTextForView(Android.Views.View view, TableOfContentsItem element)
 		{
 			var tvPageNumber = view.FindViewById<TextView> (Resource.Id.tvPageNumber);
 			var tvDescription = view.FindViewById<TextView> (Resource.Id.tvDescFirst);
