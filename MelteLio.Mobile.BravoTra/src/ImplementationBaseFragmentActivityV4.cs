@@ -147,7 +147,7 @@ namespace MelteLio.Mobile.BravoTra
 			view = inflater.Inflate (resourceId, null);
 
 			ApplyTextForView (view, element);
-			ApplayStyleForView (view, element);
+			ApplyStyleForView (view, element);
 
             // Thumbnails are loaded only in the inline list. The dialog layout is not assumed to
             // hold an ivHero.
@@ -203,7 +203,7 @@ namespace MelteLio.Mobile.BravoTra
 			tvDescription.Text = element.Title;
 		}
 
-		public void ApplayStyleForView(Android.Views.View view, TableOfContentsItem element = null)
+		public void ApplyStyleForView(Android.Views.View view, TableOfContentsItem element = null)
 		{
 			var llTableOfContentItem = view.FindViewById<LinearLayout> (Resource.Id.llTableOfContentItem);
 			var tvPageNumber = view.FindViewById<TextView> (Resource.Id.tvPageNumber);
@@ -397,14 +397,14 @@ namespace MelteLio.Mobile.BravoTra
 			var prevElement = GetSelectedItem();
 			if (prevElement != null)
 			{
-				adapter.ApplayStyleForView(prevElement);
+				adapter.ApplyStyleForView(prevElement);
 				// The selected row had a coloured background from the selected style, so it is
 				// reset to transparent after the default styling.
 				prevElement.SetBackgroundColor(Resources.GetColor(Android.Resource.Color.Transparent));
 				prevElement.Tag = null;
 			}
 			//change style in clicked item.
-			adapter.ApplayStyleForView(e.View, 	Model.TocList[e.Position]);
+			adapter.ApplyStyleForView(e.View, 	Model.TocList[e.Position]);
 		}
 
 		private View GetSelectedItem()
