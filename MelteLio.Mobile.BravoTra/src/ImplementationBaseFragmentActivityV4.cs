@@ -314,7 +314,7 @@ namespace MelteLio.Mobile.BravoTra
             }
 
 			// Apply layout style.
-			ApplayLayoutStyle(fragment);
+			ApplyLayoutStyle(fragment);
 			// An empty click handler on the container absorbs taps, so they do not reach views
 			// behind the panel.
 			DisableClickEvents(fragment);
@@ -331,7 +331,7 @@ namespace MelteLio.Mobile.BravoTra
 			};
 		}
 
-		private void ApplayLayoutStyle(View view)
+		private void ApplyLayoutStyle(View view)
 		{
 			// Set background for fragment.
 			LinearLayout parent = view.FindViewById<LinearLayout>(Resource.Id.llTocFragmentContainer);
