@@ -340,15 +340,15 @@ namespace MelteLio.Mobile.BravoTra
 			// Apply style for list view.
 			lvTocList.Divider = new ColorDrawable(Model.Style.GridLineColor.toAndroidColor());
 			lvTocList.DividerHeight = UIHelpers.ConvertInPixels(1, Activity);
-			AdjuseMenuSize(view);
+			AdjustMenuSize(view);
 		}
 
-		public void AdjuseMenuSize()
+		public void AdjustMenuSize()
 		{
-			AdjuseMenuSize(this.View);
+			AdjustMenuSize(this.View);
 		}
 
-		private void AdjuseMenuSize(View view)
+		private void AdjustMenuSize(View view)
 		{
 			if (view != null)
 			{

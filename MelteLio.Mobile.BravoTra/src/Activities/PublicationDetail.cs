@@ -519,7 +519,7 @@ namespace MelteLio.Mobile.BravoTra.Activities{    using System;
             // state has been saved.
             var trans = this.SupportFragmentManager.BeginTransaction();
             tocFragment = TocFragment.Create(tableOfContentVM);
-            tocFragment.AdjuseMenuSize();
+            tocFragment.AdjustMenuSize();
             trans.Replace(Resource.Id.flTocContainer, tocFragment, "TocFragment");
             trans.CommitAllowingStateLoss();
         }
