@@ -535,7 +535,7 @@ namespace MelteLio.Mobile.BravoTra
 
 			// Create new Notification Receiver.
 			notificationReciever = new NotificationReciever ();
-			notificationReciever.Receive += Recieve;
+			notificationReciever.Receive += Receive;
 
 			// Create new Broadcast manager with Intent filter.
 			bManager = LocalBroadcastManager.GetInstance (this);
@@ -567,8 +567,8 @@ namespace MelteLio.Mobile.BravoTra
 			metrics.Dispose();
 		}
 
-		//Recieve Action.
-		void Recieve(Context context, Intent intent)
+		//Receive Action.
+		void Receive(Context context, Intent intent)
 		{
 			// Check recieved action.
 			if (intent.Action == "Notification")
