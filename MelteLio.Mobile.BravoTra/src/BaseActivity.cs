@@ -110,7 +110,7 @@ namespace MelteLio.Mobile.BravoTra
 			ServiceErrorListener.Instance.OnServiceError += this.OnServiceError;
 
 			notificationReciever = new NotificationReciever ();
-			notificationReciever.Receive += Recieve;
+			notificationReciever.Receive += Receive;
 			bManager = LocalBroadcastManager.GetInstance (this);
 			intentFilter = new IntentFilter ();
 			intentFilter.AddAction ("Notification");
@@ -140,7 +140,7 @@ namespace MelteLio.Mobile.BravoTra
 		}
 
 
-		void Recieve(Context context, Intent intent)
+		void Receive(Context context, Intent intent)
 		{
 			if (intent.Action == "Notification") {
 				String messageType = intent.Extras.GetString ("MessageType");
