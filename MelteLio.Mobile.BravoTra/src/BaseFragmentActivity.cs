@@ -191,7 +191,7 @@ namespace MelteLio.Mobile.BravoTra
             ServiceErrorListener.Instance.OnServiceError += OnServiceError;
 
             notificationReciever = new NotificationReciever();
-            notificationReciever.Receive +=PushNotificationRecieved;
+            notificationReciever.Receive +=PushNotificationReceived;
             bManager = LocalBroadcastManager.GetInstance(this);
             intentFilter = new IntentFilter();
             intentFilter.AddAction("Notification");
@@ -219,7 +219,7 @@ namespace MelteLio.Mobile.BravoTra
         /// Extras are read without a null check; a "Notification" intent without extras would throw
         /// here.
         /// </summary>
-        protected virtual void PushNotificationRecieved(Context context, Intent intent)
+        protected virtual void PushNotificationReceived(Context context, Intent intent)
         {
             if (intent.Action == "Notification")
             {

@@ -1431,9 +1431,9 @@ namespace MelteLio.Mobile.BravoTra.Activities.NewUI
             base.OnDestroy();
         }
 
-        protected override void PushNotificationRecieved(Context context, Intent intent)
+        protected override void PushNotificationReceived(Context context, Intent intent)
         {
-            base.PushNotificationRecieved(context, intent);
+            base.PushNotificationReceived(context, intent);
         }
     }
 }
