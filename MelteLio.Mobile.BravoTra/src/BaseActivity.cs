@@ -62,7 +62,7 @@ namespace MelteLio.Mobile.BravoTra
 
 		public float width, height;
 		public Dialog dialogRestorePurchases;
-		public NotificationReciever notificationReciever;
+		public NotificationReciever notificationReceiver;
 		LocalBroadcastManager bManager;
 		IntentFilter intentFilter;
 		Dialog dialogNotification;
@@ -109,12 +109,12 @@ namespace MelteLio.Mobile.BravoTra
 
 			ServiceErrorListener.Instance.OnServiceError += this.OnServiceError;
 
-			notificationReciever = new NotificationReciever ();
-			notificationReciever.Receive += Receive;
+			notificationReceiver = new NotificationReciever ();
+			notificationReceiver.Receive += Receive;
 			bManager = LocalBroadcastManager.GetInstance (this);
 			intentFilter = new IntentFilter ();
 			intentFilter.AddAction ("Notification");
-			bManager.RegisterReceiver (notificationReciever, intentFilter);
+			bManager.RegisterReceiver (notificationReceiver, intentFilter);
 
 			// The splash screen never subscribes to network changes here; OnResume subscribes
 			// every activity, including it.
@@ -255,7 +255,7 @@ namespace MelteLio.Mobile.BravoTra
 			base.OnDestroy();
 			// Pairs with the registration in OnCreate; the receiver lives for the whole activity,
 			// not only while it is resumed.
-			bManager.UnregisterReceiver (notificationReciever);
+			bManager.UnregisterReceiver (notificationReceiver);
 		}
 			
 		void CreatePopupMenu()

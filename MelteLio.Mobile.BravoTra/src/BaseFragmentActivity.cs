@@ -59,7 +59,7 @@ namespace MelteLio.Mobile.BravoTra
         public float width, height;
         public Dialog dialogRestorePurchases;
 
-        public NotificationReciever notificationReciever;
+        public NotificationReciever notificationReceiver;
         private LocalBroadcastManager bManager;
         private IntentFilter intentFilter;
         private Dialog dialogNotification;
@@ -163,7 +163,7 @@ namespace MelteLio.Mobile.BravoTra
             
             // Pairs with the registration in OnCreate; the receiver stays registered through
             // pause, so dialogs can be raised while the activity is in the background.
-            bManager.UnregisterReceiver(notificationReciever);
+            bManager.UnregisterReceiver(notificationReceiver);
         }
 
         protected override void OnCreate(Bundle bundle)
@@ -190,12 +190,12 @@ namespace MelteLio.Mobile.BravoTra
 
             ServiceErrorListener.Instance.OnServiceError += OnServiceError;
 
-            notificationReciever = new NotificationReciever();
-            notificationReciever.Receive +=PushNotificationReceived;
+            notificationReceiver = new NotificationReciever();
+            notificationReceiver.Receive +=PushNotificationReceived;
             bManager = LocalBroadcastManager.GetInstance(this);
             intentFilter = new IntentFilter();
             intentFilter.AddAction("Notification");
-            bManager.RegisterReceiver(notificationReciever, intentFilter);
+            bManager.RegisterReceiver(notificationReceiver, intentFilter);
 
             // Density factor used by ConvertInPixels; e.g. 1.5 on an hdpi screen.
             scale = Resources.DisplayMetrics.Density;

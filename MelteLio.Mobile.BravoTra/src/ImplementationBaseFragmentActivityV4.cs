@@ -467,7 +467,7 @@ namespace MelteLio.Mobile.BravoTra
 		public float width;
 		public float height;
 		public Dialog dialogRestorePurchases;
-		public NotificationReciever notificationReciever;
+		public NotificationReciever notificationReceiver;
 		LocalBroadcastManager bManager;
 		IntentFilter intentFilter;
 
@@ -534,8 +534,8 @@ namespace MelteLio.Mobile.BravoTra
 			ServiceErrorListener.Instance.OnServiceError += this.OnServiceError;
 
 			// Create new Notification Receiver.
-			notificationReciever = new NotificationReciever ();
-			notificationReciever.Receive += Receive;
+			notificationReceiver = new NotificationReciever ();
+			notificationReceiver.Receive += Receive;
 
 			// Create new Broadcast manager with Intent filter.
 			bManager = LocalBroadcastManager.GetInstance (this);
@@ -543,7 +543,7 @@ namespace MelteLio.Mobile.BravoTra
 			intentFilter.AddAction ("Notification");
 			// The receiver is registered for the whole activity lifetime and is only unregistered
 			// in OnDestroy.
-			bManager.RegisterReceiver (notificationReciever, intentFilter);
+			bManager.RegisterReceiver (notificationReceiver, intentFilter);
 
 			// Subscribe for event about changing network type.
 			this.Factory.NetworkStateListener.OnNetworkStateChanged += this.OnNetworkStateChanged;
@@ -678,7 +678,7 @@ namespace MelteLio.Mobile.BravoTra
 			base.OnDestroy();
 
 			// Unregister reciever.
-			bManager.UnregisterReceiver(notificationReciever);
+			bManager.UnregisterReceiver(notificationReceiver);
 		}
 
 		private void CreatePopupMenu()
