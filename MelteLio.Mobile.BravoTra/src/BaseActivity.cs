@@ -63,7 +63,7 @@ namespace MelteLio.Mobile.BravoTra
 		public float width, height;
 		public Dialog dialogRestorePurchases;
 		public NotificationReciever notificationReceiver;
-		LocalBroadcastManager bManager;
+		LocalBroadcastManager broadcastManager;
 		IntentFilter intentFilter;
 		Dialog dialogNotification;
 
@@ -111,10 +111,10 @@ namespace MelteLio.Mobile.BravoTra
 
 			notificationReceiver = new NotificationReciever ();
 			notificationReceiver.Receive += Receive;
-			bManager = LocalBroadcastManager.GetInstance (this);
+			broadcastManager = LocalBroadcastManager.GetInstance (this);
 			intentFilter = new IntentFilter ();
 			intentFilter.AddAction ("Notification");
-			bManager.RegisterReceiver (notificationReceiver, intentFilter);
+			broadcastManager.RegisterReceiver (notificationReceiver, intentFilter);
 
 			// The splash screen never subscribes to network changes here; OnResume subscribes
 			// every activity, including it.
@@ -255,7 +255,7 @@ namespace MelteLio.Mobile.BravoTra
 			base.OnDestroy();
 			// Pairs with the registration in OnCreate; the receiver lives for the whole activity,
 			// not only while it is resumed.
-			bManager.UnregisterReceiver (notificationReceiver);
+			broadcastManager.UnregisterReceiver (notificationReceiver);
 		}
 			
 		void CreatePopupMenu()

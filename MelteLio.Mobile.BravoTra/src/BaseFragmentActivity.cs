@@ -60,7 +60,7 @@ namespace MelteLio.Mobile.BravoTra
         public Dialog dialogRestorePurchases;
 
         public NotificationReciever notificationReceiver;
-        private LocalBroadcastManager bManager;
+        private LocalBroadcastManager broadcastManager;
         private IntentFilter intentFilter;
         private Dialog dialogNotification;
 
@@ -163,7 +163,7 @@ namespace MelteLio.Mobile.BravoTra
             
             // Pairs with the registration in OnCreate; the receiver stays registered through
             // pause, so dialogs can be raised while the activity is in the background.
-            bManager.UnregisterReceiver(notificationReceiver);
+            broadcastManager.UnregisterReceiver(notificationReceiver);
         }
 
         protected override void OnCreate(Bundle bundle)
@@ -192,10 +192,10 @@ namespace MelteLio.Mobile.BravoTra
 
             notificationReceiver = new NotificationReciever();
             notificationReceiver.Receive +=PushNotificationReceived;
-            bManager = LocalBroadcastManager.GetInstance(this);
+            broadcastManager = LocalBroadcastManager.GetInstance(this);
             intentFilter = new IntentFilter();
             intentFilter.AddAction("Notification");
-            bManager.RegisterReceiver(notificationReceiver, intentFilter);
+            broadcastManager.RegisterReceiver(notificationReceiver, intentFilter);
 
             // Density factor used by ConvertInPixels; e.g. 1.5 on an hdpi screen.
             scale = Resources.DisplayMetrics.Density;

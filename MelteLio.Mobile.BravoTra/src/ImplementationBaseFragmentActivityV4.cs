@@ -468,7 +468,7 @@ namespace MelteLio.Mobile.BravoTra
 		public float height;
 		public Dialog dialogRestorePurchases;
 		public NotificationReciever notificationReceiver;
-		LocalBroadcastManager bManager;
+		LocalBroadcastManager broadcastManager;
 		IntentFilter intentFilter;
 
 		public IServiceFactory Factory 
@@ -538,12 +538,12 @@ namespace MelteLio.Mobile.BravoTra
 			notificationReceiver.Receive += Receive;
 
 			// Create new Broadcast manager with Intent filter.
-			bManager = LocalBroadcastManager.GetInstance (this);
+			broadcastManager = LocalBroadcastManager.GetInstance (this);
 			intentFilter = new IntentFilter ();
 			intentFilter.AddAction ("Notification");
 			// The receiver is registered for the whole activity lifetime and is only unregistered
 			// in OnDestroy.
-			bManager.RegisterReceiver (notificationReceiver, intentFilter);
+			broadcastManager.RegisterReceiver (notificationReceiver, intentFilter);
 
 			// Subscribe for event about changing network type.
 			this.Factory.NetworkStateListener.OnNetworkStateChanged += this.OnNetworkStateChanged;
@@ -678,7 +678,7 @@ namespace MelteLio.Mobile.BravoTra
 			base.OnDestroy();
 
 			// Unregister reciever.
-			bManager.UnregisterReceiver(notificationReceiver);
+			broadcastManager.UnregisterReceiver(notificationReceiver);
 		}
 
 		private void CreatePopupMenu()
