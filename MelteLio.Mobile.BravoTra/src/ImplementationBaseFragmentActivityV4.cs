@@ -869,8 +869,8 @@ namespace MelteLio.Mobile.BravoTra
 
 		void ChangeLanguageClick(object sender, System.EventArgs e)
 		{
-			var myItent = new Intent (this, typeof(ChangeLanguage));
-			StartActivityForResult (myItent, changeLanguageCode);
+			var myIntent = new Intent (this, typeof(ChangeLanguage));
+			StartActivityForResult (myIntent, changeLanguageCode);
 		}
 
 		protected override void OnActivityResult(int requestCode, Result resultCode, Intent data)
