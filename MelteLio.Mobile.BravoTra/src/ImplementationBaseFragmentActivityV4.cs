@@ -921,11 +921,10 @@ namespace MelteLio.Mobile.BravoTra
 
 		public void SetHelpScreenImage()
 		{
-			var me = this;
 			GC.Collect();
 			if (this is Activities.PublicationDetail)
 			{
-				((Activities.PublicationDetail)me).SetHelpScreen();
+				((Activities.PublicationDetail)this).SetHelpScreen();
 			}
 
 		}
