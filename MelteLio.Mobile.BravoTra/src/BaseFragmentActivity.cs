@@ -681,10 +681,9 @@ namespace MelteLio.Mobile.BravoTra
 
         public void SetHelpScreenImage()
         {
-            var a = this;
             if (this is TitleDetail)
             {
-                ((TitleDetail)a).SetHelpScreen(0);
+                ((TitleDetail)this).SetHelpScreen(0);
             }
         }
 
