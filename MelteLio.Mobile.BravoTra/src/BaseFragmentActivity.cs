@@ -405,8 +405,8 @@ namespace MelteLio.Mobile.BravoTra
         /// </summary>
         private void ChangeLanguageClick(object sender, EventArgs e)
         {
-            Intent i = new Intent(this, typeof(ChangeLanguage));
-            StartActivityForResult(i, changeLanguageCode);
+            Intent intent = new Intent(this, typeof(ChangeLanguage));
+            StartActivityForResult(intent, changeLanguageCode);
 
             TogglePopupMenu();
         }
@@ -473,8 +473,8 @@ namespace MelteLio.Mobile.BravoTra
 
         private void buttonSettings_Click(object sender, EventArgs e)
         {
-            Intent i = new Intent(this, typeof(SettingsActivity));
-            StartActivity(i);
+            Intent intent = new Intent(this, typeof(SettingsActivity));
+            StartActivity(intent);
             popupMenu.Dismiss();
             clicked = true;
         }
