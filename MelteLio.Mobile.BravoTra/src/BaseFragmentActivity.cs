@@ -423,8 +423,8 @@ namespace MelteLio.Mobile.BravoTra
         /// </summary>
         private void buttonLoginLogout_Click(object sender, EventArgs e)
         {
-            string user = Factory.Users.GetUser().Provider;
-            if (user == AuthProviders.torritix.ToString())
+            string provider = Factory.Users.GetUser().Provider;
+            if (provider == AuthProviders.torritix.ToString())
             {
                 Task.Factory.StartNew(() =>
                 {
