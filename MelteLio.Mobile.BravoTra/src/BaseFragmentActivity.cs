@@ -675,8 +675,8 @@ namespace MelteLio.Mobile.BravoTra
 
             // Assigns the current locale back to itself, so the property setter applies it again
             // after a configuration change resets resources.
-            string lan = Factory.ApplicationLocale.CurrentLocale;
-            Factory.ApplicationLocale.CurrentLocale = lan; 
+            string currentLocale = Factory.ApplicationLocale.CurrentLocale;
+            Factory.ApplicationLocale.CurrentLocale = currentLocale; 
         }
 
         public void SetHelpScreenImage()
