@@ -93,10 +93,9 @@ namespace MelteLio.Mobile.BravoTra
             set { buttonShowSettings = value; }
         }
         /// <summary>
-        /// True means the popup is currently closed and the next toggle will open it; the name
-        /// reads the other way round.
+        /// True means the popup is currently closed and the next toggle will open it.
         /// </summary>
-        public bool IsMenuActive { get { return clicked; } }
+        public bool IsMenuClosed { get { return clicked; } }
         protected bool NeedRefresh { get; set; }
 
         #endregion
