@@ -24,14 +24,14 @@ namespace MelteLio.Mobile.BravoTra.Adapters
 			}
 		}
 
-		public override bool IsViewFromObject(Android.Views.View p0, Java.Lang.Object p1)
+		public override bool IsViewFromObject(Android.Views.View view, Java.Lang.Object @object)
 		{
 			throw new NotImplementedException();
 		}
 
-		public override Java.Lang.Object InstantiateItem(Android.Views.View p0, int p1)
+		public override Java.Lang.Object InstantiateItem(Android.Views.View container, int position)
 		{
-			return base.InstantiateItem(p0, p1);
+			return base.InstantiateItem(container, position);
 		}		
 	}
 }
