@@ -1,5 +1,0 @@
-using Torritix.PrintStand.Mobile.Domain;
-
-namespace MelteLio.Mobile.BravoTra
-{	
-}
