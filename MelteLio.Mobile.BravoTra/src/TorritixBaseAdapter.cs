@@ -61,21 +61,21 @@ namespace MelteLio.Mobile.BravoTra
             protected set { factory = value; }
         }
 
-        RequestItemDownload<T> fe;
+        RequestItemDownload<T> onDownloadRequested;
 
         public virtual event RequestItemDownload<T> OnDownloadRequested
         {
             add
             {
-                // Lock-free add: retries the combine until no other thread has changed fe in
-                // between, so concurrent subscribers are never lost.
+                // Lock-free add: retries the combine until no other thread has changed
+                // onDownloadRequested in between, so concurrent subscribers are never lost.
                 RequestItemDownload<T> initial, computed;
                 do
                 {
-                    initial = fe;
+                    initial = onDownloadRequested;
                     computed = (RequestItemDownload<T>)Delegate.Combine(initial, value);
                 }
-                while (System.Threading.Interlocked.CompareExchange(ref fe, computed, initial) != initial);
+                while (System.Threading.Interlocked.CompareExchange(ref onDownloadRequested, computed, initial) != initial);
             }
             remove
             {
@@ -83,10 +83,10 @@ namespace MelteLio.Mobile.BravoTra
                 RequestItemDownload<T> initial, computed;
                 do
                 {
-                    initial = fe;
+                    initial = onDownloadRequested;
                     computed = (RequestItemDownload<T>)Delegate.Remove(initial, value);
                 }
-                while (System.Threading.Interlocked.CompareExchange(ref fe, computed, initial) != initial);
+                while (System.Threading.Interlocked.CompareExchange(ref onDownloadRequested, computed, initial) != initial);
             }
         }
 
