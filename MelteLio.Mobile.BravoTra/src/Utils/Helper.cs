@@ -164,9 +164,9 @@ namespace MelteLio.Mobile.BravoTra.Utils
         public static int ConvertInPixels(int value, Context context)
         {
             float dip = (float)value;
-            Resources r = context.Resources;
+            Resources resources = context.Resources;
             context = null;
-            return (int)(dip * r.DisplayMetrics.Density + 0.5f);
+            return (int)(dip * resources.DisplayMetrics.Density + 0.5f);
         }
 
         public static Android.Graphics.Color toAndroidColor(this string hexColor)
