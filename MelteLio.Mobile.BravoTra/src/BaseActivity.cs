@@ -62,8 +62,8 @@ namespace MelteLio.Mobile.BravoTra
 
 		public float width, height;
 		public Dialog dialogRestorePurchases;
-		public NotificationReciever notificationReciever;
-		LocalBroadcastManager bManager;
+		public NotificationReciever notificationReceiver;
+		LocalBroadcastManager broadcastManager;
 		IntentFilter intentFilter;
 		Dialog dialogNotification;
 
@@ -109,12 +109,12 @@ namespace MelteLio.Mobile.BravoTra
 
 			ServiceErrorListener.Instance.OnServiceError += this.OnServiceError;
 
-			notificationReciever = new NotificationReciever ();
-			notificationReciever.Receive += Recieve;
-			bManager = LocalBroadcastManager.GetInstance (this);
+			notificationReceiver = new NotificationReciever ();
+			notificationReceiver.Receive += Receive;
+			broadcastManager = LocalBroadcastManager.GetInstance (this);
 			intentFilter = new IntentFilter ();
 			intentFilter.AddAction ("Notification");
-			bManager.RegisterReceiver (notificationReciever, intentFilter);
+			broadcastManager.RegisterReceiver (notificationReceiver, intentFilter);
 
 			// The splash screen never subscribes to network changes here; OnResume subscribes
 			// every activity, including it.
@@ -140,7 +140,7 @@ namespace MelteLio.Mobile.BravoTra
 		}
 
 
-		void Recieve(Context context, Intent intent)
+		void Receive(Context context, Intent intent)
 		{
 			if (intent.Action == "Notification") {
 				String messageType = intent.Extras.GetString ("MessageType");
@@ -255,7 +255,7 @@ namespace MelteLio.Mobile.BravoTra
 			base.OnDestroy();
 			// Pairs with the registration in OnCreate; the receiver lives for the whole activity,
 			// not only while it is resumed.
-			bManager.UnregisterReceiver (notificationReciever);
+			broadcastManager.UnregisterReceiver (notificationReceiver);
 		}
 			
 		void CreatePopupMenu()
@@ -455,7 +455,7 @@ namespace MelteLio.Mobile.BravoTra
 
 		void OnNetworkStateChanged(object sender, NetworkStateChangedEventArgs args)
 		{
-			UIHelpers.DisplaNetworkStatusChange(this, args);
+			UIHelpers.DisplayNetworkStatusChange(this, args);
 		}
 
 		public int ConvertInPixels(int value)

@@ -59,8 +59,8 @@ namespace MelteLio.Mobile.BravoTra
         public float width, height;
         public Dialog dialogRestorePurchases;
 
-        public NotificationReciever notificationReciever;
-        private LocalBroadcastManager bManager;
+        public NotificationReciever notificationReceiver;
+        private LocalBroadcastManager broadcastManager;
         private IntentFilter intentFilter;
         private Dialog dialogNotification;
 
@@ -93,10 +93,9 @@ namespace MelteLio.Mobile.BravoTra
             set { buttonShowSettings = value; }
         }
         /// <summary>
-        /// True means the popup is currently closed and the next toggle will open it; the name
-        /// reads the other way round.
+        /// True means the popup is currently closed and the next toggle will open it.
         /// </summary>
-        public bool IsMenuActive { get { return clicked; } }
+        public bool IsMenuClosed { get { return clicked; } }
         protected bool NeedRefresh { get; set; }
 
         #endregion
@@ -163,7 +162,7 @@ namespace MelteLio.Mobile.BravoTra
             
             // Pairs with the registration in OnCreate; the receiver stays registered through
             // pause, so dialogs can be raised while the activity is in the background.
-            bManager.UnregisterReceiver(notificationReciever);
+            broadcastManager.UnregisterReceiver(notificationReceiver);
         }
 
         protected override void OnCreate(Bundle bundle)
@@ -190,12 +189,12 @@ namespace MelteLio.Mobile.BravoTra
 
             ServiceErrorListener.Instance.OnServiceError += OnServiceError;
 
-            notificationReciever = new NotificationReciever();
-            notificationReciever.Receive +=PushNotificationRecieved;
-            bManager = LocalBroadcastManager.GetInstance(this);
+            notificationReceiver = new NotificationReciever();
+            notificationReceiver.Receive +=PushNotificationReceived;
+            broadcastManager = LocalBroadcastManager.GetInstance(this);
             intentFilter = new IntentFilter();
             intentFilter.AddAction("Notification");
-            bManager.RegisterReceiver(notificationReciever, intentFilter);
+            broadcastManager.RegisterReceiver(notificationReceiver, intentFilter);
 
             // Density factor used by ConvertInPixels; e.g. 1.5 on an hdpi screen.
             scale = Resources.DisplayMetrics.Density;
@@ -219,7 +218,7 @@ namespace MelteLio.Mobile.BravoTra
         /// Extras are read without a null check; a "Notification" intent without extras would throw
         /// here.
         /// </summary>
-        protected virtual void PushNotificationRecieved(Context context, Intent intent)
+        protected virtual void PushNotificationReceived(Context context, Intent intent)
         {
             if (intent.Action == "Notification")
             {
@@ -313,7 +312,7 @@ namespace MelteLio.Mobile.BravoTra
 
         protected virtual void OnNetworkStateChanged(object sender, NetworkStateChangedEventArgs args)
         {
-            UIHelpers.DisplaNetworkStatusChange(this, args);
+            UIHelpers.DisplayNetworkStatusChange(this, args);
         }
 
         protected override void OnStart()
@@ -405,8 +404,8 @@ namespace MelteLio.Mobile.BravoTra
         /// </summary>
         private void ChangeLanguageClick(object sender, EventArgs e)
         {
-            Intent i = new Intent(this, typeof(ChangeLanguage));
-            StartActivityForResult(i, changeLanguageCode);
+            Intent intent = new Intent(this, typeof(ChangeLanguage));
+            StartActivityForResult(intent, changeLanguageCode);
 
             TogglePopupMenu();
         }
@@ -423,8 +422,8 @@ namespace MelteLio.Mobile.BravoTra
         /// </summary>
         private void buttonLoginLogout_Click(object sender, EventArgs e)
         {
-            string user = Factory.Users.GetUser().Provider;
-            if (user == AuthProviders.torritix.ToString())
+            string provider = Factory.Users.GetUser().Provider;
+            if (provider == AuthProviders.torritix.ToString())
             {
                 Task.Factory.StartNew(() =>
                 {
@@ -473,8 +472,8 @@ namespace MelteLio.Mobile.BravoTra
 
         private void buttonSettings_Click(object sender, EventArgs e)
         {
-            Intent i = new Intent(this, typeof(SettingsActivity));
-            StartActivity(i);
+            Intent intent = new Intent(this, typeof(SettingsActivity));
+            StartActivity(intent);
             popupMenu.Dismiss();
             clicked = true;
         }
@@ -675,16 +674,15 @@ namespace MelteLio.Mobile.BravoTra
 
             // Assigns the current locale back to itself, so the property setter applies it again
             // after a configuration change resets resources.
-            string lan = Factory.ApplicationLocale.CurrentLocale;
-            Factory.ApplicationLocale.CurrentLocale = lan; 
+            string currentLocale = Factory.ApplicationLocale.CurrentLocale;
+            Factory.ApplicationLocale.CurrentLocale = currentLocale; 
         }
 
         public void SetHelpScreenImage()
         {
-            var a = this;
             if (this is TitleDetail)
             {
-                ((TitleDetail)a).SetHelpScreen(0);
+                ((TitleDetail)this).SetHelpScreen(0);
             }
         }
 

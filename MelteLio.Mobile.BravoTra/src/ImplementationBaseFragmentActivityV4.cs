@@ -146,8 +146,8 @@ namespace MelteLio.Mobile.BravoTra
 			var resourceId = model.ShowAsDialog ? Resource.Layout.TableOfContentTabletListItem : Resource.Layout.TableOfContentListItem;
 			view = inflater.Inflate (resourceId, null);
 
-			ApplayTextForView (view, element);
-			ApplayStyleForView (view, element);
+			ApplyTextForView (view, element);
+			ApplyStyleForView (view, element);
 
             // Thumbnails are loaded only in the inline list. The dialog layout is not assumed to
             // hold an ivHero.
@@ -195,7 +195,7 @@ namespace MelteLio.Mobile.BravoTra
 			}
 		}
 
-		public void ApplayTextForView(Android.Views.View view, TableOfContentsItem element)
+		public void ApplyTextForView(Android.Views.View view, TableOfContentsItem element)
 		{
 			var tvPageNumber = view.FindViewById<TextView> (Resource.Id.tvPageNumber);
 			var tvDescription = view.FindViewById<TextView> (Resource.Id.tvDescFirst);
@@ -203,7 +203,7 @@ namespace MelteLio.Mobile.BravoTra
 			tvDescription.Text = element.Title;
 		}
 
-		public void ApplayStyleForView(Android.Views.View view, TableOfContentsItem element = null)
+		public void ApplyStyleForView(Android.Views.View view, TableOfContentsItem element = null)
 		{
 			var llTableOfContentItem = view.FindViewById<LinearLayout> (Resource.Id.llTableOfContentItem);
 			var tvPageNumber = view.FindViewById<TextView> (Resource.Id.tvPageNumber);
@@ -281,8 +281,7 @@ namespace MelteLio.Mobile.BravoTra
 
 		public static TocFragment Create(TableOfContentsViewModel model)
 		{
-			var tocFragment = new TocFragment(model);
-			return tocFragment;
+			return new TocFragment(model);
 		}
 
 		public override void OnCreate(Bundle savedInstanceState)
@@ -315,7 +314,7 @@ namespace MelteLio.Mobile.BravoTra
             }
 
 			// Apply layout style.
-			ApplayLayoutStyle(fragment);
+			ApplyLayoutStyle(fragment);
 			// An empty click handler on the container absorbs taps, so they do not reach views
 			// behind the panel.
 			DisableClickEvents(fragment);
@@ -332,7 +331,7 @@ namespace MelteLio.Mobile.BravoTra
 			};
 		}
 
-		private void ApplayLayoutStyle(View view)
+		private void ApplyLayoutStyle(View view)
 		{
 			// Set background for fragment.
 			LinearLayout parent = view.FindViewById<LinearLayout>(Resource.Id.llTocFragmentContainer);
@@ -341,15 +340,15 @@ namespace MelteLio.Mobile.BravoTra
 			// Apply style for list view.
 			lvTocList.Divider = new ColorDrawable(Model.Style.GridLineColor.toAndroidColor());
 			lvTocList.DividerHeight = UIHelpers.ConvertInPixels(1, Activity);
-			AdjuseMenuSize(view);
+			AdjustMenuSize(view);
 		}
 
-		public void AdjuseMenuSize()
+		public void AdjustMenuSize()
 		{
-			AdjuseMenuSize(this.View);
+			AdjustMenuSize(this.View);
 		}
 
-		private void AdjuseMenuSize(View view)
+		private void AdjustMenuSize(View view)
 		{
 			if (view != null)
 			{
@@ -398,14 +397,14 @@ namespace MelteLio.Mobile.BravoTra
 			var prevElement = GetSelectedItem();
 			if (prevElement != null)
 			{
-				adapter.ApplayStyleForView(prevElement);
+				adapter.ApplyStyleForView(prevElement);
 				// The selected row had a coloured background from the selected style, so it is
 				// reset to transparent after the default styling.
 				prevElement.SetBackgroundColor(Resources.GetColor(Android.Resource.Color.Transparent));
 				prevElement.Tag = null;
 			}
 			//change style in clicked item.
-			adapter.ApplayStyleForView(e.View, 	Model.TocList[e.Position]);
+			adapter.ApplyStyleForView(e.View, 	Model.TocList[e.Position]);
 		}
 
 		private View GetSelectedItem()
@@ -468,8 +467,8 @@ namespace MelteLio.Mobile.BravoTra
 		public float width;
 		public float height;
 		public Dialog dialogRestorePurchases;
-		public NotificationReciever notificationReciever;
-		LocalBroadcastManager bManager;
+		public NotificationReciever notificationReceiver;
+		LocalBroadcastManager broadcastManager;
 		IntentFilter intentFilter;
 
 		public IServiceFactory Factory 
@@ -535,16 +534,16 @@ namespace MelteLio.Mobile.BravoTra
 			ServiceErrorListener.Instance.OnServiceError += this.OnServiceError;
 
 			// Create new Notification Receiver.
-			notificationReciever = new NotificationReciever ();
-			notificationReciever.Receive += Recieve;
+			notificationReceiver = new NotificationReciever ();
+			notificationReceiver.Receive += Receive;
 
 			// Create new Broadcast manager with Intent filter.
-			bManager = LocalBroadcastManager.GetInstance (this);
+			broadcastManager = LocalBroadcastManager.GetInstance (this);
 			intentFilter = new IntentFilter ();
 			intentFilter.AddAction ("Notification");
 			// The receiver is registered for the whole activity lifetime and is only unregistered
 			// in OnDestroy.
-			bManager.RegisterReceiver (notificationReciever, intentFilter);
+			broadcastManager.RegisterReceiver (notificationReceiver, intentFilter);
 
 			// Subscribe for event about changing network type.
 			this.Factory.NetworkStateListener.OnNetworkStateChanged += this.OnNetworkStateChanged;
@@ -568,8 +567,8 @@ namespace MelteLio.Mobile.BravoTra
 			metrics.Dispose();
 		}
 
-		//Recieve Action.
-		void Recieve(Context context, Intent intent)
+		//Receive Action.
+		void Receive(Context context, Intent intent)
 		{
 			// Check recieved action.
 			if (intent.Action == "Notification")
@@ -679,7 +678,7 @@ namespace MelteLio.Mobile.BravoTra
 			base.OnDestroy();
 
 			// Unregister reciever.
-			bManager.UnregisterReceiver(notificationReciever);
+			broadcastManager.UnregisterReceiver(notificationReceiver);
 		}
 
 		private void CreatePopupMenu()
@@ -870,8 +869,8 @@ namespace MelteLio.Mobile.BravoTra
 
 		void ChangeLanguageClick(object sender, System.EventArgs e)
 		{
-			var myItent = new Intent (this, typeof(ChangeLanguage));
-			StartActivityForResult (myItent, changeLanguageCode);
+			var myIntent = new Intent (this, typeof(ChangeLanguage));
+			StartActivityForResult (myIntent, changeLanguageCode);
 		}
 
 		protected override void OnActivityResult(int requestCode, Result resultCode, Intent data)
@@ -888,7 +887,7 @@ namespace MelteLio.Mobile.BravoTra
 
 		void OnNetworkStateChanged(object sender, NetworkStateChangedEventArgs args)
 		{
-			UIHelpers.DisplaNetworkStatusChange(this, args);
+			UIHelpers.DisplayNetworkStatusChange(this, args);
 		}
 
 		public int ConvertInPixels(int value)
@@ -922,11 +921,10 @@ namespace MelteLio.Mobile.BravoTra
 
 		public void SetHelpScreenImage()
 		{
-			var me = this;
 			GC.Collect();
 			if (this is Activities.PublicationDetail)
 			{
-				((Activities.PublicationDetail)me).SetHelpScreen();
+				((Activities.PublicationDetail)this).SetHelpScreen();
 			}
 
 		}

@@ -24,7 +24,7 @@ namespace MelteLio.Mobile.BravoTra
 	[Activity(Label = "PreviewFragment")]
 	public class PreviewIssueDialog : Android.Support.V4.App.DialogFragment
 	{
-        private PageIndicator pager;
+        private PageIndicator pageIndicator;
 		public PreviewIssueViewModel Model {  get; set; }
 
 		public PreviewIssueDialog() : base() {
@@ -36,8 +36,8 @@ namespace MelteLio.Mobile.BravoTra
 			PreviewIssueDialog pIssueDialog = new PreviewIssueDialog ();
 			Issue issue = FactoryFacade.Factory.Issues.ById(issueId);
 			pIssueDialog.Model = new PreviewIssueViewModel (issue, FactoryFacade.Factory);
-			// Style 0 with the plain platform theme makes the dialog cover the screen.
-			pIssueDialog.SetStyle (0, Android.Resource.Style.Theme);
+			// The normal style with the plain platform theme makes the dialog cover the screen.
+			pIssueDialog.SetStyle (StyleNormal, Android.Resource.Style.Theme);
 
             return pIssueDialog;
         }		
@@ -68,11 +68,11 @@ namespace MelteLio.Mobile.BravoTra
             vPager.Adapter = adapter;
             vPager.SetCurrentItem(0, true);
 
-            this.pager = new PageIndicator(llPB);
-            this.pager.TotalItems = Model.Issue.PreviewPages.Count;
+            this.pageIndicator = new PageIndicator(llPB);
+            this.pageIndicator.TotalItems = Model.Issue.PreviewPages.Count;
             vPager.PageSelected += (object sender, ViewPager.PageSelectedEventArgs e) =>
                 {
-                    pager.SelectedItem = e.Position;
+                    pageIndicator.SelectedItem = e.Position;
                 }; 
 
             return view;
@@ -109,9 +109,7 @@ namespace MelteLio.Mobile.BravoTra
 
 		public override global::Android.Support.V4.App.Fragment GetItem(int position)
 		{
-			PreviewPageFragment fragment = new PreviewPageFragment (FactoryFacade.Factory);
-
-			return fragment;
+			return new PreviewPageFragment (FactoryFacade.Factory);
 		}
 
         public override Java.Lang.Object InstantiateItem(ViewGroup container, int position)

@@ -25,7 +25,7 @@ namespace MelteLio.Mobile.BravoTra.Adapters
 	/// </summary>
 	public class BookmarksListAdapter : TorritixBaseAdapter
 	{
-		private Context c;
+		private Context context;
 		private LocalBookmarksConverter bookmarksConverter;
 		private List<BookmarkLocal> bookmarksTemp;
         public List<BookmarkLocal> bookmarks = new List<BookmarkLocal>();
@@ -46,11 +46,11 @@ namespace MelteLio.Mobile.BravoTra.Adapters
 		/// When type is "Search", filter must name a SearchBarScopeType member or Enum.Parse throws
 		/// ArgumentException. The default "All" is read only in that case.
 		/// </summary>
-		public BookmarksListAdapter( Context c, string type, string filter = "All", string searchString = null )
+		public BookmarksListAdapter( Context context, string type, string filter = "All", string searchString = null )
 		{
 			this.bookmarksConverter = new LocalBookmarksConverter( ServiceFactory.Instance );
 
-			this.c = c;
+			this.context = context;
             this.bookmarksTemp = bookmarksConverter.ConvertBookmarks( Factory.Bookmarks.GetUsersBookmarks() );
             this.type = type;
             if (type == "Flat")
@@ -75,7 +75,7 @@ namespace MelteLio.Mobile.BravoTra.Adapters
                 this.bookmarks = this.bookmarksTemp.ApplyFilter( searchString, ( SearchBarScopeType )Enum.Parse( typeof( SearchBarScopeType ), filter ) );
             }
 
-			defaultImage = BitmapFactory.DecodeResource( c.Resources, Resource.Drawable.bookmark_placeholder );
+			defaultImage = BitmapFactory.DecodeResource( context.Resources, Resource.Drawable.bookmark_placeholder );
 			memCache = new LRUCache<string, Bitmap>( this.bookmarks.Count );
 			this.InitializeMemoryCache( this.bookmarks.Count );
 		} 
@@ -101,38 +101,38 @@ namespace MelteLio.Mobile.BravoTra.Adapters
 			mMemoryCache = new Dictionary<string, Bitmap>( count );
 			images = new Dictionary<string, bool>( count );
 
-			Bitmap defaultImage = BitmapFactory.DecodeResource( c.Resources, Resource.Drawable.bookmark_placeholder );
+			Bitmap defaultImage = BitmapFactory.DecodeResource( context.Resources, Resource.Drawable.bookmark_placeholder );
 
             int i = 0;
 
-            foreach (BookmarkLocal b in bookmarks)
+            foreach (BookmarkLocal bookmark in bookmarks)
 			{
-                var issue = Factory.Issues.ById (b.IssueId);
+                var issue = Factory.Issues.ById (bookmark.IssueId);
 
 				if( type == "Grouped" )
                 {
-					var p = Factory.Publications.ById( issue.PublicationId );
-					publicationNames.Add( p.Title );
+					var publication = Factory.Publications.ById( issue.PublicationId );
+					publicationNames.Add( publication.Title );
 				}
 
-				if( mMemoryCache.ContainsKey( b.Id ) == false )
+				if( mMemoryCache.ContainsKey( bookmark.Id ) == false )
 				{
 					//Check if items are downloaded
-                    if (Factory.Storage.IsIssueThumbnailDownloaded(issue, b.PageNumber ) )
+                    if (Factory.Storage.IsIssueThumbnailDownloaded(issue, bookmark.PageNumber ) )
                     {
                         String path = Factory.Storage.GetIssueItemPath(
                             issue,
                             IssueFileItemTypes.PageThumbnail,
-                            b.PageNumber);
-						memCache.Put( b.Id , BitmapFactory.DecodeFile( path ) );
+                            bookmark.PageNumber);
+						memCache.Put( bookmark.Id , BitmapFactory.DecodeFile( path ) );
 						// Dictionary.Add throws on a duplicate key, so bookmark Ids must be unique
 						// within the list.
-						images.Add( b.Id, true );
+						images.Add( bookmark.Id, true );
 					}
 					else
                     {
-						memCache.Put( b.Id, defaultImage );
-						images.Add( b.Id, false );
+						memCache.Put( bookmark.Id, defaultImage );
+						images.Add( bookmark.Id, false );
 					}
 				}
                 i += 1;
@@ -160,7 +160,7 @@ namespace MelteLio.Mobile.BravoTra.Adapters
 			// the header first and it is shown again only where needed.
 			if( v == null )
 			{
-				LayoutInflater inflater = (LayoutInflater)c.GetSystemService( Context.LayoutInflaterService );
+				LayoutInflater inflater = (LayoutInflater)context.GetSystemService( Context.LayoutInflaterService );
 				v = inflater.Inflate( Resource.Layout.bookmarks_row, null );
 			}
            
@@ -187,11 +187,11 @@ namespace MelteLio.Mobile.BravoTra.Adapters
 				}
 			}
 
-            ImageView i = v.FindViewById<ImageView>(Resource.Id.bkmk_image);
-            i.SetWillNotCacheDrawing(false);
-            i.SetWillNotDraw(false);
-			i.SetScaleType( ImageView.ScaleType.FitCenter );
-			i.DrawingCacheQuality = DrawingCacheQuality.Low;
+            ImageView imageView = v.FindViewById<ImageView>(Resource.Id.bkmk_image);
+            imageView.SetWillNotCacheDrawing(false);
+            imageView.SetWillNotDraw(false);
+			imageView.SetScaleType( ImageView.ScaleType.FitCenter );
+			imageView.DrawingCacheQuality = DrawingCacheQuality.Low;
 
 
 			// On a cache hit the thumbnail is shown at once. On a miss the placeholder is shown
@@ -200,14 +200,14 @@ namespace MelteLio.Mobile.BravoTra.Adapters
 
 			if( bitmapTile != null )
 			{	
-                i.SetImageBitmap( bitmapTile );
+                imageView.SetImageBitmap( bitmapTile );
                 bitmapTile = null;
 			}
 			else
 			{
-                i.SetImageBitmap( this.defaultImage );
+                imageView.SetImageBitmap( this.defaultImage );
 
-				bitmapLoader = new BitmapWorkerTask( this.bookmarks, this.images, this.defaultImage, i, this.memCache );
+				bitmapLoader = new BitmapWorkerTask( this.bookmarks, this.images, this.defaultImage, imageView, this.memCache );
 				bitmapLoader.Execute( new string[]{ this.bookmarks[ position ].Id } );
                 }
             return v;
@@ -219,16 +219,16 @@ namespace MelteLio.Mobile.BravoTra.Adapters
         /// </summary>
         private void DisplayHeader( int position, View v )
         {
-            LinearLayout lhl = v.FindViewById<LinearLayout>(Resource.Id.issuesListHeaderLayout);
-            lhl.Visibility = ViewStates.Visible;
+            LinearLayout headerLayout = v.FindViewById<LinearLayout>(Resource.Id.issuesListHeaderLayout);
+            headerLayout.Visibility = ViewStates.Visible;
             TextView title = v.FindViewById<TextView>( Resource.Id.issuesListTitleTextView );
 			title.Text = publicationNames[ position ];
         }
 
         private void DisplayBookmark( int position, View v )
         {
-            LinearLayout lhl = v.FindViewById<LinearLayout>( Resource.Id.issuesListHeaderLayout );
-            lhl.Visibility = ViewStates.Gone;
+            LinearLayout headerLayout = v.FindViewById<LinearLayout>( Resource.Id.issuesListHeaderLayout );
+            headerLayout.Visibility = ViewStates.Gone;
 
             TextView title = v.FindViewById<TextView>(Resource.Id.bkmk_title_text);
             title.Text = bookmarks[position].BookmarkName;
@@ -237,7 +237,7 @@ namespace MelteLio.Mobile.BravoTra.Adapters
             note.Text = bookmarks[position].BookmarkNote;
 
             TextView date = v.FindViewById<TextView>(Resource.Id.bookmarklist_txtPg);
-			date.Text = c.Resources.GetString( Resource.String.pagenumberlabel ) + bookmarks[position].PageNumber;
+			date.Text = context.Resources.GetString( Resource.String.pagenumberlabel ) + bookmarks[position].PageNumber;
 
         
             //Bind editing listeners
@@ -308,7 +308,7 @@ namespace MelteLio.Mobile.BravoTra.Adapters
 				this.bookmark = bookmark;
             }
 
-			public void OnClick( View kl )
+			public void OnClick( View view )
             {
 				(( Activities.Bookmarks )v.Context).ListViewBookmarksItemClick (v, bookmark);
             }
@@ -320,16 +320,16 @@ namespace MelteLio.Mobile.BravoTra.Adapters
 		public class EditButtonClickListener: Java.Lang.Object, View.IOnClickListener
         {
 			View v;
-			public BookmarkLocal	b{get;set;}
-			public EditButtonClickListener(View v, BookmarkLocal b)
+			public BookmarkLocal	bookmark{get;set;}
+			public EditButtonClickListener(View v, BookmarkLocal bookmark)
             {
 				this.v = v;
-				this.b = b;
+				this.bookmark = bookmark;
             }
 
-			public void OnClick( View kl )
+			public void OnClick( View view )
             {
-				(( Activities.Bookmarks )v.Context).CreateEditNoteDialog (b, v);
+				(( Activities.Bookmarks )v.Context).CreateEditNoteDialog (bookmark, v);
             }
         }
 		public class DeleteButtonClickListener: Java.Lang.Object, View.IOnClickListener
@@ -341,11 +341,11 @@ namespace MelteLio.Mobile.BravoTra.Adapters
 			IServiceFactory factory;
 
 
-			public DeleteButtonClickListener(IServiceFactory factory, BookmarksListAdapter parent, BookmarkLocal b, View v)
+			public DeleteButtonClickListener(IServiceFactory factory, BookmarksListAdapter parent, BookmarkLocal bookmark, View v)
             {
 				this.factory = factory;
 				this.parent = parent;
-                bookmark = b;
+                this.bookmark = bookmark;
                 this.v = v;
             }
 
@@ -353,16 +353,16 @@ namespace MelteLio.Mobile.BravoTra.Adapters
 			/// Deletes through the service using the plain Bookmark from DownCast, then removes the
 			/// entry from the adapter's list and refreshes it.
 			/// </summary>
-			public void OnClick( View kl )
+			public void OnClick( View view )
             {
-				Bookmark b = bookmark;
+				Bookmark plainBookmark = bookmark;
 
 				if (bookmark != null)
 				{
-					b = bookmark.DownCast();
+					plainBookmark = bookmark.DownCast();
 				}
 
-				factory.Bookmarks.Delete(b);
+				factory.Bookmarks.Delete(plainBookmark);
 
 				// List.Remove uses Equals, so this removes the same bookmark object this row was
 				// bound to, unless BookmarkLocal overrides Equals. In "Grouped" mode its publication

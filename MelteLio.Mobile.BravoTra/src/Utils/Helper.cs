@@ -27,7 +27,7 @@ namespace MelteLio.Mobile.BravoTra.Utils
         /// Debounces network changes. Each call cancels the pending timer, so only the last state
         /// within 200 ms is considered, and a state equal to the last one shown is not shown again.
         /// </summary>
-        public static void DisplaNetworkStatusChange(Activity activity, NetworkStateChangedEventArgs args)
+        public static void DisplayNetworkStatusChange(Activity activity, NetworkStateChangedEventArgs args)
         {
             if (statusTimer!=null)
             {
@@ -161,12 +161,12 @@ namespace MelteLio.Mobile.BravoTra.Utils
         /// Converts dp to pixels, rounding to the nearest whole pixel. For example, 10 dp at
         /// density 1.5 gives 10*1.5+0.5 = 15.5, which truncates to 15.
         /// </summary>
-        public static int ConvertInPixels(int value, Context c)
+        public static int ConvertInPixels(int value, Context context)
         {
             float dip = (float)value;
-            Resources r = c.Resources;
-            c = null;
-            return (int)(dip * r.DisplayMetrics.Density + 0.5f);
+            Resources resources = context.Resources;
+            context = null;
+            return (int)(dip * resources.DisplayMetrics.Density + 0.5f);
         }
 
         public static Android.Graphics.Color toAndroidColor(this string hexColor)
@@ -184,7 +184,7 @@ namespace MelteLio.Mobile.BravoTra.Utils
 
             var result = IsTabletDevice(context);
 
-            var hasTelephoneManager = HasTeleponeManager(context);
+            var hasTelephoneManager = HasTelephoneManager(context);
 
             if (result == true)
             {
@@ -199,7 +199,7 @@ namespace MelteLio.Mobile.BravoTra.Utils
             return false;
         }
 
-        public static bool HasTeleponeManager(Context context)
+        public static bool HasTelephoneManager(Context context)
         {
             var tm = (Android.Telephony.TelephonyManager)context.GetSystemService(Context.TelephonyService);
             return tm.PhoneType != Android.Telephony.PhoneType.None;
