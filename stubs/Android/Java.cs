@@ -381,14 +381,6 @@ namespace Java.Text
 	}
 }
 
-namespace Java.Util.Concurrent
-{
-	// Imported by AsyncWorkers/AttributeSet.cs, which uses nothing from it.
-	public class TimeUnit : Java.Lang.Object
-	{
-	}
-}
-
 namespace Java.Util
 {
 	public sealed class Locale : Java.Lang.Object
