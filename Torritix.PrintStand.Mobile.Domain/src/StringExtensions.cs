@@ -42,7 +42,7 @@ namespace Torritix.PrintStand.Mobile.Domain
 		public static int ToVersionNumber( this string versionString)
 		{
 			string sanitizedVersionNumberString = string.Empty;
-			int sanitizedVerionNumberInt = 0;
+			int sanitizedVersionNumberInt = 0;
 			string [] components = versionString.Split('.');
 
 			if (components.Length != 3)
@@ -52,8 +52,8 @@ namespace Torritix.PrintStand.Mobile.Domain
 				sanitizedVersionNumberString+=SanitizedVersionPart(versionPart);
 
 			// Fails when a part is not numeric or the joined digits exceed the int range.
-			if (int.TryParse(sanitizedVersionNumberString, out sanitizedVerionNumberInt))
-				return sanitizedVerionNumberInt;
+			if (int.TryParse(sanitizedVersionNumberString, out sanitizedVersionNumberInt))
+				return sanitizedVersionNumberInt;
 			
 			throw new InvalidCastException(string.Format("Can not Cast this {0} to a valid version number",versionString));
 		}
@@ -65,7 +65,7 @@ namespace Torritix.PrintStand.Mobile.Domain
 		public static bool TryToVersionNumber( this string versionString,out int versionNumber)
 		{
 			string sanitizedVersionNumberString = string.Empty;
-			int sanitizedVerionNumberInt = 0;
+			int sanitizedVersionNumberInt = 0;
 			string [] components = versionString.Split('.');
 			
 			if (components.Length != 3)
@@ -77,9 +77,9 @@ namespace Torritix.PrintStand.Mobile.Domain
 			foreach(string versionPart in components)
 				sanitizedVersionNumberString+=SanitizedVersionPart(versionPart);
 			
-			if (int.TryParse(sanitizedVersionNumberString, out sanitizedVerionNumberInt))
+			if (int.TryParse(sanitizedVersionNumberString, out sanitizedVersionNumberInt))
 			{
-				versionNumber = sanitizedVerionNumberInt;
+				versionNumber = sanitizedVersionNumberInt;
 				return true;	
 			}
 			versionNumber = -1;
