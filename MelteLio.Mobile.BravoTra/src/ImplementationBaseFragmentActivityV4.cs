@@ -215,7 +215,7 @@ namespace MelteLio.Mobile.BravoTra
 			if (element == null || element.Id != model.SelectedToc)
 			{
 				llTableOfContentItem.SetBackgroundColor (commonDivideColor);
-				var color = model.Style.TextColorColor.toAndroidColor();
+				var color = model.Style.TextColor.toAndroidColor();
 
 				tvPageNumber.SetTextColor (color);
 				tvPageNumber.SetBackgroundColor (Android.Graphics.Color.ParseColor ("#F2F2F2"));
@@ -224,7 +224,7 @@ namespace MelteLio.Mobile.BravoTra
 			else
 			{
 				llTableOfContentItem.SetBackgroundColor (model.Style.SelectedBackgroundColor.toAndroidColor());
-				var textColor = model.Style.SelectedTextColorColor.toAndroidColor();
+				var textColor = model.Style.SelectedTextColor.toAndroidColor();
 
 				tvPageNumber.SetTextColor (textColor);
 				tvPageNumber.SetBackgroundColor (commonDivideColor);

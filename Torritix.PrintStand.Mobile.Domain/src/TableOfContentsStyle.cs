@@ -21,9 +21,9 @@ namespace Torritix.PrintStand.Mobile.Domain
                     _default = new TableOfContentsStyle
                     {
                         BackgroundColor = ApplicationThemeColors.Current.C2,
-                        TextColorColor = ApplicationThemeColors.Current.C5,
+                        TextColor = ApplicationThemeColors.Current.C5,
                         SelectedBackgroundColor = ApplicationThemeColors.Current.C1,
-                        SelectedTextColorColor = ApplicationThemeColors.Current.C7,
+                        SelectedTextColor = ApplicationThemeColors.Current.C7,
                         GridLineColor = ApplicationThemeColors.Current.C6,
                     };
                 }
@@ -34,11 +34,11 @@ namespace Torritix.PrintStand.Mobile.Domain
 
         public string BackgroundColor { get; set; }
 
-        public string TextColorColor { get; set; }
+        public string TextColor { get; set; }
 
         public string SelectedBackgroundColor { get; set; }
 
-        public string SelectedTextColorColor { get; set; }
+        public string SelectedTextColor { get; set; }
 
         public string GridLineColor { get; set; }
     }
