@@ -173,7 +173,7 @@ namespace Torritix.PrintStand.Mobile.ViewModels
 			set { ruleSet = value; }
 		}
 
-		public Func<T , bool> Contidion 
+		public Func<T , bool> Condition 
 		{
 			get { return condition; }
 			set { condition = value; }
@@ -188,12 +188,12 @@ namespace Torritix.PrintStand.Mobile.ViewModels
 			PropertyName = name;
 			Messages = new List<string>();
 			extractor = property;
-			Contidion = condition ?? ( k => true );
+			Condition = condition ?? ( k => true );
 		}
 		
 		public bool IsConditionSatisfied ( T item )
 		{
-			return Contidion ( item );
+			return Condition ( item );
 		}
 		
 	}
@@ -259,7 +259,7 @@ namespace Torritix.PrintStand.Mobile.ViewModels
 				rule.Formater = Formatter;
 				
 			if ( Condition != null )
-				rule.Contidion = Condition;
+				rule.Condition = Condition;
 				
 			Holder.AddRule( rule );
 		}
