@@ -19,7 +19,7 @@ namespace Torritix.PrintStand.Mobile.ViewModels
 			// The format text has no placeholder, so the e-mail argument is ignored and the
 			// message reads as written.
 			RuleFor ("Password" , lv => lv.Password )
-				.WithMessageWithAgrs ("Password must be at least 8 chars long"  , ( f , k ) => string.Format ( f , k.Email ))
+				.WithMessageWithArgs ("Password must be at least 8 chars long"  , ( f , k ) => string.Format ( f , k.Email ))
 				.Length(8 , 20)
 				;
 		}

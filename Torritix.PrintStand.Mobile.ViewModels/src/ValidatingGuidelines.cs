@@ -27,9 +27,9 @@ namespace Torritix.PrintStand.Mobile.ViewModels
 			return builder;
 		}
 		
-		public static RuleBuilder<T> WithMessageWithAgrs<T> ( this RuleBuilder<T> builder , string format , Func<string, T , string> formater )
+		public static RuleBuilder<T> WithMessageWithArgs<T> ( this RuleBuilder<T> builder , string format , Func<string, T , string> formatter )
 		{
-			builder.Formatter = new MessageFormatter<T> ( format , formater );
+			builder.Formatter = new MessageFormatter<T> ( format , formatter );
 			
 			return builder;
 		}
@@ -254,7 +254,7 @@ namespace Torritix.PrintStand.Mobile.ViewModels
 				rule.PropertyName = Name.Localized();
 				
 			// Only overrides the rule's own default message when WithMessage or
-			// WithMessageWithAgrs was called first.
+			// WithMessageWithArgs was called first.
 			if ( Formatter != null )
 				rule.Formater = Formatter;
 				
