@@ -10,7 +10,7 @@ namespace Torritix.PrintStand.Mobile.ViewModels
 	{
 		public EmailValidator ( string name , Func<T , object> prop ) : base ( name , prop )
 		{
-			Formater = new MessageFormatter<T> ( "{0} is not a valid e-mail" , ( m , i ) => string.Format ( m , PropertyName ) );
+			Formatter = new MessageFormatter<T> ( "{0} is not a valid e-mail" , ( m , i ) => string.Format ( m , PropertyName ) );
 		}
 		
 		public override void Validate ( T item )
@@ -18,7 +18,7 @@ namespace Torritix.PrintStand.Mobile.ViewModels
 			var val = extractor ( item );
 			
 			if ( val != null && val.ToString() != string.Empty && !FormValidation.IsValidEmail ( val.ToString() ) )
-				Messages.Add ( Formater.GetMessage ( item ) );
+				Messages.Add ( Formatter.GetMessage ( item ) );
 		}
 	}
 }

@@ -127,7 +127,7 @@ namespace Torritix.PrintStand.Mobile.ViewModels
 	
 	public abstract class PropertyRule<T> 
 	{
-		private MessageFormatter<T> formater;
+		private MessageFormatter<T> formatter;
 	
 		private List<string> messages;
 	
@@ -141,10 +141,10 @@ namespace Torritix.PrintStand.Mobile.ViewModels
 		
 		public abstract void Validate ( T item );
 		
-		public MessageFormatter<T> Formater 
+		public MessageFormatter<T> Formatter 
 		{
-			get { return formater; }
-			set { formater = value; }
+			get { return formatter; }
+			set { formatter = value; }
 		}
 				
 		public List<string> Messages 
@@ -256,7 +256,7 @@ namespace Torritix.PrintStand.Mobile.ViewModels
 			// Only overrides the rule's own default message when WithMessage or
 			// WithMessageWithArgs was called first.
 			if ( Formatter != null )
-				rule.Formater = Formatter;
+				rule.Formatter = Formatter;
 				
 			if ( Condition != null )
 				rule.Condition = Condition;
@@ -335,7 +335,7 @@ namespace Torritix.PrintStand.Mobile.ViewModels
 	{
 		public CreditCardValidator (string name , Func<T , object> prop ) : base ( name , prop )
 		{
-			Formater = new MessageFormatter<T> ( "Invalid Credit Card Number for {0}" , ( f , i ) => string.Format ( f , PropertyName ) );
+			Formatter = new MessageFormatter<T> ( "Invalid Credit Card Number for {0}" , ( f , i ) => string.Format ( f , PropertyName ) );
 		}
 		
 		/// <summary>
@@ -364,7 +364,7 @@ namespace Torritix.PrintStand.Mobile.ViewModels
 			{
 			    if (!char.IsDigit(c)) 
 			    { 
-			        Messages.Add ( Formater.GetMessage ( context ) );
+			        Messages.Add ( Formatter.GetMessage ( context ) );
 			        return; 
 			    }
 			
@@ -378,7 +378,7 @@ namespace Torritix.PrintStand.Mobile.ViewModels
 	        }
 	        if ( CheckSum % 10 != 0 )
 			{
-				Messages.Add ( Formater.GetMessage ( context ) );
+				Messages.Add ( Formatter.GetMessage ( context ) );
 			}
 		}
 	}
@@ -398,7 +398,7 @@ namespace Torritix.PrintStand.Mobile.ViewModels
 			
 			// The message uses the compared value captured by the constructor, even if
 			// ValueToCompare is changed later.
-			Formater = new MessageFormatter<T> ( "{0} should be equal to {1}" , ( m , i ) => string.Format ( m , extractor ( i ) , valueToCompare ) );
+			Formatter = new MessageFormatter<T> ( "{0} should be equal to {1}" , ( m , i ) => string.Format ( m , extractor ( i ) , valueToCompare ) );
 		}
 		
 		public override void Validate ( T context )
@@ -409,7 +409,7 @@ namespace Torritix.PrintStand.Mobile.ViewModels
 			var eq = ValueToCompare.Equals ( val );
 			
 			if ( !eq )
-				Messages.Add ( Formater.GetMessage ( context ) );
+				Messages.Add ( Formatter.GetMessage ( context ) );
 		}
 	
 	}
@@ -427,13 +427,13 @@ namespace Torritix.PrintStand.Mobile.ViewModels
 		{
 			ValidationFunc = validationFunc;
 			// The format is localized here and again inside MessageFormatter.
-			Formater = new MessageFormatter<T> ( "{0} is Not Valid".Localized() , ( m , i ) => string.Format ( m , PropertyName ) );
+			Formatter = new MessageFormatter<T> ( "{0} is Not Valid".Localized() , ( m , i ) => string.Format ( m , PropertyName ) );
 		}
 		
 		public override void Validate ( T context )
 		{
 			if ( !ValidationFunc ( context) )
-				Messages.Add ( Formater.GetMessage ( context ) );
+				Messages.Add ( Formatter.GetMessage ( context ) );
 		}
 	}
 	
@@ -462,7 +462,7 @@ namespace Torritix.PrintStand.Mobile.ViewModels
 			MinLength = min;
 			MaxLength = max;
 			
-			Formater = new MessageFormatter<T> ( "{0} should have length between {1} and {2}".Localized() , ( m , i ) => string.Format ( m , PropertyName , MinLength , MaxLength ) );
+			Formatter = new MessageFormatter<T> ( "{0} should have length between {1} and {2}".Localized() , ( m , i ) => string.Format ( m , PropertyName , MinLength , MaxLength ) );
 		}
 		
 		/// <summary>
@@ -484,7 +484,7 @@ namespace Torritix.PrintStand.Mobile.ViewModels
 			
 			if ( asString.Length < minLength || asString.Length > maxLength )
 			{
-				Messages.Add ( Formater.GetMessage ( item ) );
+				Messages.Add ( Formatter.GetMessage ( item ) );
 			}
 		}
 	}
@@ -495,7 +495,7 @@ namespace Torritix.PrintStand.Mobile.ViewModels
 		{
 			// Uses the constructor's name rather than PropertyName, so the name Build sets later
 			// does not reach this message.
-			Formater = MessageFormatter<T>.StaticFormaterWithArgs ( "{0} should not be empty".Localized() , name );
+			Formatter = MessageFormatter<T>.StaticFormaterWithArgs ( "{0} should not be empty".Localized() , name );
 		}
 		
 		public override void Validate ( T item )
@@ -506,7 +506,7 @@ namespace Torritix.PrintStand.Mobile.ViewModels
 			// Only strings are checked for emptiness; any non-null non-string value counts as
 			// present.
 			if ( val == null || val is string && string.IsNullOrEmpty ( val as string ) )				
-				Messages.Add ( Formater.GetMessage ( item ) );
+				Messages.Add ( Formatter.GetMessage ( item ) );
 		}
 	}
 }
