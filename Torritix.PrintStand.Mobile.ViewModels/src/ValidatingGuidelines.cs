@@ -291,12 +291,12 @@ namespace Torritix.PrintStand.Mobile.ViewModels
 	{
 		private string format;
 	
-		private Func<string , T , string> formaterFunc;
+		private Func<string , T , string> formatterFunc;
 		
-		public Func<string , T , string> FormaterFunc  
+		public Func<string , T , string> FormatterFunc  
 		{
-			get { return formaterFunc; }
-			set { formaterFunc = value; }
+			get { return formatterFunc; }
+			set { formatterFunc = value; }
 		}
 		
 		public string Format 
@@ -305,17 +305,17 @@ namespace Torritix.PrintStand.Mobile.ViewModels
 			set { format = value; }
 		}
 		
-		public MessageFormatter ( string format , Func<string , T , string> formaterFunc )
+		public MessageFormatter ( string format , Func<string , T , string> formatterFunc )
 		{
 			// The format is localized once at construction, before the formatter function inserts
 			// any arguments.
 			Format = format.Localized(); 
-			FormaterFunc = formaterFunc;
+			FormatterFunc = formatterFunc;
 		}
 		
 		public string GetMessage ( T item ) 
 		{
-			return FormaterFunc ( Format , item );
+			return FormatterFunc ( Format , item );
 		}
 		
 		public static MessageFormatter<T> StaticFormater ( string message ) 
