@@ -318,12 +318,12 @@ namespace Torritix.PrintStand.Mobile.ViewModels
 			return FormatterFunc ( Format , item );
 		}
 		
-		public static MessageFormatter<T> StaticFormater ( string message ) 
+		public static MessageFormatter<T> StaticFormatter ( string message ) 
 		{
 			return new MessageFormatter<T> ( message , ( a , b ) => message );
 		}
 		
-		public static MessageFormatter<T> StaticFormaterWithArgs ( string message , params object[] args) 
+		public static MessageFormatter<T> StaticFormatterWithArgs ( string message , params object[] args) 
 		{
 			// Arguments are captured at creation, so the message does not change with the item
 			// being validated.
@@ -495,7 +495,7 @@ namespace Torritix.PrintStand.Mobile.ViewModels
 		{
 			// Uses the constructor's name rather than PropertyName, so the name Build sets later
 			// does not reach this message.
-			Formatter = MessageFormatter<T>.StaticFormaterWithArgs ( "{0} should not be empty".Localized() , name );
+			Formatter = MessageFormatter<T>.StaticFormatterWithArgs ( "{0} should not be empty".Localized() , name );
 		}
 		
 		public override void Validate ( T item )
