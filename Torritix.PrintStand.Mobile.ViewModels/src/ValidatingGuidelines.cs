@@ -88,9 +88,7 @@ namespace Torritix.PrintStand.Mobile.ViewModels
 		{
 			// The name is localized here and again in Build, so a rule's PropertyName is the
 			// localized form of the localized name.
-			RuleBuilder<T> r = new RuleBuilder<T> ( this , name.Localized() , property );
-			
-			return r;
+			return new RuleBuilder<T> ( this , name.Localized() , property );
 		}
 		
 		public void AddRule ( PropertyRule<T> rule )
