@@ -102,7 +102,7 @@ namespace Torritix.PrintStand.Mobile.ViewModels
 		/// </summary>
 		public ValidationResult Validate ( T item , string ruleSet = null )
 		{
-			ValidationResult r = new ValidationResult ();
+			ValidationResult result = new ValidationResult ();
 			
 			foreach ( var rule in rules )
 			{
@@ -114,11 +114,11 @@ namespace Torritix.PrintStand.Mobile.ViewModels
 					rule.Validate ( item );
 					
 					if ( !rule.IsValid )
-						r.Messages.AddRange ( rule.Messages );
+						result.Messages.AddRange ( rule.Messages );
 				}
 			}
 						
-			return r;
+			return result;
 		}
 		
 	}
