@@ -27,9 +27,9 @@ namespace Torritix.PrintStand.Mobile.ViewModels
 			return builder;
 		}
 		
-		public static RuleBuilder<T> WithMessageWithAgrs<T> ( this RuleBuilder<T> builder , string format , Func<string, T , string> formater )
+		public static RuleBuilder<T> WithMessageWithArgs<T> ( this RuleBuilder<T> builder , string format , Func<string, T , string> formatter )
 		{
-			builder.Formatter = new MessageFormatter<T> ( format , formater );
+			builder.Formatter = new MessageFormatter<T> ( format , formatter );
 			
 			return builder;
 		}
@@ -88,9 +88,7 @@ namespace Torritix.PrintStand.Mobile.ViewModels
 		{
 			// The name is localized here and again in Build, so a rule's PropertyName is the
 			// localized form of the localized name.
-			RuleBuilder<T> r = new RuleBuilder<T> ( this , name.Localized() , property );
-			
-			return r;
+			return new RuleBuilder<T> ( this , name.Localized() , property );
 		}
 		
 		public void AddRule ( PropertyRule<T> rule )
@@ -104,7 +102,7 @@ namespace Torritix.PrintStand.Mobile.ViewModels
 		/// </summary>
 		public ValidationResult Validate ( T item , string ruleSet = null )
 		{
-			ValidationResult r = new ValidationResult ();
+			ValidationResult result = new ValidationResult ();
 			
 			foreach ( var rule in rules )
 			{
@@ -116,18 +114,18 @@ namespace Torritix.PrintStand.Mobile.ViewModels
 					rule.Validate ( item );
 					
 					if ( !rule.IsValid )
-						r.Messages.AddRange ( rule.Messages );
+						result.Messages.AddRange ( rule.Messages );
 				}
 			}
 						
-			return r;
+			return result;
 		}
 		
 	}
 	
 	public abstract class PropertyRule<T> 
 	{
-		private MessageFormatter<T> formater;
+		private MessageFormatter<T> formatter;
 	
 		private List<string> messages;
 	
@@ -141,10 +139,10 @@ namespace Torritix.PrintStand.Mobile.ViewModels
 		
 		public abstract void Validate ( T item );
 		
-		public MessageFormatter<T> Formater 
+		public MessageFormatter<T> Formatter 
 		{
-			get { return formater; }
-			set { formater = value; }
+			get { return formatter; }
+			set { formatter = value; }
 		}
 				
 		public List<string> Messages 
@@ -173,7 +171,7 @@ namespace Torritix.PrintStand.Mobile.ViewModels
 			set { ruleSet = value; }
 		}
 
-		public Func<T , bool> Contidion 
+		public Func<T , bool> Condition 
 		{
 			get { return condition; }
 			set { condition = value; }
@@ -188,12 +186,12 @@ namespace Torritix.PrintStand.Mobile.ViewModels
 			PropertyName = name;
 			Messages = new List<string>();
 			extractor = property;
-			Contidion = condition ?? ( k => true );
+			Condition = condition ?? ( k => true );
 		}
 		
 		public bool IsConditionSatisfied ( T item )
 		{
-			return Contidion ( item );
+			return Condition ( item );
 		}
 		
 	}
@@ -254,12 +252,12 @@ namespace Torritix.PrintStand.Mobile.ViewModels
 				rule.PropertyName = Name.Localized();
 				
 			// Only overrides the rule's own default message when WithMessage or
-			// WithMessageWithAgrs was called first.
+			// WithMessageWithArgs was called first.
 			if ( Formatter != null )
-				rule.Formater = Formatter;
+				rule.Formatter = Formatter;
 				
 			if ( Condition != null )
-				rule.Contidion = Condition;
+				rule.Condition = Condition;
 				
 			Holder.AddRule( rule );
 		}
@@ -291,12 +289,12 @@ namespace Torritix.PrintStand.Mobile.ViewModels
 	{
 		private string format;
 	
-		private Func<string , T , string> formaterFunc;
+		private Func<string , T , string> formatterFunc;
 		
-		public Func<string , T , string> FormaterFunc  
+		public Func<string , T , string> FormatterFunc  
 		{
-			get { return formaterFunc; }
-			set { formaterFunc = value; }
+			get { return formatterFunc; }
+			set { formatterFunc = value; }
 		}
 		
 		public string Format 
@@ -305,25 +303,25 @@ namespace Torritix.PrintStand.Mobile.ViewModels
 			set { format = value; }
 		}
 		
-		public MessageFormatter ( string format , Func<string , T , string> formaterFunc )
+		public MessageFormatter ( string format , Func<string , T , string> formatterFunc )
 		{
 			// The format is localized once at construction, before the formatter function inserts
 			// any arguments.
 			Format = format.Localized(); 
-			FormaterFunc = formaterFunc;
+			FormatterFunc = formatterFunc;
 		}
 		
 		public string GetMessage ( T item ) 
 		{
-			return FormaterFunc ( Format , item );
+			return FormatterFunc ( Format , item );
 		}
 		
-		public static MessageFormatter<T> StaticFormater ( string message ) 
+		public static MessageFormatter<T> StaticFormatter ( string message ) 
 		{
 			return new MessageFormatter<T> ( message , ( a , b ) => message );
 		}
 		
-		public static MessageFormatter<T> StaticFormaterWithArgs ( string message , params object[] args) 
+		public static MessageFormatter<T> StaticFormatterWithArgs ( string message , params object[] args) 
 		{
 			// Arguments are captured at creation, so the message does not change with the item
 			// being validated.
@@ -335,7 +333,7 @@ namespace Torritix.PrintStand.Mobile.ViewModels
 	{
 		public CreditCardValidator (string name , Func<T , object> prop ) : base ( name , prop )
 		{
-			Formater = new MessageFormatter<T> ( "Invalid Credit Card Number for {0}" , ( f , i ) => string.Format ( f , PropertyName ) );
+			Formatter = new MessageFormatter<T> ( "Invalid Credit Card Number for {0}" , ( f , i ) => string.Format ( f , PropertyName ) );
 		}
 		
 		/// <summary>
@@ -364,7 +362,7 @@ namespace Torritix.PrintStand.Mobile.ViewModels
 			{
 			    if (!char.IsDigit(c)) 
 			    { 
-			        Messages.Add ( Formater.GetMessage ( context ) );
+			        Messages.Add ( Formatter.GetMessage ( context ) );
 			        return; 
 			    }
 			
@@ -378,7 +376,7 @@ namespace Torritix.PrintStand.Mobile.ViewModels
 	        }
 	        if ( CheckSum % 10 != 0 )
 			{
-				Messages.Add ( Formater.GetMessage ( context ) );
+				Messages.Add ( Formatter.GetMessage ( context ) );
 			}
 		}
 	}
@@ -398,7 +396,7 @@ namespace Torritix.PrintStand.Mobile.ViewModels
 			
 			// The message uses the compared value captured by the constructor, even if
 			// ValueToCompare is changed later.
-			Formater = new MessageFormatter<T> ( "{0} should be equal to {1}" , ( m , i ) => string.Format ( m , extractor ( i ) , valueToCompare ) );
+			Formatter = new MessageFormatter<T> ( "{0} should be equal to {1}" , ( m , i ) => string.Format ( m , extractor ( i ) , valueToCompare ) );
 		}
 		
 		public override void Validate ( T context )
@@ -409,7 +407,7 @@ namespace Torritix.PrintStand.Mobile.ViewModels
 			var eq = ValueToCompare.Equals ( val );
 			
 			if ( !eq )
-				Messages.Add ( Formater.GetMessage ( context ) );
+				Messages.Add ( Formatter.GetMessage ( context ) );
 		}
 	
 	}
@@ -427,13 +425,13 @@ namespace Torritix.PrintStand.Mobile.ViewModels
 		{
 			ValidationFunc = validationFunc;
 			// The format is localized here and again inside MessageFormatter.
-			Formater = new MessageFormatter<T> ( "{0} is Not Valid".Localized() , ( m , i ) => string.Format ( m , PropertyName ) );
+			Formatter = new MessageFormatter<T> ( "{0} is Not Valid".Localized() , ( m , i ) => string.Format ( m , PropertyName ) );
 		}
 		
 		public override void Validate ( T context )
 		{
 			if ( !ValidationFunc ( context) )
-				Messages.Add ( Formater.GetMessage ( context ) );
+				Messages.Add ( Formatter.GetMessage ( context ) );
 		}
 	}
 	
@@ -462,7 +460,7 @@ namespace Torritix.PrintStand.Mobile.ViewModels
 			MinLength = min;
 			MaxLength = max;
 			
-			Formater = new MessageFormatter<T> ( "{0} should have length between {1} and {2}".Localized() , ( m , i ) => string.Format ( m , PropertyName , MinLength , MaxLength ) );
+			Formatter = new MessageFormatter<T> ( "{0} should have length between {1} and {2}".Localized() , ( m , i ) => string.Format ( m , PropertyName , MinLength , MaxLength ) );
 		}
 		
 		/// <summary>
@@ -484,7 +482,7 @@ namespace Torritix.PrintStand.Mobile.ViewModels
 			
 			if ( asString.Length < minLength || asString.Length > maxLength )
 			{
-				Messages.Add ( Formater.GetMessage ( item ) );
+				Messages.Add ( Formatter.GetMessage ( item ) );
 			}
 		}
 	}
@@ -495,7 +493,7 @@ namespace Torritix.PrintStand.Mobile.ViewModels
 		{
 			// Uses the constructor's name rather than PropertyName, so the name Build sets later
 			// does not reach this message.
-			Formater = MessageFormatter<T>.StaticFormaterWithArgs ( "{0} should not be empty".Localized() , name );
+			Formatter = MessageFormatter<T>.StaticFormatterWithArgs ( "{0} should not be empty".Localized() , name );
 		}
 		
 		public override void Validate ( T item )
@@ -506,7 +504,7 @@ namespace Torritix.PrintStand.Mobile.ViewModels
 			// Only strings are checked for emptiness; any non-null non-string value counts as
 			// present.
 			if ( val == null || val is string && string.IsNullOrEmpty ( val as string ) )				
-				Messages.Add ( Formater.GetMessage ( item ) );
+				Messages.Add ( Formatter.GetMessage ( item ) );
 		}
 	}
 }
