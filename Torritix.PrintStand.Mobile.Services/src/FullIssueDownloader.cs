@@ -27,7 +27,7 @@ namespace Torritix.PrintStand.Mobile.Services
 
         private DownloadItem document;
 
-        private List<DownloadItem> thumnails;
+        private List<DownloadItem> thumbnails;
         private List<DownloadItem> videos;
 
         private object percentCompletedLock=new object();
@@ -74,11 +74,11 @@ namespace Torritix.PrintStand.Mobile.Services
         }
         bool directoryChecked;
 
-        public FullIssueDownloader(object token, DownloadItem document, List<DownloadItem> thumnails, List<DownloadItem> videos,IFileSystemAttributesSetter fsSetter)
+        public FullIssueDownloader(object token, DownloadItem document, List<DownloadItem> thumbnails, List<DownloadItem> videos,IFileSystemAttributesSetter fsSetter)
         {
             this.Token = token;
             this.document = document;
-            this.thumnails = thumnails; 
+            this.thumbnails = thumbnails; 
             this.videos= videos;
             this.fsSetter = fsSetter;
         }
@@ -240,7 +240,7 @@ namespace Torritix.PrintStand.Mobile.Services
             
             Task.Factory.StartNew<bool>(() =>
             {
-                foreach (DownloadItem thumbnail in this.thumnails)
+                foreach (DownloadItem thumbnail in this.thumbnails)
                 {
                     if (!this.IsCanceled)
                     {
@@ -272,7 +272,7 @@ namespace Torritix.PrintStand.Mobile.Services
                                     {
                                         // Each thumbnail adds an equal share whether it succeeded
                                         // or failed, e.g. 4 thumbnails add 25 each.
-                                        thumbsPercentage += 100f / this.thumnails.Count;
+                                        thumbsPercentage += 100f / this.thumbnails.Count;
                                     }
                                     this.RaiseOnDownloadProgressChanged(new ItemDownloadProgressChangedEventArgs(this.Token, (int) Math.Floor(this.TotalPercentage)));
                                     this.RaiseIfCompleted();
@@ -285,7 +285,7 @@ namespace Torritix.PrintStand.Mobile.Services
                         {
                             lock (this.percentCompletedLock)
                             {
-                                thumbsPercentage += 100f / this.thumnails.Count;
+                                thumbsPercentage += 100f / this.thumbnails.Count;
                             }
                             this.RaiseOnDownloadProgressChanged(new ItemDownloadProgressChangedEventArgs(this.Token, (int) Math.Floor(this.TotalPercentage)));
                             this.RaiseIfCompleted();
