@@ -353,7 +353,7 @@ namespace Torritix.PrintStand.Mobile.Services
 		{
 			storage.EnsureIssueStorageIsSet(issue);
 
-			var tasks = CreateIssueThumnailDownloadList (issue);
+			var tasks = CreateIssueThumbnailDownloadList (issue);
 
 			var threads = new List<IItemDownloader> ();
 			foreach (var item in tasks)
@@ -374,7 +374,7 @@ namespace Torritix.PrintStand.Mobile.Services
 			manager.StartBatchDownload(token, threads);
 		}
 
-		private List<DownloadItem> CreateIssueThumnailDownloadList(Issue issue)
+		private List<DownloadItem> CreateIssueThumbnailDownloadList(Issue issue)
 		{
 			List<DownloadItem> tasks = new List<DownloadItem>();
 			// Pages are 1-based. A PageCount of zero or less yields an empty list.
@@ -452,7 +452,7 @@ namespace Torritix.PrintStand.Mobile.Services
 			// in this task reach the caller only as a finished full-issue download with the error.
 			var task = Task.Factory.StartNew(() =>
 			{
-				var tasks = CreateIssueThumnailDownloadList(issue);
+				var tasks = CreateIssueThumbnailDownloadList(issue);
 				var document = CreateIssueDocumentDownloadItem(issue);
 				List<DownloadItem> videos = null;
 				// Keep these fields in step with CancelFullIssueDownload, which builds the same
