@@ -413,10 +413,10 @@ namespace Torritix.PrintStand.Mobile.Services
 		private List<DownloadItem> CreateIssueVideoDownloadList(Issue issue)
 		{
 			issue.VideoAnnotations = FactoryFacade.Factory.Issues.GetVideos(issue);
-			var distictVideos = issue.VideoAnnotations.Distinct().ToList();
+			var distinctVideos = issue.VideoAnnotations.Distinct().ToList();
 			// The index is the video's first position in the issue's list. It names the stored file
 			// and token index.
-			return distictVideos.ConvertAll(p => CreateVideoDownloadItem(issue, issue.VideoAnnotations.IndexOf(p)));
+			return distinctVideos.ConvertAll(p => CreateVideoDownloadItem(issue, issue.VideoAnnotations.IndexOf(p)));
 		}
 
 		private DownloadItem CreateVideoDownloadItem(Issue issue, int videoNum)
