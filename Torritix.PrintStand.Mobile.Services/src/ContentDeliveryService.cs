@@ -181,7 +181,7 @@ namespace Torritix.PrintStand.Mobile.Services
 
 			// This returns normally even when the network is down, so the download is still
 			// started.
-			EnsureDownloadForDocummentsCanOccure ();
+			EnsureDownloadForDocumentsCanOccur ();
 
 			IItemDownloader downloader = CreateDownloader (item);
 
@@ -510,7 +510,7 @@ namespace Torritix.PrintStand.Mobile.Services
 		}
 		#endregion
 
-		private void EnsureDownloadForDocummentsCanOccure()
+		private void EnsureDownloadForDocumentsCanOccur()
 		{
 			var networkStatus = reachabilityManager.GetNetworkStatus ();
 			EnsureNetworkIsReachable (networkStatus);
