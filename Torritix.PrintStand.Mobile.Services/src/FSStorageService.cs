@@ -210,7 +210,7 @@ namespace Torritix.PrintStand.Mobile.Services
         }
 
 
-        public string GetTitleBanerImagePath(Publication pub)
+        public string GetTitleBannerImagePath(Publication pub)
         {
             return Path.Combine(this.IssuesRootDirectory, "titles", pub.Id.ToString(), "cover.jpg");
         }

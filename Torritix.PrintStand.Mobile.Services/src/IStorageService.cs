@@ -42,7 +42,7 @@ namespace Torritix.PrintStand.Mobile.Services
         /// </summary>
         /// <returns>The title banner image path.</returns>
         /// <param name="pub">Pub.</param>
-        string GetTitleBanerImagePath(Domain.Publication pub);
+        string GetTitleBannerImagePath(Domain.Publication pub);
         #endregion
 
 		/// <summary>
