@@ -268,11 +268,11 @@ namespace Torritix.PrintStand.Mobile.Services.Utils
 
 
 
-                WebResponse OpertionResponse = myRequest.GetResponse();
-                Stream StrReader = OpertionResponse.GetResponseStream();
-                result = StreamHelper.ReadUTFFromStream(StrReader);
-                OpertionResponse.Close();
-                StrReader.Close();
+                WebResponse operationResponse = myRequest.GetResponse();
+                Stream responseStream = operationResponse.GetResponseStream();
+                result = StreamHelper.ReadUTFFromStream(responseStream);
+                operationResponse.Close();
+                responseStream.Close();
             }
             catch (Exception e)
             {
