@@ -123,9 +123,9 @@ namespace Torritix.PrintStand.Mobile.Services
                         {
                             // The refreshed publication is passed to listeners under the key
                             // "item".
-                            var db = new Dictionary<string,object>();
-                            db.Add("item",r.Result);
-                            this.NotifyRepositoryDataChanged((object)this, new RepositoryChangedEventArgs(db));
+                            var args = new Dictionary<string,object>();
+                            args.Add("item",r.Result);
+                            this.NotifyRepositoryDataChanged((object)this, new RepositoryChangedEventArgs(args));
                         }
 
                     });
