@@ -229,9 +229,9 @@ namespace Torritix.PrintStand.Mobile.Services
                     }
                     else
                     {
-                        NotSupportedException notSuported = new NotSupportedException("All Slaves must inherit from IEditEnabled interface");
-                        factory.Loger.LogException("PUBLICATIONS_SERVICE_COMPOSITE", notSuported, true);
-                        throw notSuported;
+                        NotSupportedException notSupported = new NotSupportedException("All Slaves must inherit from IEditEnabled interface");
+                        factory.Loger.LogException("PUBLICATIONS_SERVICE_COMPOSITE", notSupported, true);
+                        throw notSupported;
                     }
                 }
 
