@@ -31,6 +31,6 @@ namespace Torritix.PrintStand.Mobile.Services
 		/// Returns a URL rather than a local path; the local cover path comes from
 		/// IStorageService.GetTitleCoverImagePath.
 		/// </summary>
-		string GetPublicationCoverUrl (int pubpicationId);
+		string GetPublicationCoverUrl (int publicationId);
 	}
 }

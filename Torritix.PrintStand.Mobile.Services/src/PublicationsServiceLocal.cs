@@ -46,7 +46,7 @@ namespace Torritix.PrintStand.Mobile.Services
 
         #region IPublicationsService implementation
 
-        public string GetPublicationCoverUrl(int pubpicationId)
+        public string GetPublicationCoverUrl(int publicationId)
         {
             throw new NotImplementedException();
         }
