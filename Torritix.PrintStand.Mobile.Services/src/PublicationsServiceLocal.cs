@@ -163,7 +163,7 @@ namespace Torritix.PrintStand.Mobile.Services
 
         #endregion
 
-        private bool Exsists(Publication pub)
+        private bool Exists(Publication pub)
         {
             return db.Transaction((conn) =>
             {
@@ -181,7 +181,7 @@ namespace Torritix.PrintStand.Mobile.Services
         {
             // Checked before opening the connection below, which decides between Update and
             // Insert.
-            bool pubExists = Exsists(item);
+            bool pubExists = Exists(item);
             return this.db.OpenConnection<Publication>((conn) =>
             {
                 // Payment models are rewritten before the publication row itself.
