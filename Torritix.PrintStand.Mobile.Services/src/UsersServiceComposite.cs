@@ -10,7 +10,7 @@ namespace Torritix.PrintStand.Mobile.Services
 {
 	public class UsersServiceComposite : CompositeServiceBase<IUsersService>,IUsersAutoLoginEnabled
 	{
-		private bool logedInWithSlave = false;
+		private bool loggedInWithSlave = false;
 		#region Events
 		public event PrintStandEventHandler OnInvalidLogin;
 		public event PrintStandEventHandler OnInvalidRegister;
@@ -23,7 +23,7 @@ namespace Torritix.PrintStand.Mobile.Services
 		#region Override Properties
 		public string AuthorisationToken {
 			get {
-				if (this.logedInWithSlave) {
+				if (this.loggedInWithSlave) {
 					return this.SlaveServices [0].AuthorisationToken;
 				}
 
@@ -105,7 +105,7 @@ namespace Torritix.PrintStand.Mobile.Services
 		#region Operations
 		public Domain.User GetUser ()
 		{
-			if (this.logedInWithSlave) {
+			if (this.loggedInWithSlave) {
 				return this.SlaveServices [0].GetUser ();
 			}
 
@@ -131,14 +131,14 @@ namespace Torritix.PrintStand.Mobile.Services
 				
 			if (authToken != null) {
 				//3. Check if there is something to update
-				this.logedInWithSlave = false;
+				this.loggedInWithSlave = false;
 				this.SyncAuthenticationIfSet (authToken, credential, provider, (IUsersService svc) => {
 					svc.Login (credential, provider);
 				});
 							
 			} else {
 				//Else Login With the Slaves                 
-				this.logedInWithSlave = true;
+				this.loggedInWithSlave = true;
 				authToken = this.SlaveServices [0].Login (credential, provider);
 			}
 
@@ -161,7 +161,7 @@ namespace Torritix.PrintStand.Mobile.Services
 			if (authToken != null) {
 
 				//2. Check if there is something to update
-				this.logedInWithSlave = false;
+				this.loggedInWithSlave = false;
                 this.SyncAuthenticationIfSet(authToken, new UserCredential { AccessToken = phoneId.Id, Email = null, Password = null }, AuthProviders.autologin.ToString(), (IUsersService svc) => {
                                 svc.AutoLogin (phoneId);
 					});
@@ -169,7 +169,7 @@ namespace Torritix.PrintStand.Mobile.Services
 				//Else Login With the Slaves     
                 //Try to login with the same phone id on slaves
                 //Since there is a cache system this does not affect the performance this much
-				this.logedInWithSlave = true;
+				this.loggedInWithSlave = true;
 				authToken = this.SlaveServices [0].AutoLogin (phoneId);
 			}
 
