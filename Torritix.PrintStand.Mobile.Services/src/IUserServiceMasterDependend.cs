@@ -6,7 +6,7 @@ namespace Torritix.PrintStand.Mobile.Services
 		/// Records a register already done by the master, with its token, user, credentials and
 		/// provider.
 		/// </summary>
-		void SaveRegiserActionFromMaster (string token, Domain.User user, Domain.UserCredential credentials, string provider);
+		void SaveRegisterActionFromMaster (string token, Domain.User user, Domain.UserCredential credentials, string provider);
 		void SaveLoginActionFromMaster (string token, Domain.User user, Domain.UserCredential credentials, string provider);
 	}
 }

@@ -209,7 +209,7 @@ namespace Torritix.PrintStand.Mobile.Services
 		#endregion
 
 		#region SyncFromMaster
-		public void SaveRegiserActionFromMaster (string token, User user, UserCredential credentials, string provider)
+		public void SaveRegisterActionFromMaster (string token, User user, UserCredential credentials, string provider)
 		{
 			//Set Provider and Save User
 			user.Provider = provider;
@@ -232,7 +232,7 @@ namespace Torritix.PrintStand.Mobile.Services
 
 		public void SaveLoginActionFromMaster(string token,User user,UserCredential credentials,string provider)
 		{
-			this.SaveRegiserActionFromMaster(token,user,credentials,provider);
+			this.SaveRegisterActionFromMaster(token,user,credentials,provider);
 		}
 
 		private void UpdateLastLoginTime(LoginLogItem tokenRecord)
