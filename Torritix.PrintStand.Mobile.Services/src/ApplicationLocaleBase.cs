@@ -75,12 +75,12 @@ namespace Torritix.PrintStand.Mobile.Services
                     // The previous language is looked up before SetCurrentLocale changes it. Find
                     // returns null for a code missing from AvailableLocales, so either argument of
                     // the event can be null.
-                    var prevoous = this.config.Localization.AvailableLocales.Find((p) => p.Code == this.CurrentLocale);
+                    var previous = this.config.Localization.AvailableLocales.Find((p) => p.Code == this.CurrentLocale);
                     var current = this.config.Localization.AvailableLocales.Find((p) => p.Code == value);
 
                     SetCurrentLocale(value);
                     if (OnLanguageChanged != null)
-                        OnLanguageChanged(this, new LanguageChangedEventArgs(prevoous, current));
+                        OnLanguageChanged(this, new LanguageChangedEventArgs(previous, current));
                 }
             }
         }
