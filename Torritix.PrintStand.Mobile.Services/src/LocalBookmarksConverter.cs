@@ -62,12 +62,12 @@ namespace Torritix.PrintStand.Mobile.Services
             }
             else
             {
-                IssueLocal issueSumary = cachedIssues[issueId];
+                IssueLocal issueSummary = cachedIssues[issueId];
                 // Thumbnail paths are added per page on first request, so each page path is
                 // computed only once per issue.
-                if (!issueSumary.CoverPageImagePaths.ContainsKey(pageNumber))
+                if (!issueSummary.CoverPageImagePaths.ContainsKey(pageNumber))
                 {
-                    issueSumary.CoverPageImagePaths.Add(pageNumber, GetIssuePageThumb(issueSumary.Issue,pageNumber));
+                    issueSummary.CoverPageImagePaths.Add(pageNumber, GetIssuePageThumb(issueSummary.Issue,pageNumber));
                 }
                 return cachedIssues[issueId];
             }
