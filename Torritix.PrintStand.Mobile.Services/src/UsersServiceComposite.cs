@@ -251,8 +251,8 @@ namespace Torritix.PrintStand.Mobile.Services
 
 							try {
 								if (svc is IUserServiceMasterDependend) {
-									var d =  svc  as IUserServiceMasterDependend;
-									d.SaveLoginActionFromMaster (token, user, credential, provider);
+									var masterDependent =  svc  as IUserServiceMasterDependend;
+									masterDependent.SaveLoginActionFromMaster (token, user, credential, provider);
 								} else {
 									independentSync (svc);
 								}
