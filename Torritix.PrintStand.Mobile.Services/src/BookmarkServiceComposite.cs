@@ -29,33 +29,33 @@ namespace Torritix.PrintStand.Mobile.Services
 
         public List<Bookmark> SearchBookmarks(SearchCriteria criteria)
         {
-            List<Bookmark> b = this.MasterService.SearchBookmarks(criteria);
-            SyncIfSet(b);
-            return b;
+            List<Bookmark> bookmarks = this.MasterService.SearchBookmarks(criteria);
+            SyncIfSet(bookmarks);
+            return bookmarks;
         }
 
         public List<Bookmark> GetBookmarksByIssueAndPage(int IssueId, int PageNumber)
         {
-            List<Bookmark> b = this.MasterService.GetBookmarksByIssueAndPage(IssueId, PageNumber);
-            SyncIfSet(b);
-            return b;
+            List<Bookmark> bookmarks = this.MasterService.GetBookmarksByIssueAndPage(IssueId, PageNumber);
+            SyncIfSet(bookmarks);
+            return bookmarks;
         }
 
 
         public Bookmark ById(object id)
         {
-            Bookmark b = this.MasterService.ById(id);
+            Bookmark bookmark = this.MasterService.ById(id);
             // A single result is wrapped in a list so one sync path covers both lists and single
             // items.
-            SyncIfSet(new List<Bookmark>() { b });
-            return b;
+            SyncIfSet(new List<Bookmark>() { bookmark });
+            return bookmark;
         }
 
         public List<Bookmark> GetUsersBookmarks()
         {
-            List<Bookmark> b = this.MasterService.GetUsersBookmarks();
-            SyncIfSet(b);
-            return b;
+            List<Bookmark> bookmarks = this.MasterService.GetUsersBookmarks();
+            SyncIfSet(bookmarks);
+            return bookmarks;
         }
 
         public Bookmark Save(Bookmark bookmark)
