@@ -124,8 +124,8 @@ namespace Torritix.PrintStand.Mobile.Services
         /// </summary>
         public Issue ById(object issueId)
         {
-            int num = int.Parse(issueId.ToString());
-            if (this.Exists(num))
+            int id = int.Parse(issueId.ToString());
+            if (this.Exists(id))
             {
                 Issue result = db.Transaction<Issue>(conn => {
                     try
