@@ -18,11 +18,11 @@ namespace Torritix.PrintStand.Mobile.Services
             this.factory = factory;
         }
 
-        public List<BookmarkLocal> ConvertBookmarks(List<Bookmark> templistBookmarks)
+        public List<BookmarkLocal> ConvertBookmarks(List<Bookmark> bookmarks)
         {
             List<BookmarkLocal> result = new List<BookmarkLocal>();
             // Bookmarks whose issue cannot be found are dropped from the result.
-            templistBookmarks.ForEach(bookmark=>{
+            bookmarks.ForEach(bookmark=>{
                 IssueLocal cachedIssue = GetIssueInfo(bookmark.IssueId, bookmark.PageNumber);
                 if(cachedIssue==null)
                 {
