@@ -355,10 +355,10 @@ namespace Torritix.PrintStand.Mobile.Services
 
 			var tasks = CreateIssueThumbnailDownloadList (issue);
 
-			var threads = new List<IItemDownloader> ();
+			var downloaders = new List<IItemDownloader> ();
 			foreach (var item in tasks)
 			{
-				threads.Add (CreateDownloader (item));
+				downloaders.Add (CreateDownloader (item));
 			}
 
 			// The batch token, with no result path, is what progress and completion handlers
@@ -371,7 +371,7 @@ namespace Torritix.PrintStand.Mobile.Services
 				ResultPath = null
 			};
 
-			manager.StartBatchDownload(token, threads);
+			manager.StartBatchDownload(token, downloaders);
 		}
 
 		private List<DownloadItem> CreateIssueThumbnailDownloadList(Issue issue)
