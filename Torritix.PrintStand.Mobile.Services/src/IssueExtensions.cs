@@ -11,11 +11,11 @@ namespace Torritix.PrintStand.Mobile.Services
         /// Returns the cached settings if set; otherwise loads them from SQLite by issue id and
         /// caches them on the issue.
         /// </summary>
-        public static IssueSettings GetSettings(this Issue i)
+        public static IssueSettings GetSettings(this Issue issue)
         {
-            if (i.Settings != null)
+            if (issue.Settings != null)
             {
-                return i.Settings;
+                return issue.Settings;
             }
             try
             {
@@ -24,8 +24,8 @@ namespace Torritix.PrintStand.Mobile.Services
                 {
                     // A missing row makes Get throw, which leads to the default settings being
                     // created below.
-                    md = conn.Get<IssueSettings>(i.Id);
-                    i.Settings = md;
+                    md = conn.Get<IssueSettings>(issue.Id);
+                    issue.Settings = md;
                     return md;
                 }));
             }
@@ -34,14 +34,14 @@ namespace Torritix.PrintStand.Mobile.Services
                 // Defaults come from the app configuration: not optimized, plus the configured PDF
                 // and thumbnail formats and CDN url.
                 TorritixConfiguration config = FactoryFacade.Factory.Configuration.GetConfig();
-                IssueSettings md = new IssueSettings() { Id = i.Id, IsOptimized = false, PDFDocFormat = config.ResourceFormats.PDFFormat, ThumbsFormat = config.ResourceFormats.ThumbFormat, CdnUrl = config.CDNUrl };
+                IssueSettings md = new IssueSettings() { Id = issue.Id, IsOptimized = false, PDFDocFormat = config.ResourceFormats.PDFFormat, ThumbsFormat = config.ResourceFormats.ThumbFormat, CdnUrl = config.CDNUrl };
                 
                 return new SQLiteFluent(FactoryFacade.Factory.DatabasePath).OpenConnection<IssueSettings>((conn) =>
                 {
                     // The defaults are stored so later lookups find them; if this insert throws,
                     // the exception reaches the caller.
                     conn.Insert(md);
-                    i.Settings = md;
+                    issue.Settings = md;
                     return md;
                 });
             }
