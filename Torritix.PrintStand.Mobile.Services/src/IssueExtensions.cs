@@ -19,14 +19,14 @@ namespace Torritix.PrintStand.Mobile.Services
             }
             try
             {
-                IssueSettings md = null;
+                IssueSettings settings = null;
                 return (new SQLiteFluent(FactoryFacade.Factory.DatabasePath).OpenConnection<IssueSettings>((conn) =>
                 {
                     // A missing row makes Get throw, which leads to the default settings being
                     // created below.
-                    md = conn.Get<IssueSettings>(issue.Id);
-                    issue.Settings = md;
-                    return md;
+                    settings = conn.Get<IssueSettings>(issue.Id);
+                    issue.Settings = settings;
+                    return settings;
                 }));
             }
             catch (Exception)
@@ -34,15 +34,15 @@ namespace Torritix.PrintStand.Mobile.Services
                 // Defaults come from the app configuration: not optimized, plus the configured PDF
                 // and thumbnail formats and CDN url.
                 TorritixConfiguration config = FactoryFacade.Factory.Configuration.GetConfig();
-                IssueSettings md = new IssueSettings() { Id = issue.Id, IsOptimized = false, PDFDocFormat = config.ResourceFormats.PDFFormat, ThumbsFormat = config.ResourceFormats.ThumbFormat, CdnUrl = config.CDNUrl };
+                IssueSettings settings = new IssueSettings() { Id = issue.Id, IsOptimized = false, PDFDocFormat = config.ResourceFormats.PDFFormat, ThumbsFormat = config.ResourceFormats.ThumbFormat, CdnUrl = config.CDNUrl };
                 
                 return new SQLiteFluent(FactoryFacade.Factory.DatabasePath).OpenConnection<IssueSettings>((conn) =>
                 {
                     // The defaults are stored so later lookups find them; if this insert throws,
                     // the exception reaches the caller.
-                    conn.Insert(md);
-                    issue.Settings = md;
-                    return md;
+                    conn.Insert(settings);
+                    issue.Settings = settings;
+                    return settings;
                 });
             }
         }
