@@ -71,7 +71,7 @@ namespace Torritix.PrintStand.Mobile.Services
                     SyncIfSet(r.Result);
                    
 
-                    this.NotifyRepositoryDataChanged((object)this, new RepositoryChangedEventArgs());
+                    this.NotifyRepositoryDataChanged(this, new RepositoryChangedEventArgs());
                 }
 
             });
@@ -125,7 +125,7 @@ namespace Torritix.PrintStand.Mobile.Services
                             // "item".
                             var args = new Dictionary<string,object>();
                             args.Add("item",r.Result);
-                            this.NotifyRepositoryDataChanged((object)this, new RepositoryChangedEventArgs(args));
+                            this.NotifyRepositoryDataChanged(this, new RepositoryChangedEventArgs(args));
                         }
 
                     });
@@ -169,7 +169,7 @@ namespace Torritix.PrintStand.Mobile.Services
                 {
                     SyncIfSet(remRes.Result);
 
-                    this.NotifyRepositoryDataChanged((object)this, new RepositoryChangedEventArgs());
+                    this.NotifyRepositoryDataChanged(this, new RepositoryChangedEventArgs());
                 }
 
             });
