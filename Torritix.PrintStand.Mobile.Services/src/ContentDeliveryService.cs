@@ -204,15 +204,13 @@ namespace Torritix.PrintStand.Mobile.Services
 			// format "/doc.pdf" gives "<cdn>/abc/doc.pdf".
 			var pdfUrl = GetIssueCdnUrl(issue) + "/" + issue.ContentFolderName + documentFormat;
 
-			var task = new DownloadItem()
+			return new DownloadItem()
 			{
 				Url = pdfUrl,
 				Destination = itemPath,
 				Token = token,
 				TempDestination = Path.Combine (storage.TempDir, Guid.NewGuid().ToString() + ".pdf")
 			};
-
-			return task;
 		}
 
 		public void DownloadIssueCoverAsync(Issue issue)
@@ -304,15 +302,13 @@ namespace Torritix.PrintStand.Mobile.Services
 
 			var token = new IssueCDNToken(issue, IssueFileItemTypes.Cover, -1, itemPath);
 
-			var task = new DownloadItem()
+			return new DownloadItem()
 			{
 				Url = GetCoverImageUrl(issue),
 				Destination = itemPath,
 				Token = token,
 				TempDestination = Path.Combine(storage.TempDir, Guid.NewGuid().ToString() + ".jpg")
 			};
-
-			return task;
 		}
 
 		public void DownloadIssueThumbnailAsync(Issue issue, int page)
@@ -399,15 +395,13 @@ namespace Torritix.PrintStand.Mobile.Services
 			{
 				currentPageFormat = string.Format(issue.Settings.ThumbsFormat, page);
 			}
-			var task = new DownloadItem()
+			return new DownloadItem()
 			{
 				Url = GetIssueCdnUrl(issue) + "/" + issue.ContentFolderName + currentPageFormat,
 				Destination = itemPath,
 				Token = token,
 				TempDestination = Path.Combine(storage.TempDir, Guid.NewGuid().ToString() + ".jpg")
 			};
-
-			return task;
 		}
 
 		private List<DownloadItem> CreateIssueVideoDownloadList(Issue issue)
@@ -433,15 +427,13 @@ namespace Torritix.PrintStand.Mobile.Services
 				videoUrl = issue.VideoAnnotations[videoNum].SourceUrl;
 			}
 			
-			var task = new DownloadItem()
+			return new DownloadItem()
 			{
 				Url = videoUrl,
 				Destination = itemPath,
 				Token = token,
 				TempDestination = Path.Combine(storage.TempDir, Guid.NewGuid().ToString() + ".jpg")
 			};
-
-			return task;
 		}
 
 		public void DownloadFullIssueAsync(Issue issue)
@@ -704,9 +696,7 @@ namespace Torritix.PrintStand.Mobile.Services
 		/// </summary>
 		public virtual IItemDownloader CreateDownloader (DownloadItem di) {
 
-			var downloader = new FileWebDownloader (di, factory.Storage.FSAttributeSetter);
-
-			return downloader;
+			return new FileWebDownloader (di, factory.Storage.FSAttributeSetter);
 		}
 
 		#endregion
