@@ -207,8 +207,7 @@ namespace Torritix.PrintStand.Mobile.Services.Utils
             }
 
             NameValueCollection headers = GetHeaders(request);
-            string response = GetResponseString(serializedBody, urlFinal, request.Method.ToString(), cookie,headers);
-            return response;
+            return GetResponseString(serializedBody, urlFinal, request.Method.ToString(), cookie,headers);
         }
 
         private static NameValueCollection GetHeaders(RestRequest request)
