@@ -127,7 +127,7 @@ namespace Torritix.PrintStand.Mobile.Services
             int id = int.Parse(issueId.ToString());
             if (this.Exists(id))
             {
-                Issue result = db.Transaction<Issue>(conn => {
+                return db.Transaction<Issue>(conn => {
                     try
                     {
                         Issue issue = conn.Get<Issue>(issueId);
@@ -149,8 +149,6 @@ namespace Torritix.PrintStand.Mobile.Services
                     }
                 
                 });
-
-                return result;
             }
             // Reached when the existence check fails, so the exception carries no inner cause.
             throw new IdentifierDoesNotExistsException("Id does not exists", null);
@@ -158,20 +156,18 @@ namespace Torritix.PrintStand.Mobile.Services
 
         public Task<List<Issue>> GetIssuesForPublicationAsync(int publicationId)
         {
-            var task = Task<List<Issue>>.Factory.StartNew(delegate
+            return Task<List<Issue>>.Factory.StartNew(delegate
             {
                 return this.GetIssuesForPublication(publicationId, false);
             });
-            return task;
         }
 
         public Task<int> GetIssueCountForPublicationAsync(int publicationId)
         {
-            var task = Task<int>.Factory.StartNew(delegate
+            return Task<int>.Factory.StartNew(delegate
             {
                 return this.GetIssueCountForPublication(publicationId);
             });
-            return task;
         }
         #endregion
 
