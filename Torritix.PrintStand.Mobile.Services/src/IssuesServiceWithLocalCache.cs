@@ -219,11 +219,10 @@ namespace Torritix.PrintStand.Mobile.Services
 
         public Task<List<Issue>> GetIssuesForPublicationAsync(int publicationId)
         {
-            var task = Task<List<Issue>>.Factory.StartNew(delegate
+            return Task<List<Issue>>.Factory.StartNew(delegate
             {
                 return this.GetIssuesForPublication(publicationId, false);
             });
-            return task;
         }
 
 
