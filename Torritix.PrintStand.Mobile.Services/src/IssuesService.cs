@@ -48,8 +48,7 @@ namespace Torritix.PrintStand.Mobile.Services
             // AuthorisationToken.
             req.AddParameter("mwr.sid", users.AuthorisationToken, ParameterType.Cookie);
             req.Resource = string.Format("/svc/publications/{0}/issues", publicationId);
-            var response = PrintStandReponse<List<Issue>>.ExecuteRest(req, baseUrl);
-            return response;
+            return PrintStandReponse<List<Issue>>.ExecuteRest(req, baseUrl);
         }
 
         public Issue ById (object issueId)
@@ -60,20 +59,17 @@ namespace Torritix.PrintStand.Mobile.Services
 			// issueId is formatted into the path with its ToString, so any object type is
 			// accepted.
 			req.Resource = string.Format("/svc/issue/{0}",issueId);
-			var response = PrintStandReponse<Issue>.ExecuteRest(req, baseUrl);
-			return response;
+			return PrintStandReponse<Issue>.ExecuteRest(req, baseUrl);
         }
 
         public int GetIssueCountForPublication(int publicationId)
         {
             // Unlike the other calls, this request adds no session cookie.
-            var response = PrintStandReponse<int>.ExecuteRest(new RestRequest(Method.GET)
+            return PrintStandReponse<int>.ExecuteRest(new RestRequest(Method.GET)
             {
                 Service = this,
                 Resource = string.Format("/svc/publications/{0}/issues/count", publicationId),
             }, baseUrl);
-
-            return response;
         }
 
         public void RecordIssuePurchase(Issue issue, User user)
