@@ -34,16 +34,14 @@ namespace Torritix.PrintStand.Mobile.Services
             request.Body = new { };
             // No error handlers are passed, so failures raise no events and only the returned
             // value shows the outcome.
-            var response = PrintStandReponse<bool>.ExecuteRest(request, this.serviceUrl, null, null);
-            return response;
+            return PrintStandReponse<bool>.ExecuteRest(request, this.serviceUrl, null, null);
         }
 
         public bool Unregister(string registrationId)
         {
             var request = new RestRequest(Method.POST);
             request.Resource = String.Format("/unregister/{0}", registrationId);
-            var response = PrintStandReponse<bool>.ExecuteRest(request, this.serviceUrl, null, null);
-            return response;
+            return PrintStandReponse<bool>.ExecuteRest(request, this.serviceUrl, null, null);
         }
 
         /// <summary>
