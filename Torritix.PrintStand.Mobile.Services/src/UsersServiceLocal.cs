@@ -54,7 +54,7 @@ namespace Torritix.PrintStand.Mobile.Services
 				throw new NotAuthorizedServiceException ("Must be Authenticated to Get the User");
 			} else {
 				try {
-                    var res = this.db.Transaction<User> ((conn) => {
+                    return this.db.Transaction<User> ((conn) => {
                         var tokenItem = conn.Get<LoginLogItem> (this.AuthorisationToken);
 						var user = conn.Get<User> (tokenItem.UserId);
 
@@ -65,7 +65,6 @@ namespace Torritix.PrintStand.Mobile.Services
 
 						return user;
 					});
-					return res;
 
 				} catch (Exception ex) {
 
@@ -316,7 +315,7 @@ namespace Torritix.PrintStand.Mobile.Services
 		public LoginLogItem GetLastLoginUser ()
 		{
 
-		 var item= this.db.OpenConnection<LoginLogItem> ((conn) => {
+		 return this.db.OpenConnection<LoginLogItem> ((conn) => {
                 var logins = conn.Query<LoginLogItem>("select * from LoginLogItem where Provider <> 'autologin' order by LastLoginTime desc limit 1");
 
 				if (logins.Count > 0) {
@@ -325,8 +324,6 @@ namespace Torritix.PrintStand.Mobile.Services
 					return null;
 				}
 			});
-
-			return item;
 		}
 		#endregion
 	}
