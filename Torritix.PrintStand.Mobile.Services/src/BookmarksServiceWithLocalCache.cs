@@ -168,8 +168,7 @@ namespace Torritix.PrintStand.Mobile.Services
 			// The server save runs after the local save returns and receives that saved instance;
 			// server failures are only logged.
 			InOrder (() => {
-				Bookmark resp = Remote.Save (res);
-				return resp;
+				return Remote.Save (res);
 			}).ContinueWith ((System.Threading.Tasks.Task<Bookmark> resp) => {
 				if (resp.IsFaulted) {
 						factory.Loger.LogException ("BOOKMARKS_SERVICE", resp.Exception, true);
