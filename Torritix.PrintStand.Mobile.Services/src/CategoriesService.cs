@@ -27,8 +27,7 @@ namespace Torritix.PrintStand.Mobile.Services
 
 			// The shared helper performs the request and converts the response into the category
 			// list.
-			var ret = PrintStandReponse<List<Category>>.ExecuteRest (req, baseUrl);
-			return ret;
+			return PrintStandReponse<List<Category>>.ExecuteRest (req, baseUrl);
 		}
 
 		public Task<List<Category>> GetCategoriesAsync ()
@@ -49,8 +48,7 @@ namespace Torritix.PrintStand.Mobile.Services
 			// The category is sent as JSON because RequestFormat is set to Json.
 			req.AddBody (category);
 
-			var rsp = PrintStandReponse<Category>.ExecuteRest (req, this.baseUrl);
-			return rsp;
+			return PrintStandReponse<Category>.ExecuteRest (req, this.baseUrl);
 		}
 
 		public Task<Category> SaveCategoryAsync (Category category)
