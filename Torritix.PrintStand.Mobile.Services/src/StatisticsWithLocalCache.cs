@@ -126,8 +126,7 @@ namespace Torritix.PrintStand.Mobile.Services
             Task.Factory.StartNew(
                     () =>
                     {
-                        var remoteResult = Remote.NotifyIssueDownload(res);
-                        return remoteResult;
+                        return Remote.NotifyIssueDownload(res);
                     }
                 ).ContinueWith(resp =>
                     {
@@ -155,8 +154,7 @@ namespace Torritix.PrintStand.Mobile.Services
                 Task.Factory.StartNew(
                     () =>
                     {                       
-                        var remoteResult = Remote.NotifyIssueOpened(res, networkState);
-                        return remoteResult;
+                        return Remote.NotifyIssueOpened(res, networkState);
                     }
                         ).ContinueWith(resp =>
                         {
