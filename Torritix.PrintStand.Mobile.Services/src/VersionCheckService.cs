@@ -50,9 +50,7 @@ namespace Torritix.PrintStand.Mobile.Services
 
         public bool IsSupported(string version)
         {
-            var result = PrintStandReponse<bool>.ExecuteRest(new RestRequest(Method.GET) { Resource = string.Format("supported/{0}", version) }, factory.ServiceUrl, null, null, true);
-
-            return result;
+            return PrintStandReponse<bool>.ExecuteRest(new RestRequest(Method.GET) { Resource = string.Format("supported/{0}", version) }, factory.ServiceUrl, null, null, true);
         }
 
         public MigrationStatus MigrateToCurrentVersion()
