@@ -102,12 +102,9 @@ namespace Torritix.PrintStand.Mobile.Services
         {
             return db.OpenConnection<List<TableOfContentsItem>>(conn =>
             {
-                var items =
+                return
                     conn.Query<TableOfContentsItem>(
                         string.Format("select * from TableOfContentsItem where IssueId={0} order by [PageNumber]", issueId));
-
-
-                return items;
             });
 
         }
@@ -119,10 +116,8 @@ namespace Torritix.PrintStand.Mobile.Services
             {
                 // An empty id array produces "in ()", which SQLite accepts and matches nothing.
                 var query = string.Format("select * from TableOfContentsItem where IssueId in ({0}) order by [PageNumber]", string.Join(",", issueIds));
-                var items = conn.Query<TableOfContentsItem>(
+                return conn.Query<TableOfContentsItem>(
                     query);
-
-                return items;
             });
         }
 
