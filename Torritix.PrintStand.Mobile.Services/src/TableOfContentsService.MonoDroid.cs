@@ -211,9 +211,9 @@ namespace Torritix.PrintStand.Mobile.Services
                         }
                         else if (r.Result.Count > 0)
                         {
-                            foreach (var issue in r.Result)
+                            foreach (var item in r.Result)
                             {
-                                local.Save(issue);
+                                local.Save(item);
                             }
 
                             NotifyRepositoryDataChanged(this, new RepositoryChangedEventArgs());
