@@ -203,7 +203,7 @@ namespace Torritix.PrintStand.Mobile.Services
                     {
                         // Save is called on the IPublicationsServiceEditEnabled cast, so the slave
                         // must implement that interface too.
-                        var s = slave as IPublicationsServiceEditEnabled;
+                        var editableSlave = slave as IPublicationsServiceEditEnabled;
 
 
 
@@ -213,7 +213,7 @@ namespace Torritix.PrintStand.Mobile.Services
                             {
                                 foreach (var pub in pubs)
                                 {
-                                    s.Save(pub);
+                                    editableSlave.Save(pub);
                                 }
 
                             }
