@@ -181,7 +181,7 @@ namespace Torritix.PrintStand.Mobile.Services
 
 			// This returns normally even when the network is down, so the download is still
 			// started.
-			EnsureDownloadForDocummentsCanOccure ();
+			EnsureDownloadForDocumentsCanOccur ();
 
 			IItemDownloader downloader = CreateDownloader (item);
 
@@ -204,15 +204,13 @@ namespace Torritix.PrintStand.Mobile.Services
 			// format "/doc.pdf" gives "<cdn>/abc/doc.pdf".
 			var pdfUrl = GetIssueCdnUrl(issue) + "/" + issue.ContentFolderName + documentFormat;
 
-			var task = new DownloadItem()
+			return new DownloadItem()
 			{
 				Url = pdfUrl,
 				Destination = itemPath,
 				Token = token,
 				TempDestination = Path.Combine (storage.TempDir, Guid.NewGuid().ToString() + ".pdf")
 			};
-
-			return task;
 		}
 
 		public void DownloadIssueCoverAsync(Issue issue)
@@ -304,15 +302,13 @@ namespace Torritix.PrintStand.Mobile.Services
 
 			var token = new IssueCDNToken(issue, IssueFileItemTypes.Cover, -1, itemPath);
 
-			var task = new DownloadItem()
+			return new DownloadItem()
 			{
 				Url = GetCoverImageUrl(issue),
 				Destination = itemPath,
 				Token = token,
 				TempDestination = Path.Combine(storage.TempDir, Guid.NewGuid().ToString() + ".jpg")
 			};
-
-			return task;
 		}
 
 		public void DownloadIssueThumbnailAsync(Issue issue, int page)
@@ -353,12 +349,12 @@ namespace Torritix.PrintStand.Mobile.Services
 		{
 			storage.EnsureIssueStorageIsSet(issue);
 
-			var tasks = CreateIssueThumnailDownloadList (issue);
+			var tasks = CreateIssueThumbnailDownloadList (issue);
 
-			var threads = new List<IItemDownloader> ();
+			var downloaders = new List<IItemDownloader> ();
 			foreach (var item in tasks)
 			{
-				threads.Add (CreateDownloader (item));
+				downloaders.Add (CreateDownloader (item));
 			}
 
 			// The batch token, with no result path, is what progress and completion handlers
@@ -371,10 +367,10 @@ namespace Torritix.PrintStand.Mobile.Services
 				ResultPath = null
 			};
 
-			manager.StartBatchDownload(token, threads);
+			manager.StartBatchDownload(token, downloaders);
 		}
 
-		private List<DownloadItem> CreateIssueThumnailDownloadList(Issue issue)
+		private List<DownloadItem> CreateIssueThumbnailDownloadList(Issue issue)
 		{
 			List<DownloadItem> tasks = new List<DownloadItem>();
 			// Pages are 1-based. A PageCount of zero or less yields an empty list.
@@ -399,24 +395,22 @@ namespace Torritix.PrintStand.Mobile.Services
 			{
 				currentPageFormat = string.Format(issue.Settings.ThumbsFormat, page);
 			}
-			var task = new DownloadItem()
+			return new DownloadItem()
 			{
 				Url = GetIssueCdnUrl(issue) + "/" + issue.ContentFolderName + currentPageFormat,
 				Destination = itemPath,
 				Token = token,
 				TempDestination = Path.Combine(storage.TempDir, Guid.NewGuid().ToString() + ".jpg")
 			};
-
-			return task;
 		}
 
 		private List<DownloadItem> CreateIssueVideoDownloadList(Issue issue)
 		{
 			issue.VideoAnnotations = FactoryFacade.Factory.Issues.GetVideos(issue);
-			var distictVideos = issue.VideoAnnotations.Distinct().ToList();
+			var distinctVideos = issue.VideoAnnotations.Distinct().ToList();
 			// The index is the video's first position in the issue's list. It names the stored file
 			// and token index.
-			return distictVideos.ConvertAll(p => CreateVideoDownloadItem(issue, issue.VideoAnnotations.IndexOf(p)));
+			return distinctVideos.ConvertAll(p => CreateVideoDownloadItem(issue, issue.VideoAnnotations.IndexOf(p)));
 		}
 
 		private DownloadItem CreateVideoDownloadItem(Issue issue, int videoNum)
@@ -433,15 +427,13 @@ namespace Torritix.PrintStand.Mobile.Services
 				videoUrl = issue.VideoAnnotations[videoNum].SourceUrl;
 			}
 			
-			var task = new DownloadItem()
+			return new DownloadItem()
 			{
 				Url = videoUrl,
 				Destination = itemPath,
 				Token = token,
 				TempDestination = Path.Combine(storage.TempDir, Guid.NewGuid().ToString() + ".jpg")
 			};
-
-			return task;
 		}
 
 		public void DownloadFullIssueAsync(Issue issue)
@@ -452,7 +444,7 @@ namespace Torritix.PrintStand.Mobile.Services
 			// in this task reach the caller only as a finished full-issue download with the error.
 			var task = Task.Factory.StartNew(() =>
 			{
-				var tasks = CreateIssueThumnailDownloadList(issue);
+				var tasks = CreateIssueThumbnailDownloadList(issue);
 				var document = CreateIssueDocumentDownloadItem(issue);
 				List<DownloadItem> videos = null;
 				// Keep these fields in step with CancelFullIssueDownload, which builds the same
@@ -510,7 +502,7 @@ namespace Torritix.PrintStand.Mobile.Services
 		}
 		#endregion
 
-		private void EnsureDownloadForDocummentsCanOccure()
+		private void EnsureDownloadForDocumentsCanOccur()
 		{
 			var networkStatus = reachabilityManager.GetNetworkStatus ();
 			EnsureNetworkIsReachable (networkStatus);
@@ -704,9 +696,7 @@ namespace Torritix.PrintStand.Mobile.Services
 		/// </summary>
 		public virtual IItemDownloader CreateDownloader (DownloadItem di) {
 
-			var downloader = new FileWebDownloader (di, factory.Storage.FSAttributeSetter);
-
-			return downloader;
+			return new FileWebDownloader (di, factory.Storage.FSAttributeSetter);
 		}
 
 		#endregion

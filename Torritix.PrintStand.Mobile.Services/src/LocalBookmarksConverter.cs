@@ -18,11 +18,11 @@ namespace Torritix.PrintStand.Mobile.Services
             this.factory = factory;
         }
 
-        public List<BookmarkLocal> ConvertBookmarks(List<Bookmark> templistBookmarks)
+        public List<BookmarkLocal> ConvertBookmarks(List<Bookmark> bookmarks)
         {
             List<BookmarkLocal> result = new List<BookmarkLocal>();
             // Bookmarks whose issue cannot be found are dropped from the result.
-            templistBookmarks.ForEach(bookmark=>{
+            bookmarks.ForEach(bookmark=>{
                 IssueLocal cachedIssue = GetIssueInfo(bookmark.IssueId, bookmark.PageNumber);
                 if(cachedIssue==null)
                 {
@@ -62,12 +62,12 @@ namespace Torritix.PrintStand.Mobile.Services
             }
             else
             {
-                IssueLocal issueSumary = cachedIssues[issueId];
+                IssueLocal issueSummary = cachedIssues[issueId];
                 // Thumbnail paths are added per page on first request, so each page path is
                 // computed only once per issue.
-                if (!issueSumary.CoverPageImagePaths.ContainsKey(pageNumber))
+                if (!issueSummary.CoverPageImagePaths.ContainsKey(pageNumber))
                 {
-                    issueSumary.CoverPageImagePaths.Add(pageNumber, GetIssuePageThumb(issueSumary.Issue,pageNumber));
+                    issueSummary.CoverPageImagePaths.Add(pageNumber, GetIssuePageThumb(issueSummary.Issue,pageNumber));
                 }
                 return cachedIssues[issueId];
             }

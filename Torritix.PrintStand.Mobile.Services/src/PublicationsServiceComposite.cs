@@ -71,7 +71,7 @@ namespace Torritix.PrintStand.Mobile.Services
                     SyncIfSet(r.Result);
                    
 
-                    this.NotifyRepositoryDataChanged((object)this, new RepositoryChangedEventArgs());
+                    this.NotifyRepositoryDataChanged(this, new RepositoryChangedEventArgs());
                 }
 
             });
@@ -123,9 +123,9 @@ namespace Torritix.PrintStand.Mobile.Services
                         {
                             // The refreshed publication is passed to listeners under the key
                             // "item".
-                            var db = new Dictionary<string,object>();
-                            db.Add("item",r.Result);
-                            this.NotifyRepositoryDataChanged((object)this, new RepositoryChangedEventArgs(db));
+                            var args = new Dictionary<string,object>();
+                            args.Add("item",r.Result);
+                            this.NotifyRepositoryDataChanged(this, new RepositoryChangedEventArgs(args));
                         }
 
                     });
@@ -169,7 +169,7 @@ namespace Torritix.PrintStand.Mobile.Services
                 {
                     SyncIfSet(remRes.Result);
 
-                    this.NotifyRepositoryDataChanged((object)this, new RepositoryChangedEventArgs());
+                    this.NotifyRepositoryDataChanged(this, new RepositoryChangedEventArgs());
                 }
 
             });
@@ -203,7 +203,7 @@ namespace Torritix.PrintStand.Mobile.Services
                     {
                         // Save is called on the IPublicationsServiceEditEnabled cast, so the slave
                         // must implement that interface too.
-                        var s = slave as IPublicationsServiceEditEnabled;
+                        var editableSlave = slave as IPublicationsServiceEditEnabled;
 
 
 
@@ -213,7 +213,7 @@ namespace Torritix.PrintStand.Mobile.Services
                             {
                                 foreach (var pub in pubs)
                                 {
-                                    s.Save(pub);
+                                    editableSlave.Save(pub);
                                 }
 
                             }
@@ -229,9 +229,9 @@ namespace Torritix.PrintStand.Mobile.Services
                     }
                     else
                     {
-                        NotSupportedException notSuported = new NotSupportedException("All Slaves must inherit from IEditEnabled interface");
-                        factory.Loger.LogException("PUBLICATIONS_SERVICE_COMPOSITE", notSuported, true);
-                        throw notSuported;
+                        NotSupportedException notSupported = new NotSupportedException("All Slaves must inherit from IEditEnabled interface");
+                        factory.Loger.LogException("PUBLICATIONS_SERVICE_COMPOSITE", notSupported, true);
+                        throw notSupported;
                     }
                 }
 

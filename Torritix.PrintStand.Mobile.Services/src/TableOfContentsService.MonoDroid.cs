@@ -102,12 +102,9 @@ namespace Torritix.PrintStand.Mobile.Services
         {
             return db.OpenConnection<List<TableOfContentsItem>>(conn =>
             {
-                var items =
+                return
                     conn.Query<TableOfContentsItem>(
                         string.Format("select * from TableOfContentsItem where IssueId={0} order by [PageNumber]", issueId));
-
-
-                return items;
             });
 
         }
@@ -119,10 +116,8 @@ namespace Torritix.PrintStand.Mobile.Services
             {
                 // An empty id array produces "in ()", which SQLite accepts and matches nothing.
                 var query = string.Format("select * from TableOfContentsItem where IssueId in ({0}) order by [PageNumber]", string.Join(",", issueIds));
-                var items = conn.Query<TableOfContentsItem>(
+                return conn.Query<TableOfContentsItem>(
                     query);
-
-                return items;
             });
         }
 
@@ -216,9 +211,9 @@ namespace Torritix.PrintStand.Mobile.Services
                         }
                         else if (r.Result.Count > 0)
                         {
-                            foreach (var issue in r.Result)
+                            foreach (var item in r.Result)
                             {
-                                local.Save(issue);
+                                local.Save(item);
                             }
 
                             NotifyRepositoryDataChanged(this, new RepositoryChangedEventArgs());

@@ -207,8 +207,7 @@ namespace Torritix.PrintStand.Mobile.Services.Utils
             }
 
             NameValueCollection headers = GetHeaders(request);
-            string response = GetResponseString(serializedBody, urlFinal, request.Method.ToString(), cookie,headers);
-            return response;
+            return GetResponseString(serializedBody, urlFinal, request.Method.ToString(), cookie,headers);
         }
 
         private static NameValueCollection GetHeaders(RestRequest request)
@@ -268,11 +267,11 @@ namespace Torritix.PrintStand.Mobile.Services.Utils
 
 
 
-                WebResponse OpertionResponse = myRequest.GetResponse();
-                Stream StrReader = OpertionResponse.GetResponseStream();
-                result = StreamHelper.ReadUTFFromStream(StrReader);
-                OpertionResponse.Close();
-                StrReader.Close();
+                WebResponse operationResponse = myRequest.GetResponse();
+                Stream responseStream = operationResponse.GetResponseStream();
+                result = StreamHelper.ReadUTFFromStream(responseStream);
+                operationResponse.Close();
+                responseStream.Close();
             }
             catch (Exception e)
             {
