@@ -44,7 +44,7 @@ namespace MelteLio.Mobile.BravoTra.Activities{    using System;
         #region Members
 
         public TorritixPdfViewer _viewer;
-        private EcoGallery galeryThumbnails;
+        private EcoGallery galleryThumbnails;
         private DocumentThumbnailsAdapter adapter;
         private Button buttonBookmark;
         private SeekBar seekBar;
@@ -107,7 +107,7 @@ namespace MelteLio.Mobile.BravoTra.Activities{    using System;
             bookmarkFlags[0] = Resources.GetDrawable(Resource.Drawable.bookmark_on);
             bookmarkFlags[1] = Resources.GetDrawable(Resource.Drawable.bookmark_off);
 
-            galeryThumbnails = FindViewById<EcoGallery>(Resource.Id.galery_thumbnails);
+            galleryThumbnails = FindViewById<EcoGallery>(Resource.Id.galery_thumbnails);
             seekBar = FindViewById<SeekBar>(Resource.Id.seekBar1);
 
             // On a phone in landscape the layout uses a second seek bar, placed to the left of the
@@ -119,16 +119,16 @@ namespace MelteLio.Mobile.BravoTra.Activities{    using System;
 
                 seekBar = FindViewById<SeekBar>(Resource.Id.seekBarOrientation);
 
-                var linearLayoutGaleryThumbnails = FindViewById<LinearLayout>(Resource.Id.llgalleryThumbnails);
+                var linearLayoutGalleryThumbnails = FindViewById<LinearLayout>(Resource.Id.llgalleryThumbnails);
                 var rlpGallery = new RelativeLayout.LayoutParams(ViewGroup.LayoutParams.MatchParent, ViewGroup.LayoutParams.WrapContent);
                 rlpGallery.AddRule(LayoutRules.AlignParentLeft);
                 rlpGallery.AddRule(LayoutRules.CenterVertical);
-                rlpGallery.AddRule(LayoutRules.LeftOf, linearLayoutGaleryThumbnails.Id);
+                rlpGallery.AddRule(LayoutRules.LeftOf, linearLayoutGalleryThumbnails.Id);
                 seekBar.LayoutParameters = rlpGallery;
                 seekBar.Visibility = ViewStates.Visible;
 
                 rlpGallery = null;
-                linearLayoutGaleryThumbnails = null;
+                linearLayoutGalleryThumbnails = null;
 
             }
             
@@ -138,9 +138,9 @@ namespace MelteLio.Mobile.BravoTra.Activities{    using System;
             adapter = new DocumentThumbnailsAdapter(this, _viewer.DocPageCount, 1);
             SetThumbnailsAdapter();
 
-            galeryThumbnails.SetSpacing(20);
-            galeryThumbnails.ItemClick += galeryThumbnails_ItemClick;
-            galeryThumbnails.ItemSelected += galeryThumbnails_ItemSelected;
+            galleryThumbnails.SetSpacing(20);
+            galleryThumbnails.ItemClick += galleryThumbnails_ItemClick;
+            galleryThumbnails.ItemSelected += galleryThumbnails_ItemSelected;
 
             textViewIssueDetails = FindViewById<TextView>(Resource.Id.textViewIssueDetails);
             Typeface tf = Typeface.CreateFromAsset(Assets, "Fonts/Roboto-Regular.ttf");
@@ -155,7 +155,7 @@ namespace MelteLio.Mobile.BravoTra.Activities{    using System;
 
             tf.Dispose();
 
-            LinearLayout toolbarBottom = galeryThumbnails.Parent as LinearLayout;
+            LinearLayout toolbarBottom = galleryThumbnails.Parent as LinearLayout;
             RelativeLayout toolbarTop = textViewIssueDetails.Parent as RelativeLayout; 
 
             toolbarBottom.Touch += toolbar_Touch;
@@ -163,7 +163,7 @@ namespace MelteLio.Mobile.BravoTra.Activities{    using System;
 
             // Gallery positions are 0-based and viewer pages are 1-based, so page 1 sits at
             // position 0.
-            galeryThumbnails.SetSelection(_viewer.CurrentPage - 1);
+            galleryThumbnails.SetSelection(_viewer.CurrentPage - 1);
 
             _viewer.PdfPageChange += _viewer_PageChange;
 
@@ -258,7 +258,7 @@ namespace MelteLio.Mobile.BravoTra.Activities{    using System;
                         HideToolBars();
                     }
                     _viewer.CurrentPage = selectedToc.PageNumber;
-                    galeryThumbnails.SetSelection(selectedToc.PageNumber - 1);
+                    galleryThumbnails.SetSelection(selectedToc.PageNumber - 1);
                 }
             }
         }
@@ -358,7 +358,7 @@ namespace MelteLio.Mobile.BravoTra.Activities{    using System;
                 if (Resources.DisplayMetrics.DensityDpi == DisplayMetricsDensity.Xhigh && !Resources.Configuration.Orientation.Equals(Orientation.Landscape))
                 {
                     adapter.SetImageSize(1);
-                    galeryThumbnails.Adapter = adapter;
+                    galleryThumbnails.Adapter = adapter;
                 }
                 else if (Resources.Configuration.Orientation.Equals(Orientation.Landscape))
                 {
@@ -371,24 +371,24 @@ namespace MelteLio.Mobile.BravoTra.Activities{    using System;
                     if (Resources.DisplayMetrics.DensityDpi == DisplayMetricsDensity.Xhigh)
                     {
                         adapter.SetImageSize(4);
-                        galeryThumbnails.Adapter = adapter;
+                        galleryThumbnails.Adapter = adapter;
                     }
                     else
                     {
                         adapter.SetImageSize(3);
-                        galeryThumbnails.Adapter = adapter;
+                        galleryThumbnails.Adapter = adapter;
                     }
                 }
                 else
                 {
                     adapter.SetImageSize(2);
-                    galeryThumbnails.Adapter = adapter;
+                    galleryThumbnails.Adapter = adapter;
                 }
             }
             else
             {
                 adapter.SetImageSize(1);
-                galeryThumbnails.Adapter = adapter;
+                galleryThumbnails.Adapter = adapter;
             }
         }
         
@@ -450,7 +450,7 @@ namespace MelteLio.Mobile.BravoTra.Activities{    using System;
 				{
                     // The adapter is cleared first, so assigning it again in SetThumbnailsAdapter
                     // forces the gallery to rebuild at the new image size.
-                    galeryThumbnails.Adapter = null;
+                    galleryThumbnails.Adapter = null;
 
                     SetThumbnailsAdapter();
 
@@ -470,12 +470,12 @@ namespace MelteLio.Mobile.BravoTra.Activities{    using System;
 					seekBar.Dispose();
 					seekBar = FindViewById<SeekBar>(Resource.Id.seekBarOrientation);
 
-					var linearLayoutGaleryThumbnails = FindViewById<LinearLayout>(Resource.Id.llgalleryThumbnails);
+					var linearLayoutGalleryThumbnails = FindViewById<LinearLayout>(Resource.Id.llgalleryThumbnails);
 					var rlpGallery = new RelativeLayout.LayoutParams(ViewGroup.LayoutParams.MatchParent,
 					                                                 ViewGroup.LayoutParams.WrapContent);
 					rlpGallery.AddRule(LayoutRules.AlignParentLeft);
 					rlpGallery.AddRule(LayoutRules.CenterVertical);
-					rlpGallery.AddRule(LayoutRules.LeftOf, linearLayoutGaleryThumbnails.Id);                    
+					rlpGallery.AddRule(LayoutRules.LeftOf, linearLayoutGalleryThumbnails.Id);                    
 					seekBar.LayoutParameters = rlpGallery;
 					seekBar.Visibility = ViewStates.Visible;
 					seekBar.ProgressChanged += seekBar_ProgressChanged;
@@ -483,12 +483,12 @@ namespace MelteLio.Mobile.BravoTra.Activities{    using System;
                     // Max is set again because this is a different SeekBar view from the one set
                     // up in OnCreate. Pages run from 0 to count-1, so a 10-page issue gives Max 9.
                     seekBar.Max = _viewer.DocPageCount - 1;
-                    galeryThumbnails.SetSelection(progress);
+                    galleryThumbnails.SetSelection(progress);
 				}
 			}
             else if (Resources.Configuration.Orientation.Equals(Orientation.Portrait) && State.isPhone)
             {
-                galeryThumbnails.Adapter = null;
+                galleryThumbnails.Adapter = null;
 
                 SetThumbnailsAdapter();
                 
@@ -506,7 +506,7 @@ namespace MelteLio.Mobile.BravoTra.Activities{    using System;
                 seekBar.ProgressChanged += seekBar_ProgressChanged;
 
                 seekBar.Max = _viewer.DocPageCount - 1;
-                galeryThumbnails.SetSelection(progress);
+                galleryThumbnails.SetSelection(progress);
             }
             
             if (rlHelp != null && rlHelp.Visibility == ViewStates.Visible)
@@ -659,7 +659,7 @@ namespace MelteLio.Mobile.BravoTra.Activities{    using System;
 			rlToolbarTop.Visibility = ViewStates.Visible;
             buttonBookmark.Visibility = ViewStates.Visible;
 
-			galeryThumbnails.SetSelection(_viewer.CurrentPage - 1);
+			galleryThumbnails.SetSelection(_viewer.CurrentPage - 1);
 			showed = true;
 		}
 
@@ -685,18 +685,18 @@ namespace MelteLio.Mobile.BravoTra.Activities{    using System;
         {
             if(e.FromUser)
             {
-                galeryThumbnails.SetSelection(e.Progress);
+                galleryThumbnails.SetSelection(e.Progress);
             }
         }
 		
-		private void galeryThumbnails_ItemSelected (object sender, EcoGallery.ItemSelectedEventArgs e)
+		private void galleryThumbnails_ItemSelected (object sender, EcoGallery.ItemSelectedEventArgs e)
 		{
 			textViewPageNumber.Text = this.Resources.GetString(Resource.String.Page) + (e.P2 + 1) + pages;
             seekBar.Progress = e.P2;
             galleryItemSelected = true;
 		}
 		
-		private void galeryThumbnails_ItemClick (object sender, EcoGallery.ItemClickEventArgs e)
+		private void galleryThumbnails_ItemClick (object sender, EcoGallery.ItemClickEventArgs e)
 		{
 			// The gallery position is 0-based, so +1 gives the viewer page. navigationItemClicked
 			// keeps the toolbars open on the page change this causes.
@@ -921,8 +921,8 @@ namespace MelteLio.Mobile.BravoTra.Activities{    using System;
 					// is closed and the thumbnails, page count and labels are rebuilt for it.
 					_viewer.CloseDoc();
                     
-                    ((DocumentThumbnailsAdapter)this.galeryThumbnails.Adapter).SetIssue();
-                    ((DocumentThumbnailsAdapter)this.galeryThumbnails.Adapter).NotifyDataSetChanged();
+                    ((DocumentThumbnailsAdapter)this.galleryThumbnails.Adapter).SetIssue();
+                    ((DocumentThumbnailsAdapter)this.galleryThumbnails.Adapter).NotifyDataSetChanged();
                     
 					DisplayPublication(data.GetStringExtra("documentPath"), data.GetIntExtra("pageNumber", 1));
 
@@ -1124,12 +1124,12 @@ namespace MelteLio.Mobile.BravoTra.Activities{    using System;
 
             #region GalleryThumbnails
 
-            if (galeryThumbnails != null)
+            if (galleryThumbnails != null)
             {
                 // remove galleryThumbnails item click handler
-                galeryThumbnails.ItemClick -= galeryThumbnails_ItemClick;
+                galleryThumbnails.ItemClick -= galleryThumbnails_ItemClick;
                 // remove galleryThumbnails item selected handler
-                galeryThumbnails.ItemSelected -= galeryThumbnails_ItemSelected;
+                galleryThumbnails.ItemSelected -= galleryThumbnails_ItemSelected;
 
                 // remove bookmark button click handler
                 buttonBookmark.Click -= buttonBookmark_Click;
@@ -1139,7 +1139,7 @@ namespace MelteLio.Mobile.BravoTra.Activities{    using System;
 
                 adapter.Dispose();
 
-                galeryThumbnails.Dispose();
+                galleryThumbnails.Dispose();
 
                 buttonBookmark.Dispose();
                 
