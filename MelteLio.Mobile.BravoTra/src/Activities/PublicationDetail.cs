@@ -220,7 +220,7 @@ namespace MelteLio.Mobile.BravoTra.Activities{    using System;
             var issue = State.issue;
             llTocContainer = FindViewById<LinearLayout>(Resource.Id.flTocContainer);
             tableOfContentVM = TableOfContentsViewModel.Create(Factory, issue, false);
-            tableOfContentVM.PropertyChanged += TableOfContentModelPropertyCange;
+            tableOfContentVM.PropertyChanged += TableOfContentModelPropertyChange;
             // The TOC fragment is added hidden, and its container is gone until the toggle shows
             // it. ShowTocMenuWithAnimation relies on Gone meaning closed.
             var trans = this.SupportFragmentManager.BeginTransaction();
@@ -237,7 +237,7 @@ namespace MelteLio.Mobile.BravoTra.Activities{    using System;
             };
         }
 
-        public void TableOfContentModelPropertyCange(object sender, System.ComponentModel.PropertyChangedEventArgs e)
+        public void TableOfContentModelPropertyChange(object sender, System.ComponentModel.PropertyChangedEventArgs e)
         {
             // selecting a new table of content link/item!
             if (e.PropertyName == "SelectedToc")
@@ -1149,7 +1149,7 @@ namespace MelteLio.Mobile.BravoTra.Activities{    using System;
 
             if (tableOfContentVM != null)
             {
-                tableOfContentVM.PropertyChanged -= TableOfContentModelPropertyCange;
+                tableOfContentVM.PropertyChanged -= TableOfContentModelPropertyChange;
                 tableOfContentVM.Dispose();
                 tableOfContentVM = null;
             }
