@@ -275,13 +275,13 @@ namespace MelteLio.Mobile.BravoTra.Activities{    using System;
             base.OnSaveInstanceState(outState);
         }
 
-        public void ShowTocMenuWithAnimation(bool showToc, bool useAnnimation = false)
+        public void ShowTocMenuWithAnimation(bool showToc, bool useAnimation = false)
         {
             // The slide offset is negative so the panel comes in from the left. Before the
             // container is first laid out its width is 0, so the fragment's own size is used
             // instead.
             var fragmentSize = (llTocContainer.Width > 0 ? llTocContainer.Width : tocFragment.GetFragmentSize()) * -1;
-            var duration = useAnnimation ? 500 : 0;
+            var duration = useAnimation ? 500 : 0;
             if (showToc)
             {
                 if (llTocContainer.Visibility == ViewStates.Gone)
