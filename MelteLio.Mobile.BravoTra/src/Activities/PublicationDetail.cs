@@ -606,7 +606,7 @@ namespace MelteLio.Mobile.BravoTra.Activities{    using System;
                 }
 
                 // Playing to the end returns to the page the same way the Back key does.
-                videoView.Completion += (sendere, eve) =>
+                videoView.Completion += (player, args) =>
                 {
                     CloseVideo();
                 };
