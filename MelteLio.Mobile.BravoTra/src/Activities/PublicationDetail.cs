@@ -1013,20 +1013,20 @@ namespace MelteLio.Mobile.BravoTra.Activities{    using System;
             }
 
             var buttonShare = FindViewById<Button>(Resource.Id.buttonShare);
-            var realPos = new int[2];
-            buttonShare.GetLocationOnScreen(realPos);
-            imageArrowLineTop.SetX(realPos[0]);
+            var buttonSharePos = new int[2];
+            buttonShare.GetLocationOnScreen(buttonSharePos);
+            imageArrowLineTop.SetX(buttonSharePos[0]);
             // The arrow is placed just above the Share button. Screen coordinates include the
             // status bar, so its height is taken off.
-            imageArrowLineTop.SetY(realPos[1] - ConvertInPixels(StatusBarHeight) - imageArrowLineTop.Drawable.IntrinsicHeight);
+            imageArrowLineTop.SetY(buttonSharePos[1] - ConvertInPixels(StatusBarHeight) - imageArrowLineTop.Drawable.IntrinsicHeight);
             buttonShare = null;
 
             imageArrowLineTop.Visibility = ViewStates.Visible;
 
-            var realPos2 = new int[2];
+            var toolbarBottomPos = new int[2];
 
-            toolbarBottom.GetLocationOnScreen(realPos2);
-            imageArrowBottom.SetY(realPos2[1] + 20);
+            toolbarBottom.GetLocationOnScreen(toolbarBottomPos);
+            imageArrowBottom.SetY(toolbarBottomPos[1] + 20);
 
             imageView.LayoutParameters = lineTopRle;
             imageView.Visibility = ViewStates.Visible;
@@ -1037,13 +1037,13 @@ namespace MelteLio.Mobile.BravoTra.Activities{    using System;
             var imgArrowRight = (ImageView)this.FindViewById(Resource.Id.imageView4);
 
             var top = FindViewById<RelativeLayout>(Resource.Id.toolbarTop);
-            var realPos3 = new int[2];
-            top.GetLocationOnScreen(realPos3);
+            var toolbarTopPos = new int[2];
+            top.GetLocationOnScreen(toolbarTopPos);
 
-            imgArrowRight.SetX(realPos2[0]);
+            imgArrowRight.SetX(toolbarBottomPos[0]);
 
             // The right arrow is centred vertically between the top and bottom toolbars.
-            imgArrowRight.SetY(realPos3[1] + ((realPos2[1] - realPos3[1]) / 2) - imgArrowRight.Drawable.IntrinsicHeight);
+            imgArrowRight.SetY(toolbarTopPos[1] + ((toolbarBottomPos[1] - toolbarTopPos[1]) / 2) - imgArrowRight.Drawable.IntrinsicHeight);
 
             imgArrowRight.Visibility = ViewStates.Visible;
 
