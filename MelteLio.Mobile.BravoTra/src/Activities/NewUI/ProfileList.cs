@@ -199,7 +199,7 @@ namespace MelteLio.Mobile.BravoTra.Activities.NewUI
         {
             
 
-            var imageBunnerContainer = imageViewTitle.Parent as LinearLayout;
+            var imageBannerContainer = imageViewTitle.Parent as LinearLayout;
 
             var titleDescContainer = toggleDescription.Parent as LinearLayout;
 
@@ -208,14 +208,14 @@ namespace MelteLio.Mobile.BravoTra.Activities.NewUI
             titleDescriptionContainer.Measure(0, 0);
             scrollView.Measure(0, 0);
 
-            imageBunnerContainer.Measure(0, 0);
+            imageBannerContainer.Measure(0, 0);
 
             int animatingHeight = 0;
             var initialHeight = 0;
             if (scrollView.Height == 0)
             {
                 animatingHeight = titleDescContainer.MeasuredHeight + titleDescContainer.PaddingBottom
-                    + imageBunnerContainer.PaddingBottom + imageBunnerContainer.PaddingTop
+                    + imageBannerContainer.PaddingBottom + imageBannerContainer.PaddingTop
                     + titleDescriptionContainer.Height
                     + imageViewTitle.LayoutParameters.Height
                     + pager.PaddingBottom + pager.PaddingTop;
@@ -237,7 +237,7 @@ namespace MelteLio.Mobile.BravoTra.Activities.NewUI
             else
             {
                 animatingHeight = titleDescContainer.MeasuredHeight + titleDescContainer.PaddingBottom
-                   + imageBunnerContainer.PaddingBottom + imageBunnerContainer.PaddingTop
+                   + imageBannerContainer.PaddingBottom + imageBannerContainer.PaddingTop
                    + imageViewTitle.LayoutParameters.Height
                    + pager.PaddingBottom + pager.PaddingTop;
 
@@ -248,7 +248,7 @@ namespace MelteLio.Mobile.BravoTra.Activities.NewUI
 
                 initialHeight = 0;
             }
-            imageBunnerContainer = null;    
+            imageBannerContainer = null;    
             titleDescContainer = null;
 
             // Both animations last 150 ms so the pager and the description resize in step.
@@ -303,8 +303,8 @@ namespace MelteLio.Mobile.BravoTra.Activities.NewUI
             pager = imageViewTitle.RootView.FindViewById<ViewPager>(Resource.Id.pager);
             if (pager != null)
             {
-                var imageBunnerContainer = imageViewTitle.Parent as LinearLayout;
-                imageBunnerContainer.Measure(0, 0);
+                var imageBannerContainer = imageViewTitle.Parent as LinearLayout;
+                imageBannerContainer.Measure(0, 0);
 
                 var titleDescContainer = toggleDescription.Parent as LinearLayout;
                 titleDescContainer.Measure(0, 0);
@@ -313,13 +313,13 @@ namespace MelteLio.Mobile.BravoTra.Activities.NewUI
                 {
                     scrollView.LayoutParameters.Height = imageViewTitle.LayoutParameters.Height;
                     height = titleDescContainer.MeasuredHeight + titleDescContainer.PaddingBottom
-                    + imageBunnerContainer.PaddingBottom + imageBunnerContainer.PaddingTop
+                    + imageBannerContainer.PaddingBottom + imageBannerContainer.PaddingTop
                     + imageViewTitle.LayoutParameters.Height
                     + pager.PaddingBottom + pager.PaddingTop;
                 }
                 else
                     height = titleDescContainer.MeasuredHeight + titleDescContainer.PaddingBottom
-                    + imageBunnerContainer.PaddingBottom + imageBunnerContainer.PaddingTop
+                    + imageBannerContainer.PaddingBottom + imageBannerContainer.PaddingTop
                     + imageViewTitle.LayoutParameters.Height
                     +pager.PaddingBottom+pager.PaddingTop;
 
@@ -327,7 +327,7 @@ namespace MelteLio.Mobile.BravoTra.Activities.NewUI
                 // Stores the collapsed height. ToggleDescription adds the description height to it
                 // when expanding.
                 pagerHeight = height;
-                imageBunnerContainer.Dispose();
+                imageBannerContainer.Dispose();
             }
         }
 

@@ -124,8 +124,8 @@ namespace MelteLio.Mobile.BravoTra.Activities.NewUI
 
             var scrollView = container.FindViewById<ScrollView>(Resource.Id.titleDescriptionScrollView);
             var titleDescriptionContainer = container.FindViewById<LinearLayout>(Resource.Id.titleDescriptionContainer);
-            var imageBunner = container.FindViewById<ImageView>(Resource.Id.titleDescriptionImage);
-            var imageBunnerContainer = imageBunner.Parent as LinearLayout;
+            var imageBanner = container.FindViewById<ImageView>(Resource.Id.titleDescriptionImage);
+            var imageBannerContainer = imageBanner.Parent as LinearLayout;
            
             var titleDescContainer = titleDescriptionContainer.Parent as LinearLayout;
 
@@ -134,7 +134,7 @@ namespace MelteLio.Mobile.BravoTra.Activities.NewUI
             titleDescriptionContainer.Measure(0, 0);
             titleDescriptionContainer.Measure(0, 0);
             scrollView.Measure(0, 0);
-            imageBunnerContainer.Measure(0, 0);
+            imageBannerContainer.Measure(0, 0);
 
             int animatingHeight=0;
                 // A zero height means collapsed, so the description expands to its container's
@@ -209,16 +209,16 @@ namespace MelteLio.Mobile.BravoTra.Activities.NewUI
                 img1.SetY(location[1] + toggleDescriptionBtn.Height - StatusBarHeight);
             }
      
-            var imageBunner=childrenContainer.FindViewById<ImageView>(Resource.Id.titleDescriptionImage);
+            var imageBanner=childrenContainer.FindViewById<ImageView>(Resource.Id.titleDescriptionImage);
             int[] locationImage = new int[2];
             DisplayMetrics displaymetrics = new DisplayMetrics();
            
             WindowManager.DefaultDisplay.GetMetrics(displaymetrics);
 
 
-            imageBunner.GetLocationOnScreen(locationImage);
+            imageBanner.GetLocationOnScreen(locationImage);
 
-            var container = imageBunner.Parent as LinearLayout;
+            var container = imageBanner.Parent as LinearLayout;
             // The help image starts at 8% of the screen width, e.g. 1080 px gives 86.
             img2.SetX((int)(displaymetrics.WidthPixels * 0.08));
             img2.SetY((locationImage[1] - ConvertInPixels(StatusBarHeight)) + (ConvertInPixels(container.Height) - locationImage[1]) / 2 - img2.Drawable.IntrinsicHeight / 2);
@@ -281,7 +281,7 @@ namespace MelteLio.Mobile.BravoTra.Activities.NewUI
         {
             private Activity context;
             private Button buttonToggleDescription;
-            private ImageView imageBunner;
+            private ImageView imageBanner;
             private Dictionary<int, int> mMemoryCache;
 
             public TitleListAdapter(Activity context, Func<IEnumerable<Publication>> dataProvider)
@@ -324,42 +324,42 @@ namespace MelteLio.Mobile.BravoTra.Activities.NewUI
                         LayoutInflater inflater  = (LayoutInflater)context.GetSystemService(Context.LayoutInflaterService);
                         v = inflater.Inflate(Resource.Layout.TitleDetailItem, null);              
                     }
-                        this.imageBunner = v.FindViewById<ImageView>(Resource.Id.titleDescriptionImage);
+                        this.imageBanner = v.FindViewById<ImageView>(Resource.Id.titleDescriptionImage);
 
-                            imageBunner.SetWillNotCacheDrawing(false);                          
-                            imageBunner.SetWillNotDraw(false);
-                        imageBunner.SetImageResource(mMemoryCache[position]);
+                            imageBanner.SetWillNotCacheDrawing(false);                          
+                            imageBanner.SetWillNotDraw(false);
+                        imageBanner.SetImageResource(mMemoryCache[position]);
                        
                         var titleDescription = v.FindViewById<TextView>(Resource.Id.titleDescription);
                     var titleDescriptionContainer = v.FindViewById<ScrollView>(Resource.Id.titleDescriptionScrollView);
 
                     var windowManager = context.GetSystemService(Context.WindowService).JavaCast<IWindowManager>();
 
-                        imageBunner.Measure(0, 0);
+                        imageBanner.Measure(0, 0);
                     //Arbitrary set values
                     if (context.Resources.Configuration.Orientation == Android.Content.Res.Orientation.Landscape)
                     {
-                        Drawable drawable = imageBunner.Drawable;
-                        imageBunner.LayoutParameters.Width = Convert.ToInt32(windowManager.DefaultDisplay.Width * 0.6);
+                        Drawable drawable = imageBanner.Drawable;
+                        imageBanner.LayoutParameters.Width = Convert.ToInt32(windowManager.DefaultDisplay.Width * 0.6);
                         // A title with no banner drawable has no ratio to keep.
                         if (drawable != null)
-                            imageBunner.LayoutParameters.Height = System.Convert.ToInt32(imageBunner.LayoutParameters.Width * drawable.IntrinsicHeight / drawable.IntrinsicWidth);
+                            imageBanner.LayoutParameters.Height = System.Convert.ToInt32(imageBanner.LayoutParameters.Width * drawable.IntrinsicHeight / drawable.IntrinsicWidth);
                         // The banner height that takes effect is always 220 in landscape, and the
                         // description scroll view matches it.
-                        imageBunner.LayoutParameters.Height = 220;
+                        imageBanner.LayoutParameters.Height = 220;
 
-                        titleDescriptionContainer.LayoutParameters.Height = imageBunner.LayoutParameters.Height;
+                        titleDescriptionContainer.LayoutParameters.Height = imageBanner.LayoutParameters.Height;
                     }
                     else
                     {
                         // A title with no banner drawable keeps the layout's height.
-                        if (imageBunner.Drawable != null && windowManager.DefaultDisplay.Width < 600)
-                            imageBunner.LayoutParameters.Height = Convert.ToInt32(Math.Floor((windowManager.DefaultDisplay.Width - 4) * (float)imageBunner.Drawable.IntrinsicHeight / imageBunner.Drawable.IntrinsicWidth));
-                        else if (imageBunner.Drawable != null)
+                        if (imageBanner.Drawable != null && windowManager.DefaultDisplay.Width < 600)
+                            imageBanner.LayoutParameters.Height = Convert.ToInt32(Math.Floor((windowManager.DefaultDisplay.Width - 4) * (float)imageBanner.Drawable.IntrinsicHeight / imageBanner.Drawable.IntrinsicWidth));
+                        else if (imageBanner.Drawable != null)
                         {
-                            imageBunner.LayoutParameters.Height = Convert.ToInt32(Math.Floor((imageBunner.MeasuredWidth * (float)imageBunner.Drawable.IntrinsicHeight / imageBunner.Drawable.IntrinsicWidth))/context.Resources.DisplayMetrics.Density);
+                            imageBanner.LayoutParameters.Height = Convert.ToInt32(Math.Floor((imageBanner.MeasuredWidth * (float)imageBanner.Drawable.IntrinsicHeight / imageBanner.Drawable.IntrinsicWidth))/context.Resources.DisplayMetrics.Density);
                             //To add padding
-                            imageBunner.LayoutParameters.Height = imageBunner.LayoutParameters.Height - 8;
+                            imageBanner.LayoutParameters.Height = imageBanner.LayoutParameters.Height - 8;
                         }
                             buttonToggleDescription = v.FindViewById<Button>(Resource.Id.toggleDescription);
                             // The toggle listener is attached only in portrait, so in landscape
@@ -368,7 +368,7 @@ namespace MelteLio.Mobile.BravoTra.Activities.NewUI
                     }
                     windowManager.Dispose();
                         titleDescription.Text = data[position].Description;
-                        imageBunner.SetOnClickListener(new ImageBunnerClickListener(context, position));
+                        imageBanner.SetOnClickListener(new ImageBunnerClickListener(context, position));
                                            
                
                 return v;
@@ -383,8 +383,8 @@ namespace MelteLio.Mobile.BravoTra.Activities.NewUI
                 base.Dispose(disposing);
                 if (buttonToggleDescription != null)
                     this.buttonToggleDescription.SetOnClickListener(null);
-                if(imageBunner != null)
-                    imageBunner.SetOnClickListener(null);
+                if(imageBanner != null)
+                    imageBanner.SetOnClickListener(null);
             }
 
 
