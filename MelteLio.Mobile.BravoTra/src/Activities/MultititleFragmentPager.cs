@@ -115,7 +115,7 @@ namespace MelteLio.Mobile.BravoTra.Activities
         {
             int count;
 
-            public PublicationPagerAdapter(Context c, Android.Support.V4.App.FragmentManager fm, int count) : base(fm)
+            public PublicationPagerAdapter(Context context, Android.Support.V4.App.FragmentManager fm, int count) : base(fm)
             {
                 this.count = count;
             }

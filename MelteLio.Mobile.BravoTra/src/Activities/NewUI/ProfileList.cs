@@ -32,7 +32,7 @@ namespace MelteLio.Mobile.BravoTra.Activities.NewUI
     public class PublicationPagerAdapter: FragmentPagerAdapter
     {
         private int count;
-        public PublicationPagerAdapter(Context c, Android.Support.V4.App.FragmentManager fm,int count) : base(fm)
+        public PublicationPagerAdapter(Context context, Android.Support.V4.App.FragmentManager fm,int count) : base(fm)
         {
             this.count = count;
         }
@@ -63,7 +63,7 @@ namespace MelteLio.Mobile.BravoTra.Activities.NewUI
         private Publication publication;
         private TorritixConfiguration config;
         private int position;
-        Context c;
+        Context context;
         private int requestPublicationCode = 1;
         
 
@@ -95,7 +95,7 @@ namespace MelteLio.Mobile.BravoTra.Activities.NewUI
         public override void OnCreate(Bundle bundle)
         {
             base.OnCreate(bundle);
-            c = Activity.BaseContext;
+            context = Activity.BaseContext;
             // Restores the position saved in OnSaveInstanceState. Without it, a re-created page
             // would fall back to position 0 and show the first title.
             if (bundle != null)
@@ -117,11 +117,11 @@ namespace MelteLio.Mobile.BravoTra.Activities.NewUI
             var view = inflater.Inflate(Resource.Layout.TitleDetailItem, container, false);
             view.Tag = position;
             this.imageViewTitle = view.FindViewById<ImageView>(Resource.Id.titleDescriptionImage);
-            c = Activity.BaseContext;     
+            context = Activity.BaseContext;     
 
             // The banner drawable name is "banner_" plus the title id, lowercased. For id 12 that
             // gives "banner_12". GetIdentifier returns 0 when no such drawable exists.
-            int identifier = Resources.GetIdentifier(("banner_"+config.Titles[position]).ToLower(), "drawable", c.PackageName);
+            int identifier = Resources.GetIdentifier(("banner_"+config.Titles[position]).ToLower(), "drawable", context.PackageName);
             imageViewTitle.SetImageResource(identifier);
 
             
@@ -129,7 +129,7 @@ namespace MelteLio.Mobile.BravoTra.Activities.NewUI
             // natural size. The wide-portrait branch below reads that value.
             imageViewTitle.Measure(0, 0);
 
-            var windowManager = c.GetSystemService(Context.WindowService).JavaCast<IWindowManager>();
+            var windowManager = context.GetSystemService(Context.WindowService).JavaCast<IWindowManager>();
            
 
 
@@ -288,7 +288,7 @@ namespace MelteLio.Mobile.BravoTra.Activities.NewUI
             {
                 imageViewTitle.SetImageDrawable(null);
                 imageViewTitle.Dispose();
-                c.Dispose();
+                context.Dispose();
             }
             catch { }
             finally { base.OnDestroy(); }

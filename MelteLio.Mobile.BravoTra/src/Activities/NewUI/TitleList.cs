@@ -399,11 +399,11 @@ namespace MelteLio.Mobile.BravoTra.Activities.NewUI
             public class ImageBunnerClickListener : Java.Lang.Object, IOnClickListener
             {
 
-                private Context c;
+                private Context context;
                 private int position;
-                public ImageBunnerClickListener(Context c, int position)
+                public ImageBunnerClickListener(Context context, int position)
                 {
-                    this.c = c;
+                    this.context = context;
                     this.position = position;
                 }
                 public void OnClick(View v)
@@ -411,31 +411,31 @@ namespace MelteLio.Mobile.BravoTra.Activities.NewUI
 
                     System.GC.Collect();
                     // The row position is passed as the "TitleDetailItem" extra. The list then
-                    // finishes itself, so c must be a TitleList or the cast throws.
-                    Intent intent = new Intent(c, typeof(TitleDetail));
+                    // finishes itself, so context must be a TitleList or the cast throws.
+                    Intent intent = new Intent(context, typeof(TitleDetail));
                     intent.PutExtra("TitleDetailItem", position);
-                    c.StartActivity(intent);
-                    ((TitleList)c).Finish();
+                    context.StartActivity(intent);
+                    ((TitleList)context).Finish();
                 }
             }
 
             public class ToggleButtonClickListener : Java.Lang.Object, IOnClickListener
             {
-                private Context c;
+                private Context context;
                 private int position;
 
-                public ToggleButtonClickListener(Context c,int position)
+                public ToggleButtonClickListener(Context context,int position)
                 {
-                    this.c = c;
+                    this.context = context;
                     this.position = position;
                 }
 
                 /// <summary>
-                /// c must be the TitleList that owns this adapter, otherwise the cast throws.
+                /// context must be the TitleList that owns this adapter, otherwise the cast throws.
                 /// </summary>
                 public void OnClick(View v)
                 {
-                    ((TitleList)c).ToggleDescription(position);
+                    ((TitleList)context).ToggleDescription(position);
 
                 }
             }
