@@ -252,13 +252,13 @@ namespace MelteLio.Mobile.BravoTra.Activities.NewUI
             titleDescContainer = null;
 
             // Both animations last 150 ms so the pager and the description resize in step.
-            var animation = new ExpandAnimation(pager, animatingHeight);
-            animation.Duration = 150;
-            var animation1 = new ExpandAnimation(scrollView, initialHeight);
-            animation1.Duration = 150;
+            var pagerAnimation = new ExpandAnimation(pager, animatingHeight);
+            pagerAnimation.Duration = 150;
+            var scrollViewAnimation = new ExpandAnimation(scrollView, initialHeight);
+            scrollViewAnimation.Duration = 150;
 
-            scrollView.StartAnimation(animation1);
-            pager.StartAnimation(animation);
+            scrollView.StartAnimation(scrollViewAnimation);
+            pager.StartAnimation(pagerAnimation);
 
             toggle = !toggle;
         }
