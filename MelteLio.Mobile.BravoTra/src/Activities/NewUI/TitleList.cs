@@ -161,10 +161,10 @@ namespace MelteLio.Mobile.BravoTra.Activities.NewUI
         /// </summary>
         public void SetHelpScreen()
         {
-            var img1 = (ImageView)FindViewById(Resource.Id.ivHelpArrow);
-            var img2 = (ImageView)FindViewById(Resource.Id.ivHelpScreen);
-            img1.Visibility = ViewStates.Gone;
-            img2.Visibility = ViewStates.Gone;
+            var imageHelpArrow = (ImageView)FindViewById(Resource.Id.ivHelpArrow);
+            var imageHelpScreen = (ImageView)FindViewById(Resource.Id.ivHelpScreen);
+            imageHelpArrow.Visibility = ViewStates.Gone;
+            imageHelpScreen.Visibility = ViewStates.Gone;
 
             if (helpShowed)
             {
@@ -193,8 +193,8 @@ namespace MelteLio.Mobile.BravoTra.Activities.NewUI
             if (childrenContainer == null)
                 return;
 
-            var img1 = (ImageView)FindViewById(Resource.Id.ivHelpArrow);
-            var img2 = (ImageView)FindViewById(Resource.Id.ivHelpScreen);
+            var imageHelpArrow = (ImageView)FindViewById(Resource.Id.ivHelpArrow);
+            var imageHelpScreen = (ImageView)FindViewById(Resource.Id.ivHelpScreen);
 
             if (Resources.Configuration.Orientation == Android.Content.Res.Orientation.Portrait)
             {
@@ -203,10 +203,10 @@ namespace MelteLio.Mobile.BravoTra.Activities.NewUI
                 toggleDescriptionBtn.GetLocationOnScreen(location);
                 // Centres the arrow under the toggle button. For example, a button at x 100 that
                 // is 200 wide, with a 40 px arrow, gives x = 180.
-                img1.SetX(location[0] + toggleDescriptionBtn.Width / 2 - img1.Drawable.IntrinsicWidth / 2);
+                imageHelpArrow.SetX(location[0] + toggleDescriptionBtn.Width / 2 - imageHelpArrow.Drawable.IntrinsicWidth / 2);
                 // Screen coordinates include the status bar, so its height is subtracted to place
                 // the arrow in window coordinates.
-                img1.SetY(location[1] + toggleDescriptionBtn.Height - StatusBarHeight);
+                imageHelpArrow.SetY(location[1] + toggleDescriptionBtn.Height - StatusBarHeight);
             }
      
             var imageBanner=childrenContainer.FindViewById<ImageView>(Resource.Id.titleDescriptionImage);
@@ -220,13 +220,13 @@ namespace MelteLio.Mobile.BravoTra.Activities.NewUI
 
             var container = imageBanner.Parent as LinearLayout;
             // The help image starts at 8% of the screen width, e.g. 1080 px gives 86.
-            img2.SetX((int)(displaymetrics.WidthPixels * 0.08));
-            img2.SetY((locationImage[1] - ConvertInPixels(StatusBarHeight)) + (ConvertInPixels(container.Height) - locationImage[1]) / 2 - img2.Drawable.IntrinsicHeight / 2);
+            imageHelpScreen.SetX((int)(displaymetrics.WidthPixels * 0.08));
+            imageHelpScreen.SetY((locationImage[1] - ConvertInPixels(StatusBarHeight)) + (ConvertInPixels(container.Height) - locationImage[1]) / 2 - imageHelpScreen.Drawable.IntrinsicHeight / 2);
 
             // The arrow is shown only in portrait, since its position is computed only in
             // portrait.
-            img1.Visibility = Resources.Configuration.Orientation == Android.Content.Res.Orientation.Portrait ? ViewStates.Visible : ViewStates.Gone;
-            img2.Visibility = ViewStates.Visible;
+            imageHelpArrow.Visibility = Resources.Configuration.Orientation == Android.Content.Res.Orientation.Portrait ? ViewStates.Visible : ViewStates.Gone;
+            imageHelpScreen.Visibility = ViewStates.Visible;
         }
 
         public override bool OnKeyDown(Keycode keyCode, KeyEvent e)
