@@ -300,10 +300,10 @@ namespace MelteLio.Mobile.BravoTra.Activities.NewUI
             {
                 mMemoryCache = new Dictionary<int, int>();
                 int counter = 0;
-                foreach (var res in data)
+                foreach (var publication in data)
                 {
-                    int idimg= context.Resources.GetIdentifier(("banner_"+res.Id).ToLower(), "drawable", context.PackageName);
-                    mMemoryCache.Add(counter, idimg);
+                    int bannerId= context.Resources.GetIdentifier(("banner_"+publication.Id).ToLower(), "drawable", context.PackageName);
+                    mMemoryCache.Add(counter, bannerId);
                     counter++;
                 }
             }
