@@ -379,13 +379,13 @@ namespace MelteLio.Mobile.BravoTra.Activities
             }
         }
 
-        void HelpScreen(ListView res)
+        void HelpScreen(ListView listView)
         {
             ImageView noContentView = (ImageView)FindViewById(Resource.Id.image_no_content);
-            View firstListItem = res.GetChildAt(res.FirstVisiblePosition);
+            View firstListItem = listView.GetChildAt(listView.FirstVisiblePosition);
 
             // The image is visible when the adapter has no items and hidden when it has some.
-            if (res.Adapter.Count == 0) { noContentView.Visibility = ViewStates.Visible; } else { noContentView.Visibility = ViewStates.Invisible; }
+            if (listView.Adapter.Count == 0) { noContentView.Visibility = ViewStates.Visible; } else { noContentView.Visibility = ViewStates.Invisible; }
 
             firstListItem = null;
             noContentView = null;

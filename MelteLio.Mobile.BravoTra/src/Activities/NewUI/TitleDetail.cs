@@ -1240,7 +1240,7 @@ namespace MelteLio.Mobile.BravoTra.Activities.NewUI
                     });
         }
 
-		private void HelpScreen(int position, AbsListView res)
+		private void HelpScreen(int position, AbsListView listView)
 		{
 			var img = (ImageView)FindViewById(Resource.Id.imageViewArrowHelp);
 			var location = new int[2];
@@ -1276,11 +1276,11 @@ namespace MelteLio.Mobile.BravoTra.Activities.NewUI
             }
 
 
-            View textBar = res.FindViewById(Resource.Id.BarTest);
+            View textBar = listView.FindViewById(Resource.Id.BarTest);
             
             if (!State.isPhone)
             {
-                View itemView = res.GetChildAt(res.FirstVisiblePosition);
+                View itemView = listView.GetChildAt(listView.FirstVisiblePosition);
                 if (itemView == null)
                     return;
 

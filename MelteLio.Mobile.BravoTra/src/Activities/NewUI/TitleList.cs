@@ -185,11 +185,11 @@ namespace MelteLio.Mobile.BravoTra.Activities.NewUI
                 HelpScreen(this.titleListView);  
         }
 
-        private void HelpScreen(ListView res)
+        private void HelpScreen(ListView listView)
         {
             // Uses the first row only. If that row is not visible there is no child, and nothing
             // is shown.
-            var childrenContainer = res.GetChildAt(0 - res.FirstVisiblePosition);
+            var childrenContainer = listView.GetChildAt(0 - listView.FirstVisiblePosition);
             if (childrenContainer == null)
                 return;
 
