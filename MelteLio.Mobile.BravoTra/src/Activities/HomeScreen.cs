@@ -56,7 +56,7 @@ namespace MelteLio.Mobile.BravoTra.Activities
         /// A one-shot delay of 4000 ms. After a restore it replays the click on the saved category
         /// once the list has had time to populate.
         /// </summary>
-        private Timer doubleTapTimer = new Timer (4000);
+        private Timer restoreTimer = new Timer (4000);
 
         private RelativeLayout layoutBottomToolbar;
 
@@ -81,7 +81,7 @@ namespace MelteLio.Mobile.BravoTra.Activities
             // Subscribe to the following event to get the progress into UI
             Factory.CDN.DownloadIssueCoverFinished += new System.ComponentModel.AsyncCompletedEventHandler(cdn_DownloadIssueCoverFinished);
 
-            doubleTapTimer.Elapsed += new ElapsedEventHandler (timer_Elapsed);
+            restoreTimer.Elapsed += new ElapsedEventHandler (timer_Elapsed);
         }
         #endregion
 
@@ -121,7 +121,7 @@ namespace MelteLio.Mobile.BravoTra.Activities
             // when -1 was saved) is reopened when the timer fires.
             if (bundle != null && bundle.GetInt ("savedPosition", 1) != -1) {
                 this.bundle = bundle;
-                doubleTapTimer.Start ();
+                restoreTimer.Start ();
             }
         }
 
@@ -133,7 +133,7 @@ namespace MelteLio.Mobile.BravoTra.Activities
         private void timer_Elapsed (object sender, ElapsedEventArgs e)
         {
             RunOnUiThread (() => listViewHomeCategories.PerformItemClick (listViewHomeCategories.Adapter.GetView(bundle.GetInt("savedPosition", 1 ), null, null), bundle.GetInt("savedPosition", 1 ), bundle.GetLong("Id", 1)));
-            doubleTapTimer.Stop ();
+            restoreTimer.Stop ();
         }
         #endregion
 
