@@ -24,7 +24,7 @@ namespace MelteLio.Mobile.BravoTra.Activities
         //UI--------------------------------------------->>
         private EditText ed_email;
         private EditText ed_name;
-        private EditText ed_surename;
+        private EditText ed_surname;
         private EditText ed_password;
         private EditText ed_re_password;
         /// <summary>
@@ -48,7 +48,7 @@ namespace MelteLio.Mobile.BravoTra.Activities
 
             ed_email = FindViewById<EditText>(Resource.Id.RegistrationOne_EmailTextBox);
             ed_name = FindViewById<EditText>(Resource.Id.RegistrationOne_NameTextBox);
-            ed_surename = FindViewById<EditText>(Resource.Id.RegistrationOne_SurnameTextBox);
+            ed_surname = FindViewById<EditText>(Resource.Id.RegistrationOne_SurnameTextBox);
             ed_password = FindViewById<EditText>(Resource.Id.RegistrationOne_PasswordTextBox);
             ed_re_password = FindViewById<EditText>(Resource.Id.RegistrationOne_RepeatPasswordTextBox);
            
@@ -116,7 +116,7 @@ namespace MelteLio.Mobile.BravoTra.Activities
         {
             // All five fields must be non-empty before any format check runs; a single toast
             // covers every missing field.
-            if (ed_email.Text == string.Empty || ed_name.Text == string.Empty || ed_surename.Text == string.Empty ||
+            if (ed_email.Text == string.Empty || ed_name.Text == string.Empty || ed_surname.Text == string.Empty ||
                 ed_password.Text == string.Empty || ed_re_password.Text == string.Empty)
             {
                 //This fields ared required
@@ -152,7 +152,7 @@ namespace MelteLio.Mobile.BravoTra.Activities
                             // steps can read and complete the same record.
                             State.getUser.Email = ed_email.Text;
                             State.getUser.FirstName = ed_name.Text;
-                            State.getUser.LastName = ed_surename.Text;
+                            State.getUser.LastName = ed_surname.Text;
                             State.password = ed_re_password.Text;
 
                             Intent intent = new Intent(this, typeof(RegistrationTwo));
