@@ -54,12 +54,12 @@ namespace MelteLio.Mobile.BravoTra.Activities
            
             // Length is checked on focus change, not on every keystroke, so the minimum-length
             // toast appears once per focus switch rather than while typing.
-            ed_password.FocusChange +=Password_AfterTextChanged;
+            ed_password.FocusChange +=Password_FocusChange;
 
             ed_re_password.AfterTextChanged += Re_Password_AfterTextChanged;
         }
         
-        private void Password_AfterTextChanged(object sender, View.FocusChangeEventArgs e)
+        private void Password_FocusChange(object sender, View.FocusChangeEventArgs e)
         {
             // An empty password counts as long enough here; the empty case is rejected separately
             // by the required-fields check in bt_next_Click.
