@@ -84,7 +84,7 @@ namespace MelteLio.Mobile.BravoTra.Activities
             this.buttonDate = this.FindViewById<Button>(Resource.Id.buttonDate);
             this.buttonEdit = this.FindViewById<Button>(Resource.Id.buttonEdit);
             Button buttonSearch = this.FindViewById<Button>(Resource.Id.buttonSearch);
-            Button buttonSearchTooggle = this.FindViewById<Button>(Resource.Id.buttonSearchToggle);
+            Button buttonSearchToggle = this.FindViewById<Button>(Resource.Id.buttonSearchToggle);
             Button buttonSearchClose = this.FindViewById<Button>(Resource.Id.buttonSearchClose);
             
             this.editTextSearch = this.FindViewById<EditText>(Resource.Id.editTextSearch);
@@ -97,7 +97,7 @@ namespace MelteLio.Mobile.BravoTra.Activities
             this.buttonFlat.Click += new EventHandler(buttonFlat_Click);
             this.buttonGrouped.Click += new EventHandler(buttonGrouped_Click);
             this.buttonDate.Click += new EventHandler(buttonDate_Click);
-            buttonSearchTooggle.Click += new EventHandler(buttonShowSearch_Click);
+            buttonSearchToggle.Click += new EventHandler(buttonShowSearch_Click);
             buttonSearch.Click += new EventHandler(buttonSearch_Click);
             this.buttonFilterAll.Click += new EventHandler(buttonFilterAll_Click);
             this.buttonFilterTitle.Click += new EventHandler(buttonFilterTitle_Click);
