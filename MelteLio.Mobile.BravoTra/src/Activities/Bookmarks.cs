@@ -115,20 +115,20 @@ namespace MelteLio.Mobile.BravoTra.Activities
 
             if (Factory.Storage.IsIssueDocumentDownloaded(issue))
             {
-                var dIntent = new Intent(this, typeof(PublicationDetail));
-                dIntent.PutExtra("documentPath", path);
-                dIntent.PutExtra("pageNumber", bookmark.PageNumber);
-                dIntent.PutExtra("BlogUrl", config.BlogUrl);
+                var readerIntent = new Intent(this, typeof(PublicationDetail));
+                readerIntent.PutExtra("documentPath", path);
+                readerIntent.PutExtra("pageNumber", bookmark.PageNumber);
+                readerIntent.PutExtra("BlogUrl", config.BlogUrl);
                 // ClearTop together with SetResult hands the page back to an existing
                 // PublicationDetail instead of stacking a new reader.
-                dIntent.SetFlags(ActivityFlags.ClearTop);
+                readerIntent.SetFlags(ActivityFlags.ClearTop);
 
                 // The shared State is set before finishing so the returning reader sees the
                 // bookmarked issue.
                 State.issue = issue;
 
                 // if the publication was displayed, then just return to that
-                SetResult(Result.Ok, dIntent);
+                SetResult(Result.Ok, readerIntent);
                 this.Finish();
             }
             else
