@@ -163,10 +163,10 @@ namespace MelteLio.Mobile.BravoTra.Activities
         /// A new dialog and new click handlers are created on every call, so the handlers of
         /// earlier dialogs stay with those dialogs.
         /// </summary>
-        public void CreateEditNoteDialog(Bookmark b, View v)
+        public void CreateEditNoteDialog(Bookmark bookmark, View v)
         {
             EditNoteDialog = new Dialog(this, Resource.Style.FullscreenTheme);
-            this.editedBookmark = b;
+            this.editedBookmark = bookmark;
             EditNoteDialog.SetContentView(Resource.Layout.EditBookmarkNote);
 
             buttonOk = EditNoteDialog.FindViewById(Resource.Id.buttonOk) as Button;
@@ -179,9 +179,9 @@ namespace MelteLio.Mobile.BravoTra.Activities
 
             // A null note leaves the text box at its layout default instead of writing null into
             // it.
-            if (b.BookmarkNote != null)
+            if (bookmark.BookmarkNote != null)
             {
-                this.editTextNote.Text = b.BookmarkNote;
+                this.editTextNote.Text = bookmark.BookmarkNote;
             }
 
             EditNoteDialog.Show();
