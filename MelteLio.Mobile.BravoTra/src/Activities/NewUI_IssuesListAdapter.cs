@@ -39,14 +39,14 @@ namespace MelteLio.Mobile.BravoTra.Activities
           
         int index;
         public ProgressBar progressBar;
-        LayoutInflater l;
+        LayoutInflater inflater;
         private const int minimumNumberOfRows = 2;
         public static int bitmapCount;
 
         public NewUI_IssuesListAdapter(TitleDetail context, List<Issue> issues) : base(ServiceFactory.Instance, issues)
         {
             this.context = context;
-            l = (LayoutInflater)context.GetSystemService(Context.LayoutInflaterService);
+            inflater = (LayoutInflater)context.GetSystemService(Context.LayoutInflaterService);
                  
       
         }
@@ -107,7 +107,7 @@ namespace MelteLio.Mobile.BravoTra.Activities
             Holder holderTag = null;
             if (v == null)
             {
-                v = l.Inflate(Resource.Layout.titleDetailItem, null);
+                v = inflater.Inflate(Resource.Layout.titleDetailItem, null);
 
                 holderTag = new Holder();
                 holderTag.coverImageView = v.FindViewById<ImageView>(Resource.Id.titleIssueCover);
@@ -513,7 +513,7 @@ namespace MelteLio.Mobile.BravoTra.Activities
 
             data.Clear();
             data = null;
-            l = null;
+            inflater = null;
             context = null;
             publication = null;
             base.Dispose(disposing);
