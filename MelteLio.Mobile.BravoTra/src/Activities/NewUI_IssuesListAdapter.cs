@@ -586,10 +586,10 @@ namespace MelteLio.Mobile.BravoTra.Activities
             if (issue.PreviewPages != null && issue.PreviewPages.Count > 0)
             {
                 var fragmentTx = context.SupportFragmentManager.BeginTransaction();
-                var previevDialog = context.SupportFragmentManager.FindFragmentByTag("previewDialogFrag");
-                if (previevDialog != null)
+                var previewDialog = context.SupportFragmentManager.FindFragmentByTag("previewDialogFrag");
+                if (previewDialog != null)
                 {
-                    fragmentTx.Remove(previevDialog);
+                    fragmentTx.Remove(previewDialog);
                 }
                 fragmentTx.AddToBackStack(null);
                 var dialog = PreviewIssueDialog.NewInstance(issue.Id);
