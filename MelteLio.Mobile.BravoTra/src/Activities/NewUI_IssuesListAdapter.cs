@@ -290,21 +290,21 @@ namespace MelteLio.Mobile.BravoTra.Activities
 
         private void SetIssueContainerBackground(int position, View v)
         {
-            int _includedColumns = NumberOfColumns;
+            int columns = NumberOfColumns;
             LinearLayout issueContainer = v.FindViewById<LinearLayout>(Resource.Id.issueContainer);
 
             // Row and column are 1-based. With 3 columns, position 4 falls in row 2, column 2.
-            int rowIndex = (position / _includedColumns) + 1;
-            int columnIndex = (position % _includedColumns) + 1;
+            int rowIndex = (position / columns) + 1;
+            int columnIndex = (position % columns) + 1;
 
             // The right-hand 1 px gap is left off the last column, so the separators appear only
             // between cells.
-            if (columnIndex == _includedColumns)
+            if (columnIndex == columns)
                 v.SetPadding(0, 0, 0, 1);
             else
                 v.SetPadding(0, 0, 1, 1);
 
-            issueContainer.SetBackgroundResource(GetIssueBackgroundColor(_includedColumns, rowIndex, columnIndex));
+            issueContainer.SetBackgroundResource(GetIssueBackgroundColor(columns, rowIndex, columnIndex));
             issueContainer.Dispose();
         }
 
