@@ -321,12 +321,12 @@ namespace MelteLio.Mobile.BravoTra.Activities
         {
             AlertDialog.Builder alert = new AlertDialog.Builder(context).SetTitle(context.Resources.GetString(Resource.String.TitleDetailOptionDeleteIssue))
                 .SetMessage(context.Resources.GetString(Resource.String.TitleDetailDeleteMessage))
-                .SetPositiveButton(context.Resources.GetString(Resource.String.DIALOG_BUTTON) , (a, b) =>
+                .SetPositiveButton(context.Resources.GetString(Resource.String.DIALOG_BUTTON) , (dialog, args) =>
             {
                 Factory.Storage.DeleteIssueDirectory(data[(int)((Button) sender).Tag]);
                 NotifyDataSetChanged();
             }
-                ).SetNegativeButton(context.Resources.GetString(Resource.String.CANCEL), (a, b) => { });
+                ).SetNegativeButton(context.Resources.GetString(Resource.String.CANCEL), (dialog, args) => { });
             alert.Show();
         }
 
