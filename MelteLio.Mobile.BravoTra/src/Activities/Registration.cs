@@ -195,19 +195,19 @@ namespace MelteLio.Mobile.BravoTra.Activities
 
         #region IOnPageChangeListener
 
-        public void OnPageScrollStateChanged(int p0)
+        public void OnPageScrollStateChanged(int state)
         {
 
         }
 
-        public void OnPageScrolled(int p0, float p1, int p2)
+        public void OnPageScrolled(int position, float positionOffset, int positionOffsetPixels)
         {
 
         }
 
-        public void OnPageSelected(int p0)
+        public void OnPageSelected(int position)
         {
-            this.LoadIndicator(p0);
+            this.LoadIndicator(position);
         }
 
         #endregion

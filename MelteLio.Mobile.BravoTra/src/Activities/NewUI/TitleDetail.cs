@@ -1165,31 +1165,31 @@ namespace MelteLio.Mobile.BravoTra.Activities.NewUI
 		}
 
 		#region ViewPager_ONPAGE_CHANGED_METHODS
-		public void OnPageSelected(int p0)
+		public void OnPageSelected(int position)
 		{
             Task.Factory.StartNew(() =>
             {
                 Java.Lang.Thread.Sleep(250);
             }).ContinueWith(res =>
                 {
-                    if (downloadingIssue != null && p0 != pagerPosition)
+                    if (downloadingIssue != null && position != pagerPosition)
                     {
                         issuesAdapter_OnIssueDownloadCancel(downloadingIssue);
                     }
-                    LoadGridView(p0);
+                    LoadGridView(position);
                     if (Resources.Configuration.Orientation == Android.Content.Res.Orientation.Portrait)
                     {
                         RunOnUiThread(() =>
                         {
-                            SetPagerHeight(p0);
+                            SetPagerHeight(position);
                         });
                     }
                 });
         }
 
-		public void OnPageScrollStateChanged(int p0)
+		public void OnPageScrollStateChanged(int state)
 		{
-			if(p0==1)
+			if(state==1)
 			{
 				var view = pager.FindViewWithTag(pager.CurrentItem);
 				if(view == null)
@@ -1206,7 +1206,7 @@ namespace MelteLio.Mobile.BravoTra.Activities.NewUI
 			}
         }
 
-		public void OnPageScrolled(int p0, float p1, int p2)
+		public void OnPageScrolled(int position, float positionOffset, int positionOffsetPixels)
 		{}
 		#endregion
 
