@@ -124,7 +124,7 @@ namespace MelteLio.Mobile.BravoTra.Activities
 				showPdf(Factory.Storage.GetIssueItemPath(issue, IssueFileItemTypes.Document));
 				CheckDownloaded();
 
-				((TextView)buttonBuyDownload).SetWidth( 100 );
+				buttonBuyDownload.SetWidth( 100 );
 				buttonDelete.Visibility = Android.Views.ViewStates.Visible;
 
 			});
@@ -162,16 +162,16 @@ namespace MelteLio.Mobile.BravoTra.Activities
 		{
 			if (Factory.Storage.IsIssueDocumentDownloaded(issue))
 			{
-				((TextView)buttonBuyDownload).Text = "Open";
-				((TextView)buttonBuyDownload).LayoutParameters.Width = ConvertInPixels(120);
-				((TextView)buttonDelete).LayoutParameters.Width = ConvertInPixels(120);
+				buttonBuyDownload.Text = "Open";
+				buttonBuyDownload.LayoutParameters.Width = ConvertInPixels(120);
+				buttonDelete.LayoutParameters.Width = ConvertInPixels(120);
 				buttonDelete.Visibility = Android.Views.ViewStates.Visible;
 			}
 			else
 			{
 				if (issue.ProductId == string.Empty )
 				{
-					((TextView)buttonBuyDownload).Text = "Download";
+					buttonBuyDownload.Text = "Download";
 					
 					if (buttonDelete.Visibility.Equals(Android.Views.ViewStates.Visible))
 					{
@@ -276,7 +276,7 @@ namespace MelteLio.Mobile.BravoTra.Activities
 				issue = issueList[data.GetIntExtra("Issue_position",0)];
 				CheckDownloaded();
 
-				if (((TextView)buttonBuyDownload).Text != "Open")
+				if (buttonBuyDownload.Text != "Open")
 				{
 					buttonDelete.Visibility = Android.Views.ViewStates.Gone;
 				}

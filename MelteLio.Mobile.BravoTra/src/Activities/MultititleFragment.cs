@@ -203,16 +203,16 @@ namespace MelteLio.Mobile.BravoTra.Activities
 
 			if (Factory.Storage.IsIssueDocumentDownloaded(issue))
 			{
-				((TextView)buttonBuyDownload).Text = "Open";
-				((TextView)buttonBuyDownload).LayoutParameters.Width = ConvertInPixels(120);
-				((TextView)buttonDelete).LayoutParameters.Width = ConvertInPixels(120);
+				buttonBuyDownload.Text = "Open";
+				buttonBuyDownload.LayoutParameters.Width = ConvertInPixels(120);
+				buttonDelete.LayoutParameters.Width = ConvertInPixels(120);
 				buttonDelete.Visibility = Android.Views.ViewStates.Visible;
 			}
 			else
 			{
 				if (issue.ProductId == string.Empty )
 				{
-					((TextView)buttonBuyDownload).Text = "Download";
+					buttonBuyDownload.Text = "Download";
 
 					if (buttonDelete.Visibility.Equals(Android.Views.ViewStates.Visible))
 					{
