@@ -52,8 +52,8 @@ namespace MelteLio.Mobile.BravoTra.Activities
 			
 			publication = Factory.Publications.ById(Intent.GetIntExtra("PublicationId", 0));
 			publicationId = Intent.GetIntExtra("PublicationId", 0);
-			var ti = FindViewById<TextView>(Resource.Id.textViewTitle);
-			ti.Text = Intent.GetStringExtra("Title");
+			var textViewTitle = FindViewById<TextView>(Resource.Id.textViewTitle);
+			textViewTitle.Text = Intent.GetStringExtra("Title");
 			issue = publication.LastIssue;
 
 			imageViewTitle = FindViewById<ImageView>(Resource.Id.imageViewTitle);
