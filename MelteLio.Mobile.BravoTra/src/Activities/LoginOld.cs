@@ -140,7 +140,7 @@ namespace MelteLio.Mobile.BravoTra.Activities
         /// <param name="e"></param>
         private void btnRegister_Click(object sender, EventArgs e)
         {
-            if (((IService)this.Factory.Device).IsOnline == true)
+            if (this.Factory.Device.IsOnline == true)
             {
                 this.StartActivity(typeof(RegistrationOld));
             }
