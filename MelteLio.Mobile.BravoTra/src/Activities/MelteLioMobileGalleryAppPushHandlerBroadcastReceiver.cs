@@ -210,8 +210,8 @@ namespace MelteLio.Mobile.BravoTra.Activities
         /// </summary>
         private void CreateNotification(string title, string desc)
         {
-            Intent i = new Intent(this, typeof(SplashScreen));
-            i.PutExtra("PublisherMessage", title);
+            Intent intent = new Intent(this, typeof(SplashScreen));
+            intent.PutExtra("PublisherMessage", title);
             var notificationManager = GetSystemService(Context.NotificationService) as NotificationManager;
 
             Android.Util.Log.Verbose("CUSTOM MESSAGE", desc);
@@ -219,7 +219,7 @@ namespace MelteLio.Mobile.BravoTra.Activities
 
             // build the pending intent that will start the appropriate activity
             var pendingIntent = PendingIntent.GetActivity
-                (this, 1, i, PendingIntentFlags.CancelCurrent);
+                (this, 1, intent, PendingIntentFlags.CancelCurrent);
             
             
 
