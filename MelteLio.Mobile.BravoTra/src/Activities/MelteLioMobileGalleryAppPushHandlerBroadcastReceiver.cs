@@ -86,7 +86,7 @@ namespace MelteLio.Mobile.BravoTra.Activities
         {
             Android.Util.Log.Info(PushHandlerBroadcastReceiver.TAG, "GCM Message Received!");
             var messageType = intent.Extras.GetString("MessageType");
-            var publicationId = intent.Extras.GetString("Value");
+            var issueId = intent.Extras.GetString("Value");
             var messageText = intent.Extras.GetString("MessageText");
             var notificationTitle = FactoryFacade.Factory.Configuration.GetConfig().ApplicationTitle;
             // System notifications are raised only when another app is in front. The dialog
@@ -94,9 +94,9 @@ namespace MelteLio.Mobile.BravoTra.Activities
             // block and not an else.
             if (IsApplicationSentToBackground(context))
             {
-                if (!string.IsNullOrEmpty(publicationId))
+                if (!string.IsNullOrEmpty(issueId))
                 {
-                    CreateNotificationAction(messageText, notificationTitle,publicationId);
+                    CreateNotificationAction(messageText, notificationTitle,issueId);
                 }
                 else
                 {
@@ -171,7 +171,7 @@ namespace MelteLio.Mobile.BravoTra.Activities
         /// The parameters are passed as (messageText, appTitle), so "title" holds the message text
         /// and "desc" holds the application title.
         /// </summary>
-        private void CreateNotificationAction(string title, string desc, string value)
+        private void CreateNotificationAction(string title, string desc, string issueId)
         {
             // get instance of the NotificationManager service
             var notificationManager = GetSystemService(Context.NotificationService) as NotificationManager;
@@ -179,8 +179,8 @@ namespace MelteLio.Mobile.BravoTra.Activities
             // build the pending intent that will start the appropriate activity
             var intent = new Intent(this, typeof(SplashScreen));
             // CancelCurrent with request code 0 replaces any earlier pending intent, so only the
-            // newest publication id is delivered on tap.
-            intent.PutExtra("UpdatePublication", value);
+            // newest issue id is delivered on tap.
+            intent.PutExtra("UpdatePublication", issueId);
             var pendingIntent = PendingIntent.GetActivity
                 (this, 0, intent, PendingIntentFlags.CancelCurrent);
             // create the notification
