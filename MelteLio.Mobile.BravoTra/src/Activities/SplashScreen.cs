@@ -30,7 +30,7 @@ namespace MelteLio.Mobile.BravoTra.Activities
     [Activity(Label = "NorvaNix", Theme = "@style/Theme.Splash",  NoHistory=true, MainLauncher = true, ConfigurationChanges = Android.Content.PM.ConfigChanges.ScreenSize | Android.Content.PM.ConfigChanges.KeyboardHidden |Android.Content.PM.ConfigChanges.Orientation)]
     public class SplashScreen : BaseActivity
     {
-        ImageView iv;
+        ImageView splashImageView;
         TorritixConfiguration config;
 
         private bool IsPhone
@@ -64,7 +64,7 @@ namespace MelteLio.Mobile.BravoTra.Activities
 
             config = Factory.Configuration.GetConfig();
             SetContentView(Resource.Layout.SplashScreen);
-            iv = FindViewById<ImageView>(Resource.Id.splashscreen_ImageView);
+            splashImageView = FindViewById<ImageView>(Resource.Id.splashscreen_ImageView);
 
             Android.Util.Log.Info("SplashScreen", "CREATING");
 			// Assigning the locale to itself looks like a no-op but triggers whatever the setter
@@ -492,7 +492,7 @@ namespace MelteLio.Mobile.BravoTra.Activities
             // Only drops this reference to the ImageView; the view itself stays in the layout.
             RunOnUiThread(() =>
                   {
-                      iv = null;
+                      splashImageView = null;
                   });
         }
     }
