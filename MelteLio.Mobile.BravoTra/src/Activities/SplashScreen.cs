@@ -174,7 +174,7 @@ namespace MelteLio.Mobile.BravoTra.Activities
                 
                 State.isPhone = IsPhone;
                 
-                var cp = Factory.Configuration.GetConfig();                    
+                var configuration = Factory.Configuration.GetConfig();                    
                 
                 bool newIssueNotification = false;
                 // True when either the UpdatePublication or the PublisherMessage extra is
@@ -194,7 +194,7 @@ namespace MelteLio.Mobile.BravoTra.Activities
                     Factory.Loger.LogException("LOAD_PRODUCTS_ON_START", ex);
                 }
 
-                if (cp.Authentication == AuthProviders.MW)
+                if (configuration.Authentication == AuthProviders.MW)
                 {
                     var Id = Factory.Users.AutoLogin(autoLoginId);
 
@@ -245,7 +245,7 @@ namespace MelteLio.Mobile.BravoTra.Activities
                             resType = null;
                         }
                 }
-                else if(cp.Authentication == AuthProviders.None)
+                else if(configuration.Authentication == AuthProviders.None)
                 {
                     // If the user service does not support auto-login, resType stays null and the
                     // invalid-login dialog appears.
