@@ -198,14 +198,14 @@ namespace MelteLio.Mobile.BravoTra.Activities
                 {
                     var Id = Factory.Users.AutoLogin(autoLoginId);
 
-                    var OffOnline = Factory.Configuration.ApplicationSettings.OfflineMode;
+                    var offlineMode = Factory.Configuration.ApplicationSettings.OfflineMode;
 
                     if (Id == null)
                     {
                         // In offline mode, auto-login is retried once with offline mode switched
                         // off, then offline mode is restored; if the retry throws, the flag stays
                         // off.
-                        if (OffOnline == true)
+                        if (offlineMode == true)
                         {
                             Factory.Configuration.ApplicationSettings.OfflineMode = false;
                             Id = Factory.Users.AutoLogin(autoLoginId);                            
