@@ -196,11 +196,11 @@ namespace MelteLio.Mobile.BravoTra.Activities
 
                 if (configuration.Authentication == AuthProviders.MW)
                 {
-                    var Id = Factory.Users.AutoLogin(autoLoginId);
+                    var token = Factory.Users.AutoLogin(autoLoginId);
 
                     var offlineMode = Factory.Configuration.ApplicationSettings.OfflineMode;
 
-                    if (Id == null)
+                    if (token == null)
                     {
                         // In offline mode, auto-login is retried once with offline mode switched
                         // off, then offline mode is restored; if the retry throws, the flag stays
@@ -208,16 +208,16 @@ namespace MelteLio.Mobile.BravoTra.Activities
                         if (offlineMode == true)
                         {
                             Factory.Configuration.ApplicationSettings.OfflineMode = false;
-                            Id = Factory.Users.AutoLogin(autoLoginId);                            
+                            token = Factory.Users.AutoLogin(autoLoginId);                            
                             Factory.Configuration.ApplicationSettings.OfflineMode = true;
                         }                        
                     }
                         // Subscriptions and Bootstrap run even when auto-login failed; routing
-                        // still depends on Id.
+                        // still depends on token.
                         State.subscription = Factory.Publications.GetSubscriptionsByEmail();
 
                         Factory.Bootstrap();
-                        if (Id != null)
+                        if (token != null)
                         {
                             if (config.ApplicationType == ApplicationTypes.Default)
                             {
@@ -265,8 +265,8 @@ namespace MelteLio.Mobile.BravoTra.Activities
                         }
                         else
                         {
-                            var id = autoLogin.Login(credentials.ToUserCredential(),credentials.Provider);
-                            if(id != null)
+                            var token = autoLogin.Login(credentials.ToUserCredential(),credentials.Provider);
+                            if(token != null)
                             {
                                 GetIssuesForPublications();
                                 Factory.Bootstrap();
