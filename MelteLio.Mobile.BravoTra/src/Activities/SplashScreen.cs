@@ -367,12 +367,12 @@ namespace MelteLio.Mobile.BravoTra.Activities
         void RefreshNewPublishedIssue()
         {
             // The push notification puts the issue id as a string; no extra gives 0.
-            int publicationId = Convert.ToInt32(Intent.GetStringExtra("UpdatePublication"));
-            if (publicationId > 0)
+            int issueId = Convert.ToInt32(Intent.GetStringExtra("UpdatePublication"));
+            if (issueId > 0)
             {
                 try
                 {
-                    Issue new_issue = Factory.Issues.ById(publicationId);
+                    Issue new_issue = Factory.Issues.ById(issueId);
                 }
                 catch (Exception ex)
                 {
