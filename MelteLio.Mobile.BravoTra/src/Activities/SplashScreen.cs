@@ -407,13 +407,13 @@ namespace MelteLio.Mobile.BravoTra.Activities
                         
                         // Downloads at most 5 covers per title; shorter issue lists use their own
                         // count, so an empty list downloads nothing.
-                        int mult = 5;
-                        if(issueList.Count < mult)
+                        int coverCount = 5;
+                        if(issueList.Count < coverCount)
                         {
-                            mult = issueList.Count;
+                            coverCount = issueList.Count;
                         }
 
-                        for(int n = 0; n < mult; n++)
+                        for(int n = 0; n < coverCount; n++)
                         {
                             if(!Factory.Storage.IsIssueCoverDownloaded(issueList[issueList.Count - n - 1]))
                             {
