@@ -385,7 +385,7 @@ namespace MelteLio.Mobile.BravoTra.Activities
         {
             // Caps cover preloading at 100 titles; titles after that are fetched but get no cover
             // downloads.
-            int i = 100;
+            int titlesToPreload = 100;
             // refresh the issue that was just published so it can be shown on loginreg
             RefreshNewPublishedIssue();
             
@@ -402,7 +402,7 @@ namespace MelteLio.Mobile.BravoTra.Activities
                     var issueList = new List<Issue>();
                     issueList = Factory.Issues.GetIssuesForPublication(publicationId, false);
 
-                    if(i > 0)
+                    if(titlesToPreload > 0)
                     {
                         
                         // Downloads at most 5 covers per title; shorter issue lists use their own
@@ -421,7 +421,7 @@ namespace MelteLio.Mobile.BravoTra.Activities
                             }
                         }
 
-                        i--;
+                        titlesToPreload--;
                     }
                 }
                 catch(Exception e)
