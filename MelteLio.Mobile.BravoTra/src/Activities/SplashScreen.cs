@@ -479,12 +479,12 @@ namespace MelteLio.Mobile.BravoTra.Activities
         /// </summary>
         string GetExceptionMessage(AggregateException ex)
         {
-            Exception exi = ex.InnerExceptions[0];
-            while (exi.InnerException != null)
+            Exception inner = ex.InnerExceptions[0];
+            while (inner.InnerException != null)
             {
-                exi = exi.InnerException;
+                inner = inner.InnerException;
             }
-            return exi.Message;
+            return inner.Message;
         }
 
         void RecycleBackground()
