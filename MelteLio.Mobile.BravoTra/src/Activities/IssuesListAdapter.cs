@@ -39,31 +39,31 @@ namespace MelteLio.Mobile.BravoTra.Activities
             {
                 try
                 {
-                    ImageView i = v.FindViewById<ImageView>(Resource.Id.coverImageView);
+                    ImageView coverImageView = v.FindViewById<ImageView>(Resource.Id.coverImageView);
 
-                    i.SetWillNotCacheDrawing(false);
-                    i.SetWillNotDraw(false);
+                    coverImageView.SetWillNotCacheDrawing(false);
+                    coverImageView.SetWillNotDraw(false);
 
                     string imageBitmap = this.Factory.Storage.GetIssueItemPath(data[position], IssueFileItemTypes.Cover);
 
-                    i.SetImageURI(Android.Net.Uri.Parse(imageBitmap));
+                    coverImageView.SetImageURI(Android.Net.Uri.Parse(imageBitmap));
                 }
                 catch (Java.Lang.OutOfMemoryError e)
                 {
                     System.GC.Collect();
-                    ImageView i = v.FindViewById<ImageView>(Resource.Id.coverImageView);
-                    i.SetWillNotCacheDrawing(false);
-                    i.SetWillNotDraw(false);
-                    i.SetImageURI(Android.Net.Uri.Parse(this.Factory.Storage.GetIssueItemPath(data[position], IssueFileItemTypes.Cover)));
+                    ImageView coverImageView = v.FindViewById<ImageView>(Resource.Id.coverImageView);
+                    coverImageView.SetWillNotCacheDrawing(false);
+                    coverImageView.SetWillNotDraw(false);
+                    coverImageView.SetImageURI(Android.Net.Uri.Parse(this.Factory.Storage.GetIssueItemPath(data[position], IssueFileItemTypes.Cover)));
 
                 }
                 catch (System.OutOfMemoryException e)
                 {
                     System.GC.Collect();
-                    ImageView i = v.FindViewById<ImageView>(Resource.Id.coverImageView);
-                    i.SetWillNotCacheDrawing(false);
-                    i.SetWillNotDraw(false);
-                    i.SetImageURI(Android.Net.Uri.Parse(this.Factory.Storage.GetIssueItemPath(data[position], IssueFileItemTypes.Cover)));
+                    ImageView coverImageView = v.FindViewById<ImageView>(Resource.Id.coverImageView);
+                    coverImageView.SetWillNotCacheDrawing(false);
+                    coverImageView.SetWillNotDraw(false);
+                    coverImageView.SetImageURI(Android.Net.Uri.Parse(this.Factory.Storage.GetIssueItemPath(data[position], IssueFileItemTypes.Cover)));
 
                 }
             }

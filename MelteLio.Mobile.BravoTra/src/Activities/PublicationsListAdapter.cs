@@ -62,15 +62,15 @@ namespace MelteLio.Mobile.BravoTra.Activities
 
             if (this.Factory.Storage.IsIssueCoverDownloaded(data[position].LastIssue))
             {
-                ImageView i = v.FindViewById<ImageView>(Resource.Id.coverImageView);
+                ImageView coverImageView = v.FindViewById<ImageView>(Resource.Id.coverImageView);
 
-                i.SetWillNotCacheDrawing(false);
-                i.SetWillNotDraw(false);
-                i.SetScaleType(ImageView.ScaleType.FitCenter);
-                i.DrawingCacheQuality = DrawingCacheQuality.High;
+                coverImageView.SetWillNotCacheDrawing(false);
+                coverImageView.SetWillNotDraw(false);
+                coverImageView.SetScaleType(ImageView.ScaleType.FitCenter);
+                coverImageView.DrawingCacheQuality = DrawingCacheQuality.High;
                 // Decoded here: the cache built at construction is keyed by position and goes
                 // stale once the data is refreshed (another filter, a cover downloaded since).
-                i.SetImageBitmap(BitmapFactory.DecodeFile(this.Factory.Storage.GetIssueItemPath(data[position].LastIssue, IssueFileItemTypes.Cover)));
+                coverImageView.SetImageBitmap(BitmapFactory.DecodeFile(this.Factory.Storage.GetIssueItemPath(data[position].LastIssue, IssueFileItemTypes.Cover)));
             }
             else
             {
