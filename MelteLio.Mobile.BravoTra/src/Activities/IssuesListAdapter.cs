@@ -44,9 +44,9 @@ namespace MelteLio.Mobile.BravoTra.Activities
                     coverImageView.SetWillNotCacheDrawing(false);
                     coverImageView.SetWillNotDraw(false);
 
-                    string imageBitmap = this.Factory.Storage.GetIssueItemPath(data[position], IssueFileItemTypes.Cover);
+                    string coverPath = this.Factory.Storage.GetIssueItemPath(data[position], IssueFileItemTypes.Cover);
 
-                    coverImageView.SetImageURI(Android.Net.Uri.Parse(imageBitmap));
+                    coverImageView.SetImageURI(Android.Net.Uri.Parse(coverPath));
                 }
                 catch (Java.Lang.OutOfMemoryError e)
                 {

@@ -41,9 +41,9 @@ namespace MelteLio.Mobile.BravoTra.Activities
             {
                 if (this.Factory.Storage.IsIssueCoverDownloaded(this.data[i].LastIssue))
                 {
-                    string imageBitmap=this.Factory.Storage.GetIssueItemPath(this.data[i].LastIssue, IssueFileItemTypes.Cover);
-                    Bitmap imageBitmap1 = BitmapFactory.DecodeFile(imageBitmap);
-                    this.mMemoryCache.Add(i, imageBitmap1);
+                    string coverPath=this.Factory.Storage.GetIssueItemPath(this.data[i].LastIssue, IssueFileItemTypes.Cover);
+                    Bitmap coverBitmap = BitmapFactory.DecodeFile(coverPath);
+                    this.mMemoryCache.Add(i, coverBitmap);
                 }
                 else
                 {
