@@ -161,7 +161,7 @@ namespace MelteLio.Mobile.BravoTra.Activities.NewUI
         private int requestPurchaseCode = 2;
         public int requestRestorePurchasesCode = 3;
         private PublicationPagerAdapter adapter;
-        public ConnectionListener cl;
+        public ConnectionListener connectionListener;
         public ViewPager pager;
         private TorritixConfiguration config;
         private NewUI_IssuesListAdapter issuesAdapter;
@@ -301,8 +301,8 @@ namespace MelteLio.Mobile.BravoTra.Activities.NewUI
 
             Window.SetFormat(Format.Rgba8888);   
 
-            cl = new ConnectionListener();
-            cl.Receive += (arg1, arg2) =>
+            connectionListener = new ConnectionListener();
+            connectionListener.Receive += (arg1, arg2) =>
                 {
                     Log.Info("Connection listener", "called");
                     for (var i = gridViewIssues.FirstVisiblePosition; i < gridViewIssues.ChildCount; i++)
@@ -1402,13 +1402,13 @@ namespace MelteLio.Mobile.BravoTra.Activities.NewUI
 
         protected override void OnStop()
         {
-            UnregisterReceiver(cl);
+            UnregisterReceiver(connectionListener);
             base.OnStop();
         }
 
         protected override void OnStart()
         {
-            RegisterReceiver(cl, new IntentFilter("android.net.wifi.SCAN_RESULTS"));
+            RegisterReceiver(connectionListener, new IntentFilter("android.net.wifi.SCAN_RESULTS"));
             base.OnStart();
         }
 
