@@ -302,7 +302,7 @@ namespace MelteLio.Mobile.BravoTra.Activities.NewUI
             Window.SetFormat(Format.Rgba8888);   
 
             connectionListener = new ConnectionListener();
-            connectionListener.Receive += (arg1, arg2) =>
+            connectionListener.Receive += (context, intent) =>
                 {
                     Log.Info("Connection listener", "called");
                     for (var i = gridViewIssues.FirstVisiblePosition; i < gridViewIssues.ChildCount; i++)
