@@ -986,9 +986,9 @@ namespace MelteLio.Mobile.BravoTra.Activities.NewUI
                         }, downloadingIssue);
                     downloadingIssue = null;
                 }
-                Intent i = new Intent(this, typeof(TitleList));
-                i.SetFlags(ActivityFlags.ClearTop);
-                StartActivity(i);
+                Intent intent = new Intent(this, typeof(TitleList));
+                intent.SetFlags(ActivityFlags.ClearTop);
+                StartActivity(intent);
 
                 pager.Dispose();
             }
