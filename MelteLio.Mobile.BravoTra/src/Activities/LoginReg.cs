@@ -95,8 +95,7 @@ namespace MelteLio.Mobile.BravoTra.Activities
                 {
                     // Guest access logs in with the device id and platform type instead of
                     // credentials.
-                    string result = Factory.Users.AutoLogin(new PhoneIdentification { Id = Factory.Device.DeviceId, PlatformType = Factory.Device.PlatformType});
-                    return result;
+                    return Factory.Users.AutoLogin(new PhoneIdentification { Id = Factory.Device.DeviceId, PlatformType = Factory.Device.PlatformType});
                 }).ContinueWith(res => RunOnUiThread(() =>
                 {
                     // A null result means the auto-login failed. The dialog is shown, and the

@@ -496,8 +496,7 @@ namespace MelteLio.Mobile.BravoTra.Activities
             float density = context.Resources.DisplayMetrics.Density; // This gets the display scale factor
             // Adding 0.5 rounds to the nearest pixel. For example, 92 dp at a density of 1.5 gives
             // 138 px.
-            int valueInPixels = (int)(value * density + 0.5f); // This is how you convert a DIP value to an equivalent number of pixels
-            return valueInPixels;
+            return (int)(value * density + 0.5f); // This is how you convert a DIP value to an equivalent number of pixels
         }
 
         /// <summary>
