@@ -31,8 +31,8 @@ namespace MelteLio.Mobile.BravoTra.Activities
         {
             if (v == null)
             {
-                LayoutInflater vi = (LayoutInflater)this.context.GetSystemService(Context.LayoutInflaterService);
-                v = vi.Inflate(Resource.Layout.CoverItem, null);
+                LayoutInflater inflater = (LayoutInflater)this.context.GetSystemService(Context.LayoutInflaterService);
+                v = inflater.Inflate(Resource.Layout.CoverItem, null);
             }
 
             if (this.Factory.Storage.IsIssueCoverDownloaded(data[position]))
