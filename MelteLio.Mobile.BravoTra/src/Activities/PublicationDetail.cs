@@ -248,8 +248,8 @@ namespace MelteLio.Mobile.BravoTra.Activities{    using System;
                 // page-change handler from closing it.
                 if (selectedToc != null && selectedToc.PageNumber != _viewer.CurrentPage)
                 {
-                    var orientation = this.Resources.Configuration.Orientation == Orientation.Landscape;
-                    var isAlwaysOpened = UIHelpers.IsTablet(this) || orientation ;
+                    var isLandscape = this.Resources.Configuration.Orientation == Orientation.Landscape;
+                    var isAlwaysOpened = UIHelpers.IsTablet(this) || isLandscape ;
                     if (isAlwaysOpened)
                         navigationItemClicked = true;
                     else
