@@ -84,7 +84,7 @@ namespace MelteLio.Mobile.BravoTra.Activities
             this.buttonDate = this.FindViewById<Button>(Resource.Id.buttonDate);
             this.buttonEdit = this.FindViewById<Button>(Resource.Id.buttonEdit);
             Button buttonSearch = this.FindViewById<Button>(Resource.Id.buttonSearch);
-            Button buttonSearchTooggle = this.FindViewById<Button>(Resource.Id.buttonSearchToggle);
+            Button buttonSearchToggle = this.FindViewById<Button>(Resource.Id.buttonSearchToggle);
             Button buttonSearchClose = this.FindViewById<Button>(Resource.Id.buttonSearchClose);
             
             this.editTextSearch = this.FindViewById<EditText>(Resource.Id.editTextSearch);
@@ -97,7 +97,7 @@ namespace MelteLio.Mobile.BravoTra.Activities
             this.buttonFlat.Click += new EventHandler(buttonFlat_Click);
             this.buttonGrouped.Click += new EventHandler(buttonGrouped_Click);
             this.buttonDate.Click += new EventHandler(buttonDate_Click);
-            buttonSearchTooggle.Click += new EventHandler(buttonShowSearch_Click);
+            buttonSearchToggle.Click += new EventHandler(buttonShowSearch_Click);
             buttonSearch.Click += new EventHandler(buttonSearch_Click);
             this.buttonFilterAll.Click += new EventHandler(buttonFilterAll_Click);
             this.buttonFilterTitle.Click += new EventHandler(buttonFilterTitle_Click);
@@ -115,20 +115,20 @@ namespace MelteLio.Mobile.BravoTra.Activities
 
             if (Factory.Storage.IsIssueDocumentDownloaded(issue))
             {
-                var dIntent = new Intent(this, typeof(PublicationDetail));
-                dIntent.PutExtra("documentPath", path);
-                dIntent.PutExtra("pageNumber", bookmark.PageNumber);
-                dIntent.PutExtra("BlogUrl", config.BlogUrl);
+                var readerIntent = new Intent(this, typeof(PublicationDetail));
+                readerIntent.PutExtra("documentPath", path);
+                readerIntent.PutExtra("pageNumber", bookmark.PageNumber);
+                readerIntent.PutExtra("BlogUrl", config.BlogUrl);
                 // ClearTop together with SetResult hands the page back to an existing
                 // PublicationDetail instead of stacking a new reader.
-                dIntent.SetFlags(ActivityFlags.ClearTop);
+                readerIntent.SetFlags(ActivityFlags.ClearTop);
 
                 // The shared State is set before finishing so the returning reader sees the
                 // bookmarked issue.
                 State.issue = issue;
 
                 // if the publication was displayed, then just return to that
-                SetResult(Result.Ok, dIntent);
+                SetResult(Result.Ok, readerIntent);
                 this.Finish();
             }
             else
@@ -163,10 +163,10 @@ namespace MelteLio.Mobile.BravoTra.Activities
         /// A new dialog and new click handlers are created on every call, so the handlers of
         /// earlier dialogs stay with those dialogs.
         /// </summary>
-        public void CreateEditNoteDialog(Bookmark b, View v)
+        public void CreateEditNoteDialog(Bookmark bookmark, View v)
         {
             EditNoteDialog = new Dialog(this, Resource.Style.FullscreenTheme);
-            this.editedBookmark = b;
+            this.editedBookmark = bookmark;
             EditNoteDialog.SetContentView(Resource.Layout.EditBookmarkNote);
 
             buttonOk = EditNoteDialog.FindViewById(Resource.Id.buttonOk) as Button;
@@ -179,9 +179,9 @@ namespace MelteLio.Mobile.BravoTra.Activities
 
             // A null note leaves the text box at its layout default instead of writing null into
             // it.
-            if (b.BookmarkNote != null)
+            if (bookmark.BookmarkNote != null)
             {
-                this.editTextNote.Text = b.BookmarkNote;
+                this.editTextNote.Text = bookmark.BookmarkNote;
             }
 
             EditNoteDialog.Show();
@@ -379,13 +379,13 @@ namespace MelteLio.Mobile.BravoTra.Activities
             }
         }
 
-        void HelpScreen(ListView res)
+        void HelpScreen(ListView listView)
         {
             ImageView noContentView = (ImageView)FindViewById(Resource.Id.image_no_content);
-            View firstListItem = res.GetChildAt(res.FirstVisiblePosition);
+            View firstListItem = listView.GetChildAt(listView.FirstVisiblePosition);
 
             // The image is visible when the adapter has no items and hidden when it has some.
-            if (res.Adapter.Count == 0) { noContentView.Visibility = ViewStates.Visible; } else { noContentView.Visibility = ViewStates.Invisible; }
+            if (listView.Adapter.Count == 0) { noContentView.Visibility = ViewStates.Visible; } else { noContentView.Visibility = ViewStates.Invisible; }
 
             firstListItem = null;
             noContentView = null;

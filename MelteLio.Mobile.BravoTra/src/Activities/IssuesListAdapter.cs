@@ -31,39 +31,39 @@ namespace MelteLio.Mobile.BravoTra.Activities
         {
             if (v == null)
             {
-                LayoutInflater vi = (LayoutInflater)this.context.GetSystemService(Context.LayoutInflaterService);
-                v = vi.Inflate(Resource.Layout.CoverItem, null);
+                LayoutInflater inflater = (LayoutInflater)this.context.GetSystemService(Context.LayoutInflaterService);
+                v = inflater.Inflate(Resource.Layout.CoverItem, null);
             }
 
             if (this.Factory.Storage.IsIssueCoverDownloaded(data[position]))
             {
                 try
                 {
-                    ImageView i = v.FindViewById<ImageView>(Resource.Id.coverImageView);
+                    ImageView coverImageView = v.FindViewById<ImageView>(Resource.Id.coverImageView);
 
-                    i.SetWillNotCacheDrawing(false);
-                    i.SetWillNotDraw(false);
+                    coverImageView.SetWillNotCacheDrawing(false);
+                    coverImageView.SetWillNotDraw(false);
 
-                    string imageBitmap = this.Factory.Storage.GetIssueItemPath(data[position], IssueFileItemTypes.Cover);
+                    string coverPath = this.Factory.Storage.GetIssueItemPath(data[position], IssueFileItemTypes.Cover);
 
-                    i.SetImageURI(Android.Net.Uri.Parse(imageBitmap));
+                    coverImageView.SetImageURI(Android.Net.Uri.Parse(coverPath));
                 }
                 catch (Java.Lang.OutOfMemoryError e)
                 {
                     System.GC.Collect();
-                    ImageView i = v.FindViewById<ImageView>(Resource.Id.coverImageView);
-                    i.SetWillNotCacheDrawing(false);
-                    i.SetWillNotDraw(false);
-                    i.SetImageURI(Android.Net.Uri.Parse(this.Factory.Storage.GetIssueItemPath(data[position], IssueFileItemTypes.Cover)));
+                    ImageView coverImageView = v.FindViewById<ImageView>(Resource.Id.coverImageView);
+                    coverImageView.SetWillNotCacheDrawing(false);
+                    coverImageView.SetWillNotDraw(false);
+                    coverImageView.SetImageURI(Android.Net.Uri.Parse(this.Factory.Storage.GetIssueItemPath(data[position], IssueFileItemTypes.Cover)));
 
                 }
                 catch (System.OutOfMemoryException e)
                 {
                     System.GC.Collect();
-                    ImageView i = v.FindViewById<ImageView>(Resource.Id.coverImageView);
-                    i.SetWillNotCacheDrawing(false);
-                    i.SetWillNotDraw(false);
-                    i.SetImageURI(Android.Net.Uri.Parse(this.Factory.Storage.GetIssueItemPath(data[position], IssueFileItemTypes.Cover)));
+                    ImageView coverImageView = v.FindViewById<ImageView>(Resource.Id.coverImageView);
+                    coverImageView.SetWillNotCacheDrawing(false);
+                    coverImageView.SetWillNotDraw(false);
+                    coverImageView.SetImageURI(Android.Net.Uri.Parse(this.Factory.Storage.GetIssueItemPath(data[position], IssueFileItemTypes.Cover)));
 
                 }
             }

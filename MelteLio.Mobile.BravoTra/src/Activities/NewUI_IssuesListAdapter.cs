@@ -39,14 +39,14 @@ namespace MelteLio.Mobile.BravoTra.Activities
           
         int index;
         public ProgressBar progressBar;
-        LayoutInflater l;
+        LayoutInflater inflater;
         private const int minimumNumberOfRows = 2;
         public static int bitmapCount;
 
         public NewUI_IssuesListAdapter(TitleDetail context, List<Issue> issues) : base(ServiceFactory.Instance, issues)
         {
             this.context = context;
-            l = (LayoutInflater)context.GetSystemService(Context.LayoutInflaterService);
+            inflater = (LayoutInflater)context.GetSystemService(Context.LayoutInflaterService);
                  
       
         }
@@ -107,7 +107,7 @@ namespace MelteLio.Mobile.BravoTra.Activities
             Holder holderTag = null;
             if (v == null)
             {
-                v = l.Inflate(Resource.Layout.titleDetailItem, null);
+                v = inflater.Inflate(Resource.Layout.titleDetailItem, null);
 
                 holderTag = new Holder();
                 holderTag.coverImageView = v.FindViewById<ImageView>(Resource.Id.titleIssueCover);
@@ -290,21 +290,21 @@ namespace MelteLio.Mobile.BravoTra.Activities
 
         private void SetIssueContainerBackground(int position, View v)
         {
-            int _includedColumns = NumberOfColumns;
+            int columns = NumberOfColumns;
             LinearLayout issueContainer = v.FindViewById<LinearLayout>(Resource.Id.issueContainer);
 
             // Row and column are 1-based. With 3 columns, position 4 falls in row 2, column 2.
-            int rowIndex = (position / _includedColumns) + 1;
-            int columnIndex = (position % _includedColumns) + 1;
+            int rowIndex = (position / columns) + 1;
+            int columnIndex = (position % columns) + 1;
 
             // The right-hand 1 px gap is left off the last column, so the separators appear only
             // between cells.
-            if (columnIndex == _includedColumns)
+            if (columnIndex == columns)
                 v.SetPadding(0, 0, 0, 1);
             else
                 v.SetPadding(0, 0, 1, 1);
 
-            issueContainer.SetBackgroundResource(GetIssueBackgroundColor(_includedColumns, rowIndex, columnIndex));
+            issueContainer.SetBackgroundResource(GetIssueBackgroundColor(columns, rowIndex, columnIndex));
             issueContainer.Dispose();
         }
 
@@ -321,12 +321,12 @@ namespace MelteLio.Mobile.BravoTra.Activities
         {
             AlertDialog.Builder alert = new AlertDialog.Builder(context).SetTitle(context.Resources.GetString(Resource.String.TitleDetailOptionDeleteIssue))
                 .SetMessage(context.Resources.GetString(Resource.String.TitleDetailDeleteMessage))
-                .SetPositiveButton(context.Resources.GetString(Resource.String.DIALOG_BUTTON) , (a, b) =>
+                .SetPositiveButton(context.Resources.GetString(Resource.String.DIALOG_BUTTON) , (dialog, args) =>
             {
                 Factory.Storage.DeleteIssueDirectory(data[(int)((Button) sender).Tag]);
                 NotifyDataSetChanged();
             }
-                ).SetNegativeButton(context.Resources.GetString(Resource.String.CANCEL), (a, b) => { });
+                ).SetNegativeButton(context.Resources.GetString(Resource.String.CANCEL), (dialog, args) => { });
             alert.Show();
         }
 
@@ -496,8 +496,7 @@ namespace MelteLio.Mobile.BravoTra.Activities
             float density = context.Resources.DisplayMetrics.Density; // This gets the display scale factor
             // Adding 0.5 rounds to the nearest pixel. For example, 92 dp at a density of 1.5 gives
             // 138 px.
-            int valueInPixels = (int)(value * density + 0.5f); // This is how you convert a DIP value to an equivalent number of pixels
-            return valueInPixels;
+            return (int)(value * density + 0.5f); // This is how you convert a DIP value to an equivalent number of pixels
         }
 
         /// <summary>
@@ -513,7 +512,7 @@ namespace MelteLio.Mobile.BravoTra.Activities
 
             data.Clear();
             data = null;
-            l = null;
+            inflater = null;
             context = null;
             publication = null;
             base.Dispose(disposing);
@@ -586,10 +585,10 @@ namespace MelteLio.Mobile.BravoTra.Activities
             if (issue.PreviewPages != null && issue.PreviewPages.Count > 0)
             {
                 var fragmentTx = context.SupportFragmentManager.BeginTransaction();
-                var previevDialog = context.SupportFragmentManager.FindFragmentByTag("previewDialogFrag");
-                if (previevDialog != null)
+                var previewDialog = context.SupportFragmentManager.FindFragmentByTag("previewDialogFrag");
+                if (previewDialog != null)
                 {
-                    fragmentTx.Remove(previevDialog);
+                    fragmentTx.Remove(previewDialog);
                 }
                 fragmentTx.AddToBackStack(null);
                 var dialog = PreviewIssueDialog.NewInstance(issue.Id);

@@ -41,9 +41,9 @@ namespace MelteLio.Mobile.BravoTra.Activities
             {
                 if (this.Factory.Storage.IsIssueCoverDownloaded(this.data[i].LastIssue))
                 {
-                    string imageBitmap=this.Factory.Storage.GetIssueItemPath(this.data[i].LastIssue, IssueFileItemTypes.Cover);
-                    Bitmap imageBitmap1 = BitmapFactory.DecodeFile(imageBitmap);
-                    this.mMemoryCache.Add(i, imageBitmap1);
+                    string coverPath=this.Factory.Storage.GetIssueItemPath(this.data[i].LastIssue, IssueFileItemTypes.Cover);
+                    Bitmap coverBitmap = BitmapFactory.DecodeFile(coverPath);
+                    this.mMemoryCache.Add(i, coverBitmap);
                 }
                 else
                 {
@@ -56,21 +56,21 @@ namespace MelteLio.Mobile.BravoTra.Activities
         {
             if (v == null)
             {
-                LayoutInflater vi = (LayoutInflater)this.context.GetSystemService(Context.LayoutInflaterService);
-                v = vi.Inflate(Resource.Layout.CoverItem, null);
+                LayoutInflater inflater = (LayoutInflater)this.context.GetSystemService(Context.LayoutInflaterService);
+                v = inflater.Inflate(Resource.Layout.CoverItem, null);
             }
 
             if (this.Factory.Storage.IsIssueCoverDownloaded(data[position].LastIssue))
             {
-                ImageView i = v.FindViewById<ImageView>(Resource.Id.coverImageView);
+                ImageView coverImageView = v.FindViewById<ImageView>(Resource.Id.coverImageView);
 
-                i.SetWillNotCacheDrawing(false);
-                i.SetWillNotDraw(false);
-                i.SetScaleType(ImageView.ScaleType.FitCenter);
-                i.DrawingCacheQuality = DrawingCacheQuality.High;
+                coverImageView.SetWillNotCacheDrawing(false);
+                coverImageView.SetWillNotDraw(false);
+                coverImageView.SetScaleType(ImageView.ScaleType.FitCenter);
+                coverImageView.DrawingCacheQuality = DrawingCacheQuality.High;
                 // Decoded here: the cache built at construction is keyed by position and goes
                 // stale once the data is refreshed (another filter, a cover downloaded since).
-                i.SetImageBitmap(BitmapFactory.DecodeFile(this.Factory.Storage.GetIssueItemPath(data[position].LastIssue, IssueFileItemTypes.Cover)));
+                coverImageView.SetImageBitmap(BitmapFactory.DecodeFile(this.Factory.Storage.GetIssueItemPath(data[position].LastIssue, IssueFileItemTypes.Cover)));
             }
             else
             {

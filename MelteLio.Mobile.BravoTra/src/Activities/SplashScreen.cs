@@ -30,7 +30,7 @@ namespace MelteLio.Mobile.BravoTra.Activities
     [Activity(Label = "NorvaNix", Theme = "@style/Theme.Splash",  NoHistory=true, MainLauncher = true, ConfigurationChanges = Android.Content.PM.ConfigChanges.ScreenSize | Android.Content.PM.ConfigChanges.KeyboardHidden |Android.Content.PM.ConfigChanges.Orientation)]
     public class SplashScreen : BaseActivity
     {
-        ImageView iv;
+        ImageView splashImageView;
         TorritixConfiguration config;
 
         private bool IsPhone
@@ -64,7 +64,7 @@ namespace MelteLio.Mobile.BravoTra.Activities
 
             config = Factory.Configuration.GetConfig();
             SetContentView(Resource.Layout.SplashScreen);
-            iv = FindViewById<ImageView>(Resource.Id.splashscreen_ImageView);
+            splashImageView = FindViewById<ImageView>(Resource.Id.splashscreen_ImageView);
 
             Android.Util.Log.Info("SplashScreen", "CREATING");
 			// Assigning the locale to itself looks like a no-op but triggers whatever the setter
@@ -174,7 +174,7 @@ namespace MelteLio.Mobile.BravoTra.Activities
                 
                 State.isPhone = IsPhone;
                 
-                var cp = Factory.Configuration.GetConfig();                    
+                var configuration = Factory.Configuration.GetConfig();                    
                 
                 bool newIssueNotification = false;
                 // True when either the UpdatePublication or the PublisherMessage extra is
@@ -194,30 +194,30 @@ namespace MelteLio.Mobile.BravoTra.Activities
                     Factory.Loger.LogException("LOAD_PRODUCTS_ON_START", ex);
                 }
 
-                if (cp.Authentication == AuthProviders.MW)
+                if (configuration.Authentication == AuthProviders.MW)
                 {
-                    var Id = Factory.Users.AutoLogin(autoLoginId);
+                    var token = Factory.Users.AutoLogin(autoLoginId);
 
-                    var OffOnline = Factory.Configuration.ApplicationSettings.OfflineMode;
+                    var offlineMode = Factory.Configuration.ApplicationSettings.OfflineMode;
 
-                    if (Id == null)
+                    if (token == null)
                     {
                         // In offline mode, auto-login is retried once with offline mode switched
                         // off, then offline mode is restored; if the retry throws, the flag stays
                         // off.
-                        if (OffOnline == true)
+                        if (offlineMode == true)
                         {
                             Factory.Configuration.ApplicationSettings.OfflineMode = false;
-                            Id = Factory.Users.AutoLogin(autoLoginId);                            
+                            token = Factory.Users.AutoLogin(autoLoginId);                            
                             Factory.Configuration.ApplicationSettings.OfflineMode = true;
                         }                        
                     }
                         // Subscriptions and Bootstrap run even when auto-login failed; routing
-                        // still depends on Id.
+                        // still depends on token.
                         State.subscription = Factory.Publications.GetSubscriptionsByEmail();
 
                         Factory.Bootstrap();
-                        if (Id != null)
+                        if (token != null)
                         {
                             if (config.ApplicationType == ApplicationTypes.Default)
                             {
@@ -245,7 +245,7 @@ namespace MelteLio.Mobile.BravoTra.Activities
                             resType = null;
                         }
                 }
-                else if(cp.Authentication == AuthProviders.None)
+                else if(configuration.Authentication == AuthProviders.None)
                 {
                     // If the user service does not support auto-login, resType stays null and the
                     // invalid-login dialog appears.
@@ -265,8 +265,8 @@ namespace MelteLio.Mobile.BravoTra.Activities
                         }
                         else
                         {
-                            var id = autoLogin.Login(credentials.ToUserCredential(),credentials.Provider);
-                            if(id != null)
+                            var token = autoLogin.Login(credentials.ToUserCredential(),credentials.Provider);
+                            if(token != null)
                             {
                                 GetIssuesForPublications();
                                 Factory.Bootstrap();
@@ -367,12 +367,12 @@ namespace MelteLio.Mobile.BravoTra.Activities
         void RefreshNewPublishedIssue()
         {
             // The push notification puts the issue id as a string; no extra gives 0.
-            int publicationId = Convert.ToInt32(Intent.GetStringExtra("UpdatePublication"));
-            if (publicationId > 0)
+            int issueId = Convert.ToInt32(Intent.GetStringExtra("UpdatePublication"));
+            if (issueId > 0)
             {
                 try
                 {
-                    Issue new_issue = Factory.Issues.ById(publicationId);
+                    Issue new_issue = Factory.Issues.ById(issueId);
                 }
                 catch (Exception ex)
                 {
@@ -385,7 +385,7 @@ namespace MelteLio.Mobile.BravoTra.Activities
         {
             // Caps cover preloading at 100 titles; titles after that are fetched but get no cover
             // downloads.
-            int i = 100;
+            int titlesToPreload = 100;
             // refresh the issue that was just published so it can be shown on loginreg
             RefreshNewPublishedIssue();
             
@@ -402,18 +402,18 @@ namespace MelteLio.Mobile.BravoTra.Activities
                     var issueList = new List<Issue>();
                     issueList = Factory.Issues.GetIssuesForPublication(publicationId, false);
 
-                    if(i > 0)
+                    if(titlesToPreload > 0)
                     {
                         
                         // Downloads at most 5 covers per title; shorter issue lists use their own
                         // count, so an empty list downloads nothing.
-                        int mult = 5;
-                        if(issueList.Count < mult)
+                        int coverCount = 5;
+                        if(issueList.Count < coverCount)
                         {
-                            mult = issueList.Count;
+                            coverCount = issueList.Count;
                         }
 
-                        for(int n = 0; n < mult; n++)
+                        for(int n = 0; n < coverCount; n++)
                         {
                             if(!Factory.Storage.IsIssueCoverDownloaded(issueList[issueList.Count - n - 1]))
                             {
@@ -421,7 +421,7 @@ namespace MelteLio.Mobile.BravoTra.Activities
                             }
                         }
 
-                        i--;
+                        titlesToPreload--;
                     }
                 }
                 catch(Exception e)
@@ -479,12 +479,12 @@ namespace MelteLio.Mobile.BravoTra.Activities
         /// </summary>
         string GetExceptionMessage(AggregateException ex)
         {
-            Exception exi = ex.InnerExceptions[0];
-            while (exi.InnerException != null)
+            Exception inner = ex.InnerExceptions[0];
+            while (inner.InnerException != null)
             {
-                exi = exi.InnerException;
+                inner = inner.InnerException;
             }
-            return exi.Message;
+            return inner.Message;
         }
 
         void RecycleBackground()
@@ -492,7 +492,7 @@ namespace MelteLio.Mobile.BravoTra.Activities
             // Only drops this reference to the ImageView; the view itself stays in the layout.
             RunOnUiThread(() =>
                   {
-                      iv = null;
+                      splashImageView = null;
                   });
         }
     }

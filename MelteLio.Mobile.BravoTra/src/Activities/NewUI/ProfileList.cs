@@ -32,7 +32,7 @@ namespace MelteLio.Mobile.BravoTra.Activities.NewUI
     public class PublicationPagerAdapter: FragmentPagerAdapter
     {
         private int count;
-        public PublicationPagerAdapter(Context c, Android.Support.V4.App.FragmentManager fm,int count) : base(fm)
+        public PublicationPagerAdapter(Context context, Android.Support.V4.App.FragmentManager fm,int count) : base(fm)
         {
             this.count = count;
         }
@@ -63,7 +63,7 @@ namespace MelteLio.Mobile.BravoTra.Activities.NewUI
         private Publication publication;
         private TorritixConfiguration config;
         private int position;
-        Context c;
+        Context context;
         private int requestPublicationCode = 1;
         
 
@@ -95,7 +95,7 @@ namespace MelteLio.Mobile.BravoTra.Activities.NewUI
         public override void OnCreate(Bundle bundle)
         {
             base.OnCreate(bundle);
-            c = Activity.BaseContext;
+            context = Activity.BaseContext;
             // Restores the position saved in OnSaveInstanceState. Without it, a re-created page
             // would fall back to position 0 and show the first title.
             if (bundle != null)
@@ -117,11 +117,11 @@ namespace MelteLio.Mobile.BravoTra.Activities.NewUI
             var view = inflater.Inflate(Resource.Layout.TitleDetailItem, container, false);
             view.Tag = position;
             this.imageViewTitle = view.FindViewById<ImageView>(Resource.Id.titleDescriptionImage);
-            c = Activity.BaseContext;     
+            context = Activity.BaseContext;     
 
             // The banner drawable name is "banner_" plus the title id, lowercased. For id 12 that
             // gives "banner_12". GetIdentifier returns 0 when no such drawable exists.
-            int identifier = Resources.GetIdentifier(("banner_"+config.Titles[position]).ToLower(), "drawable", c.PackageName);
+            int identifier = Resources.GetIdentifier(("banner_"+config.Titles[position]).ToLower(), "drawable", context.PackageName);
             imageViewTitle.SetImageResource(identifier);
 
             
@@ -129,7 +129,7 @@ namespace MelteLio.Mobile.BravoTra.Activities.NewUI
             // natural size. The wide-portrait branch below reads that value.
             imageViewTitle.Measure(0, 0);
 
-            var windowManager = c.GetSystemService(Context.WindowService).JavaCast<IWindowManager>();
+            var windowManager = context.GetSystemService(Context.WindowService).JavaCast<IWindowManager>();
            
 
 
@@ -199,7 +199,7 @@ namespace MelteLio.Mobile.BravoTra.Activities.NewUI
         {
             
 
-            var imageBunnerContainer = imageViewTitle.Parent as LinearLayout;
+            var imageBannerContainer = imageViewTitle.Parent as LinearLayout;
 
             var titleDescContainer = toggleDescription.Parent as LinearLayout;
 
@@ -208,14 +208,14 @@ namespace MelteLio.Mobile.BravoTra.Activities.NewUI
             titleDescriptionContainer.Measure(0, 0);
             scrollView.Measure(0, 0);
 
-            imageBunnerContainer.Measure(0, 0);
+            imageBannerContainer.Measure(0, 0);
 
             int animatingHeight = 0;
             var initialHeight = 0;
             if (scrollView.Height == 0)
             {
                 animatingHeight = titleDescContainer.MeasuredHeight + titleDescContainer.PaddingBottom
-                    + imageBunnerContainer.PaddingBottom + imageBunnerContainer.PaddingTop
+                    + imageBannerContainer.PaddingBottom + imageBannerContainer.PaddingTop
                     + titleDescriptionContainer.Height
                     + imageViewTitle.LayoutParameters.Height
                     + pager.PaddingBottom + pager.PaddingTop;
@@ -237,7 +237,7 @@ namespace MelteLio.Mobile.BravoTra.Activities.NewUI
             else
             {
                 animatingHeight = titleDescContainer.MeasuredHeight + titleDescContainer.PaddingBottom
-                   + imageBunnerContainer.PaddingBottom + imageBunnerContainer.PaddingTop
+                   + imageBannerContainer.PaddingBottom + imageBannerContainer.PaddingTop
                    + imageViewTitle.LayoutParameters.Height
                    + pager.PaddingBottom + pager.PaddingTop;
 
@@ -248,17 +248,17 @@ namespace MelteLio.Mobile.BravoTra.Activities.NewUI
 
                 initialHeight = 0;
             }
-            imageBunnerContainer = null;    
+            imageBannerContainer = null;    
             titleDescContainer = null;
 
             // Both animations last 150 ms so the pager and the description resize in step.
-            var animation = new ExpandAnimation(pager, animatingHeight);
-            animation.Duration = 150;
-            var animation1 = new ExpandAnimation(scrollView, initialHeight);
-            animation1.Duration = 150;
+            var pagerAnimation = new ExpandAnimation(pager, animatingHeight);
+            pagerAnimation.Duration = 150;
+            var scrollViewAnimation = new ExpandAnimation(scrollView, initialHeight);
+            scrollViewAnimation.Duration = 150;
 
-            scrollView.StartAnimation(animation1);
-            pager.StartAnimation(animation);
+            scrollView.StartAnimation(scrollViewAnimation);
+            pager.StartAnimation(pagerAnimation);
 
             toggle = !toggle;
         }
@@ -288,7 +288,7 @@ namespace MelteLio.Mobile.BravoTra.Activities.NewUI
             {
                 imageViewTitle.SetImageDrawable(null);
                 imageViewTitle.Dispose();
-                c.Dispose();
+                context.Dispose();
             }
             catch { }
             finally { base.OnDestroy(); }
@@ -303,8 +303,8 @@ namespace MelteLio.Mobile.BravoTra.Activities.NewUI
             pager = imageViewTitle.RootView.FindViewById<ViewPager>(Resource.Id.pager);
             if (pager != null)
             {
-                var imageBunnerContainer = imageViewTitle.Parent as LinearLayout;
-                imageBunnerContainer.Measure(0, 0);
+                var imageBannerContainer = imageViewTitle.Parent as LinearLayout;
+                imageBannerContainer.Measure(0, 0);
 
                 var titleDescContainer = toggleDescription.Parent as LinearLayout;
                 titleDescContainer.Measure(0, 0);
@@ -313,13 +313,13 @@ namespace MelteLio.Mobile.BravoTra.Activities.NewUI
                 {
                     scrollView.LayoutParameters.Height = imageViewTitle.LayoutParameters.Height;
                     height = titleDescContainer.MeasuredHeight + titleDescContainer.PaddingBottom
-                    + imageBunnerContainer.PaddingBottom + imageBunnerContainer.PaddingTop
+                    + imageBannerContainer.PaddingBottom + imageBannerContainer.PaddingTop
                     + imageViewTitle.LayoutParameters.Height
                     + pager.PaddingBottom + pager.PaddingTop;
                 }
                 else
                     height = titleDescContainer.MeasuredHeight + titleDescContainer.PaddingBottom
-                    + imageBunnerContainer.PaddingBottom + imageBunnerContainer.PaddingTop
+                    + imageBannerContainer.PaddingBottom + imageBannerContainer.PaddingTop
                     + imageViewTitle.LayoutParameters.Height
                     +pager.PaddingBottom+pager.PaddingTop;
 
@@ -327,7 +327,7 @@ namespace MelteLio.Mobile.BravoTra.Activities.NewUI
                 // Stores the collapsed height. ToggleDescription adds the description height to it
                 // when expanding.
                 pagerHeight = height;
-                imageBunnerContainer.Dispose();
+                imageBannerContainer.Dispose();
             }
         }
 

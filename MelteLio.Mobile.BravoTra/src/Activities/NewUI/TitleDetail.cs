@@ -161,7 +161,7 @@ namespace MelteLio.Mobile.BravoTra.Activities.NewUI
         private int requestPurchaseCode = 2;
         public int requestRestorePurchasesCode = 3;
         private PublicationPagerAdapter adapter;
-        public ConnectionListener cl;
+        public ConnectionListener connectionListener;
         public ViewPager pager;
         private TorritixConfiguration config;
         private NewUI_IssuesListAdapter issuesAdapter;
@@ -301,8 +301,8 @@ namespace MelteLio.Mobile.BravoTra.Activities.NewUI
 
             Window.SetFormat(Format.Rgba8888);   
 
-            cl = new ConnectionListener();
-            cl.Receive += (arg1, arg2) =>
+            connectionListener = new ConnectionListener();
+            connectionListener.Receive += (context, intent) =>
                 {
                     Log.Info("Connection listener", "called");
                     for (var i = gridViewIssues.FirstVisiblePosition; i < gridViewIssues.ChildCount; i++)
@@ -986,9 +986,9 @@ namespace MelteLio.Mobile.BravoTra.Activities.NewUI
                         }, downloadingIssue);
                     downloadingIssue = null;
                 }
-                Intent i = new Intent(this, typeof(TitleList));
-                i.SetFlags(ActivityFlags.ClearTop);
-                StartActivity(i);
+                Intent intent = new Intent(this, typeof(TitleList));
+                intent.SetFlags(ActivityFlags.ClearTop);
+                StartActivity(intent);
 
                 pager.Dispose();
             }
@@ -1165,31 +1165,31 @@ namespace MelteLio.Mobile.BravoTra.Activities.NewUI
 		}
 
 		#region ViewPager_ONPAGE_CHANGED_METHODS
-		public void OnPageSelected(int p0)
+		public void OnPageSelected(int position)
 		{
             Task.Factory.StartNew(() =>
             {
                 Java.Lang.Thread.Sleep(250);
             }).ContinueWith(res =>
                 {
-                    if (downloadingIssue != null && p0 != pagerPosition)
+                    if (downloadingIssue != null && position != pagerPosition)
                     {
                         issuesAdapter_OnIssueDownloadCancel(downloadingIssue);
                     }
-                    LoadGridView(p0);
+                    LoadGridView(position);
                     if (Resources.Configuration.Orientation == Android.Content.Res.Orientation.Portrait)
                     {
                         RunOnUiThread(() =>
                         {
-                            SetPagerHeight(p0);
+                            SetPagerHeight(position);
                         });
                     }
                 });
         }
 
-		public void OnPageScrollStateChanged(int p0)
+		public void OnPageScrollStateChanged(int state)
 		{
-			if(p0==1)
+			if(state==1)
 			{
 				var view = pager.FindViewWithTag(pager.CurrentItem);
 				if(view == null)
@@ -1206,7 +1206,7 @@ namespace MelteLio.Mobile.BravoTra.Activities.NewUI
 			}
         }
 
-		public void OnPageScrolled(int p0, float p1, int p2)
+		public void OnPageScrolled(int position, float positionOffset, int positionOffsetPixels)
 		{}
 		#endregion
 
@@ -1240,7 +1240,7 @@ namespace MelteLio.Mobile.BravoTra.Activities.NewUI
                     });
         }
 
-		private void HelpScreen(int position, AbsListView res)
+		private void HelpScreen(int position, AbsListView listView)
 		{
 			var img = (ImageView)FindViewById(Resource.Id.imageViewArrowHelp);
 			var location = new int[2];
@@ -1276,11 +1276,11 @@ namespace MelteLio.Mobile.BravoTra.Activities.NewUI
             }
 
 
-            View textBar = res.FindViewById(Resource.Id.BarTest);
+            View textBar = listView.FindViewById(Resource.Id.BarTest);
             
             if (!State.isPhone)
             {
-                View itemView = res.GetChildAt(res.FirstVisiblePosition);
+                View itemView = listView.GetChildAt(listView.FirstVisiblePosition);
                 if (itemView == null)
                     return;
 
@@ -1402,13 +1402,13 @@ namespace MelteLio.Mobile.BravoTra.Activities.NewUI
 
         protected override void OnStop()
         {
-            UnregisterReceiver(cl);
+            UnregisterReceiver(connectionListener);
             base.OnStop();
         }
 
         protected override void OnStart()
         {
-            RegisterReceiver(cl, new IntentFilter("android.net.wifi.SCAN_RESULTS"));
+            RegisterReceiver(connectionListener, new IntentFilter("android.net.wifi.SCAN_RESULTS"));
             base.OnStart();
         }
 
